@@ -248,12 +248,13 @@ namespace IBM.Data.Tools.GUI.Designers.CmdConsoleDesign
 						}
 					
 						// Every table is inserted at the same iNewPos. As a result, later tables
-						// land above earlier ones in the console.
+						// land above earlier ones in the console. Each table's text is inserted once.
 						LandaNex.Db2ConsoleNative.CmdConsoleSetDefaultColor(1);
 						((CmdConsole)this.ListOfDesignerViews[0]).ActiveCodeView.InsertText(resultInfoString, 
 							iNewPos, 0);
 						System.Windows.Forms.SendKeys.Send("^{END}");
 						LandaNex.Db2ConsoleNative.CmdConsoleSetDefaultColor(0);
+						resultInfoString = "";
 					}
 				}
 			}
@@ -261,8 +262,7 @@ namespace IBM.Data.Tools.GUI.Designers.CmdConsoleDesign
 			{
 				System.Windows.Forms.Cursor.Current = formerCursor;
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch (VSComponent.VSEXTENSION_DESIGN).TraceError, myException.StackTrace);
-				// Text already built for an earlier table is shown again ahead of the error
-				// message.
+				// Text built for a table that was not shown yet comes ahead of the error message.
 				resultInfoString += CNLS.loadString("CmdConsoleDesignerExecError") + "\n=>";
 				LandaNex.Db2ConsoleNative.CmdConsoleSetDefaultColor(1);
 				((CmdConsole)this.ListOfDesignerViews[0]).ActiveCodeView.InsertText(resultInfoString, 

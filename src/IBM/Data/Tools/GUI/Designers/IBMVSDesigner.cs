@@ -1,0 +1,280 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Windows.Forms;
+
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Package.Common;
+using IBM.Data.Tools.Utilities.Common;
+
+namespace IBM.Data.Tools.GUI.Designers
+{
+	/// <summary>
+	/// A designer: the document that the IDE shows for one object. It makes its views from the
+	/// (assembly path, type name) pairs of its view list and shows one at a time, under a toolbar
+	/// with its own items (and a button a view where it has more than one).
+	/// </summary>
+	public class IBMVSDesigner : IBMVSDesignerCore
+	{
+		private Core inputObject = null;
+		private Core originalInputObject = null;
+		private object[] userData = null;
+		private DataConn hierarchyConnection = null;
+		private ArrayList listOfDesignerViews = new ArrayList();
+		private ArrayList listOfToolBarItems = new ArrayList();
+		private ArrayList builtInToolBarItems = new ArrayList();
+		private IBMVSDesignerView defaultView = null;
+		private string managerID = "";
+		private ToolStrip toolBar;
+		private Panel viewArea;
+
+		public IBMVSDesigner()
+		{
+			viewArea = new Panel();
+			viewArea.Name = "viewArea";
+			viewArea.Dock = DockStyle.Fill;
+			toolBar = new ToolStrip();
+			toolBar.Name = "toolBar";
+			toolBar.Dock = DockStyle.Top;
+			toolBar.GripStyle = ToolStripGripStyle.Hidden;
+			Controls.Add(viewArea);
+			Controls.Add(toolBar);
+		}
+
+		#region Properties
+		/// <summary>
+		/// The object the designer edits.
+		/// </summary>
+		public Core InputObject
+		{
+			get { return inputObject; }
+			set { inputObject = value; }
+		}
+
+		/// <summary>
+		/// A copy of the input object as it was given, to compare the edited one with.
+		/// </summary>
+		public Core OriginalInputObject
+		{
+			get { return originalInputObject; }
+		}
+
+		public object[] UserData
+		{
+			get { return userData; }
+			set { userData = value; }
+		}
+
+		public ArrayList ListOfDesignerViews
+		{
+			get { return listOfDesignerViews; }
+		}
+
+		public ArrayList ListOfToolBarItems
+		{
+			get { return listOfToolBarItems; }
+		}
+
+		/// <summary>
+		/// The framework's own items on this designer's toolbar (see IBMVSDesignerToolBarImp).
+		/// </summary>
+		public ArrayList BuiltInToolBarItems
+		{
+			get { return builtInToolBarItems; }
+		}
+
+		/// <summary>
+		/// The view shown; setting it shows that view.
+		/// </summary>
+		public IBMVSDesignerView DefaultView
+		{
+			get { return defaultView; }
+			set
+			{
+				defaultView = value;
+				foreach (IBMVSDesignerView view in listOfDesignerViews)
+					view.Visible = view == value;
+			}
+		}
+
+		public string ManagerID
+		{
+			get { return managerID; }
+			set { managerID = value; }
+		}
+		#endregion
+
+		#region Set-up
+		/// <summary>
+		/// Makes the designer ready for its input: its hooks run in this order: InitializeDesigner,
+		/// the views (made and initialized), the toolbar, XMLParsing, SetDefaultView.
+		/// </summary>
+		internal void Setup(Core input, object[] designerUserData, DataConn connection, string connectionXml)
+		{
+			inputObject = input;
+			originalInputObject = input == null ? null : (Core)input.Clone();
+			userData = designerUserData;
+			hierarchyConnection = connection;
+			DataConnectionXML = connectionXml;
+			InitializeDesigner(designerUserData);
+			CreateViews();
+			CreateToolBar();
+			XMLParsing();
+			SetDefaultView();
+		}
+
+		private void CreateViews()
+		{
+			ArrayList pairs = GetDesignerViews();
+			for (int i = 0; i + 1 < pairs.Count; i += 2)
+			{
+				Type viewType = Assembly.LoadFrom((string)pairs[i]).GetType((string)pairs[i + 1], true);
+				IBMVSDesignerView view = (IBMVSDesignerView)Activator.CreateInstance(viewType);
+				view.ParentDesigner = this;
+				view.Dock = DockStyle.Fill;
+				view.Visible = false;
+				viewArea.Controls.Add(view);
+				listOfDesignerViews.Add(view);
+				view.Initialize(this, DataConnectionXML);
+			}
+		}
+
+		private void CreateToolBar()
+		{
+			if (listOfDesignerViews.Count > 1)
+			{
+				foreach (IBMVSDesignerView view in listOfDesignerViews)
+				{
+					ToolStripButton viewButton = new ToolStripButton(view.DesignerTitle, view.ToolbarActivateImage);
+					viewButton.ToolTipText = view.ToolbarActivateToolTip;
+					viewButton.Tag = view;
+					viewButton.Click += new EventHandler(ViewButton_Click);
+					toolBar.Items.Add(viewButton);
+				}
+				toolBar.Items.Add(new ToolStripSeparator());
+			}
+			ArrayList items = GetDesignerToolBarItems();
+			if (items != null)
+				listOfToolBarItems.AddRange(items);
+			foreach (IBMVSDesignerToolBarItem item in listOfToolBarItems)
+				toolBar.Items.Add(item.Button);
+			foreach (IBMVSDesignerToolBarItem item in builtInToolBarItems)
+				toolBar.Items.Add(item.Button);
+		}
+
+		private void ViewButton_Click(object sender, EventArgs e)
+		{
+			IBMVSDesignerView view = (IBMVSDesignerView)((ToolStripItem)sender).Tag;
+			if (view == defaultView)
+				return;
+			if (defaultView != null)
+				defaultView.DeActivate();
+			DefaultView = view;
+			view.Activate();
+		}
+		#endregion
+
+		#region Hooks
+		/// <summary>
+		/// Hook: reads the designer's initializer (its user data) before the views are made.
+		/// </summary>
+		protected virtual void InitializeDesigner(object[] designerInitializer)
+		{
+		}
+
+		/// <summary>
+		/// Hook: the views, as pairs of assembly path and full type name.
+		/// </summary>
+		protected virtual ArrayList GetDesignerViews()
+		{
+			return new ArrayList();
+		}
+
+		/// <summary>
+		/// Hook: the designer's own toolbar items.
+		/// </summary>
+		protected virtual ArrayList GetDesignerToolBarItems()
+		{
+			return new ArrayList();
+		}
+
+		/// <summary>
+		/// Hook: fills the views from the input object once they exist.
+		/// </summary>
+		protected virtual void XMLParsing()
+		{
+		}
+
+		/// <summary>
+		/// Hook: chooses the view shown first; the first one unless overridden.
+		/// </summary>
+		protected virtual void SetDefaultView()
+		{
+			if (listOfDesignerViews.Count > 0)
+				DefaultView = (IBMVSDesignerView)listOfDesignerViews[0];
+		}
+
+		/// <summary>
+		/// 1 when the designer holds changes that are not saved, else 0.
+		/// </summary>
+		public virtual int IsDesignerDirty()
+		{
+			return 0;
+		}
+		#endregion
+
+		#region Services
+		public IBMVSDesignerView GetView(int index)
+		{
+			if (index < 0 || index >= listOfDesignerViews.Count)
+				return null;
+			return (IBMVSDesignerView)listOfDesignerViews[index];
+		}
+
+		/// <summary>
+		/// The data connection of the input object, else the one selected in the IDE when the
+		/// designer was launched.
+		/// </summary>
+		public DataConn getDataConnectionFromHierarchy()
+		{
+			DataConn connection = inputObject == null ? null : inputObject.Parent as DataConn;
+			return connection != null ? connection : hierarchyConnection;
+		}
+
+		/// <summary>
+		/// Brings the designer's document to the front.
+		/// </summary>
+		public override bool Activate()
+		{
+			for (Control control = Parent; control != null; control = control.Parent)
+			{
+				TabPage page = control as TabPage;
+				if (page != null && page.Parent is TabControl)
+					((TabControl)page.Parent).SelectedTab = page;
+			}
+			Focus();
+			return base.Activate();
+		}
+
+		/// <summary>
+		/// Closes the designer's document.
+		/// </summary>
+		public void Close()
+		{
+			RaiseClose();
+			IBMVSDesignerManager.Forget(this);
+			if (Parent != null)
+				Parent.Controls.Remove(this);
+			Dispose();
+		}
+
+		/// <summary>
+		/// Writes a line to the IDE's output pane.
+		/// </summary>
+		public static void WriteOutput(string text)
+		{
+			VSServiceProvider.OutputManagerInst.AddMessage(text);
+		}
+		#endregion
+	}
+}

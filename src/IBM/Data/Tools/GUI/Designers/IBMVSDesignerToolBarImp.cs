@@ -1,0 +1,28 @@
+using System;
+
+namespace IBM.Data.Tools.GUI.Designers
+{
+	/// <summary>
+	/// The framework's own toolbar items that a designer shows beside its own, by number.
+	/// </summary>
+	public class IBMVSDesignerToolBarImp
+	{
+		/// <summary>
+		/// The item that shows the designer's script.
+		/// </summary>
+		public static int m_showScript = 0;
+
+		/// <summary>
+		/// Shows or hides, and enables or disables, one of the framework's items of a designer;
+		/// a designer without that item is left alone.
+		/// </summary>
+		public static void enableTooBarItem(bool visible, bool enabled, int item, IBMVSDesigner designer)
+		{
+			if (designer == null || item < 0 || item >= designer.BuiltInToolBarItems.Count)
+				return;
+			IBMVSDesignerToolBarItem toolBarItem = (IBMVSDesignerToolBarItem)designer.BuiltInToolBarItems[item];
+			toolBarItem.Visible = visible;
+			toolBarItem.Enabled = enabled;
+		}
+	}
+}

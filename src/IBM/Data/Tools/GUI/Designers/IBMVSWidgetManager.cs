@@ -1,0 +1,224 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace IBM.Data.Tools.GUI.Designers
+{
+	/// <summary>
+	/// A widget that holds other widgets. It lays its section widgets out top to bottom, each under
+	/// a caption button that collapses and expands it. Each keeps its height but the last expanded
+	/// one, which takes the room that is left.
+	/// </summary>
+	public class IBMVSWidgetManager : IBMVSWidgetCore
+	{
+		private const int CaptionHeight = 22;
+		private const int MinimumSectionHeight = 60;
+		private IBMVSCodeGenerator codeGenerator = null;
+		private string dataConnectionXML = null;
+		private bool includeConnectionXML = true;
+		private IBMVSCodeGenerator.CodeGeneratorMode mode = IBMVSCodeGenerator.CodeGeneratorMode.CONTROLLER;
+		private XmlDocument originalMasterModelDOM = null;
+		private string xmlManagerRootTagName = "IBM_VS_WIDGET_MANAGER";
+		private string titleCaption = "";
+		private Control collapseExpandButton = null;
+		private ArrayList sections = new ArrayList();
+		// Whether each section is expanded; Visible can't tell while the window is not shown.
+		private Hashtable expanded = new Hashtable();
+		// The height each section was given, kept while the last one stretches.
+		private Hashtable heights = new Hashtable();
+
+		#region Properties
+		public IBMVSCodeGenerator CodeGenerator
+		{
+			get { return codeGenerator; }
+			set { codeGenerator = value; }
+		}
+
+		public string DataConnectionXML
+		{
+			get { return dataConnectionXML; }
+			set { dataConnectionXML = value; }
+		}
+
+		public bool IncludeConnectionXML
+		{
+			get { return includeConnectionXML; }
+			set { includeConnectionXML = value; }
+		}
+
+		public IBMVSCodeGenerator.CodeGeneratorMode Mode
+		{
+			get { return mode; }
+			set { mode = value; }
+		}
+
+		public XmlDocument OriginalMasterModelDOM
+		{
+			get { return originalMasterModelDOM; }
+			set { originalMasterModelDOM = value; }
+		}
+
+		public string XMLManagerRootTagName
+		{
+			get { return xmlManagerRootTagName; }
+			set { xmlManagerRootTagName = value; }
+		}
+
+		/// <summary>
+		/// The caption of the widget's section button.
+		/// </summary>
+		public string TitleCaption
+		{
+			get { return titleCaption; }
+			set
+			{
+				titleCaption = value;
+				if (collapseExpandButton != null)
+					collapseExpandButton.Text = value;
+			}
+		}
+
+		/// <summary>
+		/// The caption button of the widget's section; made by the manager that lays it out.
+		/// </summary>
+		public Control CollapseExpandButton
+		{
+			get { return collapseExpandButton; }
+			set { collapseExpandButton = value; }
+		}
+		#endregion
+
+		#region Initialization
+		/// <summary>
+		/// Joins the widget to the manager that holds it and makes the sections of its own widgets.
+		/// </summary>
+		public virtual void Initialize(IBMVSWidgetManager parent, string dataConnectionXml)
+		{
+			if (parent != null)
+				UIManager = parent;
+			InitConnectionXml(dataConnectionXml);
+			BuildSections();
+		}
+
+		public void InitConnectionXml(string dataConnectionXml)
+		{
+			if (IncludeConnectionXML)
+				DataConnectionXML = dataConnectionXml;
+		}
+
+		/// <summary>
+		/// Gives every child control an accessible name, from its name where it has none.
+		/// </summary>
+		public virtual void Accesselize()
+		{
+			foreach (Control control in Controls)
+			{
+				if (control.AccessibleName == null || control.AccessibleName.Length == 0)
+					control.AccessibleName = control.Name;
+			}
+		}
+		#endregion
+
+		#region Sections
+		private void BuildSections()
+		{
+			sections.Clear();
+			ArrayList widgets = new ArrayList();
+			foreach (Control control in Controls)
+			{
+				IBMVSWidgetManager widget = control as IBMVSWidgetManager;
+				if (widget != null && widget.Sectionlize)
+					widgets.Add(widget);
+			}
+			if (widgets.Count == 0)
+				return;
+			// Sections follow the order in which the widgets were placed, top to bottom.
+			widgets.Sort(new TopComparer());
+			foreach (IBMVSWidgetManager widget in widgets)
+			{
+				Button caption = new Button();
+				caption.Name = widget.Name + "Caption";
+				caption.Text = widget.TitleCaption;
+				caption.TextAlign = ContentAlignment.MiddleLeft;
+				caption.FlatStyle = FlatStyle.Flat;
+				caption.UseMnemonic = true;
+				caption.Tag = widget;
+				caption.Click += new EventHandler(SectionCaption_Click);
+				widget.CollapseExpandButton = caption;
+				expanded[widget] = widget.ExpandInitially;
+				heights[widget] = widget.Height;
+				widget.Visible = widget.ExpandInitially;
+				Controls.Add(caption);
+				sections.Add(widget);
+			}
+			LayoutSections();
+		}
+
+		private void SectionCaption_Click(object sender, EventArgs e)
+		{
+			Control widget = (Control)((Control)sender).Tag;
+			Collapse(widget, IsExpanded(widget));
+		}
+
+		/// <summary>
+		/// Collapses or expands a section of this manager.
+		/// </summary>
+		public void Collapse(Control widget, bool collapse)
+		{
+			expanded[widget] = !collapse;
+			widget.Visible = !collapse;
+			LayoutSections();
+		}
+
+		private bool IsExpanded(Control widget)
+		{
+			return expanded[widget] == null || (bool)expanded[widget];
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			LayoutSections();
+		}
+
+		private void LayoutSections()
+		{
+			if (sections.Count == 0)
+				return;
+			int width = ClientSize.Width;
+			int top = 0;
+			IBMVSWidgetManager last = null;
+			foreach (IBMVSWidgetManager widget in sections)
+			{
+				if (IsExpanded(widget))
+					last = widget;
+			}
+			foreach (IBMVSWidgetManager widget in sections)
+			{
+				widget.CollapseExpandButton.SetBounds(0, top, width, CaptionHeight);
+				top += CaptionHeight;
+				if (!IsExpanded(widget))
+					continue;
+				int height = (int)heights[widget];
+				if (widget == last)
+				{
+					int rest = ClientSize.Height - top - CaptionHeight * (sections.Count - 1 - sections.IndexOf(widget));
+					height = Math.Max(rest, MinimumSectionHeight);
+				}
+				widget.SetBounds(0, top, width, height);
+				top += height;
+			}
+		}
+
+		private class TopComparer : IComparer
+		{
+			public int Compare(object x, object y)
+			{
+				return ((Control)x).Top.CompareTo(((Control)y).Top);
+			}
+		}
+		#endregion
+	}
+}

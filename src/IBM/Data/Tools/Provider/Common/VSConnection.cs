@@ -1,0 +1,212 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Data.Common;
+using System.Text;
+
+using IBM.Data.DB2;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Package.Common;
+
+namespace IBM.Data.Tools.Provider.Common
+{
+	/// <summary>
+	/// The provider's connection to a DB2 database, for the designers: it runs scripts and
+	/// commands and reads their results.
+	/// </summary>
+	public class VSConnection
+	{
+		/// <summary>
+		/// The name of the result table that holds the row count of a statement with no result set.
+		/// </summary>
+		public const string RowsAffectedTable = "SQLROWSAFFECTED";
+
+		private DataConn dataConn;
+		private DB2Connection connection;
+		private VSDbCommandInstOption commandInstOption = VSDbCommandInstOption.Execute;
+
+		public VSConnection(DataConn dataConn, string connectionString)
+		{
+			this.dataConn = dataConn;
+			connection = new DB2Connection(connectionString);
+		}
+
+		#region Properties
+		public DataConn DataConn
+		{
+			get { return dataConn; }
+		}
+
+		/// <summary>
+		/// The open connection.
+		/// </summary>
+		public DbConnection DbConnectionInst
+		{
+			get
+			{
+				if (connection.State != ConnectionState.Open)
+					connection.Open();
+				return connection;
+			}
+		}
+
+		public VSDbCommandInstOption vsDbCommandInstOption
+		{
+			get { return commandInstOption; }
+			set { commandInstOption = value; }
+		}
+		#endregion
+
+		#region Scripts
+		/// <summary>
+		/// Runs the statements of a script (separated by ";") in order, and returns a DataSet for
+		/// each: its result sets, or a SQLROWSAFFECTED table with the row count. The first failing
+		/// statement stops the script; its server message, with the number and first line of the
+		/// statement, comes back in errorMessage (empty when all ran) and goes to the output pane.
+		/// </summary>
+		public ArrayList ExecuteScript(string script, VSTransactionOption option, out string errorMessage)
+		{
+			ArrayList results = new ArrayList();
+			errorMessage = "";
+			DbConnection open = DbConnectionInst;
+			DbTransaction transaction = null;
+			if (option == VSTransactionOption.TransactionOnIfSuccess || option == VSTransactionOption.Rollback)
+				transaction = open.BeginTransaction();
+			ArrayList statements = SplitStatements(script);
+			int index = 0;
+			try
+			{
+				for (index = 0; index < statements.Count; index++)
+				{
+					DbCommand command = open.CreateCommand();
+					command.CommandText = ((Statement)statements[index]).Text;
+					command.Transaction = transaction;
+					using (DbDataReader reader = command.ExecuteReader())
+						results.Add(ReadResults(reader));
+				}
+				if (transaction != null)
+				{
+					if (option == VSTransactionOption.Rollback)
+						transaction.Rollback();
+					else
+						transaction.Commit();
+				}
+			}
+			catch (DbException e)
+			{
+				if (transaction != null)
+					transaction.Rollback();
+				Statement failed = (Statement)statements[index];
+				errorMessage = e.Message + ": statement " + (index + 1) + ": line " + failed.Line;
+				VSServiceProvider.OutputManagerInst.AddMessage(errorMessage);
+			}
+			return results;
+		}
+
+		/// <summary>
+		/// The result sets of a reader as one DataSet. A column of XML type is marked with the
+		/// extended property "xmldatatype".
+		/// </summary>
+		private static DataSet ReadResults(DbDataReader reader)
+		{
+			DataSet dataSet = new DataSet();
+			do
+			{
+				if (reader.FieldCount == 0)
+					continue;
+				DataTable table = dataSet.Tables.Add();
+				DataTable schema = reader.GetSchemaTable();
+				for (int i = 0; i < reader.FieldCount; i++)
+				{
+					string name = reader.GetName(i);
+					while (table.Columns.Contains(name))
+						name += "_";
+					DataColumn column = table.Columns.Add(name, reader.GetFieldType(i));
+					if (schema != null && schema.Columns.Contains("ProviderType") &&
+						Convert.ToInt32(schema.Rows[i]["ProviderType"]) == (int)DB2Type.Xml)
+						column.ExtendedProperties["xmldatatype"] = "XML";
+				}
+				object[] values = new object[reader.FieldCount];
+				while (reader.Read())
+				{
+					reader.GetValues(values);
+					table.Rows.Add(values);
+				}
+			}
+			while (reader.NextResult());
+			if (dataSet.Tables.Count == 0)
+			{
+				DataTable rowsAffected = dataSet.Tables.Add(RowsAffectedTable);
+				rowsAffected.Columns.Add("ROWSAFFECTED", typeof(int));
+				rowsAffected.Rows.Add(new object[] { reader.RecordsAffected });
+			}
+			return dataSet;
+		}
+
+		private class Statement
+		{
+			public string Text;
+			public int Line;
+
+			public Statement(string text, int line)
+			{
+				Text = text;
+				Line = line;
+			}
+		}
+
+		/// <summary>
+		/// The statements of a script, split on ";" outside string literals, quoted names and
+		/// comments; blank ones are left out. Each keeps the line (from 1) it starts on.
+		/// </summary>
+		private static ArrayList SplitStatements(string script)
+		{
+			ArrayList statements = new ArrayList();
+			StringBuilder current = new StringBuilder();
+			int line = 1, startLine = 1;
+			char quote = '\0';
+			string text = script == null ? "" : script;
+			for (int i = 0; i < text.Length; i++)
+			{
+				char c = text[i];
+				if (c == '\n')
+					line++;
+				if (quote != '\0')
+				{
+					if (c == quote)
+						quote = '\0';
+				}
+				else if (c == '\'' || c == '"')
+					quote = c;
+				else if (c == '-' && i + 1 < text.Length && text[i + 1] == '-')
+				{
+					while (i < text.Length && text[i] != '\n')
+						i++;
+					if (i < text.Length)
+						line++;
+					current.Append('\n');
+					continue;
+				}
+				else if (c == ';')
+				{
+					AddStatement(statements, current.ToString(), startLine);
+					current.Length = 0;
+					startLine = line;
+					continue;
+				}
+				if (current.ToString().Trim().Length == 0)
+					startLine = line;
+				current.Append(c);
+			}
+			AddStatement(statements, current.ToString(), startLine);
+			return statements;
+		}
+
+		private static void AddStatement(ArrayList statements, string text, int line)
+		{
+			if (text.Trim().Length > 0)
+				statements.Add(new Statement(text.Trim(), line));
+		}
+		#endregion
+	}
+}

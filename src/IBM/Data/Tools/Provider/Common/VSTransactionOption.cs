@@ -1,0 +1,17 @@
+namespace IBM.Data.Tools.Provider.Common
+{
+	/// <summary>
+	/// How a script's statements are committed.
+	/// </summary>
+	public enum VSTransactionOption
+	{
+		/// <summary>Each statement commits on its own.</summary>
+		ScriptExec_NoTransaction,
+		/// <summary>The provider issues no commit; each statement stands as the server leaves it.</summary>
+		NoCommit,
+		/// <summary>All statements in one transaction, committed when every one succeeds.</summary>
+		TransactionOnIfSuccess,
+		/// <summary>All statements in one transaction, rolled back at the end.</summary>
+		Rollback
+	}
+}

@@ -1,0 +1,23 @@
+// Namespaces that the designers' files import but use no type of (the IDE's other packages).
+// Declaring them lets those using directives stand as they are written.
+namespace IBM.Data.Tools.GUI.PropertyViews { }
+namespace IBM.Db2.Tools.Design { }
+namespace IBM.Data.Tools.Extension.Common.EntityConverter { }
+namespace IBM.Data.Tools.Extension.Common.EntityModel { }
+namespace IBM.Data.DB2.Design { }
+namespace IBM.Data.Tools.GUI.Designers.DBExtenders { }
+namespace IBM.Data.Tools.GUI.Designers.DBExtenders.Boiler { }
+namespace IBM.Data.Tools.GUI.Designers.Common.Boiler { }
+namespace IBM.Data.Tools.GUI.Designers.Common.WindowsDesigner { }
+namespace IBM.Data.Tools.GUI.Designers.Common.Resources { }
+namespace IBM.Data.Tools.GUI.Designers.Common.VSIntegration { }
+namespace IBM.Data.Tools.GUI.Designers.View { }
+namespace IBM.Data.Tools.GUI.Designers.View.ConnectionView { }
+namespace IBM.Data.OpenDB.Tools.Management { }
+namespace VSDesignSurface { }
+namespace IBM.Data.Tools.DbModel { }
+namespace IBM.Data.Tools.DbModel.DbObjects { }
+namespace IBM.Data.Tools.GUI.Overview { }
+namespace IBM.Data.Tools.VSDgnrIntegration { }
+namespace IBM.Data.Tools.Editors { }
+namespace IBM.Data.Tools.Misc { }

@@ -1,0 +1,505 @@
+// A small stand-in for ComponentOne's FlexGrid (C1.Win.C1FlexGrid) that hands on to the WinForms DataGridView.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Win.C1FlexGrid
+{
+	/// <summary>
+	/// A grid control in FlexGrid numbering over a WinForms DataGridView. Row 0 is the fixed header
+	/// row (the DataGridView's column headers) and column 0 the fixed record-indicator column (its
+	/// row headers), so grid cell (1,1) is data row 0, column 0. With Rows.Fixed or Cols.Fixed set
+	/// to 0 that header is hidden and the numbering starts at the data. -1 means no row or column.
+	/// </summary>
+	public class C1FlexGrid : Control
+	{
+		private const string EllipsisButton = "...";
+		private const string EditableEllipsisButton = "|...";
+
+		private DataGridView view;
+		private RowCollection rows;
+		private ColumnCollection cols;
+		private object dataSource = null;
+		private bool allowEditing = true;
+		private bool showCursor = false;
+		private bool extendLastCol = false;
+		private bool showGridLines = true;
+		private AllowSortingEnum allowSorting = AllowSortingEnum.SingleColumn;
+		// The DataGridView cell being edited and the value it had before.
+		private int editRow = -1;
+		private int editCol = -1;
+		private object editValue = null;
+
+		#region Events
+		/// <summary>
+		/// Raised after the cursor moved to another cell.
+		/// </summary>
+		public event EventHandler EnterCell;
+
+		/// <summary>
+		/// Raised when the ellipsis button of a cell whose column has ComboList "..." is clicked
+		/// (or F4 is pressed on it).
+		/// </summary>
+		public event RowColEventHandler CellButtonClick;
+
+		/// <summary>
+		/// Raised when an edit changed a cell's value; Cancel rejects the edit and the cell takes
+		/// back the value it had.
+		/// </summary>
+		public event ValidateEditEventHandler ValidateEdit;
+		#endregion
+
+		#region Constructor
+		public C1FlexGrid()
+		{
+			view = new DataGridView();
+			view.Name = "view";
+			view.Dock = DockStyle.Fill;
+			// Its own binding context binds the data at once, also before the grid is on a form.
+			view.BindingContext = new BindingContext();
+			view.AllowUserToAddRows = false;
+			view.AllowUserToDeleteRows = false;
+			view.AllowUserToResizeRows = false;
+			view.RowHeadersWidth = 24;
+			view.MultiSelect = false;
+			view.CurrentCellChanged += new EventHandler(View_CurrentCellChanged);
+			view.CellBeginEdit += new DataGridViewCellCancelEventHandler(View_CellBeginEdit);
+			view.CellEndEdit += new DataGridViewCellEventHandler(View_CellEndEdit);
+			view.CellPainting += new DataGridViewCellPaintingEventHandler(View_CellPainting);
+			view.MouseClick += new MouseEventHandler(View_MouseClick);
+			view.KeyDown += new KeyEventHandler(View_KeyDown);
+			view.DataError += new DataGridViewDataErrorEventHandler(View_DataError);
+			view.ColumnAdded += new DataGridViewColumnEventHandler(View_ColumnsChanged);
+			view.ColumnRemoved += new DataGridViewColumnEventHandler(View_ColumnsChanged);
+			view.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(View_DataBindingComplete);
+			rows = new RowCollection(this);
+			cols = new ColumnCollection(this);
+			Controls.Add(view);
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>
+		/// The rows of the grid, the header row included.
+		/// </summary>
+		public RowCollection Rows
+		{
+			get { return rows; }
+		}
+
+		/// <summary>
+		/// The columns of the grid, the record-indicator column included.
+		/// </summary>
+		public ColumnCollection Cols
+		{
+			get { return cols; }
+		}
+
+		/// <summary>
+		/// The bound data (a DataTable, DataView or any list the DataGridView binds), or null.
+		/// </summary>
+		public object DataSource
+		{
+			get { return dataSource; }
+			set
+			{
+				dataSource = value;
+				rows.Reset();
+				cols.Reset();
+				view.DataSource = value;
+				ApplyColumnSettings();
+			}
+		}
+
+		/// <summary>
+		/// The cursor's row, or -1 when there is none.
+		/// </summary>
+		public int Row
+		{
+			get { return view.CurrentCell == null ? -1 : view.CurrentCell.RowIndex + rows.Fixed; }
+			set
+			{
+				if (value == -1)
+					MoveCursor(-1, -1);
+				else
+					MoveCursor(value, Col == -1 ? cols.Fixed : Col);
+			}
+		}
+
+		/// <summary>
+		/// The cursor's column, or -1 when there is none.
+		/// </summary>
+		public int Col
+		{
+			get { return view.CurrentCell == null ? -1 : view.CurrentCell.ColumnIndex + cols.Fixed; }
+			set
+			{
+				if (value == -1)
+					MoveCursor(-1, -1);
+				else
+					MoveCursor(Row == -1 ? rows.Fixed : Row, value);
+			}
+		}
+
+		/// <summary>
+		/// The value of a cell; the header row holds the column captions.
+		/// </summary>
+		public object this[int row, int col]
+		{
+			get
+			{
+				CheckCell(row, col);
+				int r = row - rows.Fixed;
+				int c = col - cols.Fixed;
+				if (c < 0)
+					return null;
+				if (r < 0)
+					return view.Columns[c].HeaderText;
+				return view[c, r].Value;
+			}
+			set
+			{
+				CheckCell(row, col);
+				int r = row - rows.Fixed;
+				int c = col - cols.Fixed;
+				if (c < 0)
+					return;
+				if (r < 0)
+					view.Columns[c].HeaderText = value == null ? "" : value.ToString();
+				else
+					view[c, r].Value = value;
+			}
+		}
+
+		/// <summary>
+		/// Whether cells may be edited at all; rows and columns may forbid it further.
+		/// </summary>
+		public bool AllowEditing
+		{
+			get { return allowEditing; }
+			set
+			{
+				allowEditing = value;
+				if (!value && view.IsCurrentCellInEditMode)
+					view.CancelEdit();
+				view.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Whether the user may add rows in a new row at the bottom.
+		/// </summary>
+		public bool AllowAddNew
+		{
+			get { return view.AllowUserToAddRows; }
+			set { view.AllowUserToAddRows = value; }
+		}
+
+		/// <summary>
+		/// Whether a click on a column header sorts by that column.
+		/// </summary>
+		public AllowSortingEnum AllowSorting
+		{
+			get { return allowSorting; }
+			set
+			{
+				allowSorting = value;
+				ApplyColumnSettings();
+			}
+		}
+
+		/// <summary>
+		/// Whether the record-indicator column marks the cursor's row.
+		/// </summary>
+		public bool ShowCursor
+		{
+			get { return showCursor; }
+			set
+			{
+				showCursor = value;
+				view.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Whether the last column stretches to the right edge of the grid.
+		/// </summary>
+		public bool ExtendLastCol
+		{
+			get { return extendLastCol; }
+			set
+			{
+				extendLastCol = value;
+				ApplyColumnSettings();
+			}
+		}
+
+		/// <summary>
+		/// Whether lines are drawn between the cells (ComponentOne sets this through its styles;
+		/// the stand-in has this one switch).
+		/// </summary>
+		public bool ShowGridLines
+		{
+			get { return showGridLines; }
+			set
+			{
+				showGridLines = value;
+				// Mono draws the cell borders from the advanced style only.
+				view.AdvancedCellBorderStyle.All = value ? DataGridViewAdvancedCellBorderStyle.Single : DataGridViewAdvancedCellBorderStyle.None;
+				view.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// The DataGridView that does the work.
+		/// </summary>
+		internal DataGridView View
+		{
+			get { return view; }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// The rectangle of a cell in the grid's client coordinates; with show set the cell is
+		/// scrolled into view first.
+		/// </summary>
+		public Rectangle GetCellRect(int row, int col, bool show)
+		{
+			CheckCell(row, col);
+			int r = row - rows.Fixed;
+			int c = col - cols.Fixed;
+			if (show && r >= 0 && c >= 0 && view.GetCellDisplayRectangle(c, r, false).IsEmpty)
+			{
+				try
+				{
+					view.FirstDisplayedScrollingRowIndex = r;
+					view.FirstDisplayedScrollingColumnIndex = c;
+				}
+				catch (InvalidOperationException)
+				{
+					// A grid with no room to show rows can't scroll.
+				}
+			}
+			Rectangle rect = view.GetCellDisplayRectangle(c, r, false);
+			rect.Offset(view.Left, view.Top);
+			return rect;
+		}
+
+		/// <summary>
+		/// Sizes every column to its contents.
+		/// </summary>
+		public void AutoSizeCols()
+		{
+			view.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+		}
+		#endregion
+
+		#region Event raisers
+		protected virtual void OnEnterCell(EventArgs e)
+		{
+			if (EnterCell != null)
+				EnterCell(this, e);
+		}
+
+		protected virtual void OnCellButtonClick(RowColEventArgs e)
+		{
+			if (CellButtonClick != null)
+				CellButtonClick(this, e);
+		}
+
+		protected virtual void OnValidateEdit(ValidateEditEventArgs e)
+		{
+			if (ValidateEdit != null)
+				ValidateEdit(this, e);
+		}
+
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			view.Focus();
+		}
+
+		protected override void OnContextMenuChanged(EventArgs e)
+		{
+			base.OnContextMenuChanged(e);
+			view.ContextMenu = ContextMenu;
+		}
+		#endregion
+
+		#region DataGridView handlers
+		private void View_CurrentCellChanged(object sender, EventArgs e)
+		{
+			// The indicator and the ellipsis button follow the cursor.
+			view.Invalidate();
+			if (view.CurrentCell != null)
+				OnEnterCell(EventArgs.Empty);
+		}
+
+		private void View_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+		{
+			int row = e.RowIndex + rows.Fixed;
+			int col = e.ColumnIndex + cols.Fixed;
+			RowCol column = cols.Find(col);
+			if (!IsEditable(row, col) || (column != null && column.ComboList == EllipsisButton))
+			{
+				e.Cancel = true;
+				return;
+			}
+			editRow = e.RowIndex;
+			editCol = e.ColumnIndex;
+			editValue = view[e.ColumnIndex, e.RowIndex].Value;
+		}
+
+		private void View_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+		{
+			// The DataGridView has written the edited value by now (Mono writes it before any
+			// validation event), so a rejected edit puts the old value back.
+			int row = editRow;
+			int col = editCol;
+			object before = editValue;
+			editRow = -1;
+			editCol = -1;
+			editValue = null;
+			if (e.RowIndex != row || e.ColumnIndex != col || object.Equals(view[col, row].Value, before))
+				return;
+			ValidateEditEventArgs args = new ValidateEditEventArgs(e.RowIndex + rows.Fixed, e.ColumnIndex + cols.Fixed);
+			OnValidateEdit(args);
+			if (args.Cancel)
+				view[col, row].Value = before;
+		}
+
+		private void View_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+		{
+			if (e.ColumnIndex < 0 && e.RowIndex >= 0 && !showCursor)
+			{
+				// The row header without its current-row glyph (Mono draws the glyph with any parts).
+				e.PaintBackground(e.ClipBounds, false);
+				e.Handled = true;
+				return;
+			}
+			if (e.RowIndex < 0 || e.ColumnIndex < 0 || !HasButton(e.RowIndex, e.ColumnIndex))
+				return;
+			e.Paint(e.ClipBounds, e.PaintParts);
+			Rectangle button = ButtonBounds(e.CellBounds);
+			ControlPaint.DrawButton(e.Graphics, button, ButtonState.Normal);
+			TextRenderer.DrawText(e.Graphics, EllipsisButton, Font, button, SystemColors.ControlText,
+				TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
+			e.Handled = true;
+		}
+
+		private void View_MouseClick(object sender, MouseEventArgs e)
+		{
+			if (e.Button != MouseButtons.Left)
+				return;
+			DataGridView.HitTestInfo hit = view.HitTest(e.X, e.Y);
+			if (hit.Type != DataGridViewHitTestType.Cell || !HasButton(hit.RowIndex, hit.ColumnIndex))
+				return;
+			Rectangle cell = view.GetCellDisplayRectangle(hit.ColumnIndex, hit.RowIndex, false);
+			if (ButtonBounds(cell).Contains(e.Location))
+				OnCellButtonClick(new RowColEventArgs(Row, Col));
+		}
+
+		private void View_KeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode != Keys.F4 || view.CurrentCell == null)
+				return;
+			if (HasButton(view.CurrentCell.RowIndex, view.CurrentCell.ColumnIndex))
+			{
+				e.Handled = true;
+				OnCellButtonClick(new RowColEventArgs(Row, Col));
+			}
+		}
+
+		private void View_DataError(object sender, DataGridViewDataErrorEventArgs e)
+		{
+			// A value the cell can't show or take (say bytes that are no image) is left as it is.
+			e.ThrowException = false;
+		}
+
+		private void View_ColumnsChanged(object sender, DataGridViewColumnEventArgs e)
+		{
+			ApplyColumnSettings();
+		}
+
+		private void View_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+		{
+			ApplyColumnSettings();
+		}
+		#endregion
+
+		#region Helpers
+		private void MoveCursor(int row, int col)
+		{
+			if (row == -1 || col == -1)
+			{
+				view.CurrentCell = null;
+				return;
+			}
+			if (row < rows.Fixed || row >= rows.Count)
+				throw new ArgumentOutOfRangeException("row");
+			if (col < cols.Fixed || col >= cols.Count)
+				throw new ArgumentOutOfRangeException("col");
+			view.CurrentCell = view[col - cols.Fixed, row - rows.Fixed];
+		}
+
+		private void CheckCell(int row, int col)
+		{
+			if (row < 0 || row >= rows.Count)
+				throw new ArgumentOutOfRangeException("row");
+			if (col < 0 || col >= cols.Count)
+				throw new ArgumentOutOfRangeException("col");
+		}
+
+		private bool IsEditable(int row, int col)
+		{
+			RowCol r = rows.Find(row);
+			RowCol c = cols.Find(col);
+			return allowEditing && (r == null || r.AllowEditing) && (c == null || c.AllowEditing);
+		}
+
+		/// <summary>
+		/// Whether a DataGridView cell shows the ellipsis button: it is the current cell, it may
+		/// be edited and its column's ComboList asks for the button.
+		/// </summary>
+		private bool HasButton(int viewRow, int viewCol)
+		{
+			DataGridViewCell current = view.CurrentCell;
+			if (current == null || current.RowIndex != viewRow || current.ColumnIndex != viewCol)
+				return false;
+			int row = viewRow + rows.Fixed;
+			int col = viewCol + cols.Fixed;
+			RowCol column = cols.Find(col);
+			if (column == null || (column.ComboList != EllipsisButton && column.ComboList != EditableEllipsisButton))
+				return false;
+			return IsEditable(row, col);
+		}
+
+		private static Rectangle ButtonBounds(Rectangle cell)
+		{
+			int width = Math.Min(18, cell.Width);
+			return new Rectangle(cell.Right - width - 1, cell.Top, width, Math.Max(0, cell.Height - 1));
+		}
+
+		private void ApplyColumnSettings()
+		{
+			// The visible column shown last (Mono's Columns.GetLastColumn finds none).
+			DataGridViewColumn last = null;
+			foreach (DataGridViewColumn column in view.Columns)
+			{
+				if (column.Visible && (last == null || column.DisplayIndex > last.DisplayIndex))
+					last = column;
+			}
+			foreach (DataGridViewColumn column in view.Columns)
+			{
+				column.SortMode = allowSorting == AllowSortingEnum.None
+					? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic;
+				DataGridViewAutoSizeColumnMode mode = extendLastCol && column == last
+					? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.NotSet;
+				if (column.AutoSizeMode != mode)
+					column.AutoSizeMode = mode;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Configuration;
+using System.Windows.Forms;
+
+using IBM.Data.Tools.GUI.Designers;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Package.Common;
+
+namespace LandaNex.Tests
+{
+	/// <summary>
+	/// Launches designers as the start does, on the database stand-in of the start's setting, and
+	/// works their toolbars as a user does.
+	/// </summary>
+	static class Designers
+	{
+		public static DataConn Connection()
+		{
+			if (IBMVSDesignerManager.DataConnection == null)
+				IBMVSDesignerManager.DataConnection = new DataConn("SAMPLE", ConfigurationManager.ConnectionStrings["SAMPLE"].ConnectionString);
+			return IBMVSDesignerManager.DataConnection;
+		}
+
+		/// <summary>
+		/// Launches a designer through the manager, shown in a window of its own as the start shows it.
+		/// </summary>
+		public static IBMVSDesigner Launch(string factory, string key)
+		{
+			Connection();
+			IBMVSDesignerManager.ShowDesigner = (designer, caption) =>
+			{
+				Form window = new Form { Text = caption, Size = new System.Drawing.Size(800, 600) };
+				designer.Dock = DockStyle.Fill;
+				window.Controls.Add(designer);
+				window.ControlRemoved += (sender, e) => window.Close();
+				window.Show();
+			};
+			return IBMVSDesignerManager.LaunchDesigner(factory, key, null, "", null, "");
+		}
+
+		/// <summary>
+		/// Runs one statement on the stand-in and fails on an error.
+		/// </summary>
+		public static void Run(string sql)
+		{
+			string error;
+			Connection().VsConnInst.ExecuteScript(sql, IBM.Data.Tools.Provider.Common.VSTransactionOption.ScriptExec_NoTransaction, out error);
+			if (error.Length > 0)
+				throw new Exception(error);
+		}
+
+		/// <summary>
+		/// Clicks the designer's toolbar button of that label. Message boxes that the click opens
+		/// are closed, and their texts returned with the output pane's lines.
+		/// </summary>
+		public static string Click(IBMVSDesigner designer, string label)
+		{
+			string seen = "";
+			OutputManager.MessageHandler toOutput = message => seen += message + "\n";
+			VSServiceProvider.OutputManagerInst.MessageAdded += toOutput;
+			Timer closer = new Timer { Interval = 200 };
+			closer.Tick += (sender, e) =>
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						seen += form.Text + ": " + AllText(form) + "\n";
+						form.Close();
+						break;
+					}
+				}
+			};
+			closer.Start();
+			try
+			{
+				ToolStrip toolBar = (ToolStrip)designer.Controls["toolBar"];
+				foreach (ToolStripItem item in toolBar.Items)
+				{
+					if (item.Text == label)
+					{
+						item.PerformClick();
+						return seen;
+					}
+				}
+				throw new Exception("No toolbar button " + label);
+			}
+			finally
+			{
+				closer.Stop();
+				VSServiceProvider.OutputManagerInst.MessageAdded -= toOutput;
+			}
+		}
+
+		private static string AllText(Control control)
+		{
+			string text = "";
+			foreach (Control child in control.Controls)
+				text += child.Text + " " + AllText(child);
+			return text;
+		}
+	}
+}
