@@ -19,5 +19,18 @@ namespace IBM.Data.Tools.IBMObjects
 		{
 			get { return vsConnInst; }
 		}
+
+		/// <summary>
+		/// The platform of the server: "UW" (Linux, UNIX and Windows), "OS390", "AS400" or "IDS".
+		/// </summary>
+		public string DbPlatformName
+		{
+			get { return vsConnInst.DbPlatformName; }
+		}
+
+		public string ServerVersion
+		{
+			get { return vsConnInst.ServerVersion; }
+		}
 	}
 }

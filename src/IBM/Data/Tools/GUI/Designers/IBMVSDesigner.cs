@@ -107,16 +107,19 @@ namespace IBM.Data.Tools.GUI.Designers
 		#region Set-up
 		/// <summary>
 		/// Makes the designer ready for its input: its hooks run in this order: InitializeDesigner,
-		/// the views (made and initialized), the toolbar, XMLParsing, SetDefaultView.
+		/// InitializeSqlAnalyzer, the views (made and initialized), the toolbar, XMLParsing,
+		/// SetDefaultView.
 		/// </summary>
-		internal void Setup(Core input, object[] designerUserData, DataConn connection, string connectionXml)
+		internal void Setup(Core input, object[] designerUserData, DataConn connection, string connectionXml, IBMVSCodeGenerator.CodeGeneratorMode mode)
 		{
 			inputObject = input;
 			originalInputObject = input == null ? null : (Core)input.Clone();
 			userData = designerUserData;
 			hierarchyConnection = connection;
 			DataConnectionXML = connectionXml;
+			Mode = mode;
 			InitializeDesigner(designerUserData);
+			InitializeSqlAnalyzer(connectionXml);
 			CreateViews();
 			CreateToolBar();
 			XMLParsing();
@@ -183,6 +186,13 @@ namespace IBM.Data.Tools.GUI.Designers
 		}
 
 		/// <summary>
+		/// Hook: sets up the SQL analyzer for the designer's connection.
+		/// </summary>
+		protected virtual void InitializeSqlAnalyzer(string connectionXml)
+		{
+		}
+
+		/// <summary>
 		/// Hook: the views, as pairs of assembly path and full type name.
 		/// </summary>
 		protected virtual ArrayList GetDesignerViews()
@@ -224,6 +234,23 @@ namespace IBM.Data.Tools.GUI.Designers
 		#endregion
 
 		#region Services
+		/// <summary>
+		/// Writes what the views show into the input object.
+		/// </summary>
+		public void ReSetTheObject()
+		{
+			foreach (IBMVSDesignerView view in listOfDesignerViews)
+				view.ToObject(inputObject);
+		}
+
+		/// <summary>
+		/// Takes the input object as it is now as the original one.
+		/// </summary>
+		protected void AcceptInputObject()
+		{
+			originalInputObject = inputObject == null ? null : (Core)inputObject.Clone();
+		}
+
 		public IBMVSDesignerView GetView(int index)
 		{
 			if (index < 0 || index >= listOfDesignerViews.Count)

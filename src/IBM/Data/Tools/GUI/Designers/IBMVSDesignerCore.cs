@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 
+using IBM.Data.Tools.db2vcmui.nongui;
+
 namespace IBM.Data.Tools.GUI.Designers
 {
 	/// <summary>
@@ -19,6 +21,8 @@ namespace IBM.Data.Tools.GUI.Designers
 		private string designerTitle = "";
 		private Image toolbarActivateImage = null;
 		private string toolbarActivateToolTip = "";
+		private DB2SQLParserAnalyzer sqlAnalyzer = null;
+		private bool useSections = true;
 
 		public string DesignerTitle
 		{
@@ -36,6 +40,24 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			get { return toolbarActivateToolTip; }
 			set { toolbarActivateToolTip = value; }
+		}
+
+		/// <summary>
+		/// The analyzer of the SQL that the designer's editors hold.
+		/// </summary>
+		public DB2SQLParserAnalyzer SQLAnalyzer
+		{
+			get { return sqlAnalyzer; }
+			set { sqlAnalyzer = value; }
+		}
+
+		/// <summary>
+		/// The designer lays its widgets out as sections.
+		/// </summary>
+		public bool UseSections
+		{
+			get { return useSections; }
+			set { useSections = value; }
 		}
 
 		/// <summary>

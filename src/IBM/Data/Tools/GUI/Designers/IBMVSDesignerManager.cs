@@ -68,7 +68,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			string assemblyPath, className;
 			factory.GetDesignerInfo(out assemblyPath, out className);
 			designer = (IBMVSDesigner)Activator.CreateInstance(Assembly.LoadFrom(assemblyPath).GetType(className, true));
-			designer.Setup(input, userData, DataConnection, connectionXml);
+			designer.Setup(input, userData, DataConnection, connectionXml, IBMVSCodeGenerator.CodeGeneratorMode.Create);
 			openDesigners[Key(factory.FactoryID, key)] = designer;
 			if (ShowDesigner != null)
 				ShowDesigner(designer, caption == null || caption.Length == 0 ? key : caption);

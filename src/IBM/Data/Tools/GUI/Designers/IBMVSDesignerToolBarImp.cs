@@ -3,7 +3,8 @@ using System;
 namespace IBM.Data.Tools.GUI.Designers
 {
 	/// <summary>
-	/// The framework's own toolbar items that a designer shows beside its own, by number.
+	/// The framework's own toolbar items that a designer shows beside its own, by number: show the
+	/// script (0), run it (1), drop the object (2).
 	/// </summary>
 	public class IBMVSDesignerToolBarImp
 	{
@@ -11,6 +12,11 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// The item that shows the designer's script.
 		/// </summary>
 		public static int m_showScript = 0;
+
+		/// <summary>
+		/// The item that drops the designer's object.
+		/// </summary>
+		public static int m_dropScript = 2;
 
 		/// <summary>
 		/// Shows or hides, and enables or disables, one of the framework's items of a designer;

@@ -1,15 +1,22 @@
 using System;
+using System.Collections;
+using System.Windows.Forms;
+
+using IBM.Data.Tools.IBMObjects;
 
 namespace IBM.Data.Tools.GUI.Designers
 {
 	/// <summary>
 	/// One view of a designer: a page of widgets that the designer creates from its view list and
-	/// shows one at a time.
+	/// shows one at a time. The designer fills it from its input object (FromObject) and reads it
+	/// back (ToObject); its text is the text of its editor (GetEditorText, SetEditorText).
 	/// </summary>
 	public class IBMVSDesignerView : IBMVSDesignerCore
 	{
 		private IBMVSDesigner parentDesigner = null;
 		private string f1HelpKeyword = "";
+		// Section captions by the access key (upper case) that moves the focus to them.
+		private Hashtable hotKeys = new Hashtable();
 
 		public IBMVSDesigner ParentDesigner
 		{
@@ -27,7 +34,18 @@ namespace IBM.Data.Tools.GUI.Designers
 		}
 
 		/// <summary>
-		/// Joins the view to its designer, then lets the view set up its widgets.
+		/// The view's text is the text of its editor.
+		/// </summary>
+		public override string Text
+		{
+			get { return GetEditorText(); }
+			set { SetEditorText(value); }
+		}
+
+		#region Initialization
+		/// <summary>
+		/// Joins the view to its designer, then runs its hooks: InitializeWidgets, OnLoadSections,
+		/// NLSize, ApplyAccessibility and SetHelpKeyword.
 		/// </summary>
 		public override void Initialize(IBMVSWidgetManager parent, string dataConnectionXml)
 		{
@@ -35,6 +53,10 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (ParentDesigner == null)
 				ParentDesigner = parent as IBMVSDesigner;
 			InitializeWidgets(parent, dataConnectionXml);
+			OnLoadSections();
+			NLSize();
+			ApplyAccessibility();
+			SetHelpKeyword();
 		}
 
 		/// <summary>
@@ -43,5 +65,123 @@ namespace IBM.Data.Tools.GUI.Designers
 		protected virtual void InitializeWidgets(IBMVSWidgetManager parent, string dataConnectionXml)
 		{
 		}
+
+		/// <summary>
+		/// Hook: fills and arranges the sections once the widgets are set up.
+		/// </summary>
+		protected virtual void OnLoadSections()
+		{
+		}
+
+		/// <summary>
+		/// Hook: loads the view's texts in the user's language.
+		/// </summary>
+		public virtual void NLSize()
+		{
+		}
+
+		/// <summary>
+		/// Hook: accessible names and tab order.
+		/// </summary>
+		public virtual void ApplyAccessibility()
+		{
+		}
+
+		/// <summary>
+		/// Hook: the help keyword of the view.
+		/// </summary>
+		protected virtual void SetHelpKeyword()
+		{
+		}
+
+		/// <summary>
+		/// Hook: the name of the designed object changed.
+		/// </summary>
+		protected virtual void OnDesignerNameChanged(string name)
+		{
+		}
+		#endregion
+
+		#region Object and editor
+		/// <summary>
+		/// Hook: shows an object in the view.
+		/// </summary>
+		public virtual void FromObject(Core obj)
+		{
+		}
+
+		/// <summary>
+		/// Hook: writes what the view shows into an object.
+		/// </summary>
+		public virtual void ToObject(Core obj)
+		{
+		}
+
+		/// <summary>
+		/// Hook: back to the view's first state.
+		/// </summary>
+		public virtual void Reset()
+		{
+		}
+
+		public virtual string GetEditorText()
+		{
+			return base.Text;
+		}
+
+		public virtual void SetEditorText(string value)
+		{
+			base.Text = value;
+		}
+		#endregion
+
+		#region Script events
+		/// <summary>
+		/// Hook: the designer is about to run its script.
+		/// </summary>
+		public virtual void OnExecuteBeforeScript(object sender, IBMVSScriptEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Hook: the designer shows its script.
+		/// </summary>
+		public virtual void OnShowScriptMethod(object sender, IBMVSScriptEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Hook: the designer has run its script.
+		/// </summary>
+		public virtual void AfterExecuteScriptMethod(object sender, IBMVSScriptEventArgs e)
+		{
+		}
+		#endregion
+
+		#region Sections
+		/// <summary>
+		/// Alt and the letter after the "&amp;" of a caption moves the focus to that section's button.
+		/// </summary>
+		public void AssignTheSectionHotKey(string caption, Control sectionButton)
+		{
+			int marker = caption == null ? -1 : caption.IndexOf('&');
+			if (sectionButton != null && marker >= 0 && marker + 1 < caption.Length)
+				hotKeys[Char.ToUpper(caption[marker + 1])] = sectionButton;
+		}
+
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if ((keyData & Keys.Alt) == Keys.Alt)
+			{
+				Control section = hotKeys[(char)(keyData & Keys.KeyCode)] as Control;
+				if (section != null && section.Visible)
+				{
+					section.Focus();
+					return true;
+				}
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+		#endregion
 	}
 }

@@ -172,6 +172,19 @@ namespace IBM.Data.Tools.GUI.Designers
 			LayoutSections();
 		}
 
+		/// <summary>
+		/// Takes a section off the page, with its caption.
+		/// </summary>
+		public void RemoveSection(Control widget)
+		{
+			if (!sections.Contains(widget))
+				return;
+			sections.Remove(widget);
+			widget.Visible = false;
+			((IBMVSWidgetManager)widget).CollapseExpandButton.Visible = false;
+			LayoutSections();
+		}
+
 		private bool IsExpanded(Control widget)
 		{
 			return expanded[widget] == null || (bool)expanded[widget];

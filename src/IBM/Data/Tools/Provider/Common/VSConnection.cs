@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 using System.Text;
+using System.Xml;
 
 using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
@@ -24,11 +25,14 @@ namespace IBM.Data.Tools.Provider.Common
 		private DataConn dataConn;
 		private DB2Connection connection;
 		private VSDbCommandInstOption commandInstOption = VSDbCommandInstOption.Execute;
+		private ListOfFeatures features;
+		private VSView viewsFolderProvider = new VSView();
 
 		public VSConnection(DataConn dataConn, string connectionString)
 		{
 			this.dataConn = dataConn;
 			connection = new DB2Connection(connectionString);
+			features = new ListOfFeatures(DbPlatformName);
 		}
 
 		#region Properties
@@ -50,12 +54,79 @@ namespace IBM.Data.Tools.Provider.Common
 			}
 		}
 
+		/// <summary>
+		/// The platform of the server: the database stand-in is DB2 for Linux, UNIX and Windows.
+		/// </summary>
+		public string DbPlatformName
+		{
+			get { return "UW"; }
+		}
+
+		public string ServerVersion
+		{
+			get { return DbConnectionInst.ServerVersion; }
+		}
+
+		public ListOfFeatures ListOfFeatures
+		{
+			get { return features; }
+		}
+
+		/// <summary>
+		/// The schema that unqualified names of the connection's statements are in.
+		/// </summary>
+		public string CurrentSchema
+		{
+			get
+			{
+				DbCommand command = DbConnectionInst.CreateCommand();
+				command.CommandText = "SELECT CURRENT_SCHEMA FROM SYSIBM.SYSDUMMY1";
+				return (string)command.ExecuteScalar();
+			}
+		}
+
+		/// <summary>
+		/// The DDL generator of views.
+		/// </summary>
+		public VSView ViewsFolderProvider
+		{
+			get { return viewsFolderProvider; }
+		}
+
 		public VSDbCommandInstOption vsDbCommandInstOption
 		{
 			get { return commandInstOption; }
 			set { commandInstOption = value; }
 		}
 		#endregion
+
+		/// <summary>
+		/// The connection described for the designers' editors: database, server, user, platform
+		/// and current schema.
+		/// </summary>
+		public string GetXml()
+		{
+			DB2Connection open = (DB2Connection)DbConnectionInst;
+			XmlDocument document = new XmlDocument();
+			XmlElement root = document.CreateElement("CONNECTION");
+			document.AppendChild(root);
+			string[,] values = { { "DATABASE", open.Database }, { "SERVER", open.DataSource }, { "PLATFORM", DbPlatformName },
+				{ "VERSION", open.ServerVersion }, { "SCHEMA", CurrentSchema } };
+			for (int i = 0; i < values.GetLength(0); i++)
+				root.AppendChild(document.CreateElement(values[i, 0])).InnerText = values[i, 1];
+			return document.OuterXml;
+		}
+
+		/// <summary>
+		/// A command for a statement on this connection.
+		/// </summary>
+		public VSCommand CreateCommand(string statement, CommandType type)
+		{
+			DbCommand command = DbConnectionInst.CreateCommand();
+			command.CommandText = statement;
+			command.CommandType = type;
+			return new VSCommand(command);
+		}
 
 		#region Scripts
 		/// <summary>

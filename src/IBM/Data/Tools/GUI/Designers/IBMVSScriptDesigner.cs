@@ -1,0 +1,246 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Utilities.Common;
+
+namespace IBM.Data.Tools.GUI.Designers
+{
+	/// <summary>
+	/// A designer that deploys its object with a script: CREATE (Create mode) or ALTER (Alter mode)
+	/// with the COMMENT and GRANT statements, or DROP. The framework's own toolbar items show the
+	/// script, run it, and drop the object of an Alter-mode designer; the script events tell the
+	/// designer and its views about each step.
+	/// </summary>
+	public class IBMVSScriptDesigner : IBMVSDesigner
+	{
+		public delegate void ScriptEventHandler(object sender, IBMVSScriptEventArgs e);
+
+		public event ScriptEventHandler OnExecuteBeforeScriptHandler;
+		public event ScriptEventHandler OnSuccessfulScriptExecutionHandler;
+		public event ScriptEventHandler OnShowScriptHandler;
+		public event ScriptEventHandler OnExecuteAfterScriptHandler;
+
+		// The user agreed once to let this designer change objects on the server.
+		private bool executeConfirmed = false;
+
+		public IBMVSScriptDesigner()
+		{
+			// In the order of IBMVSDesignerToolBarImp's item numbers.
+			AddBuiltInItem("TOOLBAR_SHOW_SCRIPT_CMD", new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(ShowScript_Click));
+			AddBuiltInItem("TOOLBAR_EXECUTE_SCRIPT_CMD", new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(ExecuteScript_Click));
+			AddBuiltInItem("TOOLBAR_DROP_CMD", new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(Drop_Click));
+		}
+
+		private void AddBuiltInItem(string label, IBMVSDesignerToolBarItem.ToolBarClickEventHandler click)
+		{
+			IBMVSDesignerToolBarItem item = new IBMVSDesignerToolBarItem();
+			item.ToolBarItemLabel = CNLS.loadString(label);
+			item.ToolBarItemToolTip = CNLS.loadString(label);
+			item.OnToolBarItemClick += click;
+			BuiltInToolBarItems.Add(item);
+		}
+
+		#region Hooks
+		protected virtual string GenerateCreateStatement()
+		{
+			return "";
+		}
+
+		protected virtual string GenerateAlterStatement()
+		{
+			return "";
+		}
+
+		protected virtual string GenerateDropStatement()
+		{
+			return "";
+		}
+
+		protected virtual string GenerateGrantStatement()
+		{
+			return "";
+		}
+
+		protected virtual string GenerateCommentStatement()
+		{
+			return "";
+		}
+
+		/// <summary>
+		/// The views show the input object once they exist.
+		/// </summary>
+		protected override void XMLParsing()
+		{
+			foreach (IBMVSDesignerView view in ListOfDesignerViews)
+				view.FromObject(InputObject);
+			IBMVSDesignerToolBarImp.enableTooBarItem(Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter,
+				Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter, IBMVSDesignerToolBarImp.m_dropScript, this);
+		}
+		#endregion
+
+		#region Script
+		/// <summary>
+		/// The deploying script of the mode: the CREATE or ALTER statement, then the COMMENT and
+		/// GRANT statements, each ended by ";" on a line of its own.
+		/// </summary>
+		public string GetScript()
+		{
+			ReSetTheObject();
+			string main = Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter ? GenerateAlterStatement() : GenerateCreateStatement();
+			return JoinStatements(new string[] { main, GenerateCommentStatement(), GenerateGrantStatement() });
+		}
+
+		private static string JoinStatements(string[] statements)
+		{
+			StringBuilder script = new StringBuilder();
+			foreach (string statement in statements)
+			{
+				string text = statement == null ? "" : statement.Trim();
+				if (text.EndsWith(";"))
+					text = text.Substring(0, text.Length - 1).Trim();
+				if (text.Length > 0)
+					script.Append(text).Append("\n;\n");
+			}
+			return script.ToString();
+		}
+
+		private void RaiseScriptEvent(ScriptEventHandler designerEvent, IBMVSScriptEventArgs args)
+		{
+			if (designerEvent != null)
+				designerEvent(this, args);
+		}
+
+		/// <summary>
+		/// Runs the script of the mode on the designer's connection in one transaction. With
+		/// confirm, the user is asked first (once for the designer). After a successful CREATE the
+		/// designer goes on in Alter mode on the object as it now is. Cancel is set when nothing ran
+		/// or the script failed.
+		/// </summary>
+		public virtual IBMVSScriptEventArgs ExecuteScript(bool confirm)
+		{
+			IBMVSScriptEventArgs args = new IBMVSScriptEventArgs(this);
+			RaiseScriptEvent(OnExecuteBeforeScriptHandler, args);
+			foreach (IBMVSDesignerView view in ListOfDesignerViews)
+				view.OnExecuteBeforeScript(this, args);
+			string script = GetScript();
+			args.Cancel = !RunScript(script, confirm);
+			if (!args.Cancel)
+			{
+				RaiseScriptEvent(OnSuccessfulScriptExecutionHandler, args);
+				foreach (IBMVSDesignerView view in ListOfDesignerViews)
+					view.AfterExecuteScriptMethod(this, args);
+				Mode = IBMVSCodeGenerator.CodeGeneratorMode.Alter;
+				AcceptInputObject();
+				IBMVSDesignerToolBarImp.enableTooBarItem(true, true, IBMVSDesignerToolBarImp.m_dropScript, this);
+			}
+			RaiseScriptEvent(OnExecuteAfterScriptHandler, args);
+			return args;
+		}
+
+		/// <summary>
+		/// Runs a script, after asking the user where confirm is set; false when it did not run or
+		/// failed. The script and the outcome go to the output pane.
+		/// </summary>
+		private bool RunScript(string script, bool confirm)
+		{
+			if (script.Trim().Length == 0)
+			{
+				WriteOutput(CNLS.loadString("DES_NO_SCRIPT"));
+				return false;
+			}
+			if (confirm && !executeConfirmed)
+			{
+				string question = CNLS.loadString("DES_ASK_IF_OK_TO_EXECUTE_SCRIPT_LINE1") + "\n" + CNLS.loadString("DES_ASK_IF_OK_TO_EXECUTE_SCRIPT_LINE2") + "\n" +
+					CNLS.loadString("DES_ASK_IF_OK_TO_EXECUTE_SCRIPT_LINE3") + "\n\n" + CNLS.loadString("DES_ASK_IF_OK_TO_EXECUTE_SCRIPT_LINE4");
+				if (MessageBox.Show(question, CNLS.loadString("DES_EXECUTE_SCRPT_TITLE"), MessageBoxButtons.YesNo) != DialogResult.Yes)
+					return false;
+				executeConfirmed = true;
+			}
+			WriteOutput(script);
+			string error;
+			getDataConnectionFromHierarchy().VsConnInst.ExecuteScript(script, VSTransactionOption.TransactionOnIfSuccess, out error);
+			if (error.Length > 0)
+			{
+				MessageBox.Show(CNLS.loadString("ScriptDesignerExecError"), CNLS.loadString("DES_EXECUTE_SCRPT_TITLE"));
+				return false;
+			}
+			WriteOutput(CNLS.loadString("MSG_COMMAND_SUCCESS"));
+			return true;
+		}
+
+		/// <summary>
+		/// The default script action: the script runs, after the user agrees.
+		/// </summary>
+		public virtual IBMVSScriptEventArgs ExecuteDefaultScript()
+		{
+			return ExecuteScript(true);
+		}
+
+		/// <summary>
+		/// The IDE's File Save on the designer's document.
+		/// </summary>
+		public virtual IBMVSScriptEventArgs FileSaveMenuAction()
+		{
+			return FileSaveMenuActionCallBack(true);
+		}
+
+		public virtual IBMVSScriptEventArgs FileSaveMenuActionCallBack(bool file)
+		{
+			return ExecuteScript(file);
+		}
+		#endregion
+
+		#region Built-in toolbar items
+		private void ShowScript_Click(object sender, EventArgs e)
+		{
+			IBMVSScriptEventArgs args = new IBMVSScriptEventArgs(this);
+			RaiseScriptEvent(OnShowScriptHandler, args);
+			foreach (IBMVSDesignerView view in ListOfDesignerViews)
+				view.OnShowScriptMethod(this, args);
+			ShowText(CNLS.loadString("TOOLBAR_SHOW_SCRIPT_CMD"), GetScript());
+		}
+
+		private void ExecuteScript_Click(object sender, EventArgs e)
+		{
+			ExecuteScript(true);
+		}
+
+		/// <summary>
+		/// Drops the designer's object, after the user agrees, and closes the designer.
+		/// </summary>
+		private void Drop_Click(object sender, EventArgs e)
+		{
+			ReSetTheObject();
+			string script = JoinStatements(new string[] { GenerateDropStatement() });
+			if (MessageBox.Show(script, CNLS.loadString("TOOLBAR_DROP_CMD"), MessageBoxButtons.YesNo) != DialogResult.Yes)
+				return;
+			if (RunScript(script, false))
+				Close();
+		}
+
+		private void ShowText(string title, string text)
+		{
+			using (Form window = new Form())
+			{
+				TextBox box = new TextBox();
+				box.Multiline = true;
+				box.ReadOnly = true;
+				box.ScrollBars = ScrollBars.Both;
+				box.WordWrap = false;
+				box.Font = new Font(FontFamily.GenericMonospace, 10f);
+				box.Dock = DockStyle.Fill;
+				box.Text = text.Replace("\n", Environment.NewLine);
+				window.Text = title;
+				window.Size = new Size(640, 400);
+				window.Controls.Add(box);
+				window.ShowDialog(this);
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Text.RegularExpressions;
+
+using IBM.Data.DB2;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+	/// <summary>
+	/// A view of the database: its name, schema, comment, query and check option ("None",
+	/// "Cascaded" or "Local"). An existing view is read from the catalog by Refresh.
+	/// </summary>
+	public class ViewObject : SchemaObject2
+	{
+		private string comment = "";
+		private string sqlBody = "";
+		private string checkOption = "None";
+
+		public string Comment
+		{
+			get { return comment; }
+			set { comment = value; }
+		}
+
+		/// <summary>
+		/// The schema the view is made in (the same as Schema).
+		/// </summary>
+		public string InvokeSchema
+		{
+			get { return Schema; }
+			set { Schema = value; }
+		}
+
+		/// <summary>
+		/// The query of the view.
+		/// </summary>
+		public string SQLBody
+		{
+			get { return sqlBody; }
+			set { sqlBody = value; }
+		}
+
+		/// <summary>
+		/// The query of the view (the same as SQLBody).
+		/// </summary>
+		public string TextCode
+		{
+			get { return SQLBody; }
+			set { SQLBody = value; }
+		}
+
+		public string CheckOption
+		{
+			get { return checkOption; }
+			set { checkOption = value; }
+		}
+
+		/// <summary>
+		/// The check option (the same as CheckOption).
+		/// </summary>
+		public string View
+		{
+			get { return CheckOption; }
+			set { CheckOption = value; }
+		}
+
+		/// <summary>
+		/// Whether the view differs from the original one: changed[0] tells whether its
+		/// definition (name, schema, query, check option) changed, changed[1] its comment.
+		/// </summary>
+		public bool IsViewObjectChanged(Core original, bool[] changed)
+		{
+			ViewObject before = (ViewObject)original;
+			changed[0] = !SameDefinition(before);
+			changed[1] = (before.Comment ?? "") != (Comment ?? "");
+			return changed[0] || changed[1];
+		}
+
+		/// <summary>
+		/// Whether the view is defined as another one is: the same name, schema, query (but for
+		/// the white space around it) and check option.
+		/// </summary>
+		public bool SameDefinition(ViewObject other)
+		{
+			return other.Name == Name && other.Schema == Schema && (other.SQLBody ?? "").Trim() == (SQLBody ?? "").Trim()
+				&& String.Compare(other.CheckOption, CheckOption, true) == 0;
+		}
+
+		/// <summary>
+		/// Reads the view's definition and comment from the catalog (SYSCAT.VIEWS, SYSCAT.TABLES).
+		/// </summary>
+		public void Refresh()
+		{
+			DbCommand command = Connection.VsConnInst.DbConnectionInst.CreateCommand();
+			command.CommandText = "SELECT V.TEXT, V.VIEWCHECK, T.REMARKS FROM SYSCAT.VIEWS V JOIN SYSCAT.TABLES T " +
+				"ON T.TABSCHEMA = V.VIEWSCHEMA AND T.TABNAME = V.VIEWNAME WHERE V.VIEWSCHEMA = ? AND V.VIEWNAME = ?";
+			command.Parameters.Add(new DB2Parameter("schema", DB2Type.VarChar) { Value = Schema });
+			command.Parameters.Add(new DB2Parameter("name", DB2Type.VarChar) { Value = Name });
+			using (DbDataReader reader = command.ExecuteReader())
+			{
+				if (!reader.Read())
+					throw new ArgumentException("No view " + Schema + "." + Name);
+				SQLBody = Regex.Replace(reader.GetString(0), @"^\s*CREATE\s+(OR\s+REPLACE\s+)?VIEW\s+.+?\s+AS\s+", "",
+					RegexOptions.IgnoreCase | RegexOptions.Singleline).Trim();
+				string check = reader.GetString(1);
+				CheckOption = check == "C" ? "Cascaded" : check == "L" ? "Local" : "None";
+				Comment = reader.IsDBNull(2) ? "" : reader.GetString(2);
+			}
+		}
+	}
+}

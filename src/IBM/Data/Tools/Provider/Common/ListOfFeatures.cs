@@ -1,0 +1,31 @@
+using System.Collections;
+
+namespace IBM.Data.Tools.Provider.Common
+{
+	/// <summary>
+	/// The features of a connection's server. A DB2 for Linux, UNIX and Windows server ("UW")
+	/// offers all but those of other platforms (ShowViews is Informix's).
+	/// </summary>
+	public class ListOfFeatures
+	{
+		private Hashtable features = new Hashtable();
+
+		public ListOfFeatures(string platform)
+		{
+			foreach (ProviderFeature feature in System.Enum.GetValues(typeof(ProviderFeature)))
+				features[feature] = SupportEnum.Supported;
+			if (platform == "UW")
+				features[ProviderFeature.ShowViews] = SupportEnum.NotSupported;
+		}
+
+		public bool IsFeatureSupported(ProviderFeature feature)
+		{
+			return (SupportEnum)features[feature] == SupportEnum.Supported;
+		}
+
+		public void SetFeature(ProviderFeature feature, SupportEnum support)
+		{
+			features[feature] = support;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace IBM.Data.Tools.Provider.Common
+{
+	public enum SupportEnum
+	{
+		Supported,
+		NotSupported
+	}
+}

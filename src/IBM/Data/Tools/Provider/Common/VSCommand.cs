@@ -1,0 +1,72 @@
+using System;
+using System.Data;
+using System.Data.Common;
+
+namespace IBM.Data.Tools.Provider.Common
+{
+	/// <summary>
+	/// A statement on a connection of the provider.
+	/// </summary>
+	public class VSCommand
+	{
+		private DbCommand command;
+
+		public VSCommand(DbCommand command)
+		{
+			this.command = command;
+		}
+
+		/// <summary>
+		/// The provider's own command, for what the designers do with it directly (Prepare).
+		/// </summary>
+		public DbCommand DbCommandInst
+		{
+			get { return command; }
+		}
+
+		/// <summary>
+		/// Runs the statement; a server error comes as a VSCommandException.
+		/// </summary>
+		public void ExecuteCommand()
+		{
+			try
+			{
+				command.ExecuteNonQuery();
+			}
+			catch (DbException e)
+			{
+				throw new VSCommandException(e.Message, e);
+			}
+		}
+
+		/// <summary>
+		/// The rows of the statement, run in a transaction that the option ends: Rollback leaves the
+		/// database as it was, any other option commits.
+		/// </summary>
+		public DataTable GetDataTable(VSTransactionOption option)
+		{
+			DbTransaction transaction = command.Connection.BeginTransaction();
+			command.Transaction = transaction;
+			try
+			{
+				DataTable table = new DataTable();
+				using (DbDataReader reader = command.ExecuteReader())
+					table.Load(reader);
+				if (option == VSTransactionOption.Rollback)
+					transaction.Rollback();
+				else
+					transaction.Commit();
+				return table;
+			}
+			catch (DbException e)
+			{
+				transaction.Rollback();
+				throw new VSCommandException(e.Message, e);
+			}
+			finally
+			{
+				command.Transaction = null;
+			}
+		}
+	}
+}
