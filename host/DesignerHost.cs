@@ -27,9 +27,15 @@ namespace DesignerHost
 			output.Dock = DockStyle.Bottom;
 			output.Height = 140;
 			documents.Dock = DockStyle.Fill;
+			MenuStrip menu = new MenuStrip();
+			ToolStripMenuItem file = new ToolStripMenuItem("&File");
+			file.DropDownItems.Add(new ToolStripMenuItem("&Save", null, Save_Click, Keys.Control | Keys.S));
+			menu.Items.Add(file);
 			Controls.Add(documents);
 			Controls.Add(new Splitter { Dock = DockStyle.Bottom });
 			Controls.Add(output);
+			Controls.Add(menu);
+			MainMenuStrip = menu;
 			VSServiceProvider.OutputManagerInst.MessageAdded += WriteOutput;
 			IBMVSDesignerManager.ShowDesigner = ShowDesigner;
 		}
@@ -49,6 +55,19 @@ namespace DesignerHost
 			documents.SelectedTab = page;
 		}
 
+		/// <summary>
+		/// File Save: the active designer deploys its object.
+		/// </summary>
+		private void Save_Click(object sender, EventArgs e)
+		{
+			if (documents.SelectedTab != null && documents.SelectedTab.Controls.Count > 0)
+			{
+				IBMVSScriptDesigner designer = documents.SelectedTab.Controls[0] as IBMVSScriptDesigner;
+				if (designer != null)
+					designer.FileSaveMenuAction();
+			}
+		}
+
 		[STAThread]
 		public static int Main(string[] args)
 		{
@@ -61,7 +80,7 @@ namespace DesignerHost
 			IBMVSDesignerManager.DataConnection = new DataConn("SAMPLE", ConfigurationManager.ConnectionStrings["SAMPLE"].ConnectionString);
 			DesignerHost host = new DesignerHost();
 			host.Load += (sender, e) =>
-				IBMVSDesignerManager.LaunchDesigner(args[0], args.Length > 1 ? args[1] : "", null, "", null, "");
+				IBMVSDesignerManager.OpenDesigner(args[0], args.Length > 1 ? args[1] : "");
 			Application.Run(host);
 			return 0;
 		}

@@ -21,3 +21,17 @@ namespace IBM.Data.Tools.GUI.Overview { }
 namespace IBM.Data.Tools.VSDgnrIntegration { }
 namespace IBM.Data.Tools.Editors { }
 namespace IBM.Data.Tools.Misc { }
+namespace IBM.Data.Tools.db2vcnui.gui.dbobj.objects { }
+namespace IBM.Data.Tools.Designers { }
+namespace IBM.Data.Tools.GUI.Explorer { }
+namespace IBM.Data.Tools.SQLRefactoring { }
+namespace IBMVSDesgnr { }
+namespace Microsoft.VisualStudio.Data { }
+namespace Microsoft.VisualStudio.Data.Services { }
+namespace IBM.Data.Tools.Design.Widget { }
+namespace IBM.Data.Tools.Utilities.Editors.Properties { }
+namespace IBM.Data.Tools.DesignerUtilities { }
+namespace IBM.Data.Tools.db2vcnui.frontend { }
+namespace IBM.Data.Tools.db2vcnui.backend { }
+namespace IBM.Data.Tools.db2vcnui.utilities { }
+namespace IBM.Data.Tools.GUI.Designers.Triggers { } // TEMP

@@ -29,6 +29,8 @@ namespace C1.Win.C1FlexGrid
 		private int editRow = -1;
 		private int editCol = -1;
 		private object editValue = null;
+		// Edits the cells of columns whose ComboList is a list of choices.
+		private ComboEditor comboEditor;
 
 		#region Events
 		/// <summary>
@@ -47,6 +49,21 @@ namespace C1.Win.C1FlexGrid
 		/// back the value it had.
 		/// </summary>
 		public event ValidateEditEventHandler ValidateEdit;
+
+		/// <summary>
+		/// Raised before a cell that may be edited goes into edit; Cancel keeps it out of edit.
+		/// </summary>
+		public event RowColEventHandler BeforeEdit;
+
+		/// <summary>
+		/// Raised when the list of a combo cell (its column's ComboList holds "|") drops down.
+		/// </summary>
+		public event RowColEventHandler ComboDropDown;
+
+		/// <summary>
+		/// Raised when the list of a combo cell closes, after the value picked is in the cell.
+		/// </summary>
+		public event RowColEventHandler ComboCloseUp;
 		#endregion
 
 		#region Constructor
@@ -74,6 +91,7 @@ namespace C1.Win.C1FlexGrid
 			view.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(View_DataBindingComplete);
 			rows = new RowCollection(this);
 			cols = new ColumnCollection(this);
+			comboEditor = new ComboEditor(this);
 			Controls.Add(view);
 		}
 		#endregion
@@ -103,6 +121,7 @@ namespace C1.Win.C1FlexGrid
 			get { return dataSource; }
 			set
 			{
+				comboEditor.Cancel();
 				dataSource = value;
 				rows.Reset();
 				cols.Reset();
@@ -293,6 +312,16 @@ namespace C1.Win.C1FlexGrid
 		{
 			view.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
 		}
+
+		/// <summary>
+		/// Sizes one column (grid numbering) to its contents; a fixed or missing column is left alone.
+		/// </summary>
+		public void AutoSizeCol(int col)
+		{
+			int c = col - cols.Fixed;
+			if (c >= 0 && c < view.Columns.Count)
+				view.AutoResizeColumn(c, DataGridViewAutoSizeColumnMode.AllCells);
+		}
 		#endregion
 
 		#region Event raisers
@@ -312,6 +341,24 @@ namespace C1.Win.C1FlexGrid
 		{
 			if (ValidateEdit != null)
 				ValidateEdit(this, e);
+		}
+
+		protected virtual void OnBeforeEdit(RowColEventArgs e)
+		{
+			if (BeforeEdit != null)
+				BeforeEdit(this, e);
+		}
+
+		internal void OnComboDropDown(RowColEventArgs e)
+		{
+			if (ComboDropDown != null)
+				ComboDropDown(this, e);
+		}
+
+		internal void OnComboCloseUp(RowColEventArgs e)
+		{
+			if (ComboCloseUp != null)
+				ComboCloseUp(this, e);
 		}
 
 		protected override void OnGotFocus(EventArgs e)
@@ -344,6 +391,20 @@ namespace C1.Win.C1FlexGrid
 			if (!IsEditable(row, col) || (column != null && column.ComboList == EllipsisButton))
 			{
 				e.Cancel = true;
+				return;
+			}
+			RowColEventArgs before = new RowColEventArgs(row, col);
+			OnBeforeEdit(before);
+			if (before.Cancel)
+			{
+				e.Cancel = true;
+				return;
+			}
+			if (column != null && ComboEditor.IsChoiceList(column.ComboList))
+			{
+				// The choices are picked in a combo box over the cell instead of its text editor.
+				e.Cancel = true;
+				comboEditor.Show(row, col, column.ComboList, GetCellRect(row, col, true), view[e.ColumnIndex, e.RowIndex].Value);
 				return;
 			}
 			editRow = e.RowIndex;
@@ -429,9 +490,25 @@ namespace C1.Win.C1FlexGrid
 		#endregion
 
 		#region Helpers
+		/// <summary>
+		/// Writes a value picked in the combo editor to a cell, as an edit: ValidateEdit may refuse it.
+		/// </summary>
+		internal void SetEditedValue(int row, int col, object value)
+		{
+			object before = this[row, col];
+			if (object.Equals(before, value) || (value is string && before != null && before.ToString() == (string)value))
+				return;
+			this[row, col] = value;
+			ValidateEditEventArgs args = new ValidateEditEventArgs(row, col);
+			OnValidateEdit(args);
+			if (args.Cancel)
+				this[row, col] = before;
+		}
+
 		private void MoveCursor(int row, int col)
 		{
-			if (row == -1 || col == -1)
+			// FlexGrid's unbound grid has empty cells to move to; the stand-in's has none.
+			if (row == -1 || col == -1 || view.RowCount == 0 || view.ColumnCount == 0)
 			{
 				view.CurrentCell = null;
 				return;

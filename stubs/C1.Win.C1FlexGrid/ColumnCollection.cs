@@ -54,10 +54,22 @@ namespace C1.Win.C1FlexGrid
 				RowCol col = (RowCol)items[index];
 				if (col == null)
 				{
-					col = new RowCol(grid);
+					col = new RowCol(grid, index, true);
 					items[index] = col;
 				}
 				return col;
+			}
+		}
+
+		/// <summary>
+		/// The column whose name (its data column's name) this is, or null.
+		/// </summary>
+		public RowCol this[string name]
+		{
+			get
+			{
+				int index = grid.View.Columns.Contains(name) ? grid.View.Columns[name].Index : -1;
+				return index < 0 ? null : this[index + fixedCount];
 			}
 		}
 

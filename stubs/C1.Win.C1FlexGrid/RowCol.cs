@@ -8,12 +8,48 @@ namespace C1.Win.C1FlexGrid
 	public class RowCol
 	{
 		private C1FlexGrid grid;
+		private int index;
+		private bool isColumn;
 		private bool allowEditing = true;
 		private string comboList = "";
 
-		internal RowCol(C1FlexGrid grid)
+		internal RowCol(C1FlexGrid grid, int index, bool isColumn)
 		{
 			this.grid = grid;
+			this.index = index;
+			this.isColumn = isColumn;
+		}
+
+		/// <summary>
+		/// The grid index of the row or column (fixed ones included).
+		/// </summary>
+		public int Index
+		{
+			get { return index; }
+		}
+
+		/// <summary>
+		/// Whether the row or column is shown; the fixed ones follow Rows.Fixed and Cols.Fixed.
+		/// </summary>
+		public bool Visible
+		{
+			get
+			{
+				int offset = index - (isColumn ? grid.Cols.Fixed : grid.Rows.Fixed);
+				if (offset < 0)
+					return true;
+				return isColumn ? grid.View.Columns[offset].Visible : grid.View.Rows[offset].Visible;
+			}
+			set
+			{
+				int offset = index - (isColumn ? grid.Cols.Fixed : grid.Rows.Fixed);
+				if (offset < 0)
+					return;
+				if (isColumn)
+					grid.View.Columns[offset].Visible = value;
+				else
+					grid.View.Rows[offset].Visible = value;
+			}
 		}
 
 		/// <summary>

@@ -10,6 +10,7 @@ namespace C1.Win.C1FlexGrid
 	{
 		private int row;
 		private int col;
+		private bool cancel = false;
 
 		public RowColEventArgs(int row, int col)
 		{
@@ -31,6 +32,15 @@ namespace C1.Win.C1FlexGrid
 		public int Col
 		{
 			get { return col; }
+		}
+
+		/// <summary>
+		/// Set by a handler of an event that asks first (BeforeEdit, ValidateEdit) to refuse it.
+		/// </summary>
+		public bool Cancel
+		{
+			get { return cancel; }
+			set { cancel = value; }
 		}
 	}
 }

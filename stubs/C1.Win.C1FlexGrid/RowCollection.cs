@@ -20,12 +20,17 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		/// <summary>
-		/// The number of rows, the header row included. It can be set only while no data is bound.
+		/// The number of rows, the header row included. It can be changed only while no data is
+		/// bound.
 		/// </summary>
 		public int Count
 		{
 			get { return grid.View.Rows.Count + fixedCount; }
-			set { grid.View.RowCount = Math.Max(0, value - fixedCount); }
+			set
+			{
+				if (value != Count)
+					grid.View.RowCount = Math.Max(0, value - fixedCount);
+			}
 		}
 
 		/// <summary>
@@ -55,7 +60,7 @@ namespace C1.Win.C1FlexGrid
 				RowCol row = (RowCol)items[index];
 				if (row == null)
 				{
-					row = new RowCol(grid);
+					row = new RowCol(grid, index, false);
 					items[index] = row;
 				}
 				return row;

@@ -7,19 +7,8 @@ namespace C1.Win.C1FlexGrid
 	/// </summary>
 	public class ValidateEditEventArgs : RowColEventArgs
 	{
-		private bool cancel = false;
-
 		public ValidateEditEventArgs(int row, int col) : base(row, col)
 		{
-		}
-
-		/// <summary>
-		/// Rejects the edit when set.
-		/// </summary>
-		public bool Cancel
-		{
-			get { return cancel; }
-			set { cancel = value; }
 		}
 	}
 }

@@ -93,8 +93,24 @@ namespace IBM.Data.DB2
 		{
 		}
 
+		/// <summary>
+		/// Has the server compile the statement, as DB2 does; a statement that does not compile
+		/// throws its error.
+		/// </summary>
 		public override void Prepare()
 		{
+			try
+			{
+				using (NpgsqlCommand cmd = Build())
+				{
+					cmd.Prepare();
+					cmd.Unprepare();
+				}
+			}
+			catch (NpgsqlException e)
+			{
+				throw DB2Exception.Wrap(e);
+			}
 		}
 
 		protected override DbParameter CreateDbParameter()

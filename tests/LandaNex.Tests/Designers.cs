@@ -24,7 +24,7 @@ namespace LandaNex.Tests
 		/// <summary>
 		/// Launches a designer through the manager, shown in a window of its own as the start shows it.
 		/// </summary>
-		public static IBMVSDesigner Launch(string factory, string key)
+		public static IBMVSDesigner Launch(string factory, string objectName)
 		{
 			Connection();
 			IBMVSDesignerManager.ShowDesigner = (designer, caption) =>
@@ -35,7 +35,7 @@ namespace LandaNex.Tests
 				window.ControlRemoved += (sender, e) => window.Close();
 				window.Show();
 			};
-			return IBMVSDesignerManager.LaunchDesigner(factory, key, null, "", null, "");
+			return IBMVSDesignerManager.OpenDesigner(factory, objectName);
 		}
 
 		/// <summary>
@@ -51,7 +51,7 @@ namespace LandaNex.Tests
 
 		/// <summary>
 		/// Clicks the designer's toolbar button of that label. Message boxes that the click opens
-		/// are closed, and their texts returned with the output pane's lines.
+		/// are answered Yes (or closed), and their texts returned with the output pane's lines.
 		/// </summary>
 		public static string Click(IBMVSDesigner designer, string label)
 		{
@@ -66,7 +66,11 @@ namespace LandaNex.Tests
 					if (form.Modal)
 					{
 						seen += form.Text + ": " + AllText(form) + "\n";
-						form.Close();
+						Button yes = Find(form, "Yes");
+						if (yes != null)
+							yes.PerformClick();
+						else
+							form.Close();
 						break;
 					}
 				}
@@ -90,6 +94,22 @@ namespace LandaNex.Tests
 				closer.Stop();
 				VSServiceProvider.OutputManagerInst.MessageAdded -= toOutput;
 			}
+		}
+
+		/// <summary>
+		/// The button of a window whose caption, without its access key, is that text.
+		/// </summary>
+		private static Button Find(Control control, string caption)
+		{
+			foreach (Control child in control.Controls)
+			{
+				if (child is Button && child.Text.Replace("&", "") == caption)
+					return (Button)child;
+				Button found = Find(child, caption);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		private static string AllText(Control control)

@@ -30,5 +30,31 @@ namespace IBM.Data.Tools.IBMObjects
 		{
 			return MemberwiseClone();
 		}
+
+		/// <summary>
+		/// Whether a sorted list holds the item, or an object (or name) of the same name as the
+		/// item's: key is the key of the first that matches (its place when the key is no
+		/// number), or -1.
+		/// </summary>
+		public static bool ContainsMatch(System.Collections.SortedList list, object item, out int key)
+		{
+			key = -1;
+			if (list == null || item == null)
+				return false;
+			Core itemObject = item as Core;
+			string name = itemObject != null ? itemObject.Name : item.ToString();
+			for (int i = 0; i < list.Count; i++)
+			{
+				object value = list.GetByIndex(i);
+				Core valueObject = value as Core;
+				if (value == item || (value != null && (valueObject != null ? valueObject.Name : value.ToString()) == name))
+				{
+					object found = list.GetKey(i);
+					key = found is int ? (int)found : i;
+					return true;
+				}
+			}
+			return false;
+		}
 	}
 }

@@ -1,9 +1,14 @@
+using System.Collections;
+using System.Collections.Generic;
+
+using IBM.Data.Tools.Provider.Common;
+
 namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
 	/// An object of the database that lives in a schema, under a data connection.
 	/// </summary>
-	public class SchemaObject2 : Core
+	public class SchemaObject2 : Core, IServerCore
 	{
 		private string schema = "";
 
@@ -19,6 +24,132 @@ namespace IBM.Data.Tools.IBMObjects
 		protected DataConn Connection
 		{
 			get { return Parent as DataConn; }
+		}
+
+		#region Privileges
+		/// <summary>
+		/// What is to happen to a part of an object or one of its grantees.
+		/// </summary>
+		public enum ACTION_FLAG
+		{
+			DELETED,
+			// A part of a table or view (a trigger): as it is on the server (NOP), to be made
+			// (ADD), dropped (REMOVE), or dropped and made again (ALTER).
+			NOP, ADD, REMOVE, ALTER,
+			// A key of a table: as it is on the server, to be added, to be dropped.
+			ACTION_NONE, ACTION_ADD, ACTION_DELETE
+		}
+
+		// The grantees' privileges on the object (PrivilegeItem); null until read or set.
+		private List<IPrivilege> privileges = null;
+		// The names of the roles of the designer's roles section.
+		private ArrayList roles = new ArrayList();
+
+		public string SchemaName()
+		{
+			return Schema;
+		}
+
+		/// <summary>
+		/// The provider of the GRANT and REVOKE statements of this kind of object: that of tables
+		/// and views unless a kind says otherwise.
+		/// </summary>
+		protected virtual VSPrivilege PrivilegeProvider
+		{
+			get { return Connection == null ? null : Connection.VsConnInst.PrivilegeTableObjectProvider; }
+		}
+
+		/// <summary>
+		/// The privileges that can be held on the object (VSDBPrivilege).
+		/// </summary>
+		public ArrayList AvailablePrivileges()
+		{
+			return PrivilegeProvider == null ? new ArrayList() : PrivilegeProvider.AvailablePrivileges(this);
+		}
+
+		/// <summary>
+		/// The grantees' privileges on the object; read from the catalog the first time they are
+		/// asked for (none for an object that is not on the server yet).
+		/// </summary>
+		public List<IPrivilege> Privileges()
+		{
+			if (privileges == null)
+				RefreshAuthorizations();
+			return privileges;
+		}
+
+		public void Privileges(List<IPrivilege> list)
+		{
+			privileges = list;
+		}
+
+		public ArrayList Roles()
+		{
+			return roles;
+		}
+
+		public void Roles(ArrayList list)
+		{
+			roles = list == null ? new ArrayList() : list;
+		}
+
+		/// <summary>
+		/// Reads the grantees' privileges on the object from the catalog again.
+		/// </summary>
+		public void RefreshAuthorizations()
+		{
+			privileges = PrivilegeProvider == null ? new List<IPrivilege>() : PrivilegeProvider.ReadPrivileges(this);
+		}
+
+		/// <summary>
+		/// A copy with privilege and role lists of its own, so that the copy and the original can
+		/// be changed apart.
+		/// </summary>
+		public override object Clone()
+		{
+			SchemaObject2 copy = (SchemaObject2)base.Clone();
+			if (privileges != null)
+			{
+				copy.privileges = new List<IPrivilege>();
+				foreach (IPrivilege privilege in privileges)
+				{
+					System.ICloneable cloneable = privilege as System.ICloneable;
+					copy.privileges.Add(cloneable == null ? privilege : (IPrivilege)cloneable.Clone());
+				}
+			}
+			copy.roles = (ArrayList)roles.Clone();
+			return copy;
+		}
+		#endregion
+
+		/// <summary>
+		/// The property class that shows and edits a new object of this kind in a property grid
+		/// (its object a copy of this one), or null for a kind that has none.
+		/// </summary>
+		public virtual object GetPropertyClass()
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// Properties for a new object of this kind (the same as GetPropertyClass).
+		/// </summary>
+		public object CreatePropertyClass()
+		{
+			return GetPropertyClass();
+		}
+
+		// What is to happen to the object on the server (an ACTION_FLAG name).
+		private string actionFlag = ACTION_FLAG.ACTION_NONE.ToString();
+
+		public string GetActionFlag()
+		{
+			return actionFlag;
+		}
+
+		public void SetActionFlag(string flag)
+		{
+			actionFlag = flag;
 		}
 	}
 }

@@ -66,15 +66,13 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		/// <summary>
-		/// Whether the view differs from the original one: changed[0] tells whether its
-		/// definition (name, schema, query, check option) changed, changed[1] its comment.
+		/// Whether the view's definition (name, schema, query, check option) or comment differs
+		/// from the original one. viewsShown are the designer's flags of the views shown so far.
 		/// </summary>
-		public bool IsViewObjectChanged(Core original, bool[] changed)
+		public bool IsViewObjectChanged(Core original, bool[] viewsShown)
 		{
 			ViewObject before = (ViewObject)original;
-			changed[0] = !SameDefinition(before);
-			changed[1] = (before.Comment ?? "") != (Comment ?? "");
-			return changed[0] || changed[1];
+			return !SameDefinition(before) || (before.Comment ?? "") != (Comment ?? "");
 		}
 
 		/// <summary>

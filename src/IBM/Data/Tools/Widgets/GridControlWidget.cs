@@ -16,6 +16,40 @@ namespace IBM.Data.Tools.Widgets
 	/// </summary>
 	public class GridControlWidget : IBMVSWidgetManager
 	{
+		public delegate void EnterEventHandler(object sender, EventArgs e);
+		public delegate void BeforeEditEventHandler(object sender, RowColEventArgs e);
+		public delegate void ComboDropDownEventHandler(object sender, EventArgs e);
+		public delegate void ComboCloseEventHandler(object sender, EventArgs e);
+
+		/// <summary>
+		/// The cursor moved to another cell.
+		/// </summary>
+		public event EnterEventHandler GridEnterCell;
+
+		/// <summary>
+		/// A cell is about to be edited; Cancel keeps it as it is.
+		/// </summary>
+		public event BeforeEditEventHandler GridBeforeEdit;
+
+		/// <summary>
+		/// The choices of a cell whose column has a "Combo" or "ComboEdit" list drop down.
+		/// </summary>
+		public event ComboDropDownEventHandler GridComboDropDown;
+
+		/// <summary>
+		/// The choices of a combo cell closed; the cell holds the value picked.
+		/// </summary>
+		public event ComboCloseEventHandler GridComboClose;
+
+		/// <summary>
+		/// What ClearAll(CLEAR_OPTION) takes away: CLEAR_DATA the rows and the data kept with them
+		/// (the columns stay).
+		/// </summary>
+		public enum CLEAR_OPTION
+		{
+			CLEAR_DATA
+		}
+
 		#region Fields
 		private C1FlexGrid grid;
 		private Panel selectorPanel;
@@ -27,12 +61,18 @@ namespace IBM.Data.Tools.Widgets
 		private DataTable dataSource = null;
 		private bool allowColAutoSize = true;
 		private string gridCaption = null;
+		// Data the owner keeps with each grid row (by grid row index).
+		private Hashtable rowData = new Hashtable();
 		#endregion
 
 		#region Constructor
 		public GridControlWidget()
 		{
 			InitializeComponent();
+			grid.EnterCell += new EventHandler(Grid_EnterCell);
+			grid.BeforeEdit += new RowColEventHandler(Grid_BeforeEdit);
+			grid.ComboDropDown += new RowColEventHandler(Grid_ComboDropDown);
+			grid.ComboCloseUp += new RowColEventHandler(Grid_ComboCloseUp);
 		}
 
 		private void InitializeComponent()
@@ -117,6 +157,8 @@ namespace IBM.Data.Tools.Widgets
 			get { return dataSource; }
 			set
 			{
+				if (value != dataSource)
+					rowData.Clear();
 				ClearSelector();
 				Bind(value);
 			}
@@ -333,6 +375,87 @@ namespace IBM.Data.Tools.Widgets
 		}
 		#endregion
 
+		#region Rows
+		/// <summary>
+		/// The text of a cell (grid numbering: the header row and the record indicator count),
+		/// or null when it holds nothing.
+		/// </summary>
+		public string GetValue(int col, int row)
+		{
+			object value = grid[row, col];
+			return value == null || value is DBNull ? null : Convert.ToString(value, CultureInfo.CurrentCulture);
+		}
+
+		/// <summary>
+		/// The data kept with a grid row, or null.
+		/// </summary>
+		public object UserData(int row)
+		{
+			return rowData[row];
+		}
+
+		/// <summary>
+		/// Keeps data with a grid row (also one that is about to be added).
+		/// </summary>
+		public void UserData(int row, object data)
+		{
+			rowData[row] = data;
+		}
+
+		/// <summary>
+		/// Adds a row of values (one a column of the table shown) at the end.
+		/// </summary>
+		public void AddRow(object[] values)
+		{
+			if (dataSource == null)
+				return;
+			dataSource.Rows.Add(values);
+		}
+
+		/// <summary>
+		/// Removes a grid row; the data kept with the rows below it moves up with them.
+		/// </summary>
+		public void RemoveRow(int row)
+		{
+			int index = row - grid.Rows.Fixed;
+			if (dataSource == null || index < 0 || index >= dataSource.Rows.Count)
+				return;
+			dataSource.Rows.RemoveAt(index);
+			Hashtable moved = new Hashtable();
+			foreach (DictionaryEntry entry in rowData)
+			{
+				int at = (int)entry.Key;
+				if (at != row)
+					moved[at > row ? at - 1 : at] = entry.Value;
+			}
+			rowData = moved;
+		}
+
+		/// <summary>
+		/// The values of the current row, or null when no data row is current.
+		/// </summary>
+		public object[] SelectedRow
+		{
+			get
+			{
+				int index = grid.Row - grid.Rows.Fixed;
+				if (dataSource == null || grid.Row == -1 || index < 0 || index >= dataSource.Rows.Count)
+					return null;
+				return dataSource.Rows[index].ItemArray;
+			}
+		}
+
+		/// <summary>
+		/// Clears the grid as the option says; see CLEAR_OPTION.
+		/// </summary>
+		public void ClearAll(CLEAR_OPTION option)
+		{
+			if (dataSource != null)
+				dataSource.Rows.Clear();
+			rowData.Clear();
+		}
+		#endregion
+
 		#region Private methods
 		private void Bind(DataTable table)
 		{
@@ -347,6 +470,53 @@ namespace IBM.Data.Tools.Widgets
 			resultTables.Clear();
 			selector.Items.Clear();
 			selectorPanel.Visible = false;
+		}
+
+		private void Grid_EnterCell(object sender, EventArgs e)
+		{
+			if (GridEnterCell != null)
+				GridEnterCell(this, e);
+		}
+
+		/// <summary>
+		/// A column of the table with a "Combo" (choices) or "ComboEdit" (choices or any text)
+		/// extended property is edited by picking from that list, as it is when the edit starts.
+		/// </summary>
+		private void Grid_BeforeEdit(object sender, RowColEventArgs e)
+		{
+			int index = e.Col - grid.Cols.Fixed;
+			if (dataSource != null && index >= 0 && index < dataSource.Columns.Count)
+			{
+				DataColumn column = dataSource.Columns[index];
+				IList choices = (column.ExtendedProperties["Combo"] ?? column.ExtendedProperties["ComboEdit"]) as IList;
+				if (choices != null)
+				{
+					// FlexGrid's ComboList: "a|b" picks one, "|a|b" also takes any text.
+					string[] texts = new string[choices.Count];
+					for (int i = 0; i < texts.Length; i++)
+						texts[i] = Convert.ToString(choices[i], CultureInfo.CurrentCulture);
+					string list = String.Join("|", texts);
+					if (column.ExtendedProperties["Combo"] == null)
+						list = "|" + list;
+					else if (texts.Length == 1)
+						list += "|";
+					grid.Cols[e.Col].ComboList = list;
+				}
+			}
+			if (GridBeforeEdit != null)
+				GridBeforeEdit(this, e);
+		}
+
+		private void Grid_ComboDropDown(object sender, RowColEventArgs e)
+		{
+			if (GridComboDropDown != null)
+				GridComboDropDown(this, e);
+		}
+
+		private void Grid_ComboCloseUp(object sender, RowColEventArgs e)
+		{
+			if (GridComboClose != null)
+				GridComboClose(this, e);
 		}
 
 		private void Selector_SelectedIndexChanged(object sender, EventArgs e)

@@ -111,7 +111,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 		///  Screen loading: removes the roles section when not supported and disables the privileges
 		///  section for routines that belong to a module
 		/// </summary>
-		protected override void ConfigureControls() {
+		protected override void OnLoadSections() {
 			F1HelpKeyword = "vs.ibmdb.dsgnr.privileges";
 			if (!supportsProviderFeature) {
 				RemoveSection(this.privilegesRolesWidget1);
@@ -159,7 +159,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// <summary>
 		/// Identifier and privilege grids title..
 		/// </summary>
-		public override void LocalizeTitles() {
+		public override void ApplyAccessibility() {
 			pvw.IdentifierGridTitle= CNLS.loadString("IDENTIFIERGRID_TITLE");
 			pvw.PrivilegesGridTitle= CNLS.loadString("PRIVILEGESGRID_TITLE");
 			this.DesignerTitle = CNLS.loadString("AUTHORIZATIONVIEW_TITLE");
@@ -722,7 +722,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 		public override void FromObject(IBM.Data.Tools.IBMObjects.Core A_0) {
 			if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.table.tabledesigner"))
 			{
-				if (!((Table.TableDesigner)ParentDesigner).ViewChanged[6] && !((Table.TableDesigner)ParentDesigner).ScriptApplied)
+				if (!((dynamic)ParentDesigner).ViewChanged[6] && !((dynamic)ParentDesigner).ScriptApplied)
 				{
 					return;
 				}
@@ -736,14 +736,14 @@ namespace IBM.Data.Tools.GUI.Designers {
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.sp.spdesigner"))
 			{
-				if (!((SP.SPDesigner)ParentDesigner).ViewDirtyFlags[1] && !((SP.SPDesigner)ParentDesigner).ScriptFailed)
+				if (!((dynamic)ParentDesigner).ViewDirtyFlags[1] && !((dynamic)ParentDesigner).ScriptFailed)
 				{
 					return;
 				}
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.function.functiondesigner"))
 			{
-				if (!((Function.FunctionDesigner)ParentDesigner).ViewsCreated[1] && !((Function.FunctionDesigner)ParentDesigner).ScriptDone)
+				if (!((dynamic)ParentDesigner).ViewsCreated[1] && !((dynamic)ParentDesigner).ScriptDone)
 				{
 					return;
 				}
@@ -931,29 +931,29 @@ namespace IBM.Data.Tools.GUI.Designers {
 		{
 			if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.sp.spdesigner"))
 			{
-				if (((SP.SPDesigner)ParentDesigner).ViewDirtyFlags[1])//add/edit privileges section toolbox item
+				if (((dynamic)ParentDesigner).ViewDirtyFlags[1])//add/edit privileges section toolbox item
 				{
 					return true;
 				}
-				((SP.SPDesigner)ParentDesigner).ViewDirtyFlags[1] = true;
+				((dynamic)ParentDesigner).ViewDirtyFlags[1] = true;
 				this.FromObject(ParentDesigner.OriginalInputObject);
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.table.tabledesigner"))
 			{
-				if (((Table.TableDesigner)ParentDesigner).ViewChanged[6])
+				if (((dynamic)ParentDesigner).ViewChanged[6])
 				{
 					return true;
 				}
-				((Table.TableDesigner)ParentDesigner).ViewChanged[6] = true;
+				((dynamic)ParentDesigner).ViewChanged[6] = true;
 				this.FromObject(ParentDesigner.OriginalInputObject);
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.function.functiondesigner"))
 			{
-				if (((Function.FunctionDesigner)ParentDesigner).ViewsCreated[1]) //add/edit privileges section toolbox item
+				if (((dynamic)ParentDesigner).ViewsCreated[1]) //add/edit privileges section toolbox item
 				{
 					return true;
 				}
-				((Function.FunctionDesigner)ParentDesigner).ViewsCreated[1] = true;
+				((dynamic)ParentDesigner).ViewsCreated[1] = true;
 				this.FromObject(ParentDesigner.OriginalInputObject);
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.sqlview.sqlviewdesigner"))

@@ -7,7 +7,7 @@ namespace IBM.Data.Tools.GUI.Designers
 	{
 		public enum CodeGeneratorMode
 		{
-			CONTROLLER, EXPRESSIONS, Create, Alter
+			CONTROLLER, EXPRESSIONS, Create, Alter, CreateMode, EditMode, RuntimeMode, EXISTING
 		}
 	}
 }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
+using IBM.Data.Tools.GUI.Designers.SQLView;
 using IBM.Data.Tools.IBMObjects;
 
 namespace IBM.Data.Tools.GUI.Designers
@@ -26,6 +28,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		public static DataConn DataConnection;
 
 		private static Hashtable openDesigners = new Hashtable();
+		private static int newObjects = 0;
 
 		/// <summary>
 		/// The factory whose FactoryID, class name or full class name this is, or null.
@@ -56,6 +59,54 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// </summary>
 		public static IBMVSDesigner LaunchDesigner(string factoryId, string key, Core input, string caption, object[] userData, string connectionXml)
 		{
+			return Launch(factoryId, key, input, caption, userData, connectionXml, IBMVSCodeGenerator.CodeGeneratorMode.Create);
+		}
+
+		/// <summary>
+		/// The IDE's open of a designer on the selected connection: on a new object of the
+		/// designer's kind in the current schema, in Create mode (no name given), or on the existing object of that name
+		/// (SCHEMA.NAME; unquoted parts in upper case, as DB2 reads them), read from the database,
+		/// in Alter mode. A designer of no object kind opens with no input.
+		/// </summary>
+		public static IBMVSDesigner OpenDesigner(string factoryId, string objectName)
+		{
+			IBMVSDesignerFactory factory = GetFactory(factoryId);
+			if (factory is SQLViewDesignerFactory)
+			{
+				ViewObject view = new ViewObject();
+				view.Parent = DataConnection;
+				object[] userData = new object[] { "VIEW" + (++newObjects), DataConnection.VsConnInst };
+				if (objectName == null || objectName.Length == 0)
+				{
+					view.Schema = DataConnection.VsConnInst.CurrentSchema;
+					return Launch(factoryId, (string)userData[0], view, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+				}
+				string[] parts = SplitName(objectName);
+				view.Schema = parts[0];
+				view.Name = parts[1];
+				view.Refresh();
+				return Launch(factoryId, objectName, view, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+			}
+			return LaunchDesigner(factoryId, objectName, null, "", null, "");
+		}
+
+		/// <summary>
+		/// The schema (the connection's current schema where none is given) and name of a
+		/// SCHEMA.NAME: a part in double quotes is taken as written, any other in upper case.
+		/// </summary>
+		private static string[] SplitName(string objectName)
+		{
+			MatchCollection parts = Regex.Matches(objectName, "\"((?:[^\"]|\"\")*)\"|([^.]+)");
+			string[] names = new string[parts.Count];
+			for (int i = 0; i < parts.Count; i++)
+				names[i] = parts[i].Groups[1].Success ? parts[i].Groups[1].Value.Replace("\"\"", "\"") : parts[i].Groups[2].Value.Trim().ToUpperInvariant();
+			if (names.Length == 1)
+				return new string[] { DataConnection.VsConnInst.CurrentSchema, names[0] };
+			return names;
+		}
+
+		private static IBMVSDesigner Launch(string factoryId, string key, Core input, string caption, object[] userData, string connectionXml, IBMVSCodeGenerator.CodeGeneratorMode mode)
+		{
 			IBMVSDesignerFactory factory = GetFactory(factoryId);
 			if (factory == null)
 				throw new ArgumentException("No designer factory " + factoryId);
@@ -68,7 +119,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			string assemblyPath, className;
 			factory.GetDesignerInfo(out assemblyPath, out className);
 			designer = (IBMVSDesigner)Activator.CreateInstance(Assembly.LoadFrom(assemblyPath).GetType(className, true));
-			designer.Setup(input, userData, DataConnection, connectionXml, IBMVSCodeGenerator.CodeGeneratorMode.Create);
+			designer.Setup(input, userData, DataConnection, connectionXml, mode);
 			openDesigners[Key(factory.FactoryID, key)] = designer;
 			if (ShowDesigner != null)
 				ShowDesigner(designer, caption == null || caption.Length == 0 ? key : caption);

@@ -25,6 +25,14 @@ namespace IBM.Data.Tools.GUI.Designers
 		}
 
 		/// <summary>
+		/// The user data of the view's designer (its initializer).
+		/// </summary>
+		public object[] UserData
+		{
+			get { return parentDesigner == null ? null : parentDesigner.UserData; }
+		}
+
+		/// <summary>
 		/// The help keyword of the view, given to the IDE's help when the view is active.
 		/// </summary>
 		public string F1HelpKeyword
@@ -53,6 +61,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (ParentDesigner == null)
 				ParentDesigner = parent as IBMVSDesigner;
 			InitializeWidgets(parent, dataConnectionXml);
+			ReloadSections();
 			OnLoadSections();
 			NLSize();
 			ApplyAccessibility();
@@ -167,6 +176,14 @@ namespace IBM.Data.Tools.GUI.Designers
 			int marker = caption == null ? -1 : caption.IndexOf('&');
 			if (sectionButton != null && marker >= 0 && marker + 1 < caption.Length)
 				hotKeys[Char.ToUpper(caption[marker + 1])] = sectionButton;
+		}
+
+		/// <summary>
+		/// Alt and the letter after the "&amp;" of a label moves the focus to the control it labels.
+		/// </summary>
+		public void AssignTheHotKey(string label, Control control)
+		{
+			AssignTheSectionHotKey(label, control);
 		}
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)

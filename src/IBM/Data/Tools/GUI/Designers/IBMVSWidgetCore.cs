@@ -61,5 +61,21 @@ namespace IBM.Data.Tools.GUI.Designers
 			get { return widgetValue; }
 			set { widgetValue = value; }
 		}
+
+		/// <summary>
+		/// The caption button of the widget's section; none but for a widget manager.
+		/// </summary>
+		public virtual Control CollapseExpandButton
+		{
+			get { return null; }
+			set { }
+		}
+
+		/// <summary>
+		/// Gives the widget's controls accessible names; a widget manager names its children.
+		/// </summary>
+		public virtual void Accesselize()
+		{
+		}
 	}
 }

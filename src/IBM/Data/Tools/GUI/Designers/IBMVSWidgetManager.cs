@@ -83,7 +83,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// <summary>
 		/// The caption button of the widget's section; made by the manager that lays it out.
 		/// </summary>
-		public Control CollapseExpandButton
+		public override Control CollapseExpandButton
 		{
 			get { return collapseExpandButton; }
 			set { collapseExpandButton = value; }
@@ -111,13 +111,74 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// <summary>
 		/// Gives every child control an accessible name, from its name where it has none.
 		/// </summary>
-		public virtual void Accesselize()
+		public override void Accesselize()
 		{
 			foreach (Control control in Controls)
 			{
 				if (control.AccessibleName == null || control.AccessibleName.Length == 0)
 					control.AccessibleName = control.Name;
 			}
+		}
+		#endregion
+
+		#region Model DOM
+		/// <summary>
+		/// Hook: writes what the widget shows into its node of the model DOM.
+		/// </summary>
+		public virtual void ToXML()
+		{
+		}
+
+		/// <summary>
+		/// Hook: shows what its node of the model DOM holds.
+		/// </summary>
+		public virtual void FromXML()
+		{
+		}
+
+		/// <summary>
+		/// The element of that name under the widget's node of the model DOM (made when missing).
+		/// A widget with no model DOM of its own shares that of its manager; one with no manager
+		/// makes one, its root named XMLManagerRootTagName. ModelDOMXpath, when set, names the
+		/// widget's node, else it is the root.
+		/// </summary>
+		public XmlNode GetXmlNodeRelative(string name)
+		{
+			XmlNode node = ModelNode();
+			if (node == null)
+				return null;
+			XmlNode child = node.SelectSingleNode(name);
+			if (child == null)
+				child = node.AppendChild(node.OwnerDocument.CreateElement(name));
+			return child;
+		}
+
+		/// <summary>
+		/// Makes an element of that name under a node of the model DOM (under the widget's node
+		/// when it is null).
+		/// </summary>
+		public XmlNode CreateAndAppendNode(string name, XmlNode parent)
+		{
+			XmlNode under = parent != null ? parent : ModelNode();
+			if (under == null)
+				return null;
+			return under.AppendChild(under.OwnerDocument.CreateElement(name));
+		}
+
+		private XmlNode ModelNode()
+		{
+			if (MasterModelDOM == null)
+			{
+				IBMVSWidgetManager manager = UIManager as IBMVSWidgetManager;
+				if (manager != null && manager != this)
+					return manager.ModelNode();
+				XmlDocument document = new XmlDocument();
+				document.AppendChild(document.CreateElement(XMLManagerRootTagName));
+				MasterModelDOM = document;
+			}
+			if (ModelDOMXpath == null || ModelDOMXpath.Length == 0)
+				return MasterModelDOM.DocumentElement;
+			return MasterModelDOM.SelectSingleNode(ModelDOMXpath);
 		}
 		#endregion
 
@@ -154,6 +215,24 @@ namespace IBM.Data.Tools.GUI.Designers
 				sections.Add(widget);
 			}
 			LayoutSections();
+		}
+
+		/// <summary>
+		/// Makes the sections again, as the widgets' Sectionlize and ExpandInitially now say (a
+		/// view may set them while it sets its widgets up).
+		/// </summary>
+		protected void ReloadSections()
+		{
+			foreach (IBMVSWidgetManager widget in sections)
+			{
+				if (widget.CollapseExpandButton != null)
+				{
+					Controls.Remove(widget.CollapseExpandButton);
+					widget.CollapseExpandButton.Dispose();
+				}
+				widget.CollapseExpandButton = null;
+			}
+			BuildSections();
 		}
 
 		private void SectionCaption_Click(object sender, EventArgs e)

@@ -16,6 +16,8 @@ namespace IBM.Data.Tools.Provider.Common
 				features[feature] = SupportEnum.Supported;
 			if (platform == "UW")
 				features[ProviderFeature.ShowViews] = SupportEnum.NotSupported;
+			// The database stand-in (PostgreSQL) has no column-organised tables.
+			features[ProviderFeature.ColumnOrganisedTable] = SupportEnum.NotSupported;
 		}
 
 		public bool IsFeatureSupported(ProviderFeature feature)

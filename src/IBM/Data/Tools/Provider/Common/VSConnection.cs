@@ -27,6 +27,9 @@ namespace IBM.Data.Tools.Provider.Common
 		private VSDbCommandInstOption commandInstOption = VSDbCommandInstOption.Execute;
 		private ListOfFeatures features;
 		private VSView viewsFolderProvider = new VSView();
+		private VSTable tablesFolderProvider = new VSTable();
+		private VSPrivilegeTable privilegeTableObjectProvider = new VSPrivilegeTable();
+		private VSPrivilegeRoutine privilegeRoutineObjectProvider = new VSPrivilegeRoutine();
 
 		public VSConnection(DataConn dataConn, string connectionString)
 		{
@@ -91,6 +94,30 @@ namespace IBM.Data.Tools.Provider.Common
 		public VSView ViewsFolderProvider
 		{
 			get { return viewsFolderProvider; }
+		}
+
+		/// <summary>
+		/// The DDL generator of tables (and of the triggers of tables and views).
+		/// </summary>
+		public VSTable TablesFolderProvider
+		{
+			get { return tablesFolderProvider; }
+		}
+
+		/// <summary>
+		/// The GRANT and REVOKE generator of table and view privileges.
+		/// </summary>
+		public VSPrivilegeTable PrivilegeTableObjectProvider
+		{
+			get { return privilegeTableObjectProvider; }
+		}
+
+		/// <summary>
+		/// The GRANT and REVOKE generator of routine privileges.
+		/// </summary>
+		public VSPrivilegeRoutine PrivilegeRoutineObjectProvider
+		{
+			get { return privilegeRoutineObjectProvider; }
 		}
 
 		public VSDbCommandInstOption vsDbCommandInstOption

@@ -16,7 +16,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
         {
             designer = rd;
         }
-        public override bool a(object A_0, ResultsetEventArgs A_1)
+        public override bool OnResultSetEvent(object A_0, ResultsetEventArgs A_1)
         {
             try
             {

@@ -60,7 +60,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 			String Msg = "";
 			// In create mode the editor is reloaded with the view text after the script runs, and
 			// toolbar items are disabled.
-			if (viewobj.CodeGeneratorMode == IBMVSCodeGenerator.CodeGeneratorMode.CreateMode)
+			if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Create)
 			{
 				Msg = view.TextCode;
 				viewobj.SqlEditor.SyntaxEditorControl.Text = Msg;
@@ -70,9 +70,8 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 				viewobj.SetToolbarItemsEnabled(false);
 				viewobj.RefreshEditability();
 			}
-			// This tests this.Mode, not the main view's mode, so both blocks can run after one
-			// execution.
-			if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.EditMode)
+			// An existing view (Alter mode) gets its authorizations and definition reloaded.
+			if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter)
 			{
 				DataConn dconn = null;
 				if (this.InputObject != null && this.InputObject.Parent != null)
@@ -123,7 +122,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 				this.SQLAnalyzer = new DB2SQLParserAnalyzer(dconn.VsConnInst.GetXml());
 			}
 		}
-		protected override void SetViews()
+		protected override void SetDefaultView()
 		{
 			this.DefaultView = this.ListOfDesignerViews[0] as IBMVSDesignerView;
 
@@ -196,7 +195,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 		/// Entries come in pairs of assembly path and type name; the main view must stay first
 		/// because other code casts ListOfDesignerViews[0] to SQLViewMainView.
 		/// </summary>
-		protected override ArrayList GetDesignerViewTypes()
+		protected override ArrayList GetDesignerViews()
 		{
 			System.Collections.ArrayList viewArrayList = new System.Collections.ArrayList();
 			string asmPath = System.IO.Path.Combine(ExtensionUtil.ToolsLocation, "LandaNex.dll");
@@ -235,18 +234,18 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 			{
 				try
 				{
-					// The semicolon is appended before the emptiness check, so a null or empty
-					// create statement still produces ";" and passes the check.
-					String SqlStmt = this.GenerateCreateStatement() + ";";
+					// The emptiness check runs before the semicolon is appended.
+					String SqlStmt = this.GenerateCreateStatement();
 					if (SqlStmt == null || SqlStmt.Trim().Length == 0)
 					{
 						VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SQLView).TraceError, "Save_OnMenu1Click : Manager is null");
 						throw new System.ArgumentException("Save_OnMenu1Click : SQL is null");
 					}
+					SqlStmt += ";";
 					// The comment statement is joined to the create statement so both run in one
 					// command; an empty comment still adds a trailing ";".
 					SqlStmt += this.GenerateGrantStatement() + ";";
-					object[] userData = base.ParentDesigner.UserData;
+					object[] userData = this.UserData;
 					if (userData == null)
 					{
 						VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SQLView).TraceError, "Save_OnMenu1Click : Manager is null");
@@ -273,11 +272,11 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 			{
 				try
 				{
-					String SqlStmt = this.GenerateAlterStatement() + ";";
+					String SqlStmt = this.GenerateAlterStatement();
 					if ((SqlStmt != null) && (SqlStmt.Trim().Length > 0))
 					{
-						SqlStmt += this.GenerateGrantStatement() + ";";
-						object[] userData = base.ParentDesigner.UserData;
+						SqlStmt += ";" + this.GenerateGrantStatement() + ";";
+						object[] userData = this.UserData;
 						VSConnection VsConnInst = userData[1] as VSConnection;
 						VSCommand cmd = VsConnInst.CreateCommand(SqlStmt, CommandType.Text);
 						cmd.ExecuteCommand();

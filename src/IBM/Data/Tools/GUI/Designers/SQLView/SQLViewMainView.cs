@@ -336,7 +336,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 		//
 		//##############################################################################################################################
 
-		public override void ApplyAccessibilityAndTabs()
+		public override void ApplyAccessibility()
 		{
 			this.DataGridControl.Accesselize();
 			this.DataGridControl.Grid.AccessibleName = CNLS.loadString("OBJNAME_WGT_VIEW_SECTION_RESULTDATA");
@@ -618,7 +618,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 				{
 					return false;
 				}
-				detectedSystem = dbConn.VsConnInst.ViewsFolderProvider;
+				detectedSystem = dbConn.VsConnInst.ViewsFolderProvider.ToString();
 
 				isPrivileged = dbConn.VsConnInst.ListOfFeatures.IsFeatureSupported(Provider.Common.ProviderFeature.SchemaQualifierV81);
 			}

@@ -78,7 +78,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
             OnActivateHandler +=new IBMVSDesignerCore.ActivateDesignerEventHandler(OnActivateHandlerKeysView);
         }
 
-        protected override void ResolveParentDesigner(string inputContext)
+        protected override void OnDesignerNameChanged(string inputContext)
         {
             ParentTableDesigner = ParentDesigner as TableDesigner;
         }
@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         /// </summary>
         /// <param name="vsManagerParent">Hosting widget or designer</param>
         /// <param name="InputContext">Input context</param>
-        override protected void InitializeView(IBMVSWidgetManager vsManagerParent, string InputContext)
+        override protected void InitializeWidgets(IBMVSWidgetManager vsManagerParent, string InputContext)
         { 
 			// A single false flag is the user data given to the column selector.
 			object[] userData = new object[1];
@@ -322,7 +322,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		}
 		#endregion
 
-        protected override void ConfigureHelp()
+        protected override void SetHelpKeyword()
         {
             Collapse(KeysList, false);
             F1HelpKeyword = "vs.ibmdb.dsgnr.keys";
@@ -381,7 +381,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		#endregion
 
 		#region Accesselize
-		public override void RefreshAccessibility()
+		public override void ApplyAccessibility()
 		{
 			KeysList.Accesselize();
 			ColumnsSelector.Accesselize();
@@ -409,7 +409,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		{
 		}
 
-		public override void ReleaseState()
+		public override void Reset()
 		{
 		}
 		#endregion
@@ -1068,16 +1068,16 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		#endregion
 
 		#region Script Events
-        public override void HandleScriptEvent(object sender, IBMVSScriptEventArgs UserData1)
+        public override void OnShowScriptMethod(object sender, IBMVSScriptEventArgs UserData1)
 		{
 		}
 
-		public override void OnScriptBegin(object sender, IBMVSScriptEventArgs e)
+		public override void OnExecuteBeforeScript(object sender, IBMVSScriptEventArgs e)
 		{
             scriptEventReceived = true;
 		}
 
-        public override void OnScriptEnd(object sender, IBMVSScriptEventArgs e)
+        public override void AfterExecuteScriptMethod(object sender, IBMVSScriptEventArgs e)
         {
             scriptEventReceived = true;
         }

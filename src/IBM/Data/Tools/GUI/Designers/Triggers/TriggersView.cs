@@ -145,7 +145,7 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
         #endregion
 		// InitializeComponent
 
-        protected override void InitializeDesigner(IBMVSWidgetManager aParent, string strTitle)
+        protected override void InitializeWidgets(IBMVSWidgetManager aParent, string strTitle)
         {
             try
             {
@@ -318,7 +318,7 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
         }
         // EnableDisableProperties
 
-        public override void RefreshTriggerGrid(object sender, IBMVSScriptEventArgs e)
+        public override void AfterExecuteScriptMethod(object sender, IBMVSScriptEventArgs e)
         {
             TriggerObject aTrigger = null;
             try

@@ -26,5 +26,40 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 				return FormatIdentifier(name);
 			return FormatIdentifier(schema.Trim()) + "." + FormatIdentifier(name);
 		}
+
+		/// <summary>
+		/// The name of a key as the model keeps it: trimmed ("" for null).
+		/// </summary>
+		public static string FormatKeyName(string name)
+		{
+			return name == null ? "" : name.Trim();
+		}
+
+		/// <summary>
+		/// A name or value as the text of an element of a model DOM ("" for null; the DOM
+		/// escapes what XML can't hold as it is).
+		/// </summary>
+		public static string FormatForXml(string text)
+		{
+			return text == null ? "" : text;
+		}
+
+		/// <summary>
+		/// A name as the text of an element of a model DOM (the same as FormatForXml).
+		/// </summary>
+		public static string GetDB2EncodedString(string text)
+		{
+			return FormatForXml(text);
+		}
+
+		/// <summary>
+		/// The text of the child element of that name of a node of a model DOM, "" when there is
+		/// none.
+		/// </summary>
+		public static string GetDB2DecodedString(System.Xml.XmlNode parent, string childName)
+		{
+			System.Xml.XmlNode child = parent == null ? null : parent.SelectSingleNode(childName);
+			return child == null ? "" : child.InnerText;
+		}
 	}
 }

@@ -1,0 +1,9 @@
+namespace IBM.Data.Tools.IBMObjects
+{
+	/// <summary>
+	/// A foreign key of a table (ForeignKeyObject).
+	/// </summary>
+	public interface IForeignKey
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace IBM.Data.Tools.IBMObjects
+{
+	/// <summary>
+	/// The primary key of a table (PrimaryKeyObject).
+	/// </summary>
+	public interface IPrimaryKey
+	{
+	}
+}

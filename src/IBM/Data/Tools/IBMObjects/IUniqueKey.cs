@@ -1,0 +1,9 @@
+namespace IBM.Data.Tools.IBMObjects
+{
+	/// <summary>
+	/// A unique key of a table (KeyDefinition).
+	/// </summary>
+	public interface IUniqueKey
+	{
+	}
+}

@@ -1,0 +1,24 @@
+namespace IBM.Data.Tools.db2vcxml
+{
+	/// <summary>
+	/// Checks names of database objects as the designers keep them (as the catalog holds them).
+	/// </summary>
+	public class NameValidator
+	{
+		/// <summary>
+		/// The longest name DB2 takes for an object such as a trigger or a table.
+		/// </summary>
+		public const int MaxNameLength = 128;
+
+		/// <summary>
+		/// Whether a name can name an object: not empty nor only blanks, not longer than DB2
+		/// takes, and without a character that no identifier may hold (NUL).
+		/// </summary>
+		public static bool IsValidName(string name)
+		{
+			if (name == null || name.Trim().Length == 0 || name.Length > MaxNameLength)
+				return false;
+			return name.IndexOf('\0') < 0;
+		}
+	}
+}
