@@ -34,4 +34,3 @@ namespace IBM.Data.Tools.DesignerUtilities { }
 namespace IBM.Data.Tools.db2vcnui.frontend { }
 namespace IBM.Data.Tools.db2vcnui.backend { }
 namespace IBM.Data.Tools.db2vcnui.utilities { }
-namespace IBM.Data.Tools.GUI.Designers.Triggers { } // TEMP

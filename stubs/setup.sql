@@ -143,9 +143,11 @@ CREATE OR REPLACE VIEW "SYSCAT"."ROUTINEAUTH" ("GRANTOR", "GRANTORTYPE", "GRANTE
 
 -- SYSCAT.COLUMNS: the columns of tables and views, numbered from 0 (COLNO) in their order, with
 -- DB2's names of their types (TYPESCHEMA SYSIBM for the built-in ones; DB2's types that are
--- domains here keep their names), LENGTH and SCALE as DB2 gives them, NULLS Y or N.
+-- domains here keep their names), LENGTH and SCALE as DB2 gives them, NULLS Y or N, DEFAULT the
+-- default value as a DEFAULT clause writes it (PostgreSQL's text of it without its casts; null
+-- for none).
 CREATE OR REPLACE VIEW "SYSCAT"."COLUMNS" ("TABSCHEMA", "TABNAME", "COLNAME", "COLNO", "TYPESCHEMA", "TYPENAME",
-		"LENGTH", "SCALE", "NULLS", "REMARKS") AS
+		"LENGTH", "SCALE", "NULLS", "REMARKS", "DEFAULT") AS
 	SELECT n.nspname::varchar, c.relname::varchar, a.attname::varchar,
 		(row_number() OVER (PARTITION BY c.oid ORDER BY a.attnum) - 1)::smallint,
 		(CASE WHEN tn.nspname IN ('pg_catalog', 'public') THEN 'SYSIBM' ELSE tn.nspname END)::varchar,
@@ -157,10 +159,13 @@ CREATE OR REPLACE VIEW "SYSCAT"."COLUMNS" ("TABSCHEMA", "TABNAME", "COLNAME", "C
 			WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN ((a.atttypmod - 4) >> 16) & 65535
 			WHEN t.typlen > 0 THEN t.typlen ELSE 0 END)::integer,
 		(CASE WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN (a.atttypmod - 4) & 65535 ELSE 0 END)::smallint,
-		(CASE WHEN a.attnotnull THEN 'N' ELSE 'Y' END)::char(1), col_description(c.oid, a.attnum)::varchar
+		(CASE WHEN a.attnotnull THEN 'N' ELSE 'Y' END)::char(1), col_description(c.oid, a.attnum)::varchar,
+		regexp_replace(regexp_replace(pg_get_expr(d.adbin, d.adrelid), '^''(-?[0-9.]+)''::(numeric|integer|bigint|smallint|real|double precision)', '\1'),
+			'(::[a-z ]+(\([0-9, ]+\))?)+$', '')::varchar
 	FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace
 		JOIN pg_attribute a ON a.attrelid = c.oid AND a.attnum > 0 AND NOT a.attisdropped
 		JOIN pg_type t ON t.oid = a.atttypid JOIN pg_namespace tn ON tn.oid = t.typnamespace
+		LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum = a.attnum
 	WHERE c.relkind IN ('r', 'p', 'v') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
 
 -- SYSCAT.TRIGGERS: the triggers of tables and views (PostgreSQL's internal ones, of foreign
@@ -211,10 +216,191 @@ CREATE OR REPLACE VIEW "SYSCAT"."REFERENCES" ("CONSTNAME", "TABSCHEMA", "TABNAME
 		LEFT JOIN pg_constraint pk ON pk.conrelid = con.confrelid AND pk.conindid = con.conindid AND pk.contype IN ('p', 'u')
 	WHERE con.contype = 'f' AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
 
+-- Indexes over XML data (CREATE INDEX ... GENERATE KEY USING XMLPATTERN 'pattern' AS SQL type),
+-- which PostgreSQL lacks. The client stand-in sends that statement as a call of
+-- SYSIBM.CREATE_XML_INDEX, which makes a PostgreSQL expression index on the values the pattern
+-- selects in each document, xpath(pattern, column)::text[] (UNIQUE: no two documents with the
+-- same values), and keeps DB2's definition of the index (its XML column, pattern as written, SQL
+-- type) in SYSIBM.SYSINDEXXMLPATTERNS. The keys are the selected nodes as text: the SQL type is
+-- kept, not applied (a value that does not cast is neither ignored nor rejected, as DB2 would
+-- do). A pattern's namespace declarations (declare namespace p="..."; declare default element
+-- namespace "...";) become xpath's namespace list. The index is in its table's schema
+-- (PostgreSQL keeps no index elsewhere), so a name in another schema is refused. DROP INDEX
+-- drops it as any other index; its row here then no longer shows in the catalog views.
+CREATE TABLE IF NOT EXISTS "SYSIBM"."SYSINDEXXMLPATTERNS" (
+	"INDEXOID" oid PRIMARY KEY,  -- the PostgreSQL index
+	"COLNAME" varchar NOT NULL,  -- the XML column
+	"PATTERN" varchar NOT NULL,  -- the pattern as written in the statement
+	"DATATYPE" varchar NOT NULL, -- VARCHAR, DOUBLE, DATE, TIMESTAMP, DECFLOAT, INTEGER, BIGINT
+	"LENGTH" integer NOT NULL,   -- of VARCHAR(n) (0 for the others)
+	"HASHED" char(1) NOT NULL,   -- Y for VARCHAR HASHED
+	"TYPEMODEL" char(1) NOT NULL -- Q: IGNORE INVALID VALUES, R: REJECT INVALID VALUES
+);
+
+CREATE OR REPLACE PROCEDURE "SYSIBM"."CREATE_XML_INDEX"(index_name text, table_name text, column_name text, pattern text,
+		sql_type text, is_unique boolean, reject_invalid boolean) LANGUAGE plpgsql AS $$
+DECLARE
+	tab regclass := table_name::regclass;
+	tab_schema name;
+	idx text[] := parse_ident(index_name);
+	col text := (parse_ident(column_name))[1];
+	path text := btrim(pattern);
+	ns text[] := '{}';
+	m text[];
+	typ text := upper(regexp_replace(btrim(sql_type), '\s+', ' ', 'g'));
+	typ_name text;
+	len integer := 0;
+	hashed char(1) := 'N';
+	made oid;
+BEGIN
+	SELECT n.nspname INTO tab_schema FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE c.oid = tab;
+	IF array_length(idx, 1) > 1 AND idx[1] <> tab_schema THEN
+		RAISE EXCEPTION 'The index % can only be in the schema of its table, %.', index_name, tab_schema USING ERRCODE = '42000';
+	END IF;
+	IF NOT EXISTS (SELECT 1 FROM pg_attribute a WHERE a.attrelid = tab AND a.attname = col AND NOT a.attisdropped
+			AND a.atttypid = 'xml'::regtype) THEN
+		RAISE EXCEPTION 'The column % of % is no XML column: an index over XML data is on one.', col, tab USING ERRCODE = '42804';
+	END IF;
+	IF typ = 'VARCHAR HASHED' THEN
+		typ_name := 'VARCHAR';
+		hashed := 'Y';
+	ELSIF typ ~ '^VARCHAR ?\( ?[0-9]+ ?\)$' THEN
+		typ_name := 'VARCHAR';
+		len := substring(typ FROM '[0-9]+')::integer;
+	ELSIF typ IN ('DOUBLE', 'DATE', 'TIMESTAMP', 'DECFLOAT', 'INTEGER', 'INT', 'BIGINT') THEN
+		typ_name := CASE typ WHEN 'INT' THEN 'INTEGER' ELSE typ END;
+	ELSE
+		RAISE EXCEPTION 'AS SQL %: no SQL type of an index over XML data.', sql_type USING ERRCODE = '42601';
+	END IF;
+	LOOP
+		m := regexp_match(path, '^declare\s+namespace\s+([A-Za-z_][A-Za-z0-9_.-]*)\s*=\s*"([^"]*)"\s*;\s*(.*)$', 'i');
+		IF m IS NOT NULL THEN
+			ns := ns || ARRAY[ARRAY[m[1], m[2]]];
+			path := m[3];
+			CONTINUE;
+		END IF;
+		m := regexp_match(path, '^declare\s+default\s+element\s+namespace\s+"([^"]*)"\s*;\s*(.*)$', 'i');
+		IF m IS NOT NULL THEN
+			path := m[2];
+			IF m[1] <> '' THEN
+				-- xpath has no default namespace: the element names without a prefix get one.
+				ns := ns || ARRAY[ARRAY['db2dflt', m[1]]];
+				path := regexp_replace(path, '(^|/)([A-Za-z_][A-Za-z0-9_.-]*)(?![A-Za-z0-9_.:(-])', '\1db2dflt:\2', 'g');
+			END IF;
+			CONTINUE;
+		END IF;
+		EXIT;
+	END LOOP;
+	-- The pattern is checked now: an expression index is first evaluated by the first insert.
+	PERFORM xpath(path, '<x/>'::xml, ns);
+	DELETE FROM "SYSIBM"."SYSINDEXXMLPATTERNS" x WHERE NOT EXISTS (SELECT 1 FROM pg_class c WHERE c.oid = x."INDEXOID");
+	EXECUTE format('CREATE %sINDEX %I ON %s ((xpath(%L, %I, %L::text[])::text[]))', CASE WHEN is_unique THEN 'UNIQUE ' ELSE '' END,
+		idx[array_length(idx, 1)], tab, path, col, ns);
+	SELECT c.oid INTO made FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace
+		WHERE c.relname = idx[array_length(idx, 1)] AND n.nspname = tab_schema;
+	INSERT INTO "SYSIBM"."SYSINDEXXMLPATTERNS" VALUES (made, col, pattern, typ_name, len, hashed, CASE WHEN reject_invalid THEN 'R' ELSE 'Q' END);
+END $$;
+
+-- SYSCAT.INDEXXMLPATTERNS: the pattern and SQL type of each index over XML data (the logical
+-- index INDNAME, and its physical index PINDNAME: here the same PostgreSQL index); TYPEMODEL Q
+-- ignore invalid values, R reject them; HASHED Y for VARCHAR HASHED; LENGTH of VARCHAR(n).
+CREATE OR REPLACE VIEW "SYSCAT"."INDEXXMLPATTERNS" ("INDSCHEMA", "INDNAME", "PINDNAME", "PINDID", "TYPEMODEL", "DATATYPE",
+		"HASHED", "LENGTH", "SCALE", "PATTERNID", "PATTERN") AS
+	SELECT n.nspname::varchar, ic.relname::varchar, ic.relname::varchar, ic.oid::integer, x."TYPEMODEL", x."DATATYPE",
+		x."HASHED", x."LENGTH", 0::smallint, 1::smallint, x."PATTERN"
+	FROM "SYSIBM"."SYSINDEXXMLPATTERNS" x JOIN pg_class ic ON ic.oid = x."INDEXOID" JOIN pg_namespace n ON n.oid = ic.relnamespace;
+
+-- SYSCAT.CHECKS: the check constraints of tables (TYPE C), TEXT their condition as PostgreSQL
+-- writes it back (between the parentheses of CHECK (...)).
+CREATE OR REPLACE VIEW "SYSCAT"."CHECKS" ("CONSTNAME", "OWNER", "OWNERTYPE", "TABSCHEMA", "TABNAME", "CREATE_TIME", "QUALIFIER",
+		"TYPE", "FUNC_PATH", "TEXT") AS
+	SELECT con.conname::varchar, pg_get_userbyid(c.relowner)::varchar, 'U'::char(1), n.nspname::varchar, c.relname::varchar,
+		NULL::timestamp, n.nspname::varchar, 'C'::char(1), NULL::varchar,
+		(regexp_match(pg_get_constraintdef(con.oid, true), '^CHECK \((.*)\)( NOT VALID)?$'))[1]::varchar
+	FROM pg_constraint con JOIN pg_class c ON c.oid = con.conrelid JOIN pg_namespace n ON n.oid = c.relnamespace
+	WHERE con.contype = 'c' AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
+-- SYSCAT.INDEXES: the indexes of tables (an index is in the schema of its table). COLNAMES the
+-- columns, each after + (ascending, or included) or - (descending); UNIQUERULE P primary key, U
+-- unique, D duplicates allowed; INDEXTYPE CLUS for the table's clustering index, else REG;
+-- PCTFREE 100 less the fill factor it was given (-1: none given); LEVEL2PCTFREE -1 and
+-- MINPCTUSED 0 (PostgreSQL has neither); REVERSE_SCANS Y (a B-tree is read both ways);
+-- PAGESPLIT S (symmetric); SYSTEM_REQUIRED 1 (USER_DEFINED 0) for the index of a primary or
+-- unique key. An index over XML data (SYSIBM.SYSINDEXXMLPATTERNS) is of INDEXTYPE XVIL, its
+-- column its XML column.
+CREATE OR REPLACE VIEW "SYSCAT"."INDEXES" ("INDSCHEMA", "INDNAME", "OWNER", "TABSCHEMA", "TABNAME", "COLNAMES",
+		"UNIQUERULE", "COLCOUNT", "INDEXTYPE", "PCTFREE", "LEVEL2PCTFREE", "MINPCTUSED", "REVERSE_SCANS", "PAGESPLIT",
+		"SYSTEM_REQUIRED", "USER_DEFINED", "REMARKS") AS
+	SELECT n.nspname::varchar, ic.relname::varchar, pg_get_userbyid(ic.relowner)::varchar, n.nspname::varchar, tc.relname::varchar,
+		(SELECT string_agg((CASE WHEN k.seq <= i.indnkeyatts AND i.indoption[k.seq - 1] & 1 <> 0 THEN '-' ELSE '+' END)
+			|| coalesce(a.attname, x."COLNAME", pg_get_indexdef(i.indexrelid, k.seq::int, true)), '' ORDER BY k.seq)
+			FROM unnest(i.indkey::int2[]) WITH ORDINALITY AS k(attnum, seq)
+			LEFT JOIN pg_attribute a ON a.attrelid = i.indrelid AND a.attnum = k.attnum)::varchar,
+		(CASE WHEN i.indisprimary THEN 'P' WHEN i.indisunique THEN 'U' ELSE 'D' END)::char(1), i.indnatts::smallint,
+		(CASE WHEN x."INDEXOID" IS NOT NULL THEN 'XVIL' WHEN i.indisclustered THEN 'CLUS' ELSE 'REG' END)::varchar(4),
+		coalesce((SELECT 100 - o.option_value::int FROM pg_options_to_table(ic.reloptions) o WHERE o.option_name = 'fillfactor'), -1)::smallint,
+		(-1)::smallint, 0::smallint, 'Y'::char(1), 'S'::char(1),
+		(CASE WHEN c.conname IS NULL THEN 0 ELSE 1 END)::smallint, (CASE WHEN c.conname IS NULL THEN 1 ELSE 0 END)::integer,
+		obj_description(ic.oid, 'pg_class')::varchar
+	FROM pg_index i JOIN pg_class ic ON ic.oid = i.indexrelid JOIN pg_class tc ON tc.oid = i.indrelid
+		JOIN pg_namespace n ON n.oid = tc.relnamespace
+		LEFT JOIN pg_constraint c ON c.conindid = i.indexrelid AND c.conrelid = i.indrelid AND c.contype IN ('p', 'u')
+		LEFT JOIN "SYSIBM"."SYSINDEXXMLPATTERNS" x ON x."INDEXOID" = i.indexrelid
+	WHERE tc.relkind IN ('r', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
+-- SYSCAT.INDEXCOLUSE: the columns of indexes, COLSEQ from 1 in the index's order; COLORDER A
+-- ascending, D descending, I included (no key column). A column that is an expression is named
+-- by its text.
+CREATE OR REPLACE VIEW "SYSCAT"."INDEXCOLUSE" ("INDSCHEMA", "INDNAME", "COLNAME", "COLSEQ", "COLORDER") AS
+	SELECT n.nspname::varchar, ic.relname::varchar, coalesce(a.attname, x."COLNAME", pg_get_indexdef(i.indexrelid, k.seq::int, true))::varchar,
+		k.seq::smallint,
+		(CASE WHEN k.seq > i.indnkeyatts THEN 'I' WHEN i.indoption[k.seq - 1] & 1 <> 0 THEN 'D' ELSE 'A' END)::char(1)
+	FROM pg_index i JOIN pg_class ic ON ic.oid = i.indexrelid JOIN pg_class tc ON tc.oid = i.indrelid
+		JOIN pg_namespace n ON n.oid = tc.relnamespace
+		CROSS JOIN LATERAL unnest(i.indkey::int2[]) WITH ORDINALITY AS k(attnum, seq)
+		LEFT JOIN pg_attribute a ON a.attrelid = i.indrelid AND a.attnum = k.attnum
+		LEFT JOIN "SYSIBM"."SYSINDEXXMLPATTERNS" x ON x."INDEXOID" = i.indexrelid
+	WHERE tc.relkind IN ('r', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
 -- SYSIBM.COMMENT_ON_TABLE: DB2's COMMENT ON TABLE, which DB2 takes for views too (the client
 -- stand-in sends that statement as a call of this procedure).
 CREATE OR REPLACE PROCEDURE "SYSIBM"."COMMENT_ON_TABLE"(name text, remarks text) LANGUAGE plpgsql AS $$
 BEGIN
 	EXECUTE format('COMMENT ON %s %s IS %L',
 		CASE (SELECT c.relkind FROM pg_class c WHERE c.oid = name::regclass) WHEN 'v' THEN 'VIEW' ELSE 'TABLE' END, name, remarks);
+END $$;
+
+-- SYSCAT.TABLESPACES: the table spaces (PostgreSQL's, but pg_global, which holds its shared
+-- catalog): each system managed (TBSPACETYPE S) and for data of any kind (DATATYPE A).
+CREATE OR REPLACE VIEW "SYSCAT"."TABLESPACES" ("TBSPACE", "OWNER", "TBSPACETYPE", "DATATYPE", "REMARKS") AS
+	SELECT s.spcname::varchar, pg_get_userbyid(s.spcowner)::varchar, 'S'::char(1), 'A'::char(1),
+		obj_description(s.oid, 'pg_tablespace')::varchar
+	FROM pg_tablespace s
+	WHERE s.spcname <> 'pg_global';
+
+-- SYSPROC.ADMIN_CMD: DB2's administrative commands run from SQL; the stand-in has REORG TABLE
+-- name, which DB2's designers call after an ALTER TABLE that left the table in reorg pending
+-- state (a column dropped, or its type or nullability changed). PostgreSQL has no such state
+-- and rewrites a table it alters: REORG TABLE checks that the table (a DB2 name: unquoted
+-- parts in upper case) exists and has nothing more to do. Any other command is refused.
+CREATE SCHEMA IF NOT EXISTS "SYSPROC";
+CREATE OR REPLACE PROCEDURE "SYSPROC"."ADMIN_CMD"(command text) LANGUAGE plpgsql AS $$
+DECLARE
+	m text[];
+	parts text[] := '{}';
+	part text[];
+BEGIN
+	m := regexp_match(command, '^\s*REORG\s+TABLE\s+(.+?)\s*$', 'i');
+	IF m IS NULL THEN
+		RAISE EXCEPTION 'SYSPROC.ADMIN_CMD: the database stand-in runs REORG TABLE only, not: %', command USING ERRCODE = '42601';
+	END IF;
+	FOR part IN SELECT regexp_matches(m[1], '"((?:[^"]|"")*)"|([^."\s]+)', 'g') LOOP
+		parts := parts || coalesce(replace(part[1], '""', '"'), upper(part[2]));
+	END LOOP;
+	IF array_length(parts, 1) = 1 THEN
+		parts := ARRAY[current_schema()::text] || parts;
+	END IF;
+	IF array_length(parts, 1) <> 2 OR to_regclass(format('%I.%I', parts[1], parts[2])) IS NULL THEN
+		RAISE EXCEPTION 'SQL2306N The table or index "%" does not exist.', m[1] USING ERRCODE = '42704';
+	END IF;
 END $$;

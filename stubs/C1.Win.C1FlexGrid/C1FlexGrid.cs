@@ -11,7 +11,7 @@ namespace C1.Win.C1FlexGrid
 	/// row headers), so grid cell (1,1) is data row 0, column 0. With Rows.Fixed or Cols.Fixed set
 	/// to 0 that header is hidden and the numbering starts at the data. -1 means no row or column.
 	/// </summary>
-	public class C1FlexGrid : Control
+	public class C1FlexGrid : C1FlexGridBase
 	{
 		private const string EllipsisButton = "...";
 		private const string EditableEllipsisButton = "|...";
@@ -133,7 +133,7 @@ namespace C1.Win.C1FlexGrid
 		/// <summary>
 		/// The cursor's row, or -1 when there is none.
 		/// </summary>
-		public int Row
+		public override int Row
 		{
 			get { return view.CurrentCell == null ? -1 : view.CurrentCell.RowIndex + rows.Fixed; }
 			set
@@ -163,7 +163,7 @@ namespace C1.Win.C1FlexGrid
 		/// <summary>
 		/// The value of a cell; the header row holds the column captions.
 		/// </summary>
-		public object this[int row, int col]
+		public override object this[int row, int col]
 		{
 			get
 			{
@@ -321,6 +321,27 @@ namespace C1.Win.C1FlexGrid
 			int c = col - cols.Fixed;
 			if (c >= 0 && c < view.Columns.Count)
 				view.AutoResizeColumn(c, DataGridViewAutoSizeColumnMode.AllCells);
+		}
+
+		/// <summary>
+		/// Clears the cells: the settings of the rows and columns (editing, combo lists) and, in a
+		/// grid with no data source, the values; a bound grid goes on showing its data source.
+		/// </summary>
+		public void Clear()
+		{
+			comboEditor.Cancel();
+			rows.Reset();
+			cols.Reset();
+			if (dataSource == null)
+			{
+				foreach (DataGridViewRow row in view.Rows)
+				{
+					foreach (DataGridViewCell cell in row.Cells)
+						cell.Value = null;
+				}
+			}
+			ApplyColumnSettings();
+			view.Invalidate();
 		}
 		#endregion
 

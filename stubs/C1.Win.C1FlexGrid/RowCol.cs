@@ -62,6 +62,31 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		/// <summary>
+		/// The width of a column in pixels (the fixed column's is that of the record indicator);
+		/// a row has none (-1, and setting it does nothing).
+		/// </summary>
+		public int Width
+		{
+			get
+			{
+				if (!isColumn)
+					return -1;
+				int offset = index - grid.Cols.Fixed;
+				return offset < 0 ? grid.View.RowHeadersWidth : grid.View.Columns[offset].Width;
+			}
+			set
+			{
+				if (!isColumn || value < 0)
+					return;
+				int offset = index - grid.Cols.Fixed;
+				if (offset < 0)
+					grid.View.RowHeadersWidth = System.Math.Max(value, 4);
+				else
+					grid.View.Columns[offset].Width = System.Math.Max(value, grid.View.Columns[offset].MinimumWidth);
+			}
+		}
+
+		/// <summary>
 		/// The editor of the cells: "..." shows an ellipsis button in the current cell, which
 		/// raises the grid's CellButtonClick instead of opening a text editor.
 		/// </summary>

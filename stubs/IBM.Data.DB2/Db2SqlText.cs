@@ -121,7 +121,9 @@ namespace IBM.Data.DB2
 			{
 				throw new InvalidOperationException("No DB2 connection has been opened yet.");
 			}
-			sql = Db2Comment.Rewrite(Db2Grant.Rewrite(sql ?? ""));
+			sql = Db2XmlIndex.Rewrite(Db2Comment.Rewrite(Db2Grant.Rewrite(sql ?? "")));
+			sql = Db2Index.Rewrite(sql);
+			sql = Db2Table.Rewrite(sql);
 			List<Token> tokens = Tokenize(sql);
 			StringBuilder output = new StringBuilder(sql.Length + 32);
 			for (int i = 0; i < tokens.Count; i++)

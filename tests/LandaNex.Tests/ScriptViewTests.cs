@@ -22,6 +22,8 @@ namespace LandaNex.Tests
 			Assert.Equal(2, shown.Rows.Count);
 			Assert.Equal("NAME", shown.Columns[1].ColumnName);
 			Assert.Equal("b", shown.Rows[1]["NAME"]);
+			// The result section is expanded and fits in the view below the editor.
+			Assert.True(view.GridControlWidget1.Visible && view.GridControlWidget1.Bottom <= view.ClientSize.Height);
 
 			editor.SetText("SELECT * FROM SV_MISSPELT");
 			string seen = Designers.Click(designer, CNLS.loadString("BUTTON_EXECUTE"));

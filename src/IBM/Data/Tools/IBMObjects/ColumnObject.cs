@@ -4,9 +4,9 @@ namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
 	/// A column of a table or view: its name (Name), data type and whether it takes nulls, and
-	/// whether it is a column of the table's primary key.
+	/// whether it is a column of the table's primary key (the rest of it: ColumnEntry).
 	/// </summary>
-	public class ColumnObject : Core
+	public class ColumnObject : ColumnEntry
 	{
 		private VSDataType dataType = new VSDataType("");
 		private bool nullable = true;
@@ -36,9 +36,38 @@ namespace IBM.Data.Tools.IBMObjects
 			return dataType.GetTypeName();
 		}
 
+		/// <summary>
+		/// The name of the column's data type (the same as GetDataType).
+		/// </summary>
+		public string d()
+		{
+			return GetDataType();
+		}
+
 		public bool IsNullable()
 		{
 			return nullable;
+		}
+
+		/// <summary>
+		/// Gives the column the data type of that name (INTEGER, VARCHAR, ...).
+		/// </summary>
+		public void SetDataType(string typeName)
+		{
+			dataType = new VSDataType(typeName);
+		}
+
+		public void SetNullable(bool nullable)
+		{
+			this.nullable = nullable;
+		}
+
+		/// <summary>
+		/// Whether the column is one of the primary key's.
+		/// </summary>
+		public bool IsKeySelected()
+		{
+			return keySelected;
 		}
 
 		/// <summary>

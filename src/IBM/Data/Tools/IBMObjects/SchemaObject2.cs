@@ -37,7 +37,17 @@ namespace IBM.Data.Tools.IBMObjects
 			// (ADD), dropped (REMOVE), or dropped and made again (ALTER).
 			NOP, ADD, REMOVE, ALTER,
 			// A key of a table: as it is on the server, to be added, to be dropped.
-			ACTION_NONE, ACTION_ADD, ACTION_DELETE
+			ACTION_NONE, ACTION_ADD, ACTION_DELETE,
+			// An index of a table (the index view's names): as it is on the server, to be made,
+			// changed (dropped and made again). Values of their own: a value with two names
+			// prints as either (Mono's ToString gives "edited" for an ALTER that equals it).
+			nothing, add, edited,
+			// A check constraint (the check constraints view's names): as it is on the server, to be
+			// dropped.
+			NONE = ACTION_NONE, DROP = ACTION_DELETE,
+			// An XML index (the XML index view's names): as it is on the server, to be made, to be
+			// dropped.
+			INT_NONE = ACTION_NONE, INT_ADD = ACTION_ADD, INT_DELETE = ACTION_DELETE
 		}
 
 		// The grantees' privileges on the object (PrivilegeItem); null until read or set.
@@ -150,6 +160,55 @@ namespace IBM.Data.Tools.IBMObjects
 		public void SetActionFlag(string flag)
 		{
 			actionFlag = flag;
+		}
+
+		/// <summary>
+		/// The action flag (the same as GetActionFlag).
+		/// </summary>
+		public string ag()
+		{
+			return GetActionFlag();
+		}
+
+		/// <summary>
+		/// Sets the action flag (the same as SetActionFlag).
+		/// </summary>
+		public void ad(string flag)
+		{
+			SetActionFlag(flag);
+		}
+
+		/// <summary>
+		/// The schema of the object (the same as SchemaName).
+		/// </summary>
+		public string af()
+		{
+			return SchemaName();
+		}
+
+		/// <summary>
+		/// Properties for a new object of this kind (the same as GetPropertyClass).
+		/// </summary>
+		public object a()
+		{
+			return GetPropertyClass();
+		}
+
+		/// <summary>
+		/// The script that deployed the object ran: the object is as it is on the server
+		/// (ACTION_NONE), and the grantees whose privileges were revoked are no more among its
+		/// privileges.
+		/// </summary>
+		public void e()
+		{
+			SetActionFlag(ACTION_FLAG.ACTION_NONE.ToString());
+			if (privileges == null)
+				return;
+			privileges.RemoveAll(delegate(IPrivilege privilege)
+			{
+				PrivilegeItem item = privilege as PrivilegeItem;
+				return item != null && item.IsDeleted();
+			});
 		}
 	}
 }

@@ -13,6 +13,64 @@ namespace IBM.Data.Tools.IBMObjects
 	{
 		public SortedList a = new SortedList();
 		public SortedList b = new SortedList();
+		// The check constraints (ConstraintDefinition by position 1, 2, ...).
+		public SortedList d = new SortedList();
+		// The table space the table is made in ("" for the server's choice).
+		public string tbs = "";
+		private string comment = "";
+
+		public string Comment
+		{
+			get { return comment; }
+			set { comment = value == null ? "" : value; }
+		}
+
+		/// <summary>
+		/// The properties (TableColumnProperties) of a new column of the table, to be added.
+		/// </summary>
+		public object CreateColumnProperties()
+		{
+			IBM.Data.Tools.Property.TableColumnProperties properties = new IBM.Data.Tools.Property.TableColumnProperties();
+			((ColumnObject)properties.ContainedObject).Parent = this;
+			return properties;
+		}
+
+		/// <summary>
+		/// Whether deploying the table as it is now would change the original one on the server:
+		/// its ALTER TABLE, COMMENT or GRANT and REVOKE statements are not empty, or it can't be
+		/// altered into it.
+		/// </summary>
+		protected override bool IsChanged(TableWithColumns original, bool[] viewChanged)
+		{
+			TableObject2 before = original as TableObject2;
+			if (before == null || Connection == null)
+				return base.IsChanged(original, viewChanged);
+			try
+			{
+				IBM.Data.Tools.Provider.Common.VSConnection provider = Connection.VsConnInst;
+				string grants = provider.PrivilegeTableObjectProvider.GetGrantRevokeStatement(before.Privileges(), Privileges(), this);
+				return provider.TablesFolderProvider.GetAlterDDL(before, this).Trim().Length > 0
+					|| provider.TablesFolderProvider.GetComments(before, this).Trim().Length > 0
+					|| (grants != null && grants.Trim().Length > 0);
+			}
+			catch (IBM.Data.Tools.Provider.Common.VSCreateDDLException)
+			{
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// Reads the table's comment from the catalog (SYSCAT.TABLES); ArgumentException when
+		/// there is no such table.
+		/// </summary>
+		public void RefreshComment()
+		{
+			DbCommand command = CatalogCommand("SELECT REMARKS FROM SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?");
+			object remarks = command.ExecuteScalar();
+			if (remarks == null)
+				throw new System.ArgumentException("No table " + Schema + "." + Name);
+			Comment = remarks is System.DBNull ? "" : (string)remarks;
+		}
 
 		/// <summary>
 		/// A copy with keys of its own.
@@ -24,6 +82,8 @@ namespace IBM.Data.Tools.IBMObjects
 			CloneSortedListOfColumns(a, ref copy.a);
 			copy.b = new SortedList();
 			CloneSortedListOfColumns(b, ref copy.b);
+			copy.d = new SortedList();
+			CloneSortedListOfColumns(d, ref copy.d);
 			return copy;
 		}
 
@@ -32,9 +92,31 @@ namespace IBM.Data.Tools.IBMObjects
 		/// </summary>
 		public void Refresh()
 		{
+			RefreshComment();
 			RefreshColumns();
 			RefreshKeys();
 			RefreshTriggers();
+			RefreshConstraints();
+			RefreshIndexes();
+			RefreshXMLIndexes();
+		}
+
+		/// <summary>
+		/// Reads the table's check constraints from the catalog (SYSCAT.CHECKS).
+		/// </summary>
+		public void RefreshConstraints()
+		{
+			d = ConstraintDefinition.ReadCheckConstraints(this);
+		}
+
+		/// <summary>
+		/// Reads the table's indexes over XML data from the catalog into its index list, in place
+		/// of those it had.
+		/// </summary>
+		public void RefreshXMLIndexes()
+		{
+			ListOfIndexes.RemoveAll(index => index is DbXMLIndex);
+			ListOfIndexes.AddRange(DbXMLIndex.ReadXMLIndexes(this));
 		}
 
 		/// <summary>
@@ -90,6 +172,21 @@ namespace IBM.Data.Tools.IBMObjects
 			}
 			a = keys;
 			b = foreignKeys;
+			// The table's columns of its primary key are marked so.
+			foreach (object key in keys.Values)
+			{
+				if (!(key is PrimaryKeyObject))
+					continue;
+				foreach (object keyColumn in ((TableWithColumns)key).ListOfColumns.Values)
+				{
+					foreach (object item in ListOfColumns.Values)
+					{
+						ColumnObject column = item as ColumnObject;
+						if (column != null && keyColumn is Core && column.Name == ((Core)keyColumn).Name)
+							column.SetKeySelected(true);
+					}
+				}
+			}
 		}
 
 		/// <summary>

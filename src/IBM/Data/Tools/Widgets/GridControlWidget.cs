@@ -47,7 +47,10 @@ namespace IBM.Data.Tools.Widgets
 		/// </summary>
 		public enum CLEAR_OPTION
 		{
-			CLEAR_DATA
+			CLEAR_DATA,
+			// The same for a grid whose columns are fixed: CLEAR and ROWS take away the rows and
+			// the data kept with them.
+			CLEAR, ROWS
 		}
 
 		#region Fields

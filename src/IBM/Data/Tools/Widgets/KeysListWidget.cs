@@ -279,6 +279,18 @@ namespace IBM.Data.Tools.Widgets
 			btnUp.Visible = show;
 			btnDown.Visible = show;
 		}
+
+		/// <summary>
+		/// Makes the list a plain list of names: one column (a name, edited in place), and no Up
+		/// and Down buttons, the order of the parts meaning nothing.
+		/// </summary>
+		public void SetGridAsListBox()
+		{
+			DataTable definition = new DataTable("NamesList");
+			definition.Columns.Add(CNLS.loadString("LIST_WGT_NAME"), typeof(string));
+			SetGridColumnsDefinition(definition);
+			ShowUpAndDownButtons(false);
+		}
 		#endregion
 
 		#region Buttons
@@ -298,6 +310,7 @@ namespace IBM.Data.Tools.Widgets
 				return;
 			if (OnRemoveGridRowHandler != null)
 				OnRemoveGridRowHandler();
+			object removed = gridKeys.UserData(gridCurIndex);
 			movingRows = true;
 			try
 			{
@@ -311,8 +324,10 @@ namespace IBM.Data.Tools.Widgets
 			{
 				movingRows = false;
 			}
-			// The property grid shows the part that is current now, no more the one that went.
-			propertyKeys.PropertyClass = gridKeys.UserData(gridCurIndex);
+			// The property grid shows the part that is current now, no more the one that went (a
+			// view that shows a copy of the current part's properties there keeps its copy).
+			if (propertyKeys.PropertyClass == removed || gridKeys.Rows <= DEFAULT_NUM_ROWS)
+				propertyKeys.PropertyClass = gridKeys.UserData(gridCurIndex);
 			if (OnAfterRemoveGridRowHandler != null)
 				OnAfterRemoveGridRowHandler();
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.WIDGET).TraceInfo);

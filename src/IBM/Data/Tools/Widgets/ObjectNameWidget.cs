@@ -16,7 +16,7 @@ namespace IBM.Data.Tools.Widgets
 		public TextBox txtObjectName = new TextBox();
 		public DB2SchemaConnComboBox txtObjectSchema = new DB2SchemaConnComboBox();
 		public TextBox txtObjectComment = new TextBox();
-		private TextBox txtObjectTableSpace = new TextBox();
+		public ComboBox cmbObjectTablespace = new ComboBox();
 		private Label lblName = new Label();
 		private Label lblSchema = new Label();
 		private Label lblComment = new Label();
@@ -32,7 +32,7 @@ namespace IBM.Data.Tools.Widgets
 			AddRow(lblName, txtObjectName);
 			AddRow(lblSchema, txtObjectSchema);
 			AddRow(lblComment, txtObjectComment);
-			AddRow(lblTableSpace, txtObjectTableSpace);
+			AddRow(lblTableSpace, cmbObjectTablespace);
 			Controls.Add(layout);
 		}
 
@@ -63,7 +63,60 @@ namespace IBM.Data.Tools.Widgets
 		protected void ShowTableSpace(bool show)
 		{
 			lblTableSpace.Visible = show;
-			txtObjectTableSpace.Visible = show;
+			cmbObjectTablespace.Visible = show;
+		}
+
+		/// <summary>
+		/// The fields that EnableField turns on and off.
+		/// </summary>
+		public enum OBJECT_FIELDS
+		{
+			NAME, SCHEMA, COMMENT, TABLESPACE
+		}
+
+		/// <summary>
+		/// Labels the fields in the user's language; a widget with no caption of its own gets that
+		/// of a table's definition.
+		/// </summary>
+		public void NLSize()
+		{
+			ObjectName_Label = CNLS.loadString("OBJNAME_WGT_NAME");
+			ObjectSchema_Label = CNLS.loadString("OBJNAME_WGT_SCHEMA");
+			ObjectComment_Label = CNLS.loadString("OBJNAME_WGT_COMMENT");
+			ObjectTableSpace_Label = CNLS.loadString("OBJNAME_WGT_TABLESPACE");
+			if (TitleCaption == null || TitleCaption.Length == 0)
+				TitleCaption = CNLS.loadString("TABLE_COLUMNS_VIEW_TABLE_DEF_SEC");
+		}
+
+		/// <summary>
+		/// Shows or hides the comment row (servers whose objects have no comment hide it).
+		/// </summary>
+		public void ShowObjectComment(bool show)
+		{
+			lblComment.Visible = show;
+			txtObjectComment.Visible = show;
+		}
+
+		/// <summary>
+		/// Lets a field be changed, or not.
+		/// </summary>
+		public void EnableField(OBJECT_FIELDS field, bool enable)
+		{
+			switch (field)
+			{
+				case OBJECT_FIELDS.NAME:
+					txtObjectName.Enabled = enable;
+					break;
+				case OBJECT_FIELDS.SCHEMA:
+					txtObjectSchema.Enabled = enable;
+					break;
+				case OBJECT_FIELDS.COMMENT:
+					txtObjectComment.Enabled = enable;
+					break;
+				case OBJECT_FIELDS.TABLESPACE:
+					cmbObjectTablespace.Enabled = enable;
+					break;
+			}
 		}
 
 		#region Fields
@@ -87,8 +140,8 @@ namespace IBM.Data.Tools.Widgets
 
 		public string ObjectTableSpace
 		{
-			get { return txtObjectTableSpace.Text; }
-			set { txtObjectTableSpace.Text = value; }
+			get { return cmbObjectTablespace.Text; }
+			set { cmbObjectTablespace.Text = value; }
 		}
 
 		public Control ObjectNameControl

@@ -20,5 +20,13 @@ namespace IBM.Data.Tools.db2vcxml
 				return false;
 			return name.IndexOf('\0') < 0;
 		}
+
+		/// <summary>
+		/// Whether a name can name a table (as IsValidName).
+		/// </summary>
+		public static bool isValidDb2Table(string name)
+		{
+			return IsValidName(name);
+		}
 	}
 }

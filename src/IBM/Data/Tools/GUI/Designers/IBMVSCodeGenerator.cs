@@ -7,7 +7,17 @@ namespace IBM.Data.Tools.GUI.Designers
 	{
 		public enum CodeGeneratorMode
 		{
-			CONTROLLER, EXPRESSIONS, Create, Alter, CreateMode, EditMode, RuntimeMode, EXISTING
+			CONTROLLER, EXPRESSIONS, Create, Alter, CreateMode, EditMode, RuntimeMode, EXISTING,
+			// A widget being laid out (DESIGN), or one that checks a definition given to it
+			// (VALIDATE: its name and comment can't be changed).
+			DESIGN, VALIDATE,
+			// A widget that is a part of a view (its view's mode is the designer's).
+			Widget,
+			// The table designer's names of the designer's modes.
+			CREATE = Create, ALTER = Alter,
+			// A widget laid out for a new part (New) or for editing parts (Edit), as the check
+			// constraints and XML index views give their widgets.
+			New, Edit
 		}
 	}
 }

@@ -87,6 +87,24 @@ namespace IBM.Data.Tools.GUI.Designers
 				view.Refresh();
 				return Launch(factoryId, objectName, view, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 			}
+			if (factory is Table.TableDesignerFactory)
+			{
+				// The third value is the name a new table is given (the table designer's default).
+				TableObject2 table = new TableObject2();
+				table.Parent = DataConnection;
+				object[] userData = new object[] { "TABLE" + (++newObjects), DataConnection.VsConnInst, null };
+				if (objectName == null || objectName.Length == 0)
+				{
+					table.Schema = DataConnection.VsConnInst.CurrentSchema;
+					userData[2] = IBM.Data.Tools.Utilities.Common.CNLS.loadString("DEFAULT_TABLE_NAME") + newObjects;
+					return Launch(factoryId, (string)userData[0], table, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+				}
+				string[] parts = SplitName(objectName);
+				table.Schema = parts[0];
+				table.Name = parts[1];
+				table.Refresh();
+				return Launch(factoryId, objectName, table, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
 		}
 

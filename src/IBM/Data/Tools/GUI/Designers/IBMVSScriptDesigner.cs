@@ -14,7 +14,7 @@ namespace IBM.Data.Tools.GUI.Designers
 	/// A designer that deploys its object with a script: CREATE (Create mode) or ALTER (Alter mode)
 	/// with the COMMENT and GRANT statements, or DROP. The framework's own toolbar items show the
 	/// script, run it, and drop the object of an Alter-mode designer; the script events tell the
-	/// designer and its views about each step.
+	/// designer about each step (a designer passes them on to its views).
 	/// </summary>
 	public class IBMVSScriptDesigner : IBMVSDesigner
 	{
@@ -109,6 +109,25 @@ namespace IBM.Data.Tools.GUI.Designers
 			return script.ToString();
 		}
 
+		/// <summary>
+		/// The script a generator makes, or null when the object can't be deployed as it is
+		/// designed (VSCreateDDLException): the reason is then shown, and written to the output
+		/// pane.
+		/// </summary>
+		private string ScriptOrError(Func<string> generate)
+		{
+			try
+			{
+				return generate();
+			}
+			catch (VSCreateDDLException e)
+			{
+				WriteOutput(e.Message);
+				MessageBox.Show(e.Message, CNLS.loadString("DES_EXECUTE_SCRPT_TITLE"));
+				return null;
+			}
+		}
+
 		private void RaiseScriptEvent(ScriptEventHandler designerEvent, IBMVSScriptEventArgs args)
 		{
 			if (designerEvent != null)
@@ -125,15 +144,11 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			IBMVSScriptEventArgs args = new IBMVSScriptEventArgs(this);
 			RaiseScriptEvent(OnExecuteBeforeScriptHandler, args);
-			foreach (IBMVSDesignerView view in ListOfDesignerViews)
-				view.OnExecuteBeforeScript(this, args);
-			string script = GetScript();
-			args.Cancel = !RunScript(script, confirm);
+			string script = ScriptOrError(GetScript);
+			args.Cancel = script == null || !RunScript(script, confirm);
 			if (!args.Cancel)
 			{
 				RaiseScriptEvent(OnSuccessfulScriptExecutionHandler, args);
-				foreach (IBMVSDesignerView view in ListOfDesignerViews)
-					view.AfterExecuteScriptMethod(this, args);
 				Mode = IBMVSCodeGenerator.CodeGeneratorMode.Alter;
 				AcceptInputObject();
 				IBMVSDesignerToolBarImp.enableTooBarItem(true, true, IBMVSDesignerToolBarImp.m_dropScript, this);
@@ -200,9 +215,9 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			IBMVSScriptEventArgs args = new IBMVSScriptEventArgs(this);
 			RaiseScriptEvent(OnShowScriptHandler, args);
-			foreach (IBMVSDesignerView view in ListOfDesignerViews)
-				view.OnShowScriptMethod(this, args);
-			ShowText(CNLS.loadString("TOOLBAR_SHOW_SCRIPT_CMD"), GetScript());
+			string script = ScriptOrError(GetScript);
+			if (script != null)
+				ShowText(CNLS.loadString("TOOLBAR_SHOW_SCRIPT_CMD"), script);
 		}
 
 		private void ExecuteScript_Click(object sender, EventArgs e)
@@ -216,7 +231,9 @@ namespace IBM.Data.Tools.GUI.Designers
 		private void Drop_Click(object sender, EventArgs e)
 		{
 			ReSetTheObject();
-			string script = JoinStatements(new string[] { GenerateDropStatement() });
+			string script = ScriptOrError(delegate { return JoinStatements(new string[] { GenerateDropStatement() }); });
+			if (script == null)
+				return;
 			if (MessageBox.Show(script, CNLS.loadString("TOOLBAR_DROP_CMD"), MessageBoxButtons.YesNo) != DialogResult.Yes)
 				return;
 			if (RunScript(script, false))

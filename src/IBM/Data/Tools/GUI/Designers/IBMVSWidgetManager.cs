@@ -209,7 +209,8 @@ namespace IBM.Data.Tools.GUI.Designers
 				caption.Click += new EventHandler(SectionCaption_Click);
 				widget.CollapseExpandButton = caption;
 				expanded[widget] = widget.ExpandInitially;
-				heights[widget] = widget.Height;
+				if (heights[widget] == null)
+					heights[widget] = widget.Height;
 				widget.Visible = widget.ExpandInitially;
 				Controls.Add(caption);
 				sections.Add(widget);

@@ -16,6 +16,17 @@ namespace IBM.Data.Tools.Provider.Common
 				features[feature] = SupportEnum.Supported;
 			if (platform == "UW")
 				features[ProviderFeature.ShowViews] = SupportEnum.NotSupported;
+			// Operator classes and extent sizes of indexes are Informix's.
+			if (platform != "IDS")
+				features[ProviderFeature.OperatorOnIndexTableDef] = SupportEnum.NotSupported;
+			// Owners, dbspaces and node groups of tables are Informix's (DB2 has schemas and
+			// table spaces).
+			if (platform != "IDS")
+			{
+				features[ProviderFeature.IDSDesigner_Table_BasicSection_OwnerSupport] = SupportEnum.NotSupported;
+				features[ProviderFeature.IDSDesigner_Table_PropertiesGrid_DBSpaceSupport] = SupportEnum.NotSupported;
+				features[ProviderFeature.IDSDesigner_Table_PropertiesGrid_NodeGroupsSupport] = SupportEnum.NotSupported;
+			}
 			// The database stand-in (PostgreSQL) has no column-organised tables.
 			features[ProviderFeature.ColumnOrganisedTable] = SupportEnum.NotSupported;
 		}

@@ -11,11 +11,24 @@ namespace IBM.Data.Tools.Provider.Common
 		DelimitedIdentifiers,
 		Feature_GetCatalogGroups,
 		Feature_SetUsers,
+		// Privileges on objects can be granted and revoked from the designers.
+		FeaturePrivileges,
 		// A foreign key has an ON UPDATE rule besides its ON DELETE rule.
 		ForeignKAction,
 		// Objects are deployed with scripts that can drop and make them again (so the order of
 		// a table's triggers can be changed).
 		Has_Scripting,
+		// The table designer's fields: a table and its columns have comments; the schema of a
+		// table is its owner, its storage a dbspace or a node group (Informix's), not a table
+		// space.
+		IDSDesigner_Table_BasicSection_CommentSupport,
+		IDSDesigner_Table_BasicSection_OwnerSupport,
+		IDSDesigner_Table_ColumnsGrid_CommentSupport,
+		IDSDesigner_Table_PropertiesGrid_DBSpaceSupport,
+		IDSDesigner_Table_PropertiesGrid_NodeGroupsSupport,
+		// An index can name an operator class and an access method (Informix's BTS text
+		// search) and an extent size.
+		OperatorOnIndexTableDef,
 		Privileges,
 		SchemaQualifierV81,
 		ShowViews,

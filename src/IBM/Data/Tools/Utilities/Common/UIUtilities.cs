@@ -16,5 +16,56 @@ namespace IBM.Data.Tools.Utilities.Common
 			if (parts.Length < 2 || !Int32.TryParse(parts[1], out minor))
 				minor = 0;
 		}
+
+		/// <summary>
+		/// The names of the schemas of the connection's database (SYSCAT.SCHEMATA), in order of
+		/// name; an empty list when they can't be read.
+		/// </summary>
+		public static void GetListOfSchemas(IBM.Data.Tools.IBMObjects.DataConn dataConn, out System.Collections.ArrayList schemas)
+		{
+			schemas = new System.Collections.ArrayList();
+			if (dataConn == null || dataConn.VsConnInst == null)
+				return;
+			try
+			{
+				System.Data.Common.DbCommand command = dataConn.VsConnInst.DbConnectionInst.CreateCommand();
+				command.CommandText = "SELECT SCHEMANAME FROM SYSCAT.SCHEMATA ORDER BY SCHEMANAME";
+				using (System.Data.Common.DbDataReader reader = command.ExecuteReader())
+				{
+					while (reader.Read())
+						schemas.Add(reader.GetString(0).Trim());
+				}
+			}
+			catch (Exception e)
+			{
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceError, "GetListOfSchemas: " + e.Message);
+			}
+		}
+
+		/// <summary>
+		/// The names of the table spaces of the connection's database that hold the data of
+		/// tables (SYSCAT.TABLESPACES, DATATYPE A any or L large), in order of name; an empty list
+		/// when they can't be read.
+		/// </summary>
+		public static void GetListOfTablespaces(IBM.Data.Tools.IBMObjects.DataConn dataConn, out System.Collections.ArrayList tablespaces)
+		{
+			tablespaces = new System.Collections.ArrayList();
+			if (dataConn == null || dataConn.VsConnInst == null)
+				return;
+			try
+			{
+				System.Data.Common.DbCommand command = dataConn.VsConnInst.DbConnectionInst.CreateCommand();
+				command.CommandText = "SELECT TBSPACE FROM SYSCAT.TABLESPACES WHERE DATATYPE IN ('A', 'L') ORDER BY TBSPACE";
+				using (System.Data.Common.DbDataReader reader = command.ExecuteReader())
+				{
+					while (reader.Read())
+						tablespaces.Add(reader.GetString(0).Trim());
+				}
+			}
+			catch (Exception e)
+			{
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceError, "GetListOfTablespaces: " + e.Message);
+			}
+		}
 	}
 }

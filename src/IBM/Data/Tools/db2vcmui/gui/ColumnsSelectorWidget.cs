@@ -51,6 +51,12 @@ namespace IBM.Data.Tools.db2vcmui.gui
 		public Button btnUp;
 		public Button btnDown;
 
+		/// <summary>
+		/// Whether the selected columns get an order column (ASC, DESC or RANDOM, as the columns
+		/// of an index have) when DefineSelectedGridColumns defines them.
+		/// </summary>
+		public bool showOrderCol = false;
+
 		private TableLayoutPanel layout;
 		private FlowLayoutPanel moveButtons;
 		private FlowLayoutPanel orderButtons;
@@ -189,6 +195,34 @@ namespace IBM.Data.Tools.db2vcmui.gui
 			btnUp.Visible = show;
 			btnDown.Visible = show;
 		}
+
+		public GridControlWidget GridAvailableColumns
+		{
+			get { return gridAvailableColumns; }
+		}
+
+		public GridControlWidget GridSelectedColumns
+		{
+			get { return gridSelectedColumns; }
+		}
+
+		/// <summary>
+		/// Shows a new, empty table of selected columns: name and data type (neither edited in
+		/// the grid), and with showOrderCol the order of each, ASC unless another is picked.
+		/// </summary>
+		public void DefineSelectedGridColumns()
+		{
+			DataTable table = NewListTable("SelectedColumns");
+			table.Columns[0].ReadOnly = true;
+			table.Columns[1].ReadOnly = true;
+			if (showOrderCol)
+				table.Columns.Add(CNLS.loadString("COL_SEL_WGT_ORDER"), typeof(string)).DefaultValue = "ASC";
+			selectedTable = table;
+			selectedNames = new ArrayList();
+			gridSelectedColumns.DataSource = table;
+			if (showOrderCol)
+				gridSelectedColumns.Grid.Cols[3].ComboList = "ASC|DESC|RANDOM";
+		}
 		#endregion
 
 		#region The lists
@@ -277,9 +311,57 @@ namespace IBM.Data.Tools.db2vcmui.gui
 
 		private void ShowList(DataTable table, ArrayList names)
 		{
+			// A third column (the order of an index's column) keeps its value by name.
+			Hashtable kept = new Hashtable();
+			if (table.Columns.Count > 2)
+			{
+				foreach (DataRow row in table.Rows)
+				{
+					if (row.RowState != DataRowState.Deleted)
+						kept[Convert.ToString(row[0])] = row[2];
+				}
+			}
 			table.Rows.Clear();
 			foreach (string name in names)
-				table.Rows.Add(new object[] { name, dataTypes[name] as string });
+			{
+				DataRow row = table.Rows.Add(new object[] { name, dataTypes[name] as string });
+				if (kept.ContainsKey(name))
+					row[2] = kept[name];
+			}
+		}
+
+		/// <summary>
+		/// Takes as its lists the tables its grids show (the owner may bind tables of its own, as
+		/// the index view binds each index's selected columns), with the rows they hold now.
+		/// </summary>
+		private void ReadBoundLists()
+		{
+			DataTable available = gridAvailableColumns.Grid.DataSource as DataTable;
+			if (available != null)
+				availableTable = available;
+			DataTable selected = gridSelectedColumns.Grid.DataSource as DataTable;
+			if (selected != null)
+				selectedTable = selected;
+			availableNames = NamesIn(availableTable);
+			selectedNames = NamesIn(selectedTable);
+		}
+
+		/// <summary>
+		/// The names of the rows of a list table (first column), keeping their data types (second).
+		/// </summary>
+		private ArrayList NamesIn(DataTable table)
+		{
+			ArrayList names = new ArrayList();
+			foreach (DataRow row in table.Rows)
+			{
+				if (row.RowState == DataRowState.Deleted)
+					continue;
+				string name = Convert.ToString(row[0]);
+				if (table.Columns.Count > 1 && !(row[1] is DBNull))
+					dataTypes[name] = Convert.ToString(row[1]);
+				names.Add(name);
+			}
+			return names;
 		}
 
 		/// <summary>
@@ -304,6 +386,7 @@ namespace IBM.Data.Tools.db2vcmui.gui
 		#region Buttons
 		private void BtnForward_Click(object sender, EventArgs e)
 		{
+			ReadBoundLists();
 			string name = CurrentName(gridAvailableColumns, availableNames);
 			if (name == null)
 				return;
@@ -325,6 +408,7 @@ namespace IBM.Data.Tools.db2vcmui.gui
 		/// </summary>
 		private void BtnBack_Click(object sender, EventArgs e)
 		{
+			ReadBoundLists();
 			string name = CurrentName(gridSelectedColumns, selectedNames);
 			if (name == null)
 				return;
@@ -368,6 +452,7 @@ namespace IBM.Data.Tools.db2vcmui.gui
 
 		private bool MoveSelected(int step)
 		{
+			ReadBoundLists();
 			string name = CurrentName(gridSelectedColumns, selectedNames);
 			if (name == null)
 				return false;

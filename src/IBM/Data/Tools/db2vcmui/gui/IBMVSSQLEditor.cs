@@ -58,5 +58,16 @@ namespace IBM.Data.Tools.db2vcmui.gui
 		{
 			db2IntellisenseEditorWidget.Focus();
 		}
+
+		/// <summary>
+		/// The editor's text box takes the (localized) title of its section as its accessible
+		/// name.
+		/// </summary>
+		public void NLSize()
+		{
+			string title = TitleCaption == null ? "" : TitleCaption.Replace("&", "");
+			db2IntellisenseEditorWidget.AccessibleName = title;
+			db2IntellisenseEditorWidget.AccessibleDescription = title;
+		}
 	}
 }

@@ -42,11 +42,11 @@ namespace IBM.Data.Tools.GUI.Designers.Table
             this.OnActivateHandler += new IBMVSDesignerCore.ActivateDesignerEventHandler(this.OnActivate);
         }
 
-        protected override void OnNameChanged(string name)
+        protected override void OnDesignerNameChanged(string name)
         {
 		}
 
-		protected override void InitializeDesigner(IBMVSWidgetManager widgetManager, string designerXml)
+		protected override void InitializeWidgets(IBMVSWidgetManager widgetManager, string designerXml)
 		{
 			this.ParentTableDesigner = this.ParentDesigner as TableDesigner;
 
@@ -141,7 +141,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		{
 		}
 
-		public override void OnBeforeSave()
+		public override void Reset()
 		{
 		}
 
@@ -428,7 +428,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
             try
             {
 				this.skipPropertyUpdate = true;
-				this.keysListWidget.gridKeys.AddRow((object)this.GetRowValues(properties));
+				this.keysListWidget.gridKeys.AddRow(this.GetRowValues(properties));
 				// The new row is always last. With Rows at 4, it is stored and selected at index
 				// 3.
 				int rowIndex = this.keysListWidget.gridKeys.Rows - 1;
@@ -617,6 +617,12 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 					return;
 				}
 
+				// A view that was never loaded has no constraints to give: the table keeps its own.
+				if (this.tableObject == null)
+				{
+					return;
+				}
+
 				constraints = null;
 				constraints = table.d;
 				if (constraints != null)
@@ -753,7 +759,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			return true;
 		}
 
-		public override void OnScriptEvent(object sender, IBMVSScriptEventArgs e)
+		public override void AfterExecuteScriptMethod(object sender, IBMVSScriptEventArgs e)
 		{
 			return;
 		}

@@ -28,6 +28,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			XMLManagerRootTagName = "TABLE_COLUMNS_VIEW_ROOT";
 			OnDeActivateHandler += new IBMVSDesignerCore.ActivateDesignerEventHandler(perform_dbtable_Activation);
 			OnActivateHandler += new IBMVSDesignerCore.ActivateDesignerEventHandler(perform_dbtableedit_Activation);
+			columnsGridWidget.OnImportHandler += new ColumnsGridWidget.ImportEventHandler(OnImportColumnsClick);
 		}
 
 		protected override void Dispose(bool disposing)
@@ -68,7 +69,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			this.objectNameWidget1.IncludeConnectionXML = true;
 			this.objectNameWidget1.Location = new System.Drawing.Point(50, 15);
 			this.objectNameWidget1.MasterModelDOM = null;
-			this.objectNameWidget1.Mode = IBM.Data.Tools.Utilities.Common.IBMVSCodeGenerator.CodeGeneratorMode.DESIGN;
+			this.objectNameWidget1.Mode = IBMVSCodeGenerator.CodeGeneratorMode.DESIGN;
 			this.objectNameWidget1.ModelDOMXpath = null;
 			this.objectNameWidget1.Name = "objectNameWidget1";
 			this.objectNameWidget1.ObjectComment = "";
@@ -98,7 +99,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			this.columnsGridWidget.IncludeConnectionXML = true;
 			this.columnsGridWidget.Location = new System.Drawing.Point(19, 150);
 			this.columnsGridWidget.MasterModelDOM = null;
-			this.columnsGridWidget.Mode = IBM.Data.Tools.Utilities.Common.IBMVSCodeGenerator.CodeGeneratorMode.DESIGN;
+			this.columnsGridWidget.Mode = IBMVSCodeGenerator.CodeGeneratorMode.DESIGN;
 			this.columnsGridWidget.ModelDOMXpath = null;
 			this.columnsGridWidget.Name = "columnsGridWidget1";
 			this.columnsGridWidget.OriginalMasterModelDOM = null;
@@ -120,7 +121,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			this.columnPropertiesWidget.IncludeConnectionXML = true;
 			this.columnPropertiesWidget.Location = new System.Drawing.Point(63, 346);
 			this.columnPropertiesWidget.MasterModelDOM = null;
-			this.columnPropertiesWidget.Mode = IBM.Data.Tools.Utilities.Common.IBMVSCodeGenerator.CodeGeneratorMode.DESIGN;
+			this.columnPropertiesWidget.Mode = IBMVSCodeGenerator.CodeGeneratorMode.DESIGN;
 			this.columnPropertiesWidget.ModelDOMXpath = null;
 			this.columnPropertiesWidget.Name = "columnPropertiesWidget1";
 			this.columnPropertiesWidget.OriginalMasterModelDOM = null;
@@ -144,7 +145,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		#endregion
 
 
-		protected override void ApplyStatus(string status)
+		protected override void OnDesignerNameChanged(string status)
 		{
 		}
 
@@ -242,7 +243,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			columnPropertiesWidget.AccessibleDescription = columnPropertiesWidget.TitleCaption;
 		}
 
-		protected override void InitializeFocus()
+		protected override void SetHelpKeyword()
 		{
 			tableDesigner = ParentDesigner as TableDesigner;
 			if (tableDesigner != null)
@@ -283,7 +284,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		{
 		}
 
-		public override void ResetState()
+		public override void Reset()
 		{
 		}
 
@@ -446,9 +447,8 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 						if (selectedColumnProps != null && column != null)
 						{
 							selectedColumnProps.ContainedObject = column;
-							// This passes the grid's current row on every pass, not row i-1, so
-							// only the icon of the current row is refreshed for each column.
-							columnsGridWidget.setPKIcon(columnsGridWidget.gridColumns.Row);
+							// Row i-1 is the row of this column (i has moved on past it).
+							columnsGridWidget.setPKIcon(i-1);
 						}
 					}
 
@@ -501,7 +501,13 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 					outputObject.Schema = objectNameWidget1.ObjectSchema;
 					outputObject.tbs = objectNameWidget1.ObjectTableSpace;
 					outputObject.Comment = objectNameWidget1.ObjectComment;
-					SaveColumnsToTable(outputObject);
+					// The grid holds the table's columns once it was filled (ViewChanged[0]);
+					// until then the table keeps the columns it has.
+					TableDesigner designer = ParentDesigner as TableDesigner;
+					if (designer == null || designer.ViewChanged[0])
+					{
+						SaveColumnsToTable(outputObject);
+					}
 				}
 			}
 			catch (Exception e)
@@ -752,8 +758,6 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		{
 			ListBox schemaNames = new ListBox();
 
-			TablesView tablesView = (this.ParentDesigner).ListOfDesignerViews[0] as TablesView;
-
             SortedList ownerNames = objectNameWidget1.txtObjectSchema.ListOfSchemaObjects;
 			for (int i = 0; i < ownerNames.Count; i++)
 			{
@@ -764,7 +768,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			return schemaNames;
 		}
 
-		public override void OnScriptDisableGrid(object sender, IBMVSScriptEventArgs e)
+		public override void AfterExecuteScriptMethod(object sender, IBMVSScriptEventArgs e)
 		{
 			columnsGridWidget.disableGridCellsForAlter();
 		}
@@ -840,7 +844,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			return null;
 		}
 
-		protected override bool ProcessCommandKey(ref Message msg, Keys keyData)
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
 			string c;
 			// A key value like "S, Alt" holds ALT after its comma, so a result of 0 or more means
@@ -872,7 +876,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		/// </summary>
 		/// <param name="sender">The sender of the message.</param>
 		/// <param name="e">The input arguments in the message.</param>
-		public override void OnScriptFocusGrid(object sender, IBMVSScriptEventArgs e)
+		public override void OnExecuteBeforeScript(object sender, IBMVSScriptEventArgs e)
 		{
 			ApplyColumnChanges(sender);
 			//align row/col to row1/col1 first

@@ -56,7 +56,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         /// path, subscribes to the four script events, and makes sure the shared graphics instance
         /// exists.
         /// </summary>
-        protected override void Initialize(object[] pInitializeObject)
+        protected override void InitializeDesigner(object[] pInitializeObject)
         {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Designer).TraceInfo);
 
@@ -120,7 +120,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         /// order of the pairs sets each view's index, and ViewChanged and the fixed casts elsewhere
         /// in this class depend on that index. Reordering the pairs breaks both.
         /// </summary>
-        protected override ArrayList GetListOfDesignerViews()
+        protected override ArrayList GetDesignerViews()
         {
             ArrayList al = new ArrayList();
 
@@ -462,13 +462,11 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
             TableObject2 table = this.InputObject as TableObject2;
             TableObject2 originalTable = this.OriginalInputObject as TableObject2;
-            // table.Parent is read before the null check below. A null InputObject therefore
-            // throws here, outside the try block.
-            DataConn dataConn = table.Parent as DataConn;
             if (table == null)
             {
                 return null;
             }
+            DataConn dataConn = table.Parent as DataConn;
 
             sResult = null;
             try
@@ -482,11 +480,11 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                     {
                         if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.CREATE)
                         {
-                            sResult = tProvider.GetGrantRevokeStatement(((SchemaObject2)table).b(), table);
+                            sResult = tProvider.GetGrantRevokeStatement(((SchemaObject2)table).Privileges(), table);
                         }
                         else if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.ALTER)
                         {
-                            sResult = tProvider.GetGrantRevokeStatement(((SchemaObject2)originalTable).b(), ((SchemaObject2)table).b(), table);
+                            sResult = tProvider.GetGrantRevokeStatement(((SchemaObject2)originalTable).Privileges(), ((SchemaObject2)table).Privileges(), table);
                         }
                     }
                 }
@@ -620,7 +618,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 TableIndexView indView = this.ListOfDesignerViews[i] as TableIndexView;
                 if (indView != null)
                 {
-                    indView.ActivateDesigner(table);
+                    indView.LoadIndexes(table);
                     return;
                 }
             }
@@ -638,7 +636,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 TableXMLIndexView xmlView = this.ListOfDesignerViews[i] as TableXMLIndexView;
                 if (xmlView != null)
                 {
-                    xmlView.b(table);
+                    xmlView.RefreshIndexes(table);
                     return;
                 }
             }
@@ -788,13 +786,13 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                     {
                         continue;
                     }
-                    if (((SchemaObject2)key).ag() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
+                    if (((SchemaObject2)key).GetActionFlag() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
                     {
                         removedKeyNamesArr.Add(etr.Current);
                     }
-                    else if (((SchemaObject2)key).ag() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
+                    else if (((SchemaObject2)key).GetActionFlag() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
                     {
-                        ((SchemaObject2)key).ad(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
+                        ((SchemaObject2)key).SetActionFlag(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
                     }
                 }
                 for (int i = 0; i < removedKeyNamesArr.Count; i++)
@@ -811,13 +809,13 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                     {
                         continue;
                     }
-                    if (((SchemaObject2)fkInTable).ag() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
+                    if (((SchemaObject2)fkInTable).GetActionFlag() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
                     {
                         removedForeignKeyNamesArr.Add(etr1.Current);
                     }
-                    else if (((SchemaObject2)fkInTable).ag() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
+                    else if (((SchemaObject2)fkInTable).GetActionFlag() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
                     {
-                        ((SchemaObject2)fkInTable).ad(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
+                        ((SchemaObject2)fkInTable).SetActionFlag(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
                     }
                 }
                 for (int i = 0; i < removedForeignKeyNamesArr.Count; i++)
@@ -834,13 +832,13 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                     {
                         continue;
                     }
-                    if (((SchemaObject2)constraint).ag() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
+                    if (((SchemaObject2)constraint).GetActionFlag() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
                     {
                         removedConstraintNamesArr.Add(etr2.Current);
                     }
-                    else if (((SchemaObject2)constraint).ag() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
+                    else if (((SchemaObject2)constraint).GetActionFlag() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
                     {
-                        ((SchemaObject2)constraint).ad(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
+                        ((SchemaObject2)constraint).SetActionFlag(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
                     }
                 }
                 for (int i = 0; i < removedConstraintNamesArr.Count; i++)

@@ -45,7 +45,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
       this.XMLManagerRootTagName = "INDEX_VIEW_ROOT";
     }
 
-    protected override void InitializeText(string text)
+    protected override void OnDesignerNameChanged(string text)
     {
     }
 
@@ -122,7 +122,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
     /// </summary>
     /// <param name="manager">manager for the design view</param>
     /// <param name="text">not used at the moment</param>
-    protected override void InitializeView(IBMVSWidgetManager manager, string text)
+    protected override void InitializeWidgets(IBMVSWidgetManager manager, string text)
     {
       int i;
 
@@ -255,7 +255,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
       e.Cancel = true;
 		}
 
-    protected override void ApplyHelpSettings()
+    protected override void SetHelpKeyword()
     {
       // The keys list section starts collapsed when help settings are applied.
       this.Collapse(this.keysListWidget1, false);
@@ -270,7 +270,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
     }
     #endregion
 
-    public override void ResetLayout()
+    public override void Reset()
     {
     }
 
@@ -975,6 +975,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         }
 
         str = "";
+        this.tableObject = this.ParentDesigner.InputObject as TableObject2;
         li = ((TableWithColumns)this.tableObject).ListOfIndexes;
         if ((li != null) && (li.Count > 0))
         {

@@ -17,7 +17,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
     /// <summary>
     /// 	Designer view for the XML indexes of a table
     /// </summary>
-    public class TableXMLIndexView : IBMVSDesignerView
+    public partial class TableXMLIndexView : IBMVSDesignerView
     {
         private KeysListWidget keysListWidget1;
         private System.ComponentModel.IContainer components;
@@ -43,7 +43,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
             xmlPatternGen1.ExpandInitially = true;
         }
 
-        protected override void OnTitleChanged(string Value)
+        protected override void OnDesignerNameChanged(string Value)
         {
         }
 
@@ -126,6 +126,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         public override void ToObject(IBM.Data.Tools.IBMObjects.Core newAddedObject)
         {
             LoadFromObject(newAddedObject);
+            SaveIndexes(newAddedObject as TableObject2);
         }
 
         /// <summary>
@@ -164,7 +165,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         /// </summary>
         /// <param name="manager"></param>
         /// <param name="xml"></param>
-        protected override void InitializeWidget(IBMVSWidgetManager manager, string xml)
+        protected override void InitializeWidgets(IBMVSWidgetManager manager, string xml)
         {
             Initialize();
             // ValidateEdit on the grid is what blocks edits of system generated rows; see
@@ -305,7 +306,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         /// <summary>
         /// Calls Collapse() and sets the help keyword
         /// </summary>
-        protected override void ApplyHelpKeyword()
+        protected override void SetHelpKeyword()
         {
             base.Collapse(this.keysListWidget1, false);
             base.F1HelpKeyword = "vs.ibmdb.dsgnr.xmlindexes";
@@ -315,7 +316,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         {
         }
 
-        public override void ResetState()
+        public override void Reset()
         {}
         #endregion
 
@@ -1030,6 +1031,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
             }
 
             TableObject2 table = ParentDesigner.InputObject as TableObject2;
+            tbl = table;
             if (table == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.IBMVSComponentVSXMLIndexView).TraceError, "FromObject: tbl is null");
