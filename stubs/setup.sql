@@ -404,3 +404,11 @@ BEGIN
 		RAISE EXCEPTION 'SQL2306N The table or index "%" does not exist.', m[1] USING ERRCODE = '42704';
 	END IF;
 END $$;
+
+-- SYSIBM.SYSROUTINES: the routines with their language (the SQL view designer's sample query
+-- reads it).
+CREATE OR REPLACE VIEW "SYSIBM"."SYSROUTINES" ("ROUTINESCHEMA", "ROUTINENAME", "ROUTINETYPE", "SPECIFICNAME", "LANGUAGE") AS
+	SELECT n.nspname::varchar, p.proname::varchar, (CASE p.prokind WHEN 'p' THEN 'P' ELSE 'F' END)::char(1),
+		('SQL' || p.oid)::varchar, upper(l.lanname)::varchar
+	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace JOIN pg_language l ON l.oid = p.prolang
+	WHERE p.prokind IN ('f', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';

@@ -7,9 +7,9 @@ using System.Xml;
 namespace IBM.Data.Tools.GUI.Designers
 {
 	/// <summary>
-	/// A widget that holds other widgets. It lays its section widgets out top to bottom, each under
-	/// a caption button that collapses and expands it. Each keeps its height but the last expanded
-	/// one, which takes the room that is left.
+	/// A widget that holds other widgets. A designer's view lays its section widgets out top to
+	/// bottom, each under a caption button that collapses and expands it. Each keeps its height
+	/// but the last expanded one, which takes the room that is left.
 	/// </summary>
 	public class IBMVSWidgetManager : IBMVSWidgetCore
 	{
@@ -26,8 +26,11 @@ namespace IBM.Data.Tools.GUI.Designers
 		private ArrayList sections = new ArrayList();
 		// Whether each section is expanded; Visible can't tell while the window is not shown.
 		private Hashtable expanded = new Hashtable();
-		// The height each section was given, kept while the last one stretches.
+		// The height and top each section was given, kept while the sections are laid out.
 		private Hashtable heights = new Hashtable();
+		private Hashtable tops = new Hashtable();
+		// Only a designer's view lays its widgets out as sections.
+		private bool laysOutSections = false;
 
 		#region Properties
 		public IBMVSCodeGenerator CodeGenerator
@@ -99,6 +102,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (parent != null)
 				UIManager = parent;
 			InitConnectionXml(dataConnectionXml);
+			laysOutSections = parent is IBMVSDesigner;
 			BuildSections();
 		}
 
@@ -186,17 +190,23 @@ namespace IBM.Data.Tools.GUI.Designers
 		private void BuildSections()
 		{
 			sections.Clear();
+			if (!laysOutSections)
+				return;
 			ArrayList widgets = new ArrayList();
 			foreach (Control control in Controls)
 			{
 				IBMVSWidgetManager widget = control as IBMVSWidgetManager;
 				if (widget != null && widget.Sectionlize)
+				{
 					widgets.Add(widget);
+					if (tops[widget] == null)
+						tops[widget] = widget.Top;
+				}
 			}
 			if (widgets.Count == 0)
 				return;
 			// Sections follow the order in which the widgets were placed, top to bottom.
-			widgets.Sort(new TopComparer());
+			widgets.Sort(new TopComparer(tops));
 			foreach (IBMVSWidgetManager widget in widgets)
 			{
 				Button caption = new Button();
@@ -307,9 +317,16 @@ namespace IBM.Data.Tools.GUI.Designers
 
 		private class TopComparer : IComparer
 		{
+			private Hashtable tops;
+
+			public TopComparer(Hashtable tops)
+			{
+				this.tops = tops;
+			}
+
 			public int Compare(object x, object y)
 			{
-				return ((Control)x).Top.CompareTo(((Control)y).Top);
+				return ((int)tops[x]).CompareTo((int)tops[y]);
 			}
 		}
 		#endregion
