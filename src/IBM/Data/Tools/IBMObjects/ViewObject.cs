@@ -9,9 +9,10 @@ namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
 	/// A view of the database: its name, schema, comment, query and check option ("None",
-	/// "Cascaded" or "Local"). An existing view is read from the catalog by Refresh.
+	/// "Cascaded" or "Local"), and its triggers. An existing view is read from the catalog by
+	/// Refresh.
 	/// </summary>
-	public class ViewObject : SchemaObject2
+	public class ViewObject : TableWithColumns
 	{
 		private string comment = "";
 		private string sqlBody = "";
@@ -86,7 +87,8 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		/// <summary>
-		/// Reads the view's definition and comment from the catalog (SYSCAT.VIEWS, SYSCAT.TABLES).
+		/// Reads the view's definition, comment and triggers from the catalog (SYSCAT.VIEWS,
+		/// SYSCAT.TABLES, SYSCAT.TRIGGERS).
 		/// </summary>
 		public void Refresh()
 		{
@@ -105,6 +107,7 @@ namespace IBM.Data.Tools.IBMObjects
 				CheckOption = check == "C" ? "Cascaded" : check == "L" ? "Local" : "None";
 				Comment = reader.IsDBNull(2) ? "" : reader.GetString(2);
 			}
+			RefreshTriggers();
 		}
 	}
 }
