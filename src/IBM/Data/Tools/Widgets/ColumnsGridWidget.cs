@@ -110,11 +110,11 @@ namespace IBM.Data.Tools.Widgets
 			gridColumns.GridEnterCell += new GridControlWidget.EnterEventHandler(GridColumns_EnterCell);
 			gridColumns.GridBeforeEdit += new GridControlWidget.BeforeEditEventHandler(GridColumns_BeforeEdit);
 			gridColumns.Grid.ValidateEdit += new ValidateEditEventHandler(GridColumns_ValidateEdit);
-			SetUpButton(btnAdd, "btnAdd", "+", 1);
-			SetUpButton(btnRemove, "btnRemove", "-", 2);
-			SetUpButton(btnUp, "btnUp", "\u25B2", 3);
-			SetUpButton(btnDown, "btnDown", "\u25BC", 4);
-			SetUpButton(btnImport, "btnImport", "...", 5);
+			KeysListWidget.SetUpButton(btnAdd, "btnAdd", "+", 1);
+			KeysListWidget.SetUpButton(btnRemove, "btnRemove", "-", 2);
+			KeysListWidget.SetUpButton(btnUp, "btnUp", "\u25B2", 3);
+			KeysListWidget.SetUpButton(btnDown, "btnDown", "\u25BC", 4);
+			KeysListWidget.SetUpButton(btnImport, "btnImport", "...", 5);
 			btnAdd.Click += new EventHandler(btnAdd_Click);
 			btnRemove.Click += new EventHandler(btnRemove_Click);
 			btnUp.Click += new EventHandler(btnUp_Click);
@@ -131,14 +131,6 @@ namespace IBM.Data.Tools.Widgets
 			Name = "ColumnsGridWidget";
 			Size = new Size(407, 170);
 			ResumeLayout(false);
-		}
-
-		private static void SetUpButton(Button button, string name, string text, int tabIndex)
-		{
-			button.Name = name;
-			button.Text = text;
-			button.Size = new Size(26, 24);
-			button.TabIndex = tabIndex;
 		}
 
 		/// <summary>

@@ -204,7 +204,10 @@ namespace IBM.Data.Tools.Widgets
 			ResumeLayout(false);
 		}
 
-		private static void SetUpButton(Button button, string name, string text, int tabIndex)
+		/// <summary>
+		/// A small list button (also those of the columns grid).
+		/// </summary>
+		internal static void SetUpButton(Button button, string name, string text, int tabIndex)
 		{
 			button.Name = name;
 			button.Text = text;

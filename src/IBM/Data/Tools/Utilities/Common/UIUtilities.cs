@@ -23,23 +23,7 @@ namespace IBM.Data.Tools.Utilities.Common
 		/// </summary>
 		public static void GetListOfSchemas(IBM.Data.Tools.IBMObjects.DataConn dataConn, out System.Collections.ArrayList schemas)
 		{
-			schemas = new System.Collections.ArrayList();
-			if (dataConn == null || dataConn.VsConnInst == null)
-				return;
-			try
-			{
-				System.Data.Common.DbCommand command = dataConn.VsConnInst.DbConnectionInst.CreateCommand();
-				command.CommandText = "SELECT SCHEMANAME FROM SYSCAT.SCHEMATA ORDER BY SCHEMANAME";
-				using (System.Data.Common.DbDataReader reader = command.ExecuteReader())
-				{
-					while (reader.Read())
-						schemas.Add(reader.GetString(0).Trim());
-				}
-			}
-			catch (Exception e)
-			{
-				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceError, "GetListOfSchemas: " + e.Message);
-			}
+			schemas = ReadNames(dataConn, "SELECT SCHEMANAME FROM SYSCAT.SCHEMATA ORDER BY SCHEMANAME", "GetListOfSchemas");
 		}
 
 		/// <summary>
@@ -49,23 +33,33 @@ namespace IBM.Data.Tools.Utilities.Common
 		/// </summary>
 		public static void GetListOfTablespaces(IBM.Data.Tools.IBMObjects.DataConn dataConn, out System.Collections.ArrayList tablespaces)
 		{
-			tablespaces = new System.Collections.ArrayList();
+			tablespaces = ReadNames(dataConn, "SELECT TBSPACE FROM SYSCAT.TABLESPACES WHERE DATATYPE IN ('A', 'L') ORDER BY TBSPACE", "GetListOfTablespaces");
+		}
+
+		/// <summary>
+		/// The first column of a catalog query's rows, trimmed; an empty list (and a trace line
+		/// naming the caller) when they can't be read.
+		/// </summary>
+		private static System.Collections.ArrayList ReadNames(IBM.Data.Tools.IBMObjects.DataConn dataConn, string query, string caller)
+		{
+			System.Collections.ArrayList names = new System.Collections.ArrayList();
 			if (dataConn == null || dataConn.VsConnInst == null)
-				return;
+				return names;
 			try
 			{
 				System.Data.Common.DbCommand command = dataConn.VsConnInst.DbConnectionInst.CreateCommand();
-				command.CommandText = "SELECT TBSPACE FROM SYSCAT.TABLESPACES WHERE DATATYPE IN ('A', 'L') ORDER BY TBSPACE";
+				command.CommandText = query;
 				using (System.Data.Common.DbDataReader reader = command.ExecuteReader())
 				{
 					while (reader.Read())
-						tablespaces.Add(reader.GetString(0).Trim());
+						names.Add(reader.GetString(0).Trim());
 				}
 			}
 			catch (Exception e)
 			{
-				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceError, "GetListOfTablespaces: " + e.Message);
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceError, caller + ": " + e.Message);
 			}
+			return names;
 		}
 	}
 }
