@@ -12,6 +12,7 @@ namespace IBM.Data.Tools.GUI.Designers.Common.WindowsDesigner { }
 namespace IBM.Data.Tools.GUI.Designers.Common.Resources { }
 namespace IBM.Data.Tools.GUI.Designers.Common.VSIntegration { }
 namespace IBM.Data.Tools.GUI.Designers.View { }
+namespace IBM.Data.Tools.GUI.Designers.Product { }
 namespace IBM.Data.Tools.GUI.Designers.View.ConnectionView { }
 namespace IBM.Data.OpenDB.Tools.Management { }
 namespace VSDesignSurface { }

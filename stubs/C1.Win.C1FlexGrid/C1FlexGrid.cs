@@ -215,6 +215,15 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		/// <summary>
+		/// Whether the user may delete the selected rows with the Delete key.
+		/// </summary>
+		public bool AllowDelete
+		{
+			get { return view.AllowUserToDeleteRows; }
+			set { view.AllowUserToDeleteRows = value; }
+		}
+
+		/// <summary>
 		/// Whether a click on a column header sorts by that column.
 		/// </summary>
 		public AllowSortingEnum AllowSorting

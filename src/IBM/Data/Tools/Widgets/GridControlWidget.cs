@@ -390,6 +390,14 @@ namespace IBM.Data.Tools.Widgets
 		}
 
 		/// <summary>
+		/// Writes a cell (grid numbering, as GetValue).
+		/// </summary>
+		public void SetValue(int col, int row, object value)
+		{
+			grid[row, col] = value;
+		}
+
+		/// <summary>
 		/// The data kept with a grid row, or null.
 		/// </summary>
 		public object UserData(int row)

@@ -28,6 +28,28 @@ namespace IBM.Data.Tools.db2vcxml
 		}
 
 		/// <summary>
+		/// The name of the font of the designers' forms (FONT_NAME); the system's dialog font
+		/// when none is set.
+		/// </summary>
+		public static void o(out string fontName)
+		{
+			fontName = ReadSetting("FONT_NAME");
+			if (fontName == null || fontName.Trim().Length == 0)
+				fontName = System.Windows.Forms.Control.DefaultFont.Name;
+		}
+
+		/// <summary>
+		/// The size in points of the font of the designers' forms (FONT_SIZE); that of the
+		/// system's dialog font when none (or no positive number) is set.
+		/// </summary>
+		public static void a(out float fontSize)
+		{
+			if (!Single.TryParse(ReadSetting("FONT_SIZE"), System.Globalization.NumberStyles.Float,
+					System.Globalization.CultureInfo.InvariantCulture, out fontSize) || fontSize <= 0)
+				fontSize = System.Windows.Forms.Control.DefaultFont.SizeInPoints;
+		}
+
+		/// <summary>
 		/// The text of a setting, or null when it is not set.
 		/// </summary>
 		private static string ReadSetting(string name)

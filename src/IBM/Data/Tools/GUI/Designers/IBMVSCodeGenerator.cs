@@ -17,7 +17,10 @@ namespace IBM.Data.Tools.GUI.Designers
 			CREATE = Create, ALTER = Alter,
 			// A widget laid out for a new part (New) or for editing parts (Edit), as the check
 			// constraints and XML index views give their widgets.
-			New, Edit
+			New, Edit,
+			// The XML schema designer's: a new object to register (Source), a registered one of
+			// which only the comment changes (ReadOnly).
+			Source, ReadOnly
 		}
 	}
 }

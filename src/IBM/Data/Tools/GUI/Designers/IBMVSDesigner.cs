@@ -25,6 +25,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		private ArrayList builtInToolBarItems = new ArrayList();
 		private IBMVSDesignerView defaultView = null;
 		private string managerID = "";
+		private Microsoft.VisualStudio.Data.DataViewHierarchyAccessor dataViewHierarchy = null;
 		private ToolStrip toolBar;
 		private Panel viewArea;
 
@@ -101,6 +102,16 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			get { return managerID; }
 			set { managerID = value; }
+		}
+
+		/// <summary>
+		/// The IDE's Server Explorer hierarchy of the designer's connection, where a designer shows
+		/// an object it made; the host (the IDE's stand-in) has none to give.
+		/// </summary>
+		public Microsoft.VisualStudio.Data.DataViewHierarchyAccessor DataViewHierarchy
+		{
+			get { return dataViewHierarchy; }
+			set { dataViewHierarchy = value; }
 		}
 		#endregion
 
@@ -293,6 +304,14 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (Parent != null)
 				Parent.Controls.Remove(this);
 			Dispose();
+		}
+
+		/// <summary>
+		/// The IDE's automation object; the host (the IDE's stand-in) has none.
+		/// </summary>
+		public EnvDTE._DTE GetTheDTEObject()
+		{
+			return null;
 		}
 
 		/// <summary>

@@ -105,6 +105,25 @@ namespace IBM.Data.Tools.GUI.Designers
 				table.Refresh();
 				return Launch(factoryId, objectName, table, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 			}
+			if (factory is XMLSchema.XSRDesignerFactory)
+			{
+				// The XML schema designer's user data: [1] the connection; for a registered object [0]
+				// the file of its primary document, [2] its name, [3] schema, [4] comment, [5]
+				// "true" when it is enabled for decomposition, [7] its schema location. A new one is
+				// registered in Source mode; a registered one opens read-only but for its comment.
+				XSRObject xsr = new XSRObject();
+				xsr.Parent = DataConnection;
+				if (objectName == null || objectName.Length == 0)
+					return Launch(factoryId, "XSR" + (++newObjects), xsr, "", new object[] { null, DataConnection.VsConnInst, null, null },
+						DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Source);
+				string[] parts = SplitName(objectName);
+				xsr.Schema = parts[0];
+				xsr.Name = parts[1];
+				xsr.Refresh();
+				object[] userData = new object[] { xsr.FileName, DataConnection.VsConnInst, xsr.Name, xsr.Schema, xsr.Comment,
+					xsr.Decomposition ? "true" : "false", null, xsr.SchemaLocation };
+				return Launch(factoryId, objectName, xsr, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
 		}
 

@@ -20,6 +20,14 @@ namespace IBM.Data.Tools.Utilities.Common
 		}
 
 		/// <summary>
+		/// A comment as the text of a string literal: each quote doubled. Null gives "".
+		/// </summary>
+		public static string FormatUserComment(string comment)
+		{
+			return comment == null ? "" : comment.Replace("'", "''");
+		}
+
+		/// <summary>
 		/// A name of the model (as the catalog holds it) as it stays in the model: one in double
 		/// quotes as written inside them, any other trimmed. Null gives "".
 		/// </summary>

@@ -38,7 +38,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 		/// Registers the script event handlers of this designer.
 		/// </summary>
 		/// <param name="args"> can be null</param>
-		protected override void InitializeScriptHandlers(object[] args)
+		protected override void InitializeDesigner(object[] args)
 		{
             //Here we add an additional event handlers to the base class event handlers.
 
@@ -52,7 +52,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
             DB2DesignerGraphics.EnsureInstance();
         }
 
-		protected override void ProcessText(string info)
+		protected void ProcessText(string info)
         {
             
         }
@@ -62,7 +62,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 
 		}
 
-		protected override void ClearState()
+		protected void ClearState()
 		{
 
 		}
@@ -97,7 +97,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 		/// Returns the additional toolbar buttons of this designer.
 		/// </summary>
 		/// <returns>ArrayList of IBMVSDesignerToolBarItem objects</returns>
-		protected override ArrayList GetToolBarButtons()
+		protected override ArrayList GetDesignerToolBarItems()
         {
 			// The graphics instance must exist before the import image is fetched further down.
 			DB2DesignerGraphics.EnsureInstance();
@@ -170,7 +170,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 		/// <summary>
 		/// </summary>
 		/// <returns></returns>  
-		public override IBMVSScriptEventArgs RunScript()
+		public IBMVSScriptEventArgs RunScript()
 		{
          
 			// Always passes true, so running the script behaves like pressing the create button.
@@ -180,7 +180,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 		/// <summary>
 		/// Returns the assembly path and the type name of the designer view.
 		/// </summary>
-		protected override ArrayList GetViewAssemblies()
+		protected override ArrayList GetDesignerViews()
         {
 		   ArrayList list = new ArrayList();
 
@@ -193,7 +193,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 		   list.Add("IBM.Data.Tools.GUI.Designers.XMLSchema.XSRMainView");
 		   
 		   return list;	
-        } // end of GetViewAssemblies 
+        } // end of GetDesignerViews 
         
 
 		public override int IsDesignerDirty()
@@ -202,9 +202,9 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 			int retVal = 1;
 
 			view = ( XSRMainView ) this.ListOfDesignerViews[ 0 ];
-			// The designer counts as clean only in export mode with the comment text equal to the
-			// saved comment; every other mode always reports dirty (1).
-			if ( Mode == IBMVSCodeGenerator.CodeGeneratorMode.ExportMode
+			// The designer counts as clean once its object is registered (read-only) with the comment
+			// text equal to the saved comment; otherwise it reports dirty (1).
+			if ( Mode == IBMVSCodeGenerator.CodeGeneratorMode.ReadOnly
 				&& view.ObjectNameWidget.ObjectCommentControl.Text == view.SavedComment )
 			{
 				retVal = 0;
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 			return retVal;
 		}
 
-        protected override string GetScriptHeader()
+        protected string GetScriptHeader()
         {
             string sPrefix = "";
             return sPrefix;

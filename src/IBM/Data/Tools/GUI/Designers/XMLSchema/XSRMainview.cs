@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
         private bool IsDesignerActivated;
 
         [DllImport("user32", EntryPoint = "SetParent")]
-        public static extern int SetParent(int hWndChild, IntPtr hWndNewParent);
+        public static extern int SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
         public XSRMainView() : base()
         {
@@ -63,7 +63,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
             }
         }
 
-        public override void ApplyAccessibilityNames()
+        public override void ApplyAccessibility()
         {
             this.objectDependencies.Accesselize();
             this.objectDependencies.Grid.AccessibleName = CNLS.loadString("OBJNAME_WGT_VIEW_SECTION_RESULTDATA");
@@ -240,7 +240,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
             base.PerformLayout();
         }
 
-        protected override void OnNameChanged(string newName)
+        protected override void OnDesignerNameChanged(string newName)
         {
         }
 
@@ -477,6 +477,12 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
                     {
                         schemaParam.Value = this.ObjectNameWidget.ObjectSchemaControl.Text;
                     }
+                    // A blank object ID had XSR_REGISTER name the object: the rest of the
+                    // registration and the comment go to that name.
+                    if (this.ObjectNameWidget.txtObjectID.Text.Trim().Length == 0)
+                    {
+                        this.ObjectNameWidget.txtObjectID.Text = objectIDParam.Value.ToString();
+                    }
                     objectIDParam.Value = this.ObjectNameWidget.txtObjectID.Text;
                     registerCommand = null;
                     // Included documents must be added after XSR_REGISTER and before XSR_COMPLETE.
@@ -558,7 +564,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
                     commentCommand = new DB2Command();
                     commentCommand.CommandType = CommandType.Text;
                     commentCommand.Connection = connection.DbConnectionInst as DB2Connection;
-                    qualifiedName = IdentifierFormatter.GetQualifiedName(this.ObjectNameWidget.ObjectSchemaControl.Text, this.ObjectNameWidget.txtObjectID.Text, null);
+                    qualifiedName = IdentifierFormatter.FormatQualifiedName(this.ObjectNameWidget.ObjectSchemaControl.Text, this.ObjectNameWidget.txtObjectID.Text, null);
                     commentSql = "COMMENT ON XSROBJECT ";
                     commentSql = commentSql + qualifiedName;
                     // The user comment goes through FormatUserComment before it is placed inside
@@ -648,7 +654,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
             return content;
         }
 
-        protected override void LoadDesignerData()
+        protected override void OnLoadSections()
         {
             XSRDesigner designer;
             IBM.Data.Tools.IBMObjects.DataConn parentConnection;
@@ -879,6 +885,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
             this.objectDependencies.Grid.AllowEditing = true;
             this.objectDependencies.Grid.Cols[1].AllowEditing = false;
             this.objectDependencies.Grid.Cols[2].AllowEditing = true;
+            this.objectDependencies.Grid.Cols[2].ComboList = "...";
             // The dependency section is expanded only when there is at least one included
             // document.
             if (this.objectDependencies.DataSource.Rows.Count > 0)
