@@ -137,8 +137,7 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 				cmbCommit.Focus();
 				return true;
 			}
-			// "H".IndexOf("&H") is never >= 0, so Help is never focused from here.
-			if ("H".ToUpper().IndexOf(preKeys.ToUpper()) >= 0)
+			if (btnHelp.Text.ToUpper().IndexOf(preKeys.ToUpper()) >= 0)
 			{
 				btnHelp.Focus();
 				return true;
