@@ -459,12 +459,12 @@ CREATE OR REPLACE VIEW "SYSIBM"."XSROBJECTHIERARCHIES" AS SELECT * FROM "SYSIBM"
 CREATE OR REPLACE FUNCTION "SYSIBM"."XSR_DOCUMENT"(content bytea) RETURNS xml LANGUAGE plpgsql AS $$
 BEGIN
 	IF content IS NULL THEN
-		RAISE EXCEPTION 'SQL20340N The document is missing.' USING ERRCODE = '22532';
+		RAISE EXCEPTION 'The document is missing.' USING ERRCODE = '22532';
 	END IF;
 	RETURN xmlparse(DOCUMENT convert_from(CASE WHEN substring(content FROM 1 FOR 3) = '\xefbbbf'::bytea
 		THEN substring(content FROM 4) ELSE content END, 'UTF8'));
 EXCEPTION WHEN invalid_xml_document OR invalid_xml_content OR character_not_in_repertoire OR untranslatable_character THEN
-	RAISE EXCEPTION 'SQL16168N The document is no well-formed XML in UTF-8: %', SQLERRM USING ERRCODE = '2200M';
+	RAISE EXCEPTION 'The document is no well-formed XML in UTF-8: %', SQLERRM USING ERRCODE = '2200M';
 END $$;
 
 -- The incomplete object of that schema (null: the current schema) and name.
@@ -475,7 +475,7 @@ BEGIN
 	SELECT "XSROBJECTID" INTO obj FROM "SYSIBM"."SYSXSROBJECTS"
 		WHERE "XSROBJECTSCHEMA" = coalesce(rschema, current_schema()) AND "XSROBJECTNAME" = name AND "STATUS" = 'I';
 	IF obj IS NULL THEN
-		RAISE EXCEPTION 'SQL20329N The XSR object "%.%" does not exist or is already complete.', coalesce(rschema, current_schema()), name
+		RAISE EXCEPTION 'The XSR object "%.%" does not exist or is already complete.', coalesce(rschema, current_schema()), name
 			USING ERRCODE = '42704';
 	END IF;
 	RETURN obj;
@@ -528,11 +528,11 @@ BEGIN
 			FROM "SYSIBM"."SYSXSROBJECTHIERARCHIES" h JOIN "SYSIBM"."SYSXSROBJECTCOMPONENTS" c ON c."XSRCOMPONENTID" = h."XSRCOMPONENTID"
 			WHERE h."XSROBJECTID" = obj LOOP
 		IF NOT xpath_exists('/xs:schema', d.doc, xs) THEN
-			RAISE EXCEPTION 'SQL16196N The document % is no XML schema (its root is no xs:schema).', coalesce(d.loc, '(primary)') USING ERRCODE = '2200M';
+			RAISE EXCEPTION 'The document % is no XML schema (its root is no xs:schema).', coalesce(d.loc, '(primary)') USING ERRCODE = '2200M';
 		END IF;
 		FOREACH ref IN ARRAY xpath('/xs:schema/xs:include/@schemaLocation | /xs:schema/xs:import/@schemaLocation | /xs:schema/xs:redefine/@schemaLocation', d.doc, xs)::text[] LOOP
 			IF NOT EXISTS (SELECT 1 FROM "SYSIBM"."SYSXSROBJECTHIERARCHIES" WHERE "XSROBJECTID" = obj AND "SCHEMALOCATION" = ref) THEN
-				RAISE EXCEPTION 'SQL16197N The XML schema document "%" that % refers to was not added to the XSR object.', ref, coalesce(d.loc, '(primary)')
+				RAISE EXCEPTION 'The XML schema document "%" that % refers to was not added to the XSR object.', ref, coalesce(d.loc, '(primary)')
 					USING ERRCODE = '22532';
 			END IF;
 		END LOOP;
@@ -563,7 +563,7 @@ CREATE OR REPLACE PROCEDURE "SYSPROC"."XDBDECOMPXML"(rschema varchar, xmlscheman
 BEGIN
 	IF NOT EXISTS (SELECT 1 FROM "SYSIBM"."SYSXSROBJECTS" WHERE "XSROBJECTSCHEMA" = coalesce(rschema, current_schema())
 			AND "XSROBJECTNAME" = xmlschemaname AND "STATUS" = 'C' AND "DECOMPOSITION" = 'Y') THEN
-		RAISE EXCEPTION 'SQL16167N The XSR object "%.%" does not exist or is not enabled for decomposition.',
+		RAISE EXCEPTION 'The XSR object "%.%" does not exist or is not enabled for decomposition.',
 			coalesce(rschema, current_schema()), xmlschemaname USING ERRCODE = '225DE';
 	END IF;
 	PERFORM "SYSIBM"."XSR_DOCUMENT"(xmldoc);

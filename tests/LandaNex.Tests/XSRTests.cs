@@ -98,7 +98,7 @@ namespace LandaNex.Tests
 			view.ObjectHeader.OpenXSR(SchemaFiles("<xs:include schemaLocation=\"item.xsd\"/>"));
 			view.ObjectHeader.IncludedDocuments.Rows.RemoveAt(0);
 			view.ObjectHeader.txtObjectID.Text = "XSRT2";
-			Assert.Contains("SQL16197N", Execute(designer));
+			Assert.Contains("item.xsd\" that", Execute(designer));
 			Assert.Equal(0L, Query("SELECT COUNT(*) FROM SYSIBM.SYSXSROBJECTS WHERE XSROBJECTNAME = 'XSRT2'").Rows[0][0]);
 			designer.Close();
 		}
