@@ -35,3 +35,5 @@ namespace IBM.Data.Tools.DesignerUtilities { }
 namespace IBM.Data.Tools.db2vcnui.frontend { }
 namespace IBM.Data.Tools.db2vcnui.backend { }
 namespace IBM.Data.Tools.db2vcnui.utilities { }
+namespace IBM.Data.Tools.Common { }
+namespace IBM.Data.Tools.Query { }

@@ -523,7 +523,7 @@ namespace LandaNex.XML.AnnotatedXSD
 				// directory rather than a file the user chose.
 				Result.IsTempCopy = true;
 				Result.WebServiceLink = txtWebServiceLink.Text;
-				Result.IsFileSource = true;
+				Result.IsWebServiceSource = true;
 				Close();
 			}
 			catch(Exception ex)
@@ -556,8 +556,8 @@ namespace LandaNex.XML.AnnotatedXSD
 
 				if (dr == DialogResult.OK)
 				{
-					// FilterIndex is 1-based. Index 1 is "*.xsd" and marks a file source; index 2
-					// is "All Files" and sets IsWebServiceSource instead.
+					// FilterIndex is 1-based. Index 1 is "*.xsd" and index 2 "All Files": either
+					// marks a file source.
 					if(openFileDialog1.FilterIndex==1)
 					{
 						Result.IsFileSource = true;
@@ -565,8 +565,8 @@ namespace LandaNex.XML.AnnotatedXSD
 					}
 					if(openFileDialog1.FilterIndex==2)
 					{
-						Result.IsFileSource = false;
-						Result.IsWebServiceSource = true;
+						Result.IsFileSource = true;
+						Result.IsWebServiceSource = false;
 					}
 					txtFileName.Text = openFileDialog1.FileName;
 				}

@@ -20,7 +20,9 @@ namespace IBM.Data.Tools.GUI.Designers
 			New, Edit,
 			// The XML schema designer's: a new object to register (Source), a registered one of
 			// which only the comment changes (ReadOnly).
-			Source, ReadOnly
+			Source, ReadOnly,
+			// A widget of a routine's or a mapping's view (the annotated XML schema designer's).
+			SP
 		}
 	}
 }

@@ -124,6 +124,16 @@ namespace IBM.Data.Tools.GUI.Designers
 					xsr.Decomposition ? "true" : "false", null, xsr.SchemaLocation };
 				return Launch(factoryId, objectName, xsr, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 			}
+			if (factory is AnnotatedXMLSchema.AnnotatedXSRDesignerFactory)
+			{
+				// The annotated XML schema designer's user data: [1] the connection, [3] the schema
+				// its annotated schema is registered in unless the user gives another. Its input is
+				// the XSR object that it registers.
+				XSRObject xsr = new XSRObject();
+				xsr.Parent = DataConnection;
+				return Launch(factoryId, "AXSR" + (++newObjects), xsr, "", new object[] { null, DataConnection.VsConnInst, null, DataConnection.VsConnInst.CurrentSchema },
+					DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
 		}
 

@@ -188,6 +188,15 @@ namespace IBM.Data.Tools.GUI.Designers
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
+			return ProcessShortcut(ref msg, keyData) || base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		/// <summary>
+		/// Hook: a key of the view's own shortcuts; true when it was handled. The view's section
+		/// hot keys unless overridden.
+		/// </summary>
+		protected virtual bool ProcessShortcut(ref Message msg, Keys keyData)
+		{
 			if ((keyData & Keys.Alt) == Keys.Alt)
 			{
 				Control section = hotKeys[(char)(keyData & Keys.KeyCode)] as Control;
@@ -197,7 +206,7 @@ namespace IBM.Data.Tools.GUI.Designers
 					return true;
 				}
 			}
-			return base.ProcessCmdKey(ref msg, keyData);
+			return false;
 		}
 		#endregion
 	}

@@ -30,6 +30,7 @@ namespace IBM.Data.Tools.Provider.Common
 		private VSTable tablesFolderProvider = new VSTable();
 		private VSPrivilegeTable privilegeTableObjectProvider = new VSPrivilegeTable();
 		private VSPrivilegeRoutine privilegeRoutineObjectProvider = new VSPrivilegeRoutine();
+		private VSConnFilterInfo connFilterInfo = null;
 
 		public VSConnection(DataConn dataConn, string connectionString)
 		{
@@ -118,6 +119,16 @@ namespace IBM.Data.Tools.Provider.Common
 		public VSPrivilegeRoutine PrivilegeRoutineObjectProvider
 		{
 			get { return privilegeRoutineObjectProvider; }
+		}
+
+		/// <summary>
+		/// The IDE's filters of the connection's object folders and schemas; null when none are
+		/// set (the host sets none).
+		/// </summary>
+		public VSConnFilterInfo ConnFilterInfo
+		{
+			get { return connFilterInfo; }
+			set { connFilterInfo = value; }
 		}
 
 		public VSDbCommandInstOption vsDbCommandInstOption

@@ -12,6 +12,8 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <summary>All statements in one transaction, committed when every one succeeds.</summary>
 		TransactionOnIfSuccess,
 		/// <summary>All statements in one transaction, rolled back at the end.</summary>
-		Rollback
+		Rollback,
+		/// <summary>The statement runs in a transaction of its own, committed at its end.</summary>
+		Supported
 	}
 }

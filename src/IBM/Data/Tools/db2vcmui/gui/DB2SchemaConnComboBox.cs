@@ -11,13 +11,57 @@ namespace IBM.Data.Tools.db2vcmui.gui
 	/// </summary>
 	public class DB2SchemaConnComboBox : UserControl
 	{
+		public delegate void DB2SchemaChangedDelegate(object source, string value);
+
+		/// <summary>
+		/// The user picked a schema, or typed one and left the box.
+		/// </summary>
+		public event DB2SchemaChangedDelegate OnDB2SchemaChanged;
+
 		private ComboBox schemaBox = new ComboBox();
+		private string currentConnXML = null;
 
 		public DB2SchemaConnComboBox()
 		{
 			schemaBox.Dock = DockStyle.Fill;
 			Controls.Add(schemaBox);
 			Height = schemaBox.Height;
+			schemaBox.SelectedIndexChanged += new EventHandler(SchemaChanged);
+			schemaBox.Validated += new EventHandler(SchemaChanged);
+		}
+
+		private void SchemaChanged(object sender, EventArgs e)
+		{
+			if (OnDB2SchemaChanged != null)
+				OnDB2SchemaChanged(this, schemaBox.Text);
+		}
+
+		/// <summary>
+		/// The connection (as its XML) whose schemas are listed.
+		/// </summary>
+		public string CurrentConnXML
+		{
+			get { return currentConnXML; }
+			set { currentConnXML = value; }
+		}
+
+		/// <summary>
+		/// The schema typed or picked (the same as DB2SchemaName).
+		/// </summary>
+		public string CurrentValue
+		{
+			get { return DB2SchemaName; }
+			set { DB2SchemaName = value; }
+		}
+
+		/// <summary>
+		/// Lists the schemas of the IDE's data connection that the connection XML describes.
+		/// </summary>
+		public void PopulateTheSchemaComboBox(string connectionXml)
+		{
+			CurrentConnXML = connectionXml;
+			if (IBM.Data.Tools.GUI.Designers.IBMVSDesignerManager.DataConnection != null)
+				PopulateTheSchemaComboBox(IBM.Data.Tools.GUI.Designers.IBMVSDesignerManager.DataConnection.VsConnInst);
 		}
 
 		public ComboBox SchemaBoxComboBox

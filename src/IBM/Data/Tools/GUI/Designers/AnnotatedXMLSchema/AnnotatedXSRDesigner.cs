@@ -28,10 +28,10 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		/// <summary>
 		/// Do anything that needs to be done after designer creation
 		/// </summary>
-		protected override void InitializeScripts(params object[] args) 
+		protected override void InitializeDesigner(object[] args) 
 		{
 			// Handlers are attached here instead of in the constructor, so they are added each
-			// time InitializeScripts runs.
+			// time InitializeDesigner runs.
 			OnExecuteAfterScriptHandler += new IBMVSScriptDesigner.ScriptEventHandler(this.OnScriptAfterExecute);
 			OnSuccessfulScriptExecutionHandler += new IBMVSScriptDesigner.ScriptEventHandler(this.OnScriptSuccess);
 			// Loads the shared graphics before the toolbar asks for its images.
@@ -41,7 +41,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		/// <summary>
 		/// Left empty so the base class applies no title from the interim file.
 		/// </summary>
-		protected override void ApplyTitle(string interimFile) 	
+		protected void ApplyTitle(string interimFile) 	
 		{
 		}
 
@@ -54,7 +54,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		/// Nothing is read back from the database; the view's content comes from the mapping
 		/// widget.
 		/// </summary>
-		protected override void RetrieveFromDB()
+		protected void RetrieveFromDB()
 		{
 		}
 
@@ -73,9 +73,9 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		/// <summary>
 		/// Construct the toolbar
 		/// </summary>
-		protected override ArrayList OnGetDesignerToolBarItems() 
+		protected override ArrayList GetDesignerToolBarItems() 
 		{
-			// Called again here because the toolbar can be built before InitializeScripts has run,
+			// Called again here because the toolbar can be built before InitializeDesigner has run,
 			// and GetImportDataAltImage needs the instance.
 			DB2DesignerGraphics.EnsureInstance();
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DESIGNER).TraceInfo);
@@ -141,7 +141,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 			return scriptEventArgs;
 		}
 		
-		public override IBMVSScriptEventArgs Export() 
+		public IBMVSScriptEventArgs Export() 
 		{
 			return ExecuteScript(true);
 		}	
@@ -156,7 +156,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		/// launched
 		/// </summary>
 		/// <returns></returns>
-		protected override ArrayList GetViewAssemblies()
+		protected override ArrayList GetDesignerViews()
 		{
 			// Get the assembly and view type name
 			ArrayList manifest = new ArrayList();

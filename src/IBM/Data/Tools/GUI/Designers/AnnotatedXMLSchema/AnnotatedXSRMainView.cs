@@ -23,16 +23,15 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 	/// <summary>
 	/// Main view: the mapping diagram sits on top and the property grid for the selected arrow or
 	/// node sits below. UserData is read by index: [1] is the VSConnection, [2] the DTE, [3] the
-	/// server type string.
+	/// default schema.
 	/// </summary>
 	public class AnnotatedXSRMainView : IBMVSDesignerView {
 
 	                /// <summary>
-	                /// Reparents a native window into this control. The child handle is passed as
-	                /// an int.
+	                /// Reparents a native window into this control.
 	                /// </summary>
 	                [DllImport("user32", CharSet = CharSet.Ansi)]
-			public static extern int SetParent(int hWndChild, IntPtr hWndNewParent);
+			public static extern int SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
 		public IBMVSCodeGenerator.CodeGeneratorMode GeneratorMode = IBMVSCodeGenerator.CodeGeneratorMode.SP;
 		public string TagText = "";
@@ -221,7 +220,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 		}
 		#endregion
 		
-		public override void ResetWidgets()
+		public override void Reset()
 		{
 		}
 
@@ -267,7 +266,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 		}
 
 		//create and activate dataView
-		protected override void ConfigureToolbar(IBMVSWidgetManager UIManager, string toolbarstyleselection)
+		protected override void InitializeWidgets(IBMVSWidgetManager UIManager, string toolbarstyleselection)
 		{
 			//Access User Data here
 			Object[] objArray = this.ParentDesigner.UserData;
@@ -314,10 +313,10 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 			return bBin;
 		}
 		
-		protected override void LoadView()
+		protected override void OnLoadSections()
 		{
 			F1HelpKeyword = "vs.ibmdb.dsgnr.annotatedxmlschema";
-			XSRDesigner designer;
+			AnnotatedXSRDesigner designer;
 			IBM.Data.Tools.Provider.Common.VSConnection vsconn;
 			XmlDocument xmldata;
 
@@ -328,9 +327,8 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 			}
 			catch {}
 
-			// currentPackageName is set only when the parent designer is an XSRDesigner with a
-			// parent connection.
-			designer = this.ParentDesigner as XSRDesigner;
+			// currentPackageName is set only when the parent designer has a parent connection.
+			designer = this.ParentDesigner as AnnotatedXSRDesigner;
 			if (designer != null)
 			{
 				IBM.Data.Tools.IBMObjects.DataConn parentConn = (IBM.Data.Tools.IBMObjects.DataConn) designer.InputObject.Parent;
@@ -384,8 +382,8 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 		}
 
 		/// <summary>
-		/// The listed Ctrl shortcuts are handled and then still passed to ProcessCmdKey, so the
-		/// base class sees every key.
+		/// The listed Ctrl shortcuts are handled and then still passed to the base's shortcuts, so
+		/// the base class sees every key.
 		/// </summary>
 		protected override bool ProcessShortcut(ref Message msg, Keys keyData)
 		{
@@ -405,7 +403,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 					mappingWidget.tree.Focus();
 					break;
 			}
-			return base.ProcessCmdKey(ref msg, keyData);
+			return base.ProcessShortcut(ref msg, keyData);
 		}
 		
 		private void tool_init(object sender, System.EventArgs e)
