@@ -120,6 +120,12 @@ namespace LandaNex.Tests
 			DataTable registered = ((DataSet)Designers.Connection().VsConnInst.ExecuteScript("SELECT STATUS, DECOMPOSITION FROM SYSIBM.SYSXSROBJECTS WHERE XSROBJECTNAME = 'AXSRT1'",
 				VSTransactionOption.NoCommit, out error)[0]).Tables[0];
 			Assert.Equal(new object[] { "C", "Y" }, registered.Rows[0].ItemArray);
+
+			// The active arrow removed, the schema written again maps the other column alone, once.
+			mapping.HandleCtrlK();
+			annotated = File.ReadAllText(mapping.getOutputFileName(".xsd"));
+			Assert.DoesNotContain("QUANTITY", annotated);
+			Assert.Single(annotated.Split(new[] { "<db2-xdb:rowSetMapping" }, StringSplitOptions.None).Skip(1));
 			designer.Close();
 		}
 	}
