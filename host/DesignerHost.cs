@@ -64,7 +64,7 @@ namespace DesignerHost
 			{
 				IBMVSScriptDesigner designer = documents.SelectedTab.Controls[0] as IBMVSScriptDesigner;
 				if (designer != null)
-					designer.FileSaveMenuAction();
+					designer.SaveDocument();
 			}
 		}
 

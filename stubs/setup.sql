@@ -145,9 +145,10 @@ CREATE OR REPLACE VIEW "SYSCAT"."ROUTINEAUTH" ("GRANTOR", "GRANTORTYPE", "GRANTE
 -- DB2's names of their types (TYPESCHEMA SYSIBM for the built-in ones; DB2's types that are
 -- domains here keep their names), LENGTH and SCALE as DB2 gives them, NULLS Y or N, DEFAULT the
 -- default value as a DEFAULT clause writes it (PostgreSQL's text of it without its casts; null
--- for none).
+-- for none), KEYSEQ the column's place in the primary key (from 1; null when it is not in it),
+-- IDENTITY Y for an identity column (GENERATED ... AS IDENTITY), else N.
 CREATE OR REPLACE VIEW "SYSCAT"."COLUMNS" ("TABSCHEMA", "TABNAME", "COLNAME", "COLNO", "TYPESCHEMA", "TYPENAME",
-		"LENGTH", "SCALE", "NULLS", "REMARKS", "DEFAULT") AS
+		"LENGTH", "SCALE", "NULLS", "REMARKS", "DEFAULT", "KEYSEQ", "IDENTITY") AS
 	SELECT n.nspname::varchar, c.relname::varchar, a.attname::varchar,
 		(row_number() OVER (PARTITION BY c.oid ORDER BY a.attnum) - 1)::smallint,
 		(CASE WHEN tn.nspname IN ('pg_catalog', 'public') THEN 'SYSIBM' ELSE tn.nspname END)::varchar,
@@ -161,7 +162,10 @@ CREATE OR REPLACE VIEW "SYSCAT"."COLUMNS" ("TABSCHEMA", "TABNAME", "COLNAME", "C
 		(CASE WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN (a.atttypmod - 4) & 65535 ELSE 0 END)::smallint,
 		(CASE WHEN a.attnotnull THEN 'N' ELSE 'Y' END)::char(1), col_description(c.oid, a.attnum)::varchar,
 		regexp_replace(regexp_replace(pg_get_expr(d.adbin, d.adrelid), '^''(-?[0-9.]+)''::(numeric|integer|bigint|smallint|real|double precision)', '\1'),
-			'(::[a-z ]+(\([0-9, ]+\))?)+$', '')::varchar
+			'(::[a-z ]+(\([0-9, ]+\))?)+$', '')::varchar,
+		(SELECT k.seq FROM pg_constraint pk CROSS JOIN LATERAL unnest(pk.conkey) WITH ORDINALITY AS k(attnum, seq)
+			WHERE pk.conrelid = c.oid AND pk.contype = 'p' AND k.attnum = a.attnum)::smallint,
+		(CASE WHEN a.attidentity <> '' THEN 'Y' ELSE 'N' END)::char(1)
 	FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace
 		JOIN pg_attribute a ON a.attrelid = c.oid AND a.attnum > 0 AND NOT a.attisdropped
 		JOIN pg_type t ON t.oid = a.atttypid JOIN pg_namespace tn ON tn.oid = t.typnamespace
@@ -412,3 +416,11 @@ CREATE OR REPLACE VIEW "SYSIBM"."SYSROUTINES" ("ROUTINESCHEMA", "ROUTINENAME", "
 		('SQL' || p.oid)::varchar, upper(l.lanname)::varchar
 	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace JOIN pg_language l ON l.oid = p.prolang
 	WHERE p.prokind IN ('f', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
+-- The data view: SYSCAT.COLIDENTATTRIBUTES, the start and increment of each identity column.
+CREATE OR REPLACE VIEW "SYSCAT"."COLIDENTATTRIBUTES" ("TABSCHEMA", "TABNAME", "COLNAME", "START", "INCREMENT") AS
+	SELECT n.nspname::varchar, c.relname::varchar, a.attname::varchar, s.seqstart::decimal(31, 0), s.seqincrement::decimal(31, 0)
+	FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace
+		JOIN pg_attribute a ON a.attrelid = c.oid AND a.attnum > 0 AND NOT a.attisdropped AND a.attidentity <> ''
+		JOIN pg_sequence s ON s.seqrelid = pg_get_serial_sequence(format('%I.%I', n.nspname, c.relname), a.attname)::regclass
+	WHERE n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';

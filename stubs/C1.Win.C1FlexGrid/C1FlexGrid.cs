@@ -31,6 +31,12 @@ namespace C1.Win.C1FlexGrid
 		private object editValue = null;
 		// Edits the cells of columns whose ComboList is a list of choices.
 		private ComboEditor comboEditor;
+		private CellStyleCollection styles = new CellStyleCollection();
+		private SelectionModeEnum selectionMode = SelectionModeEnum.Default;
+		private DrawModeEnum drawMode = DrawModeEnum.Normal;
+		private System.Drawing.Image cellButtonImage = null;
+		private bool redraw = true;
+		private bool allowAddNew = false;
 
 		#region Events
 		/// <summary>
@@ -64,6 +70,16 @@ namespace C1.Win.C1FlexGrid
 		/// Raised when the list of a combo cell closes, after the value picked is in the cell.
 		/// </summary>
 		public event RowColEventHandler ComboCloseUp;
+
+		/// <summary>
+		/// Raised before a cell is painted, when DrawMode is OwnerDraw.
+		/// </summary>
+		public event OwnerDrawCellEventHandler OwnerDrawCell;
+
+		/// <summary>
+		/// Raised before the cursor leaves its cell for another; Cancel keeps it there.
+		/// </summary>
+		public event RangeEventHandler BeforeRowColChange;
 		#endregion
 
 		#region Constructor
@@ -89,6 +105,7 @@ namespace C1.Win.C1FlexGrid
 			view.ColumnAdded += new DataGridViewColumnEventHandler(View_ColumnsChanged);
 			view.ColumnRemoved += new DataGridViewColumnEventHandler(View_ColumnsChanged);
 			view.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(View_DataBindingComplete);
+			view.CellValidating += new DataGridViewCellValidatingEventHandler(View_CellValidating);
 			rows = new RowCollection(this);
 			cols = new ColumnCollection(this);
 			comboEditor = new ComboEditor(this);
@@ -108,7 +125,7 @@ namespace C1.Win.C1FlexGrid
 		/// <summary>
 		/// The columns of the grid, the record-indicator column included.
 		/// </summary>
-		public ColumnCollection Cols
+		public override ColumnCollection Cols
 		{
 			get { return cols; }
 		}
@@ -116,7 +133,7 @@ namespace C1.Win.C1FlexGrid
 		/// <summary>
 		/// The bound data (a DataTable, DataView or any list the DataGridView binds), or null.
 		/// </summary>
-		public object DataSource
+		public override object DataSource
 		{
 			get { return dataSource; }
 			set
@@ -126,6 +143,7 @@ namespace C1.Win.C1FlexGrid
 				rows.Reset();
 				cols.Reset();
 				view.DataSource = value;
+				view.AllowUserToAddRows = allowAddNew && value == null;
 				ApplyColumnSettings();
 			}
 		}
@@ -148,7 +166,7 @@ namespace C1.Win.C1FlexGrid
 		/// <summary>
 		/// The cursor's column, or -1 when there is none.
 		/// </summary>
-		public int Col
+		public override int Col
 		{
 			get { return view.CurrentCell == null ? -1 : view.CurrentCell.ColumnIndex + cols.Fixed; }
 			set
@@ -193,7 +211,7 @@ namespace C1.Win.C1FlexGrid
 		/// <summary>
 		/// Whether cells may be edited at all; rows and columns may forbid it further.
 		/// </summary>
-		public bool AllowEditing
+		public override bool AllowEditing
 		{
 			get { return allowEditing; }
 			set
@@ -208,10 +226,20 @@ namespace C1.Win.C1FlexGrid
 		/// <summary>
 		/// Whether the user may add rows in a new row at the bottom.
 		/// </summary>
+		/// <summary>
+		/// Mono's DataGridView fails when a row is typed into its new row of a bound table: a bound
+		/// grid adds a row to its data source instead when Down is pressed on its last row (or in
+		/// a grid with no rows), and the row goes into the data source when the cursor leaves it
+		/// (or on FinishEditing).
+		/// </summary>
 		public bool AllowAddNew
 		{
-			get { return view.AllowUserToAddRows; }
-			set { view.AllowUserToAddRows = value; }
+			get { return allowAddNew; }
+			set
+			{
+				allowAddNew = value;
+				view.AllowUserToAddRows = value && dataSource == null;
+			}
 		}
 
 		/// <summary>
@@ -270,6 +298,77 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		/// <summary>
+		/// The list of the data source that is bound ("" for the data source itself).
+		/// </summary>
+		public string DataMember
+		{
+			get { return view.DataMember; }
+			set { view.DataMember = value; }
+		}
+
+		/// <summary>
+		/// The named cell styles.
+		/// </summary>
+		public CellStyleCollection Styles
+		{
+			get { return styles; }
+		}
+
+		public SelectionModeEnum SelectionMode
+		{
+			get { return selectionMode; }
+			set { selectionMode = value; }
+		}
+
+		public DrawModeEnum DrawMode
+		{
+			get { return drawMode; }
+			set { drawMode = value; }
+		}
+
+		/// <summary>
+		/// Whether the user may delete rows (selected from their record indicator) with Delete.
+		/// </summary>
+		public bool AllowDelete
+		{
+			get { return view.AllowUserToDeleteRows; }
+			set { view.AllowUserToDeleteRows = value; }
+		}
+
+		/// <summary>
+		/// Whether the errors of rows and cells of the data source are shown.
+		/// </summary>
+		public bool ShowErrors
+		{
+			get { return view.ShowRowErrors; }
+			set
+			{
+				view.ShowRowErrors = value;
+				view.ShowCellErrors = value;
+			}
+		}
+
+		public override System.Drawing.Image CellButtonImage
+		{
+			get { return cellButtonImage; }
+			set { cellButtonImage = value; }
+		}
+
+		/// <summary>
+		/// Whether the grid paints itself; it paints again when this is set back.
+		/// </summary>
+		public bool Redraw
+		{
+			get { return redraw; }
+			set
+			{
+				redraw = value;
+				if (value)
+					view.Invalidate();
+			}
+		}
+
+		/// <summary>
 		/// The DataGridView that does the work.
 		/// </summary>
 		internal DataGridView View
@@ -303,6 +402,16 @@ namespace C1.Win.C1FlexGrid
 			Rectangle rect = view.GetCellDisplayRectangle(c, r, false);
 			rect.Offset(view.Left, view.Top);
 			return rect;
+		}
+
+		/// <summary>
+		/// Ends the edit of the current cell and writes the row's values to the data source.
+		/// </summary>
+		public void FinishEditing()
+		{
+			view.EndEdit();
+			if (dataSource != null && view.CurrentCell != null)
+				view.BindingContext[dataSource, view.DataMember].EndCurrentEdit();
 		}
 
 		/// <summary>
@@ -453,6 +562,17 @@ namespace C1.Win.C1FlexGrid
 
 		private void View_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
 		{
+			if (drawMode == DrawModeEnum.OwnerDraw && OwnerDrawCell != null)
+			{
+				OwnerDrawCellEventArgs args = new OwnerDrawCellEventArgs(e.RowIndex + rows.Fixed, e.ColumnIndex + cols.Fixed);
+				OwnerDrawCell(this, args);
+				if (args.Style != null)
+				{
+					e.CellStyle.BackColor = args.Style.BackColor;
+					if (args.Style.Font != null)
+						e.CellStyle.Font = args.Style.Font;
+				}
+			}
 			if (e.ColumnIndex < 0 && e.RowIndex >= 0 && !showCursor)
 			{
 				// The row header without its current-row glyph (Mono draws the glyph with any parts).
@@ -484,6 +604,20 @@ namespace C1.Win.C1FlexGrid
 
 		private void View_KeyDown(object sender, KeyEventArgs e)
 		{
+			if (e.KeyCode == Keys.Down && allowAddNew && allowEditing && dataSource != null
+				&& (view.CurrentCell == null || view.CurrentCell.RowIndex == view.Rows.Count - 1))
+			{
+				e.Handled = true;
+				try
+				{
+					view.BindingContext[dataSource, view.DataMember].AddNew();
+				}
+				catch (System.Data.DataException)
+				{
+					// The row being added lacks a value it must have: it stays for the user to fill.
+				}
+				return;
+			}
 			if (e.KeyCode != Keys.F4 || view.CurrentCell == null)
 				return;
 			if (HasButton(view.CurrentCell.RowIndex, view.CurrentCell.ColumnIndex))
@@ -491,6 +625,16 @@ namespace C1.Win.C1FlexGrid
 				e.Handled = true;
 				OnCellButtonClick(new RowColEventArgs(Row, Col));
 			}
+		}
+
+		private void View_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+		{
+			// Only a move to another cell is asked about, not the focus leaving the grid.
+			if (BeforeRowColChange == null || !view.ContainsFocus)
+				return;
+			RangeEventArgs args = new RangeEventArgs(e.RowIndex + rows.Fixed, e.ColumnIndex + cols.Fixed);
+			BeforeRowColChange(this, args);
+			e.Cancel = args.Cancel;
 		}
 
 		private void View_DataError(object sender, DataGridViewDataErrorEventArgs e)

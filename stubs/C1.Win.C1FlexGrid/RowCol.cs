@@ -12,6 +12,8 @@ namespace C1.Win.C1FlexGrid
 		private bool isColumn;
 		private bool allowEditing = true;
 		private string comboList = "";
+		private object userData = null;
+		private bool selected = false;
 
 		internal RowCol(C1FlexGrid grid, int index, bool isColumn)
 		{
@@ -26,6 +28,61 @@ namespace C1.Win.C1FlexGrid
 		public int Index
 		{
 			get { return index; }
+		}
+
+		/// <summary>
+		/// The index the row or column is found at (the same as Index).
+		/// </summary>
+		public int SafeIndex
+		{
+			get { return index; }
+		}
+
+		/// <summary>
+		/// Data the owner keeps with the row or column.
+		/// </summary>
+		public object UserData
+		{
+			get { return userData; }
+			set { userData = value; }
+		}
+
+		/// <summary>
+		/// Whether the row (as the user selects it) or the column is selected.
+		/// </summary>
+		public bool Selected
+		{
+			get
+			{
+				int offset = index - grid.Rows.Fixed;
+				return isColumn || offset < 0 ? selected : grid.View.Rows[offset].Selected;
+			}
+			set
+			{
+				int offset = index - grid.Rows.Fixed;
+				if (isColumn || offset < 0)
+					selected = value;
+				else
+					grid.View.Rows[offset].Selected = value;
+			}
+		}
+
+		/// <summary>
+		/// The header text of a column ("" for the fixed one and for a row).
+		/// </summary>
+		public string Caption
+		{
+			get
+			{
+				int offset = index - grid.Cols.Fixed;
+				return !isColumn || offset < 0 ? "" : grid.View.Columns[offset].HeaderText;
+			}
+			set
+			{
+				int offset = index - grid.Cols.Fixed;
+				if (isColumn && offset >= 0)
+					grid.View.Columns[offset].HeaderText = value;
+			}
 		}
 
 		/// <summary>

@@ -12,6 +12,7 @@ namespace C1.Win.C1FlexGrid
 	{
 		private C1FlexGrid grid;
 		private int fixedCount = 1;
+		private int frozen = 0;
 		private Hashtable items = new Hashtable();
 
 		internal RowCollection(C1FlexGrid grid)
@@ -49,6 +50,51 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		/// <summary>
+		/// The number of data rows, from the first, that stay in view when the grid scrolls.
+		/// </summary>
+		public int Frozen
+		{
+			get { return frozen; }
+			set
+			{
+				frozen = value;
+				for (int i = 0; i < grid.View.Rows.Count; i++)
+					grid.View.Rows[i].Frozen = i < value;
+			}
+		}
+
+		/// <summary>
+		/// The rows the user selected (from their record indicator), in grid order.
+		/// </summary>
+		public Row[] Selected
+		{
+			get
+			{
+				ArrayList selected = new ArrayList();
+				for (int i = 0; i < grid.View.Rows.Count; i++)
+				{
+					if (grid.View.Rows[i].Selected)
+						selected.Add(this[i + fixedCount]);
+				}
+				return (Row[])selected.ToArray(typeof(Row));
+			}
+		}
+
+		/// <summary>
+		/// Removes a data row (grid index); a bound grid deletes its row of the data source.
+		/// </summary>
+		public void Remove(int index)
+		{
+			int r = index - fixedCount;
+			System.Data.DataRowView bound = grid.View.Rows[r].DataBoundItem as System.Data.DataRowView;
+			if (bound != null)
+				bound.Delete();
+			else
+				grid.View.Rows.RemoveAt(r);
+			items.Clear();
+		}
+
+		/// <summary>
 		/// The row at a grid index.
 		/// </summary>
 		public RowCol this[int index]
@@ -60,7 +106,7 @@ namespace C1.Win.C1FlexGrid
 				RowCol row = (RowCol)items[index];
 				if (row == null)
 				{
-					row = new RowCol(grid, index, false);
+					row = new Row(grid, index);
 					items[index] = row;
 				}
 				return row;

@@ -55,6 +55,27 @@ namespace LandaNex.Tests
 		/// </summary>
 		public static string Click(IBMVSDesigner designer, string label)
 		{
+			return Answering(() =>
+			{
+				ToolStrip toolBar = (ToolStrip)designer.Controls["toolBar"];
+				foreach (ToolStripItem item in toolBar.Items)
+				{
+					if (item.Text == label)
+					{
+						item.PerformClick();
+						return;
+					}
+				}
+				throw new Exception("No toolbar button " + label);
+			});
+		}
+
+		/// <summary>
+		/// Does what a user does: message boxes that it opens are answered Yes (or closed), and
+		/// their texts returned with the output pane's lines.
+		/// </summary>
+		public static string Answering(Action action)
+		{
 			string seen = "";
 			OutputManager.MessageHandler toOutput = message => seen += message + "\n";
 			VSServiceProvider.OutputManagerInst.MessageAdded += toOutput;
@@ -78,16 +99,8 @@ namespace LandaNex.Tests
 			closer.Start();
 			try
 			{
-				ToolStrip toolBar = (ToolStrip)designer.Controls["toolBar"];
-				foreach (ToolStripItem item in toolBar.Items)
-				{
-					if (item.Text == label)
-					{
-						item.PerformClick();
-						return seen;
-					}
-				}
-				throw new Exception("No toolbar button " + label);
+				action();
+				return seen;
 			}
 			finally
 			{

@@ -20,6 +20,7 @@ namespace IBM.Data.Tools.Widgets
 		public delegate void BeforeEditEventHandler(object sender, RowColEventArgs e);
 		public delegate void ComboDropDownEventHandler(object sender, EventArgs e);
 		public delegate void ComboCloseEventHandler(object sender, EventArgs e);
+		public delegate void GridAfterEditEventHandler(object sender, EventArgs e);
 
 		/// <summary>
 		/// The cursor moved to another cell.
@@ -40,6 +41,20 @@ namespace IBM.Data.Tools.Widgets
 		/// The choices of a combo cell closed; the cell holds the value picked.
 		/// </summary>
 		public event ComboCloseEventHandler GridComboClose;
+
+		/// <summary>
+		/// A cell was edited: it holds the new value.
+		/// </summary>
+		public event GridAfterEditEventHandler GridAfterEdit;
+
+		/// <summary>
+		/// The formats SaveToFile writes: an HTML table, or the table as XML with its schema
+		/// (which LoadFromFile reads).
+		/// </summary>
+		public enum FILE_FORMAT
+		{
+			HTML, XML_DATA
+		}
 
 		/// <summary>
 		/// What ClearAll(CLEAR_OPTION) takes away: CLEAR_DATA the rows and the data kept with them
@@ -66,6 +81,7 @@ namespace IBM.Data.Tools.Widgets
 		private string gridCaption = null;
 		// Data the owner keeps with each grid row (by grid row index).
 		private Hashtable rowData = new Hashtable();
+		private bool disableValidation = false;
 		#endregion
 
 		#region Constructor
@@ -76,6 +92,7 @@ namespace IBM.Data.Tools.Widgets
 			grid.BeforeEdit += new RowColEventHandler(Grid_BeforeEdit);
 			grid.ComboDropDown += new RowColEventHandler(Grid_ComboDropDown);
 			grid.ComboCloseUp += new RowColEventHandler(Grid_ComboCloseUp);
+			grid.ValidateEdit += new ValidateEditEventHandler(Grid_ValidateEdit);
 		}
 
 		private void InitializeComponent()
@@ -287,6 +304,15 @@ namespace IBM.Data.Tools.Widgets
 		}
 
 		/// <summary>
+		/// Whether the owner checks the values typed itself (the grid then leaves them to it).
+		/// </summary>
+		public bool DisableValidation
+		{
+			get { return disableValidation; }
+			set { disableValidation = value; }
+		}
+
+		/// <summary>
 		/// A caption shown above the grid; none when null or empty.
 		/// </summary>
 		public string GridCaption
@@ -347,6 +373,83 @@ namespace IBM.Data.Tools.Widgets
 				selector.SelectedIndex = resultTables.Count - 1;
 			}
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.WIDGET).TraceInfo);
+		}
+
+		/// <summary>
+		/// Makes ready to show several result tables, one a section (see AddResultSection).
+		/// </summary>
+		public void SetupGridForMultipleResult(int rows)
+		{
+			ClearAll();
+		}
+
+		/// <summary>
+		/// Adds a result table as a section under its caption: the selector above the grid lists
+		/// the sections, and the grid shows the first.
+		/// </summary>
+		public void AddResultSection(string caption, DataTable table, int row)
+		{
+			resultTables.Add(table);
+			selector.Items.Add(caption);
+			selectorPanel.Visible = resultTables.Count > 1;
+			if (resultTables.Count == 1)
+				selector.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// Writes the table shown to a file: as an HTML table of its column names and cell texts,
+		/// or (XML_DATA) as XML with its schema.
+		/// </summary>
+		public void SaveToFile(string fileName, FILE_FORMAT format)
+		{
+			if (format == FILE_FORMAT.XML_DATA)
+			{
+				dataSource.WriteXml(fileName, XmlWriteMode.WriteSchema);
+				return;
+			}
+			using (System.IO.StreamWriter html = new System.IO.StreamWriter(fileName))
+			{
+				html.WriteLine("<html><body><table border=\"1\">");
+				html.Write("<tr>");
+				foreach (DataColumn column in dataSource.Columns)
+					html.Write("<th>" + System.Web.HttpUtility.HtmlEncode(column.ColumnName) + "</th>");
+				html.WriteLine("</tr>");
+				foreach (DataRow row in dataSource.Rows)
+				{
+					if (row.RowState == DataRowState.Deleted)
+						continue;
+					html.Write("<tr>");
+					foreach (object value in row.ItemArray)
+						html.Write("<td>" + System.Web.HttpUtility.HtmlEncode(Convert.ToString(value, CultureInfo.CurrentCulture)) + "</td>");
+					html.WriteLine("</tr>");
+				}
+				html.WriteLine("</table></body></html>");
+			}
+		}
+
+		/// <summary>
+		/// Puts the rows of an XML data file (as SaveToFile writes it) in place of those of the
+		/// table shown, each value in the column of its name; an HTML file can't be read back.
+		/// </summary>
+		public void LoadFromFile(string fileName, FILE_FORMAT format)
+		{
+			if (format != FILE_FORMAT.XML_DATA)
+				throw new NotSupportedException(format.ToString());
+			DataSet file = new DataSet();
+			file.ReadXml(fileName);
+			dataSource.Rows.Clear();
+			if (file.Tables.Count == 0)
+				return;
+			foreach (DataRow fileRow in file.Tables[0].Rows)
+			{
+				DataRow row = dataSource.NewRow();
+				foreach (DataColumn column in file.Tables[0].Columns)
+				{
+					if (dataSource.Columns.Contains(column.ColumnName))
+						row[column.ColumnName] = fileRow[column];
+				}
+				dataSource.Rows.Add(row);
+			}
 		}
 
 		/// <summary>
@@ -508,6 +611,12 @@ namespace IBM.Data.Tools.Widgets
 			}
 			if (GridBeforeEdit != null)
 				GridBeforeEdit(this, e);
+		}
+
+		private void Grid_ValidateEdit(object sender, ValidateEditEventArgs e)
+		{
+			if (GridAfterEdit != null)
+				GridAfterEdit(this, e);
 		}
 
 		private void Grid_ComboDropDown(object sender, RowColEventArgs e)

@@ -28,6 +28,18 @@ namespace IBM.Data.Tools.db2vcxml
 		}
 
 		/// <summary>
+		/// The number of rows the data view shows at most (MAX_ROWS; -1 for all): 1000 when none
+		/// (or no number) is set, and then false.
+		/// </summary>
+		public static bool getMaxRows(out int maxRows)
+		{
+			if (Int32.TryParse(ReadSetting("MAX_ROWS"), out maxRows))
+				return true;
+			maxRows = 1000;
+			return false;
+		}
+
+		/// <summary>
 		/// The text of a setting, or null when it is not set.
 		/// </summary>
 		private static string ReadSetting(string name)

@@ -97,6 +97,15 @@ namespace IBM.Data.Tools.GUI.Designers
 			}
 		}
 
+		/// <summary>
+		/// The view shown (the default view).
+		/// </summary>
+		public IBMVSDesignerView CurrentActiveView
+		{
+			get { return DefaultView; }
+			set { DefaultView = value; }
+		}
+
 		public string ManagerID
 		{
 			get { return managerID; }
@@ -118,12 +127,14 @@ namespace IBM.Data.Tools.GUI.Designers
 			hierarchyConnection = connection;
 			DataConnectionXML = connectionXml;
 			Mode = mode;
+			IBMVSDesignerToolBarImp.DesignerInSetup = this;
 			InitializeDesigner(designerUserData);
 			InitializeSqlAnalyzer(connectionXml);
 			CreateViews();
 			CreateToolBar();
 			XMLParsing();
 			SetDefaultView();
+			IBMVSDesignerToolBarImp.DesignerInSetup = null;
 		}
 
 		private void CreateViews()
@@ -144,9 +155,15 @@ namespace IBM.Data.Tools.GUI.Designers
 
 		private void CreateToolBar()
 		{
-			if (listOfDesignerViews.Count > 1)
+			ArrayList shown = new ArrayList();
+			foreach (IBMVSDesignerView view in listOfDesignerViews)
 			{
-				foreach (IBMVSDesignerView view in listOfDesignerViews)
+				if (!view.Hidden)
+					shown.Add(view);
+			}
+			if (shown.Count > 1)
+			{
+				foreach (IBMVSDesignerView view in shown)
 				{
 					ToolStripButton viewButton = new ToolStripButton(view.DesignerTitle, view.ToolbarActivateImage);
 					viewButton.ToolTipText = view.ToolbarActivateToolTip;

@@ -13,6 +13,7 @@ namespace IBM.Data.Tools.GUI.Designers
 	{
 		public delegate bool ActivateDesignerEventHandler(object sender, IBMVSDesignerActivateEventArgs e);
 		public delegate void CloseDesignerEventHandler(object sender, IBMVSDesignerCloseEventArgs e);
+		public delegate void BeforeSaveDesignerEventHandler(object cancel, IBMVSDesignerCloseEventArgs e);
 
 		public event ActivateDesignerEventHandler OnActivateHandler;
 		public event ActivateDesignerEventHandler OnDeActivateHandler;
@@ -78,6 +79,13 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			if (OnDeActivateHandler != null)
 				OnDeActivateHandler(this, new IBMVSDesignerActivateEventArgs());
+		}
+
+		/// <summary>
+		/// Hook: the name of the designed object changed.
+		/// </summary>
+		protected virtual void OnDesignerNameChanged(string name)
+		{
 		}
 
 		protected void RaiseClose()

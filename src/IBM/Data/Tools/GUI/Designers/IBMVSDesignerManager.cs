@@ -1,10 +1,13 @@
 using System;
 using System.Collections;
+using System.Data;
 using System.Reflection;
 using System.Text.RegularExpressions;
 
+using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using IBM.Data.Tools.GUI.Designers.SQLView;
 using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.GUI.Designers
 {
@@ -104,6 +107,29 @@ namespace IBM.Data.Tools.GUI.Designers
 				table.Name = parts[1];
 				table.Refresh();
 				return Launch(factoryId, objectName, table, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+			}
+			if (factory is DataView.DataViewDesignerFactory)
+			{
+				// The rows of a table as the IDE's explorer hands them over: rows, kind, schema, name,
+				// the query, the connection's name and connection, the table's schema, no XML
+				// schemas, and its columns' key and identity settings.
+				string[] parts = SplitName(objectName);
+				VSConnection connection = DataConnection.VsConnInst;
+				VSCommand query = connection.CreateCommand("SELECT * FROM " + IdentifierFormatter.FormatQualifiedName(parts[0], parts[1], null));
+				DataTable rows = query.GetDataTable();
+				DataSet schema = new DataSet();
+				schema.Tables.Add(rows.Clone());
+				VSCommand columns = connection.CreateCommand("SELECT C.COLNAME, C.KEYSEQ, C.IDENTITY, I.START, I.INCREMENT FROM SYSCAT.COLUMNS C " +
+					"LEFT JOIN SYSCAT.COLIDENTATTRIBUTES I ON I.TABSCHEMA = C.TABSCHEMA AND I.TABNAME = C.TABNAME AND I.COLNAME = C.COLNAME " +
+					"WHERE C.TABSCHEMA = ? AND C.TABNAME = ? ORDER BY C.COLNO");
+				for (int i = 0; i < 2; i++)
+				{
+					System.Data.Common.DbParameter part = connection.VsProviderInst.DbFactory.CreateParameter();
+					part.Value = parts[i];
+					columns.DbCommandInst.Parameters.Add(part);
+				}
+				object[] userData = new object[] { rows, "TABLE", parts[0], parts[1], query, DataConnection.Name, connection, schema, null, columns.GetDataTable() };
+				return LaunchDesigner(factoryId, objectName, null, "", userData, connection.GetXml());
 			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
 		}

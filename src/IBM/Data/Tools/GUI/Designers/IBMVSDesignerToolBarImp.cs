@@ -19,6 +19,35 @@ namespace IBM.Data.Tools.GUI.Designers
 		public static int m_dropScript = 2;
 
 		/// <summary>
+		/// The designer being set up (see IBMVSDesigner.Setup), or null.
+		/// </summary>
+		internal static IBMVSDesigner DesignerInSetup = null;
+
+		/// <summary>
+		/// Hides the framework's items of the designer being set up: a designer that deploys no
+		/// script calls it while it is set up.
+		/// </summary>
+		public static void DisableAllBuiltInToolBarItems()
+		{
+			if (DesignerInSetup == null)
+				return;
+			for (int item = 0; item < DesignerInSetup.BuiltInToolBarItems.Count; item++)
+				enableTooBarItem(false, false, item, DesignerInSetup);
+		}
+
+		/// <summary>
+		/// Enables or disables the designer's own toolbar item of that label, if it has one.
+		/// </summary>
+		public static void TempToolbarEnabled(IBMVSDesigner designer, string label, bool enabled)
+		{
+			foreach (IBMVSDesignerToolBarItem item in designer.ListOfToolBarItems)
+			{
+				if (item.ToolBarItemLabel == label)
+					item.Enabled = enabled;
+			}
+		}
+
+		/// <summary>
 		/// Shows or hides, and enables or disables, one of the framework's items of a designer;
 		/// a designer without that item is left alone.
 		/// </summary>

@@ -17,6 +17,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		private string f1HelpKeyword = "";
 		// Section captions by the access key (upper case) that moves the focus to them.
 		private Hashtable hotKeys = new Hashtable();
+		private bool hidden = false;
 
 		public IBMVSDesigner ParentDesigner
 		{
@@ -39,6 +40,15 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			get { return f1HelpKeyword; }
 			set { f1HelpKeyword = value; }
+		}
+
+		/// <summary>
+		/// A hidden view has no toolbar button: the designer shows it when it needs it.
+		/// </summary>
+		public bool Hidden
+		{
+			get { return hidden; }
+			set { hidden = value; }
 		}
 
 		/// <summary>
@@ -103,12 +113,6 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 		}
 
-		/// <summary>
-		/// Hook: the name of the designed object changed.
-		/// </summary>
-		protected virtual void OnDesignerNameChanged(string name)
-		{
-		}
 		#endregion
 
 		#region Object and editor
@@ -123,6 +127,13 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// Hook: writes what the view shows into an object.
 		/// </summary>
 		public virtual void ToObject(Core obj)
+		{
+		}
+
+		/// <summary>
+		/// Hook: the designer was given new user data (a routine run again); the view shows it.
+		/// </summary>
+		public virtual void RefreshViewData()
 		{
 		}
 
@@ -184,6 +195,15 @@ namespace IBM.Data.Tools.GUI.Designers
 		public void AssignTheHotKey(string label, Control control)
 		{
 			AssignTheSectionHotKey(label, control);
+		}
+
+		/// <summary>
+		/// Alt and the letter after the "&amp;" of a shortcut text moves the focus to a control
+		/// whose caption is the label.
+		/// </summary>
+		public void AssignTheHotKey(string shortcut, Control control, string label)
+		{
+			AssignTheSectionHotKey(shortcut, control);
 		}
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)

@@ -25,6 +25,11 @@ namespace IBM.Data.Tools.GUI.Designers
 		public event ScriptEventHandler OnShowScriptHandler;
 		public event ScriptEventHandler OnExecuteAfterScriptHandler;
 
+		/// <summary>
+		/// Raised when the IDE saves the designer's document, before it saves.
+		/// </summary>
+		public event IBMVSDesignerCore.BeforeSaveDesignerEventHandler OnBeforeSaveHandler;
+
 		// The user agreed once to let this designer change objects on the server.
 		private bool executeConfirmed = false;
 
@@ -202,6 +207,17 @@ namespace IBM.Data.Tools.GUI.Designers
 		public virtual IBMVSScriptEventArgs FileSaveMenuAction()
 		{
 			return FileSaveMenuActionCallBack(true);
+		}
+
+		/// <summary>
+		/// The IDE saves the designer's document: the before-save handlers run, then
+		/// FileSaveMenuAction.
+		/// </summary>
+		public IBMVSScriptEventArgs SaveDocument()
+		{
+			if (OnBeforeSaveHandler != null)
+				OnBeforeSaveHandler(this, new IBMVSDesignerCloseEventArgs());
+			return FileSaveMenuAction();
 		}
 
 		public virtual IBMVSScriptEventArgs FileSaveMenuActionCallBack(bool file)

@@ -27,6 +27,9 @@ namespace IBM.Data.Tools.Provider.Common
 				features[ProviderFeature.IDSDesigner_Table_PropertiesGrid_DBSpaceSupport] = SupportEnum.NotSupported;
 				features[ProviderFeature.IDSDesigner_Table_PropertiesGrid_NodeGroupsSupport] = SupportEnum.NotSupported;
 			}
+			// SELECT FIRST n is Informix's.
+			if (platform != "IDS")
+				features[ProviderFeature.SelectFirst] = SupportEnum.NotSupported;
 			// The database stand-in (PostgreSQL) has no column-organised tables.
 			features[ProviderFeature.ColumnOrganisedTable] = SupportEnum.NotSupported;
 		}

@@ -31,7 +31,12 @@ namespace IBM.Data.Tools.Provider.Common
 		OperatorOnIndexTableDef,
 		Privileges,
 		SchemaQualifierV81,
+		// A query's rows can be limited with SELECT FIRST n (Informix's; DB2 has FETCH FIRST n
+		// ROWS ONLY).
+		SelectFirst,
 		ShowViews,
+		// The server keeps Unicode data: the data view writes rows with its own statements.
+		UNICODE,
 		ViewAuthorization
 	}
 }

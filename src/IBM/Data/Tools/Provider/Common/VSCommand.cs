@@ -40,8 +40,18 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// The rows of the statement, committed.
+		/// </summary>
+		public DataTable GetDataTable()
+		{
+			return GetDataTable(VSTransactionOption.TransactionOnIfSuccess);
+		}
+
+		/// <summary>
 		/// The rows of the statement, run in a transaction that the option ends: Rollback leaves the
-		/// database as it was, any other option commits.
+		/// database as it was, any other option commits. The columns carry what the server tells
+		/// of them (a key column is unique, read-only and identity columns are so marked); one of
+		/// XML type is marked with the extended property "xmldatatype".
 		/// </summary>
 		public DataTable GetDataTable(VSTransactionOption option)
 		{
@@ -51,7 +61,11 @@ namespace IBM.Data.Tools.Provider.Common
 			{
 				DataTable table = new DataTable();
 				using (DbDataReader reader = command.ExecuteReader())
+				{
+					DataTable schema = reader.GetSchemaTable();
 					table.Load(reader);
+					VSConnection.MarkXmlColumns(table, schema);
+				}
 				if (option == VSTransactionOption.Rollback)
 					transaction.Rollback();
 				else

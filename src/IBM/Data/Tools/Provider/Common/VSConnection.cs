@@ -26,6 +26,7 @@ namespace IBM.Data.Tools.Provider.Common
 		private DB2Connection connection;
 		private VSDbCommandInstOption commandInstOption = VSDbCommandInstOption.Execute;
 		private ListOfFeatures features;
+		private VSDbProvider provider = new VSDbProvider();
 		private VSView viewsFolderProvider = new VSView();
 		private VSTable tablesFolderProvider = new VSTable();
 		private VSPrivilegeTable privilegeTableObjectProvider = new VSPrivilegeTable();
@@ -145,6 +146,30 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// The provider of the connection: its factory of parameters and data adapters.
+		/// </summary>
+		public VSDbProvider VsProviderInst
+		{
+			get { return provider; }
+		}
+
+		/// <summary>
+		/// A command for an SQL statement on this connection.
+		/// </summary>
+		public VSCommand CreateCommand(string statement)
+		{
+			return CreateCommand(statement, CommandType.Text);
+		}
+
+		/// <summary>
+		/// A data adapter that fills tables with the rows of a command's query.
+		/// </summary>
+		public VSDataAdapter CreateDataAdapter(VSCommand command)
+		{
+			return new VSDataAdapter(new DB2DataAdapter((DB2Command)command.DbCommandInst), provider);
+		}
+
+		/// <summary>
 		/// A command for a statement on this connection.
 		/// </summary>
 		public VSCommand CreateCommand(string statement, CommandType type)
@@ -213,17 +238,14 @@ namespace IBM.Data.Tools.Provider.Common
 				if (reader.FieldCount == 0)
 					continue;
 				DataTable table = dataSet.Tables.Add();
-				DataTable schema = reader.GetSchemaTable();
 				for (int i = 0; i < reader.FieldCount; i++)
 				{
 					string name = reader.GetName(i);
 					while (table.Columns.Contains(name))
 						name += "_";
-					DataColumn column = table.Columns.Add(name, reader.GetFieldType(i));
-					if (schema != null && schema.Columns.Contains("ProviderType") &&
-						Convert.ToInt32(schema.Rows[i]["ProviderType"]) == (int)DB2Type.Xml)
-						column.ExtendedProperties["xmldatatype"] = "XML";
+					table.Columns.Add(name, reader.GetFieldType(i));
 				}
+				MarkXmlColumns(table, reader.GetSchemaTable());
 				object[] values = new object[reader.FieldCount];
 				while (reader.Read())
 				{
@@ -239,6 +261,21 @@ namespace IBM.Data.Tools.Provider.Common
 				rowsAffected.Rows.Add(new object[] { reader.RecordsAffected });
 			}
 			return dataSet;
+		}
+
+		/// <summary>
+		/// Marks the columns of a result table whose type the reader's schema table gives as XML
+		/// with the extended property "xmldatatype" (column i of the table is row i of the schema).
+		/// </summary>
+		internal static void MarkXmlColumns(DataTable table, DataTable schema)
+		{
+			if (schema == null || !schema.Columns.Contains("ProviderType"))
+				return;
+			for (int i = 0; i < table.Columns.Count && i < schema.Rows.Count; i++)
+			{
+				if (Convert.ToInt32(schema.Rows[i]["ProviderType"]) == (int)DB2Type.Xml)
+					table.Columns[i].ExtendedProperties["xmldatatype"] = "XML";
+			}
 		}
 
 		private class Statement

@@ -13,7 +13,7 @@ namespace IBM.Data.Tools.Provider.Common
 	/// changed trigger is dropped and made again, and so is every trigger that exists after it in
 	/// the list: the list's order is then the order the triggers fire in.
 	/// </summary>
-	public partial class VSTable
+	public partial class VSTable : VSDbProviderObjectBase
 	{
 		private bool bgenNewLine = true;
 

@@ -7,7 +7,7 @@ namespace IBM.Data.Tools.Provider.Common
 	/// The DDL of views. DB2 can't alter a view's query or check option, nor rename a view, so a
 	/// changed view is dropped and made again.
 	/// </summary>
-	public class VSView
+	public class VSView : VSDbProviderObjectBase
 	{
 		private bool bgenNewLine = true;
 

@@ -43,5 +43,15 @@ namespace IBM.Data.Tools.Utilities.Common
 			if (condition)
 				Trace.WriteLine("Exit " + new StackFrame(1).GetMethod().Name);
 		}
+
+		public static void EnterIf(bool condition, string message)
+		{
+			Trace.WriteLineIf(condition, "Enter " + message);
+		}
+
+		public static void ExitIf(bool condition, string message)
+		{
+			Trace.WriteLineIf(condition, "Exit " + message);
+		}
 	}
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
+using System.Xml.Schema;
 
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.Utilities.Common;
@@ -271,6 +272,53 @@ namespace IBM.Data.Tools.db2vcmui.gui
 			for (; element != null; element = element.ParentNode as XmlElement)
 				pattern = "/" + (element.NamespaceURI == nodeNamespace ? element.LocalName : "*:" + element.LocalName) + pattern;
 			return pattern;
+		}
+
+		/// <summary>
+		/// Writes a sample document of an XML schema beside it (name.sample.xml) and gives its
+		/// path: the schema's first global element, with one of each element and attribute its
+		/// type declares, each simple value the name of its type.
+		/// </summary>
+		public static string GenerateSampleXml(string xsdPath)
+		{
+			XmlSchemaSet schemas = new XmlSchemaSet();
+			schemas.XmlResolver = new XmlUrlResolver();
+			schemas.Add(null, xsdPath);
+			schemas.Compile();
+			XmlDocument sample = new XmlDocument();
+			foreach (XmlSchemaElement element in schemas.GlobalElements.Values)
+			{
+				sample.AppendChild(SampleElement(sample, element, 0));
+				break;
+			}
+			string path = Path.ChangeExtension(xsdPath, ".sample.xml");
+			sample.Save(path);
+			return path;
+		}
+
+		private static XmlElement SampleElement(XmlDocument document, XmlSchemaElement declaration, int depth)
+		{
+			XmlElement element = document.CreateElement(declaration.QualifiedName.Name, declaration.QualifiedName.Namespace);
+			XmlSchemaComplexType complex = declaration.ElementSchemaType as XmlSchemaComplexType;
+			if (complex == null)
+			{
+				element.InnerText = declaration.ElementSchemaType == null ? "" : declaration.ElementSchemaType.TypeCode.ToString();
+				return element;
+			}
+			foreach (XmlSchemaAttribute attribute in complex.AttributeUses.Values)
+				element.SetAttribute(attribute.QualifiedName.Name, attribute.AttributeSchemaType.TypeCode.ToString());
+			XmlSchemaGroupBase group = complex.ContentTypeParticle as XmlSchemaGroupBase;
+			// A type that holds itself stops after a few levels.
+			if (group != null && depth < 8)
+			{
+				foreach (XmlSchemaObject item in group.Items)
+				{
+					XmlSchemaElement child = item as XmlSchemaElement;
+					if (child != null)
+						element.AppendChild(SampleElement(document, child, depth + 1));
+				}
+			}
+			return element;
 		}
 		#endregion
 

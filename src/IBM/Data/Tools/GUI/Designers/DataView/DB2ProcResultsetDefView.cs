@@ -48,7 +48,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			this.DesignerTitle = CNLS.loadString("RESULT_DEFS_CAP");
 		}
 
-		public override void AssignHotKeys()
+		public override void ApplyAccessibility()
 		{
 			// Bind the hotkeys
 			AssignTheHotKey(CNLS.loadString("ADD_BUTTON_SHORTCUT"), treeWidget.AddButton, CNLS.loadString("ADD_BUTTON"));
@@ -118,7 +118,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.SQLView).TraceInfo, "Exit: FromObject");
 		}
 
-		protected override void InitializeTheChildren(IBMVSWidgetManager sender, string tableName)
+		protected override void InitializeWidgets(IBMVSWidgetManager sender, string tableName)
 		{
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.SQLView).TraceInfo, "InitializeTheChildren");
 			VsaiDB2Trace.FncEntry(109);
@@ -170,7 +170,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 		/// Because the Desinger Base is Generic, we must set datasource Name
 		/// and document in Polymophic method call.
 		/// </summary>
-		protected override void PostInitialize()
+		protected override void OnLoadSections()
 		{
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.SQLView).TraceInfo, "PostInitialize");
 			VsaiDB2Trace.FncEntry(110);

@@ -26,10 +26,11 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
           // property setting for the root node name
           XMLManagerRootTagName = "DATAVIEW";
           ManagerID = "DATAVIEW";
+          OnCloseHandler += new CloseDesignerEventHandler(OnDesignerClose);
        }
 
 
-        protected override void OnUserDataSet(object[] param)
+        protected override void InitializeDesigner(object[] param)
         {
         }
 
@@ -41,16 +42,15 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         /// At this point, users should be using DesignerView, but not Designer. 
         /// There should be no need to ovrride Initialize, but for emergency needs.  
         /// </summary>
-        protected override void PostInitialize()
+        protected override void SetDefaultView()
         {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DataViewDesigner).TraceInfo);
             VsaiDB2Trace.FncEntry(100);
             // The first view becomes the default; if it is not an IBMVSDesignerView, the null
             // check below throws.
             DefaultView = ListOfDesignerViews[0] as IBMVSDesignerView;
-            // The direct cast throws when the first view is not a DataViewMainView, before the
-            // null check is reached.
-            DataViewMainView mainview = (DataViewMainView)ListOfDesignerViews[0];
+            // The result set definitions have no filter to focus.
+            DataViewMainView mainview = ListOfDesignerViews[0] as DataViewMainView;
             if (DefaultView == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DataViewDesigner).TraceError, "PostInitialize");
@@ -66,7 +66,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             // grid edits.
             OnBeforeSaveHandler +=
     new IBMVSDesignerCore.BeforeSaveDesignerEventHandler(this.DataViewDesigner_OnBeforeSaveHandler);
-            mainview.FocusFilter();
+            if (mainview != null)
+                mainview.FocusFilter();
 
             // disable all toolbaritems in VS.NET 
             IBMVSDesignerToolBarImp.DisableAllBuiltInToolBarItems();
@@ -93,7 +94,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             {
               DataTable dt;
               DataTable changedData;
-              DataViewMainView mainF = (DataViewMainView)ListOfDesignerViews[0];
+              DataViewMainView mainF = ListOfDesignerViews[0] as DataViewMainView;
               int returnvalue = 0;
 
               if (mainF != null)
@@ -165,7 +166,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
         }
 
-        protected override void OnDesignerClose(object sender, IBMVSDesignerCloseEventArgs e)
+        private void OnDesignerClose(object sender, IBMVSDesignerCloseEventArgs e)
         {
             if(ListOfDesignerViews.Count!=0)
             {
@@ -178,10 +179,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         private void DataViewDesigner_OnBeforeSaveHandler
             (object cancel, IBMVSDesignerCloseEventArgs attr)
         {
-            // The cast runs before the null check, so a first view of another type throws here
-            // rather than being skipped.
+            // A first view of another type (the result set definitions) has no grid to finish.
             DataViewMainView mainView =
-                (DataViewMainView)ListOfDesignerViews[0];
+                ListOfDesignerViews[0] as DataViewMainView;
 
             DataViewXmlView win =
                 CurrentActiveView as DataViewXmlView;
@@ -254,7 +254,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         /// Returns Designer views
         /// </summary>
         ///<returns>ArrayList - contains scriptType and the name of the inherited class</returns>
-        protected override ArrayList CreateDesignerViews()
+        protected override ArrayList GetDesignerViews()
         {
             ArrayList result = new ArrayList();
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DataViewDesigner).TraceInfo);
@@ -265,11 +265,14 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             if (path != null && path != "")
             {
                 // The list holds the assembly path first and then the full class name of the view
-                // to load from it, in that order.
+                // to load from it, in that order: the result set definitions of a procedure
+                // ("RESULTSETDEF"), else the rows and the (hidden) XML column page.
                 result.Add(path);
+                if ("RESULTSETDEF".Equals(UserData[0]))
+                    result.Add("IBM.Data.Tools.GUI.Designers.DataView.DB2ProcResultsetDefView");
+                else
+                    result.AddRange(new string[] { "IBM.Data.Tools.GUI.Designers.DataView.DataViewMainView", path, "IBM.Data.Tools.GUI.Designers.DataView.DataViewXmlView" });
 
-                result.Add("IBM.Data.Tools.GUI.Designers.DataView.DataViewMainView");
-                
             }
             else
             {
@@ -286,7 +289,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         /// Returns list of tool bar items to be included.
         /// </summary>
         ///<returns>DesignerToolbarItem - list that contains label,ontoolbarcallback,tooltip for each item</returns>
-        protected override ArrayList CreateDesignerToolBarItems()
+        protected override ArrayList GetDesignerToolBarItems()
         {
             IBM.Data.Tools.GUI.Designers.DB2DesignerGraphics.EnsureInstance();
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DataViewDesigner).TraceInfo);

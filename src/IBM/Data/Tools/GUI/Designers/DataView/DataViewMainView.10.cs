@@ -8,7 +8,6 @@ using IBM.Data.Tools;
 using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.GUI.Editors.XPath;
 
 namespace IBM.Data.Tools.GUI.Designers.DataView
 {
@@ -48,7 +47,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         /// (DataTable or DataSet), [1] the object kind ("PROC" for procedures), [2] schema, [3]
         /// name.
         /// </summary>
-        protected override void	PostInitialize()
+        protected override void	OnLoadSections()
         {
             VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.xdesigner ).TraceInfo );
             VsaiDB2Trace.FncEntry( 108 );

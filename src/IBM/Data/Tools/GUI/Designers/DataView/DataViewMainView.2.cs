@@ -7,7 +7,6 @@ using System.ComponentModel;
 using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.GUI.Utilities.ErrorDialog;
 
 namespace IBM.Data.Tools.GUI.Designers.DataView
 {
@@ -15,7 +14,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 	{
 		#region Methods
 
-		protected override void InitializeChildren(IBMVSWidgetManager container, string caption)
+		protected override void InitializeWidgets(IBMVSWidgetManager container, string caption)
 		{
 			DesignerData = (object[])this.ParentDesigner.UserData;
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DataView).TraceInfo);

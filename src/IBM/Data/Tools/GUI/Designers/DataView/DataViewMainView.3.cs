@@ -3,10 +3,6 @@ using System.IO;
 using System.Xml;
 using System.Data;
 using System.Windows.Forms;
-#if !COMPILE_AS_VS2008
-using ActiproSoftware.SyntaxEditor;
-#endif
-using IBM.Data.Tools.Controls;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.IBMObjects;
@@ -45,7 +41,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				saveFileDialog.AddExtension = true;
 
 				msg = CNLS.loadString( "MSG_EXPORT_TABLE" );
-				msg = msg.Replace( "%1", IdentifierFormatter.a( dataConnInfo[2].ToString(), dataConnInfo[3].ToString(), null ) );
+				msg = msg.Replace( "%1", IdentifierFormatter.FormatQualifiedName( dataConnInfo[2].ToString(), dataConnInfo[3].ToString(), null ) );
 				IBMVSDesigner.WriteOutput( msg );
 
 				DialogResult fpRetVal = saveFileDialog.ShowDialog();
@@ -103,7 +99,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			if( isSuccess )
 			{
 				msg = CNLS.loadString( "MSG_EXPORT_SUCCESS" );
-				msg = msg.Replace( "%1", IdentifierFormatter.a( dataConnInfo[2].ToString(), dataConnInfo[3].ToString(), null ) );
+				msg = msg.Replace( "%1", IdentifierFormatter.FormatQualifiedName( dataConnInfo[2].ToString(), dataConnInfo[3].ToString(), null ) );
 				IBMVSDesigner.WriteOutput( msg );
 			}
 			return isSuccess;
@@ -148,9 +144,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 										// write to an XML file.
 										string existingXds = "<XDS FIL='";
 										FileInfo existingFile = new FileInfo( filename );
-										existingXds += existingFile.Name + "." + fileCounter.ToString() +".xml'/>";
+										existingXds += existingFile.Name + "." + fileCounter.ToString() + "." + dcol.Ordinal + ".xml'/>";
 										currRow.Append( colData ).Append( "\"" + existingXds + "\"" );
-										xmlDoc.Save( existingFile.FullName + "."+fileCounter + ".xml" );
+										xmlDoc.Save( existingFile.FullName + "."+fileCounter + "." + dcol.Ordinal + ".xml" );
 									}
 									else
 									{

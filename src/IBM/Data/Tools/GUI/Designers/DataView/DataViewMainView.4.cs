@@ -119,7 +119,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				strName = strName.Replace("%1", SQLIdentifierFormatter.FormatModelIdentifier(oaPath[2].ToString()) + "." + SQLIdentifierFormatter.FormatModelIdentifier(oaPath[3].ToString()));
 				// The column list must match the grid columns, because the command builder derives
 				// insert, update and delete statements from this select.
-				str = "SELECT " + str + " FROM " + SQLIdentifierFormatter.FormatModelIdentifier(oaPath[2].ToString()) + "." + IdentifierFormatter.FormatTableName(oaPath[3].ToString());
+				str = "SELECT " + str + " FROM " + SQLIdentifierFormatter.FormatModelIdentifier(oaPath[2].ToString()) + "." + IdentifierFormatter.FormatIdentifier(oaPath[3].ToString());
 				vscmd = connection.CreateCommand(str);
 				if (vscmd == null || vscmd.DbCommandInst.CommandText.Length == 0)
 				{
@@ -336,7 +336,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				// Row error markers are hidden, and the failure is reported instead through the
 				// output window and a message box.
 				gridControl.Grid.ShowErrors = false;
-				IBMVSDesigner.WriteOutput(CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION")+"\n\r"+e.Message+"["+IdentifierFormatter.FullTableName(DesignerData[2].ToString(), DesignerData[3].ToString(), null) +"]");
+				IBMVSDesigner.WriteOutput(CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION")+"\n\r"+e.Message+"["+IdentifierFormatter.FormatQualifiedName(DesignerData[2].ToString(), DesignerData[3].ToString(), null) +"]");
 				MessageBox.Show(CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION")+"\n\r"+e.Message,CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION"));						
 
 				if(dataAdapter2!=null && dataAdapter2.InsertCommand != null)
@@ -363,7 +363,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			}
 
 			strName = CNLS.loadString("MSG_SAVE_TABLE_DATA_SUCCESS");
-			strName = strName.Replace("%1", IdentifierFormatter.FullTableName(DesignerData[2].ToString(), DesignerData[3].ToString(), null));
+			strName = strName.Replace("%1", IdentifierFormatter.FormatQualifiedName(DesignerData[2].ToString(), DesignerData[3].ToString(), null));
 			IBMVSDesigner.WriteOutput(strName);
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.DataView).TraceInfo);
 			VsaiDB2Trace.FncRetcode(105, 0);

@@ -44,7 +44,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
       // slots 2 and 3 give the qualifier and the table name.
       object[] userData = ParentDesigner.UserData as object[];
       tablePrefix = SQLIdentifierFormatter.FormatModelIdentifier(userData[2].ToString())
-          + "." + IdentifierFormatter.BuildCase(userData[3].ToString());
+          + "." + IdentifierFormatter.FormatIdentifier(userData[3].ToString());
       for (i = 0; i < schema.Columns.Count; i++)
         {
         try
@@ -147,75 +147,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
       dataAdapter2.DeleteCommand = vsCommand.DbCommandInst;
       dataAdapter2.DeleteCommand.CommandText = deleteCommandString;
       workParam = null;
-      // One parameter per schema column, named and sourced by the column name, in schema order.
-      for (k = 0; k < schema.Columns.Count; k++)
-        {
-        workParam = connection.VsProviderInst.DbFactory.CreateParameter();
-        workParam.ParameterName = schema.Columns[k].ColumnName;
-        workParam.SourceColumn = schema.Columns[k].ColumnName;
-
-        // The full type name is matched, so "System.Int32" hits "INT" at index 7. The DATETIME
-        // test must stay before DATE and TIME, because "System.DateTime" contains all three. A
-        // type that matches no branch keeps the factory's default DbType.
-        if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("INT") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Int32;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("FLOAT") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Double;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("REAL") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Double;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("DOUBLE") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Double;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("DEC") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Decimal;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("BLOB") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Binary;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("DATETIME") > 0)
-          {
-          workParam.DbType = System.Data.DbType.DateTime;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("DATE") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Date;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("TIME") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Time;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("SINGLE") > 0)
-          {
-          workParam.DbType = System.Data.DbType.Single;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("CLOB") > 0)
-          {
-          workParam.DbType = System.Data.DbType.String;
-          }
-        else if (schema.Columns[k].DataType.ToString().ToUpper().IndexOf("STRING") > 0)
-          {
-          // A string column marked with the xmldatatype property in the data table is bound as Xml
-          // rather than String.
-          if (table.Columns[schema.Columns[k].ColumnName].ExtendedProperties["xmldatatype"] != null)
-            workParam.DbType = System.Data.DbType.Xml;
-          else
-            workParam.DbType = System.Data.DbType.String;
-          }
-        dataAdapter2.DeleteCommand.Parameters.Add(workParam);
-        }
-
-      // This loop adds a second set of parameters, only for columns that pass the same filters
-      // used for the plain-column WHERE list. Changing one filter without the other breaks the
-      // match between the two.
+      // One parameter for each WHERE marker: for the columns that pass the same filters used for
+      // the plain-column WHERE list, or for the key columns alone when the WHERE names the key.
+      // Changing one filter without the other breaks the match between the two.
       for (m = 0; m < schema.Columns.Count; m++)
         {
         try
@@ -228,13 +162,15 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             continue;
           if (schema.Columns[m].ExtendedProperties["xmldatatype"] != null)
             continue;
+          if (keyClauseString.Length > 0 && !dataTable.Columns[schema.Columns[m].ColumnName].Unique)
+            continue;
           workParam = connection.VsProviderInst.DbFactory.CreateParameter();
-          // The index suffix keeps these names apart from the unsuffixed names added in the loop
-          // above. For example, column ID at position 2 becomes "ID2".
+          // The column's position is appended to its name. For example, column ID at position 2
+          // becomes "ID2".
           workParam.ParameterName = schema.Columns[m].ColumnName + m.ToString();
           workParam.SourceColumn = schema.Columns[m].ColumnName;
-          // Same ordering rule as the first parameter loop: DATETIME must be tested before DATE
-          // and TIME.
+          // The full type name is matched, so "System.Int32" hits "INT" at index 7. DATETIME must
+          // be tested before DATE and TIME, because "System.DateTime" contains all three.
           if (schema.Columns[m].DataType.ToString().ToUpper().IndexOf("INT") > 0)
             {
             workParam.DbType = System.Data.DbType.Int32;

@@ -6,21 +6,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data.Common;
 using System.Xml;
-using IBM.Data.Tools.Diagnostics;
-
-using IBM.Data.Tools.Base;
-using IBM.Data.Tools.Base.GUI;
-using IBM.Data.Tools.Base.GUI.Designers;
-using IBM.Data.Tools.Base.Helpers;
-using IBM.Data.Tools.Base.Controls;
-using IBM.Data.Tools.Base.Objects;
 using IBM.Data.Tools.GUI.Designers;
-using IBM.Data.Tools.GUI.Designers.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Widgets.Blocks;
 using IBM.Data.Tools.Widgets;
-using IBM.Data.Tools.Widgets.Home;
 
 using Variant = System.Object;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
@@ -43,7 +32,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             // whose unique columns identify a row.
             Object[] workobjects = (Object[])ParentDesigner.UserData;
 
-            string strTableName = SQLIdentifierFormatter.FormatModelIdentifier(workobjects[2].ToString()) + "." + IdentifierFormatter.b(workobjects[3].ToString());
+            string strTableName = SQLIdentifierFormatter.FormatModelIdentifier(workobjects[2].ToString()) + "." + IdentifierFormatter.FormatIdentifier(workobjects[3].ToString());
 
             string strParamName ="";
             for (int colCount = 0; colCount < dsinsert.Columns.Count; colCount++)
@@ -192,7 +181,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
             // WHERE parameters follow the SET parameters, in the same order that strparam3 was
             // built. Read-only, byte and XML columns are skipped here just as they were left out
-            // of strparam3.
+            // of strparam3, and when the key is the WHERE, every column but the key's.
             for (int colCount = 0; colCount < dsinsert.Columns.Count; colCount++)
             {
                 try
@@ -202,6 +191,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                     if (dsinsert.Columns[colCount].DataType == typeof(System.Byte) || dsinsert.Columns[colCount].DataType == typeof(System.Byte[]))
                         continue;
                     if (dsinsert.Columns[colCount].ExtendedProperties["xmldatatype"] != null)
+                        continue;
+                    if (parambuilder.Length > 0 && !dt.Columns[dsinsert.Columns[colCount].ColumnName].Unique)
                         continue;
 
                     dp = connection.VsProviderInst.DbFactory.CreateParameter();

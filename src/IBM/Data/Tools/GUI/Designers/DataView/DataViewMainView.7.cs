@@ -43,7 +43,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
       object grdObj = FilterWidget.gridCondition.DataSource;
 
       string tablename = IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatModelIdentifier(userData[2].ToString()) + "." + 
-                         IdentifierFormatter.ProcDelimitedName(userData[3].ToString());
+                         IdentifierFormatter.FormatIdentifier(userData[3].ToString());
 
       for (int i = 0; i < table.Columns.Count; i++)
       {
@@ -253,12 +253,12 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                 continue;
             }
 
-            col = IdentifierFormatter.ProcDelimitedName(gridControl.DataSource.Columns[colIndex].ColumnName);
+            col = IdentifierFormatter.FormatIdentifier(gridControl.DataSource.Columns[colIndex].ColumnName);
             command = command + col + ",";
           }
           catch
           {
-            col = IdentifierFormatter.ProcDelimitedName(gridControl.DataSource.Columns[colIndex].ColumnName);
+            col = IdentifierFormatter.FormatIdentifier(gridControl.DataSource.Columns[colIndex].ColumnName);
             command = command + col + ",";
           }
         }
@@ -266,16 +266,16 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         command = command.Substring(0, command.Length - 1);
 
         msg = CNLS.loadString("MSG_IMPORT_TABLE_DATA");
-        msg = msg.Replace("%1", IdentifierFormatter.ProcDelimitedName(userData[2].ToString(), 
+        msg = msg.Replace("%1", IdentifierFormatter.FormatQualifiedName(userData[2].ToString(), 
                                                                       userData[3].ToString(), 
                                                                       null));
         IBMVSDesigner.WriteOutput(msg);
 
         command = "SELECT " + command +
                   " FROM " +
-                  IdentifierFormatter.ProcDelimitedName(userData[2].ToString()) +
+                  IdentifierFormatter.FormatIdentifier(userData[2].ToString()) +
                   "." +
-                  IdentifierFormatter.ProcDelimitedName(userData[3].ToString());
+                  IdentifierFormatter.FormatIdentifier(userData[3].ToString());
 
         VSCommand vscmd = connection.CreateCommand(command);
 
@@ -323,7 +323,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         dataAdapter2.FillSchema(dataSet, SchemaType.Source, userData[3].ToString());
         // Fill loads the current table rows first. Only the rows added afterwards are Added and
         // picked up by GetChanges.
-        dataAdapter2.Fill(dataSet, userData[2].ToString() + "." + userData[3].ToString());
+        dataAdapter2.Fill(dataSet, userData[3].ToString());
 
         targetTable = dataSet.Tables[0];
 
@@ -381,7 +381,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         IBM.Data.Tools.Utilities.Common.VSTrace.ExitIf(IBM.Data.Tools.Utilities.Common.VSTrace.GetTraceSwitch(IBM.Data.Tools.Utilities.Common.VSComponent.DATAVIEW_DESIGNER).TraceInfo);
 
         msg = CNLS.loadString("MSG_IMPORT_TABLE_SUCCESS");
-        msg = msg.Replace("%1", IdentifierFormatter.ProcDelimitedName(userData[2].ToString(), 
+        msg = msg.Replace("%1", IdentifierFormatter.FormatQualifiedName(userData[2].ToString(), 
                                                                       userData[3].ToString(), 
                                                                       null));
         IBMVSDesigner.WriteOutput(msg);
@@ -393,7 +393,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         IBM.Data.Tools.Utilities.Common.VsaiDB2Trace.FncData(106, 6, ex.StackTrace);
 
         IBMVSDesigner.WriteOutput(CNLS.loadString("DATA_VIEW_ERROR_SAVE_FOREXPORT_CAPTION") + "\n\r" + ex.Message + "[" +
-                                  IdentifierFormatter.ProcDelimitedName(DesignerData[2].ToString(), DesignerData[3].ToString(), null) + "]");
+                                  IdentifierFormatter.FormatQualifiedName(DesignerData[2].ToString(), DesignerData[3].ToString(), null) + "]");
         MessageBox.Show(CNLS.loadString("DATA_VIEW_ERROR_SAVE_FOREXPORT_CAPTION") + "\n\r" + ex.Message, CNLS.loadString("DATA_VIEW_ERROR_SAVE_FOREXPORT_CAPTION"));
 
         result = false;
@@ -423,7 +423,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
       {
         importFileDialog.Filter = CNLS.loadString("DATA_FILTER_STRING");
         message = CNLS.loadString("MSG_IMPORT_TABLE_DATA");
-        message = message.Replace("%1", IdentifierFormatter.ProcDelimitedName(DesignerData[2].ToString(), 
+        message = message.Replace("%1", IdentifierFormatter.FormatQualifiedName(DesignerData[2].ToString(), 
                                                                               DesignerData[3].ToString(), 
                                                                               null));
         IBMVSDesigner.WriteOutput(message);
@@ -498,7 +498,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         gridControl.Refresh();
         
         message = CNLS.loadString("MSG_IMPORT_TABLE_SUCCESS");
-        message = message.Replace("%1", IdentifierFormatter.ProcDelimitedName(DesignerData[2].ToString(), 
+        message = message.Replace("%1", IdentifierFormatter.FormatQualifiedName(DesignerData[2].ToString(), 
                                                                               DesignerData[3].ToString(), 
                                                                               null));
         IBMVSDesigner.WriteOutput(message);

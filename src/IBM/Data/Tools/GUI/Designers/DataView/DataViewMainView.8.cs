@@ -9,8 +9,6 @@ using System.Xml;
 using System.Xml.Xsl;
 using System.Data;
 
-using IBM.Data.Tools.Base.Design;
-using IBM.Data.Tools.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Widgets;
 
@@ -112,9 +110,10 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 								// field text.
 								string sBaseDir = Path.GetFullPath(sDirectory);
 								// The trailing separator stops a sibling folder sharing the same
-								// prefix from passing the StartsWith test.
-								if (!sBaseDir.EndsWith("\\"))
-									sBaseDir += "\\";
+								// prefix from passing the StartsWith test. It is the system's, as
+								// GetFullPath writes the path compared with it.
+								if (!sBaseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
+									sBaseDir += Path.DirectorySeparatorChar;
 								sFileName = Path.GetFullPath(sBaseDir + sFileName);
 								if (sFileName.StartsWith(sBaseDir, StringComparison.OrdinalIgnoreCase))
 								{
@@ -204,7 +203,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			return dtCSV;
 		}
 
-		public override void LoadDesignerData()
+		public override void RefreshViewData()
 		{
 			// UserData index 0 holds the data, and indexes 2 and 3 are the two name parts passed
 			// to the grid.
@@ -234,51 +233,6 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			}
 		}
 		
-		private DataTable LoadOptionsTable(IBM.Data.Tools.Widgets.DataFilterWidget.OBJECT_TYPE eObjType)
-		{
-			object[] designArgs = (object[]) this.ParentDesigner.UserData;
-			VSConnection conn = designArgs[6] as VSConnection;
-			DataTable dtConditions = null;
-			try
-			{
-				string sSessionOptions = "";
-				if (eObjType == DataFilterWidget.OBJECT_TYPE.TABLE)
-					sSessionOptions = ((IBM.Data.Tools.Provider.Common.VSDbProviderObjectBase) conn.TablesFolderProvider).GetOptions(designArgs[2].ToString(), designArgs[3].ToString());
-				if (eObjType == DataFilterWidget.OBJECT_TYPE.VIEW)
-					sSessionOptions = ((IBM.Data.Tools.Provider.Common.VSDbProviderObjectBase) conn.ViewsFolderProvider).GetOptions(designArgs[2].ToString(), designArgs[3].ToString());
-				if (eObjType == DataFilterWidget.OBJECT_TYPE.PROCEDURE)
-					sSessionOptions = ((IBM.Data.Tools.Provider.Common.VSDbProviderObjectBase) conn.ProceduresFolderProvider).GetOptions(designArgs[2].ToString(), designArgs[3].ToString());
-
-				if (sSessionOptions == null || sSessionOptions.Trim().Length == 0)
-					return null;
-
-				System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
-				// Declares UTF-16 because LoadXml reads a .NET string, whose characters are
-				// UTF-16.
-				string sConfigXML = "<?xml version=\"1.0\" encoding=\"UTF-16\"?>\r\n";
-				sSessionOptions = sConfigXML + sSessionOptions;
-				xml.LoadXml(sSessionOptions);
-				// InnerText returns the CDATA body written by SaveFilterOptions, which is the
-				// conditions table's own XML.
-				string sConditions = xml.SelectSingleNode("OPTIONS/OPTION").InnerText;
-				if (sConditions == null || sConditions.Trim().Length == 0)
-					return null;
-
-				StringReader srConditionsXMLRead = new StringReader(sConditions);
-				if (srConditionsXMLRead == null)
-					return null;
-
-				dtConditions = new System.Data.DataTable();
-				dtConditions.ReadXml(srConditionsXMLRead);
-			}
-			catch
-			{
-				// Missing, malformed or unreadable options all count as having no saved filter.
-				return null;
-			}
-			return dtConditions;
-		}
-
 		private void SaveFilterOptions()
 		{
 			object[] designArgs = (object[]) this.ParentDesigner.UserData;

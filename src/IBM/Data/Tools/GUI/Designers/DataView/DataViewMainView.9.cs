@@ -5,17 +5,11 @@ using System.Windows.Forms;
 using System.Diagnostics;
 
 using C1.Win.C1FlexGrid;
-using IBM.Data.Tools.Extension.Common.Trace;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.Provider.DataProvider.VSProvider;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.DataProvider.Common;
-using IBM.Data.Tools.Provider.DataProvider.Common.Connections;
-using IBM.Data.Tools.Provider.DataProvider.EDMServices.ExportAPI;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
-using IBM.Data.Tools.db2vcmui.uicomps.explorer;
 using IBM.Data.Tools.db2vcxml;
 
 namespace IBM.Data.Tools.GUI.Designers.DataView
@@ -129,7 +123,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
          message = CNLS.loadString("MSG_REFRESH_DATA");
 
          // Replace %1 with Schema and Name
-         message = message.Replace("%1", IdentifierFormatter.getOwnerDotName(qData[2].ToString(), qData[3].ToString(), null));
+         message = message.Replace("%1", IdentifierFormatter.FormatQualifiedName(qData[2].ToString(), qData[3].ToString(), null));
 
          IBMVSDesigner.WriteOutput(message);
          IBMVSDesigner.WriteOutput(command.DbCommandInst.CommandText);
@@ -159,8 +153,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                // Any failure here, including a result column missing from the schema, is
                // swallowed, and the columns then keep their default settings.
                dbAdapter.FillSchema(schemaSet, System.Data.SchemaType.Source,
-                                    IdentifierFormatter.quoteName(qData[2].ToString()) + "." +
-                                    IdentifierFormatter.quoteName(qData[3].ToString()));
+                                    IdentifierFormatter.FormatIdentifier(qData[2].ToString()) + "." +
+                                    IdentifierFormatter.FormatIdentifier(qData[3].ToString()));
                schemaTable = schemaSet.Tables[0];
 
                for (int col = 0; col < dataTable.Columns.Count; col++)
@@ -212,7 +206,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             }
 
             message = CNLS.loadString("MSG_REFRESH_DATA_SUCCESS");
-            message = message.Replace("%1", IdentifierFormatter.getOwnerDotName(qData[2].ToString(), qData[3].ToString(), null));
+            message = message.Replace("%1", IdentifierFormatter.FormatQualifiedName(qData[2].ToString(), qData[3].ToString(), null));
             IBMVSDesigner.WriteOutput(message);
 
             dataTable.RowChanged += new DataRowChangeEventHandler(OnDataRowChanged);
@@ -373,7 +367,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             command = CNLS.loadString("MSG_DELETE_DATA");
 
             // Replace %1 with Schema and Name
-            command = command.Replace("%1", IdentifierFormatter.getOwnerDotName(qData[2].ToString(), qData[3].ToString(), null));
+            command = command.Replace("%1", IdentifierFormatter.FormatQualifiedName(qData[2].ToString(), qData[3].ToString(), null));
 
             IBMVSDesigner.WriteOutput(command);
 

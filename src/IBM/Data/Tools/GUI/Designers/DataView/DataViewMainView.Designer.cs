@@ -177,7 +177,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 						try
 						{
-							transformedResult.Load(rowValuesView.ToString());
+							transformedResult.LoadXml(rowValuesView.ToString());
 
 							if (System.IO.File.Exists(GetTempDirectory() + @"Transofmred" + pointerToTemp.ToString() + ".xml"))
 							{
@@ -186,7 +186,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 							if (System.IO.File.Exists(GetTempDirectory() + @"Transofmred" + pointerToTemp.ToString() + ".html"))
 							{
-								System.IO.File.Delete(GetTempDirectory() + @"Transofmred" + pointerToTemp.ToString() + ".xml");
+								System.IO.File.Delete(GetTempDirectory() + @"Transofmred" + pointerToTemp.ToString() + ".html");
 							}
 						}
 						catch

@@ -16,7 +16,6 @@ using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.db2vcmui;
-using IBM.Data.Tools.Widgets.Services;
 
 
 namespace IBM.Data.Tools.GUI.Designers.DataView
@@ -121,7 +120,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                 // UserData slots 2 and 3 identify the object in the output message. An error is
                 // both logged and shown, and the edit stays uncommitted.
                 IBMVSDesigner.WriteOutput(IBM.Data.Tools.Utilities.Common.CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION") + "\n\r" + exp.Message 
-                    + "[" + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.a(DesignerData[2].ToString(), DesignerData[3].ToString(), null) + "]");
+                    + "[" + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.FormatQualifiedName(DesignerData[2].ToString(), DesignerData[3].ToString(), null) + "]");
                 MessageBox.Show(IBM.Data.Tools.Utilities.Common.CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION")+ "\n\r" + exp.Message, IBM.Data.Tools.Utilities.Common.CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION"));
             }
         }//CommitGridEdits
@@ -494,8 +493,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             // The location reads schema.table.column, built from UserData slots 2 and 3 and the
             // caption of the current grid column.
             htmlViewer.SourceDocumentLocation = IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatModelIdentifier(DesignerData[2].ToString()) + "."
-                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.b(DesignerData[3].ToString() + "."
-                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.b(gridControl.Grid.Cols[gridControl.Grid.Col].Caption));
+                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.FormatIdentifier(DesignerData[3].ToString()) + "."
+                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.FormatIdentifier(gridControl.Grid.Cols[gridControl.Grid.Col].Caption);
             this.ShowTransformedXml(htmlViewer);
         }
 
@@ -514,8 +513,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
             textViewer.SourceDocument = doc;
             textViewer.SourceDocumentLocation = IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatModelIdentifier(DesignerData[2].ToString()) + "."
-                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.b(DesignerData[3].ToString() + "."
-                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.b(gridControl.Grid.Cols[gridControl.Grid.Col].Caption));
+                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.FormatIdentifier(DesignerData[3].ToString()) + "."
+                + IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.FormatIdentifier(gridControl.Grid.Cols[gridControl.Grid.Col].Caption);
             this.ShowTransformedXml(textViewer);
         }
 

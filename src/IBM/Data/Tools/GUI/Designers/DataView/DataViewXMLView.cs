@@ -249,7 +249,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			return result;
 		}
 
-		protected override void LoadSchemaEditor()
+		protected override void SetupEditor()
 		{
 		
 			

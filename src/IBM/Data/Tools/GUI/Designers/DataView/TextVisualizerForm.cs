@@ -114,7 +114,6 @@ namespace IBM.Data.Tools.GUI.Designers.DataView {
         }
      
         ds = new DataSet("Model");
-        StringReader reader = new StringReader(doc.InnerXml);
         StringReader reader2 = new StringReader(doc.InnerXml);
       
         // resolves the problem of wellformed but non-datagridviewable xml
@@ -122,8 +121,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView {
         {
           try            
           {
-            // This first read into the same DataSet swallows its exceptions, so wellformed XML
-            // that cannot become tables is tried before the read below.
+            // The read swallows its exceptions, so wellformed XML that cannot become tables
+            // leaves the grid without rows.
             ds.ReadXml(reader2);                            
           } 
           catch (Exception)
@@ -131,10 +130,6 @@ namespace IBM.Data.Tools.GUI.Designers.DataView {
 
           }   
 
-          // Exceptions from this second read are not caught here, so XML the first read rejected
-          // is thrown out of the setter to whoever assigned SourceDocument.
-          ds.ReadXml(reader);
-          
           DataViewManager dsViewManager = new DataViewManager(ds);          
           this._dataGridXML.DataSource = dsViewManager;
 

@@ -8,6 +8,14 @@ namespace IBM.Data.Tools.Provider.Package.Common
 		private static OutputManager outputManager = new OutputManager();
 
 		/// <summary>
+		/// The registry key (under HKEY_LOCAL_MACHINE) of the IDE's installation.
+		/// </summary>
+		public static string RegistryRootProductInstall
+		{
+			get { return @"Software\Microsoft\VisualStudio\8.0"; }
+		}
+
+		/// <summary>
 		/// The IDE's output pane.
 		/// </summary>
 		public static OutputManager OutputManagerInst

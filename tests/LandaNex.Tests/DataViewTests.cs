@@ -1,0 +1,118 @@
+using System;
+using System.Data;
+
+using IBM.Data.Tools.GUI.Designers;
+using IBM.Data.Tools.GUI.Designers.DataView;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Widgets;
+using Xunit;
+
+namespace LandaNex.Tests
+{
+	public class DataViewTests
+	{
+		private static string Rows(string query)
+		{
+			string error;
+			DataTable rows = ((DataSet)Designers.Connection().VsConnInst.ExecuteScript(query, VSTransactionOption.NoCommit, out error)[0]).Tables[0];
+			Assert.Equal("", error);
+			string text = "";
+			foreach (DataRow row in rows.Rows)
+				text += string.Join(",", Array.ConvertAll(row.ItemArray, value => Convert.ToString(value))) + ";";
+			return text;
+		}
+
+		/// <summary>
+		/// Saves as the IDE's File Save does; returns the lines of the output pane and the texts of
+		/// the message boxes.
+		/// </summary>
+		private static string Save(IBMVSDesigner designer)
+		{
+			return Designers.Answering(() => ((IBMVSScriptDesigner)designer).SaveDocument());
+		}
+
+		[Fact]
+		public void RowsAreShownFilteredEditedSavedAndCancelled()
+		{
+			Designers.Run("DROP TABLE IF EXISTS DVP");
+			Designers.Run("CREATE TABLE DVP (ID INTEGER NOT NULL PRIMARY KEY, NAME VARCHAR(20), DOC XML)");
+			Designers.Run("INSERT INTO DVP VALUES (1, 'a', '<a/>'), (2, 'b', '<b/>'), (3, 'c', NULL)");
+			IBMVSDesigner designer = Designers.Launch("DataViewDesignerFactory", "DVP");
+			DataViewMainView view = (DataViewMainView)designer.GetView(0);
+			Assert.Equal(3, view.DataGrid.DataSource.Rows.Count);
+
+			DataTable conditions = view.DataFilter.gridCondition.DataSource;
+			conditions.Rows[0][1] = ">";
+			conditions.Rows[0][2] = "1";
+			view.DataFilter.MAX_ROWS = "1";
+			view.DataFilter.btnApply_Click(null, EventArgs.Empty);
+			Assert.Equal(1, view.DataGrid.DataSource.Rows.Count);
+			Assert.Equal(2, view.DataGrid.DataSource.Rows[0]["ID"]);
+
+			conditions.Rows[0][1] = "";
+			view.DataFilter.MAX_ROWS = "-1";
+			view.DataFilter.btnApply_Click(null, EventArgs.Empty);
+			DataTable rows = view.DataGrid.DataSource;
+			rows.Rows[0]["NAME"] = "x";
+			rows.Rows.Add(new object[] { 4, "d", "<d/>" });
+			rows.Rows[2].Delete();
+			string output = Save(designer);
+			Assert.Contains("UPDATE DB2INST1.DVP SET ID=?,NAME=?,DOC=? WHERE ID=?", output);
+			Assert.Contains("INSERT INTO DB2INST1.DVP (ID,NAME,DOC) VALUES(?,?,?)", output);
+			Assert.Contains("DELETE FROM DB2INST1.DVP WHERE ID=?", output);
+			Assert.Equal("1,x,<a/>;2,b,<b/>;4,d,<d/>;", Rows("SELECT * FROM DVP ORDER BY ID"));
+
+			rows.Rows[0]["NAME"] = "y";
+			rows.Rows[1].Delete();
+			view.ActionButtons.CancelButton.PerformClick();
+			Assert.Equal("x", rows.Rows[0]["NAME"]);
+			Assert.Equal(3, rows.Rows.Count);
+			Assert.Null(rows.GetChanges());
+			designer.Close();
+		}
+
+		[Fact]
+		public void RowsAreUpdatedAndDeletedByTheirKeyElseByTheirComparableColumns()
+		{
+			Designers.Run("DROP TABLE IF EXISTS DVK");
+			Designers.Run("CREATE TABLE DVK (NAME VARCHAR(20), ID INTEGER NOT NULL PRIMARY KEY)");
+			Designers.Run("INSERT INTO DVK VALUES ('a', 1), ('b', 2), ('c', 3)");
+			IBMVSDesigner designer = Designers.Launch("DataViewDesignerFactory", "DVK");
+			DataTable rows = ((DataViewMainView)designer.GetView(0)).DataGrid.DataSource;
+			rows.Rows[0]["NAME"] = "x";
+			rows.Rows[1].Delete();
+			Save(designer);
+			Assert.Equal("x,1;c,3;", Rows("SELECT * FROM DVK ORDER BY ID"));
+			designer.Close();
+
+			// No key: an XML column is not compared, the others are.
+			Designers.Run("DROP TABLE IF EXISTS DVN");
+			Designers.Run("CREATE TABLE DVN (DOC XML, ID INTEGER, NAME VARCHAR(20))");
+			Designers.Run("INSERT INTO DVN VALUES ('<a/>', 1, 'a'), ('<b/>', 2, 'b')");
+			designer = Designers.Launch("DataViewDesignerFactory", "DVN");
+			rows = ((DataViewMainView)designer.GetView(0)).DataGrid.DataSource;
+			rows.Rows[0].Delete();
+			Assert.Contains("DELETE FROM DB2INST1.DVN WHERE ID=? AND NAME=?", Save(designer));
+			Assert.Equal("<b/>,2,b;", Rows("SELECT * FROM DVN"));
+			designer.Close();
+		}
+
+		[Fact]
+		public void AnImportIsSavedByInsertingEveryRowOfTheGrid()
+		{
+			Designers.Run("DROP TABLE IF EXISTS DVI");
+			Designers.Run("CREATE TABLE DVI (ID INTEGER NOT NULL PRIMARY KEY, NAME VARCHAR(20))");
+			Designers.Run("INSERT INTO DVI VALUES (1, 'a')");
+			DataViewDesigner designer = (DataViewDesigner)Designers.Launch("DataViewDesignerFactory", "DVI");
+			DataTable rows = ((DataViewMainView)designer.GetView(0)).DataGrid.DataSource;
+			rows.Rows.Clear();
+			rows.Rows.Add(new object[] { 2, "b" });
+			rows.Rows.Add(new object[] { 3, "c" });
+			designer.IsImportInProgress = true;
+			Save(designer);
+			Assert.False(designer.IsImportInProgress);
+			Assert.Equal("1,a;2,b;3,c;", Rows("SELECT * FROM DVI ORDER BY ID"));
+			designer.Close();
+		}
+	}
+}
