@@ -37,6 +37,8 @@ namespace C1.Win.C1FlexGrid
 		private System.Drawing.Image cellButtonImage = null;
 		private bool redraw = true;
 		private bool allowAddNew = false;
+		// The columns the grid made for the byte[] columns of its table (see AddSkippedColumns).
+		private System.Collections.ArrayList skippedColumns = new System.Collections.ArrayList();
 
 		#region Events
 		/// <summary>
@@ -144,6 +146,7 @@ namespace C1.Win.C1FlexGrid
 				cols.Reset();
 				view.DataSource = value;
 				view.AllowUserToAddRows = allowAddNew && value == null;
+				AddSkippedColumns();
 				ApplyColumnSettings();
 			}
 		}
@@ -650,6 +653,7 @@ namespace C1.Win.C1FlexGrid
 
 		private void View_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
 		{
+			AddSkippedColumns();
 			ApplyColumnSettings();
 		}
 		#endregion
@@ -721,6 +725,35 @@ namespace C1.Win.C1FlexGrid
 		{
 			int width = Math.Min(18, cell.Width);
 			return new Rectangle(cell.Right - width - 1, cell.Top, width, Math.Max(0, cell.Height - 1));
+		}
+
+		/// <summary>
+		/// Mono's DataGridView makes no column for a byte[] column of a bound table: the grid makes
+		/// a text column for it in its place, so that grid column n stays the table's column n.
+		/// </summary>
+		private void AddSkippedColumns()
+		{
+			foreach (DataGridViewColumn made in skippedColumns)
+			{
+				if (view.Columns.Contains(made))
+					view.Columns.Remove(made);
+			}
+			skippedColumns.Clear();
+			System.Data.DataTable table = dataSource as System.Data.DataTable;
+			if (table == null || !view.AutoGenerateColumns)
+				return;
+			for (int i = 0; i < table.Columns.Count && i <= view.Columns.Count; i++)
+			{
+				string name = table.Columns[i].ColumnName;
+				if (view.Columns.Contains(name))
+					continue;
+				DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
+				column.Name = name;
+				column.HeaderText = name;
+				column.DataPropertyName = name;
+				view.Columns.Insert(i, column);
+				skippedColumns.Add(column);
+			}
 		}
 
 		private void ApplyColumnSettings()

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Windows.Forms;
 
 using IBM.Data.DB2;
@@ -85,7 +86,7 @@ namespace IBM.Data.Tools.Widgets
 			{
 				DbParameter parameter = call.Parameters[i];
 				string value = Convert.ToString(parameterGrid.DataSource.Rows[i][3]);
-				parameter.Value = value.Length == 0 ? (object)DBNull.Value : value;
+				parameter.Value = value.Length == 0 ? DBNull.Value : Typed(value, parameter.DbType);
 				if (parameter.Direction != ParameterDirection.Input)
 					outputs.Columns.Add(parameter.ParameterName, typeof(object));
 			}
@@ -113,6 +114,25 @@ namespace IBM.Data.Tools.Widgets
 				}
 			}
 			result = results;
+		}
+
+		/// <summary>
+		/// A value typed as text, as a value of the parameter's type (a number in the invariant
+		/// form, 1.5); the text itself for a string type.
+		/// </summary>
+		private static object Typed(string text, DbType type)
+		{
+			switch (type)
+			{
+				case DbType.Int16: return short.Parse(text, CultureInfo.InvariantCulture);
+				case DbType.Int32: return int.Parse(text, CultureInfo.InvariantCulture);
+				case DbType.Int64: return long.Parse(text, CultureInfo.InvariantCulture);
+				case DbType.Decimal: return decimal.Parse(text, CultureInfo.InvariantCulture);
+				case DbType.Double: return double.Parse(text, CultureInfo.InvariantCulture);
+				case DbType.Single: return float.Parse(text, CultureInfo.InvariantCulture);
+				case DbType.Date: case DbType.DateTime: return DateTime.Parse(text, CultureInfo.InvariantCulture);
+				default: return text;
+			}
 		}
 	}
 }
