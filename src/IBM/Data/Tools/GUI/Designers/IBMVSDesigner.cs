@@ -301,10 +301,12 @@ namespace IBM.Data.Tools.GUI.Designers
 		}
 
 		/// <summary>
-		/// Closes the designer's document.
+		/// Closes the designer's document: its views, then the designer, raise their close event.
 		/// </summary>
 		public void Close()
 		{
+			foreach (IBMVSDesignerView view in listOfDesignerViews)
+				view.RaiseClose();
 			RaiseClose();
 			IBMVSDesignerManager.Forget(this);
 			if (Parent != null)

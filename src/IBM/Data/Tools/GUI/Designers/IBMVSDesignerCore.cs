@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 		}
 
-		protected void RaiseClose()
+		protected internal void RaiseClose()
 		{
 			if (OnCloseHandler != null)
 				OnCloseHandler(this, new IBMVSDesignerCloseEventArgs());

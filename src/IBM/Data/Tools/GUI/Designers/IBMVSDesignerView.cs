@@ -112,7 +112,6 @@ namespace IBM.Data.Tools.GUI.Designers
 		protected virtual void SetHelpKeyword()
 		{
 		}
-
 		#endregion
 
 		#region Object and editor
