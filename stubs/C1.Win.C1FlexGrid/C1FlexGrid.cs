@@ -37,6 +37,8 @@ namespace C1.Win.C1FlexGrid
 		private System.Drawing.Image cellButtonImage = null;
 		private bool redraw = true;
 		private bool allowAddNew = false;
+		// A row added on Down (see AllowAddNew) has not gone into the data source yet.
+		private bool addingRow = false;
 		// The columns the grid made for the byte[] columns of its table (see AddSkippedColumns).
 		private System.Collections.ArrayList skippedColumns = new System.Collections.ArrayList();
 
@@ -141,6 +143,10 @@ namespace C1.Win.C1FlexGrid
 			set
 			{
 				comboEditor.Cancel();
+				if (dataSource is System.Data.DataTable)
+					((System.Data.DataTable)dataSource).RowChanged -= DataSource_RowChanged;
+				if (value is System.Data.DataTable)
+					((System.Data.DataTable)value).RowChanged += DataSource_RowChanged;
 				dataSource = value;
 				rows.Reset();
 				cols.Reset();
@@ -613,6 +619,7 @@ namespace C1.Win.C1FlexGrid
 				e.Handled = true;
 				try
 				{
+					addingRow = true;
 					view.BindingContext[dataSource, view.DataMember].AddNew();
 				}
 				catch (System.Data.DataException)
@@ -638,6 +645,19 @@ namespace C1.Win.C1FlexGrid
 			RangeEventArgs args = new RangeEventArgs(e.RowIndex + rows.Fixed, e.ColumnIndex + cols.Fixed);
 			BeforeRowColChange(this, args);
 			e.Cancel = args.Cancel;
+		}
+
+		/// <summary>
+		/// Mono's DataGridView shows a row added on Down twice once it goes into the table: its
+		/// rows are made again from the data source.
+		/// </summary>
+		private void DataSource_RowChanged(object sender, System.Data.DataRowChangeEventArgs e)
+		{
+			if (e.Action != System.Data.DataRowAction.Add || !addingRow)
+				return;
+			addingRow = false;
+			if (IsHandleCreated)
+				BeginInvoke((MethodInvoker)delegate { ((CurrencyManager)view.BindingContext[dataSource, view.DataMember]).Refresh(); });
 		}
 
 		private void View_DataError(object sender, DataGridViewDataErrorEventArgs e)
