@@ -31,11 +31,12 @@ namespace IBM.Data.Tools.Widgets
 		private GridControlWidget parameterGrid = new GridControlWidget();
 		private VSCommand command;
 		private object result = null;
-		private MODE mode;
 
+		/// <summary>
+		/// The parameters of schema.routineName; either mode runs the routine the same way.
+		/// </summary>
 		public ProcParamDataView(MODE mode, VSConnection connection, string schema, string routineName)
 		{
-			this.mode = mode;
 			command = connection.CreateCommand(schema + "." + routineName, CommandType.StoredProcedure);
 			DB2CommandBuilder.DeriveParameters((DB2Command)command.DbCommandInst);
 			DataTable parameters = new DataTable("PARAMETERS");
@@ -51,11 +52,6 @@ namespace IBM.Data.Tools.Widgets
 			parameterGrid.DataSource = parameters;
 			Controls.Add(parameterGrid);
 			Name = "ProcParamDataView";
-		}
-
-		public MODE Mode
-		{
-			get { return mode; }
 		}
 
 		/// <summary>
