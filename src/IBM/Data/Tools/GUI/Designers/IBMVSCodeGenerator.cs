@@ -22,7 +22,9 @@ namespace IBM.Data.Tools.GUI.Designers
 			// which only the comment changes (ReadOnly).
 			Source, ReadOnly,
 			// A widget of a routine's or a mapping's view (the annotated XML schema designer's).
-			SP
+			SP,
+			// The modes the data view's widgets are laid out in.
+			Instance, ReadMode, BatchCode
 		}
 	}
 }

@@ -13,6 +13,7 @@ namespace IBM.Data.Tools.GUI.Designers
 	{
 		public delegate bool ActivateDesignerEventHandler(object sender, IBMVSDesignerActivateEventArgs e);
 		public delegate void CloseDesignerEventHandler(object sender, IBMVSDesignerCloseEventArgs e);
+		public delegate void BeforeSaveDesignerEventHandler(object cancel, IBMVSDesignerCloseEventArgs e);
 
 		public event ActivateDesignerEventHandler OnActivateHandler;
 		public event ActivateDesignerEventHandler OnDeActivateHandler;
@@ -80,7 +81,14 @@ namespace IBM.Data.Tools.GUI.Designers
 				OnDeActivateHandler(this, new IBMVSDesignerActivateEventArgs());
 		}
 
-		protected void RaiseClose()
+		/// <summary>
+		/// Hook: the name of the designed object changed.
+		/// </summary>
+		protected virtual void OnDesignerNameChanged(string name)
+		{
+		}
+
+		protected internal void RaiseClose()
 		{
 			if (OnCloseHandler != null)
 				OnCloseHandler(this, new IBMVSDesignerCloseEventArgs());
