@@ -82,6 +82,7 @@ namespace C1.Win.C1FlexGrid
 			view.CurrentCellChanged += new EventHandler(View_CurrentCellChanged);
 			view.CellBeginEdit += new DataGridViewCellCancelEventHandler(View_CellBeginEdit);
 			view.CellEndEdit += new DataGridViewCellEventHandler(View_CellEndEdit);
+			view.CellContentClick += new DataGridViewCellEventHandler(View_CellContentClick);
 			view.CellPainting += new DataGridViewCellPaintingEventHandler(View_CellPainting);
 			view.MouseClick += new MouseEventHandler(View_MouseClick);
 			view.KeyDown += new KeyEventHandler(View_KeyDown);
@@ -421,6 +422,8 @@ namespace C1.Win.C1FlexGrid
 				e.Cancel = true;
 				return;
 			}
+			// BeforeEdit may have given the column its list of choices.
+			column = cols.Find(col);
 			if (column != null && ComboEditor.IsChoiceList(column.ComboList))
 			{
 				// The choices are picked in a combo box over the cell instead of its text editor.
@@ -449,6 +452,13 @@ namespace C1.Win.C1FlexGrid
 			OnValidateEdit(args);
 			if (args.Cancel)
 				view[col, row].Value = before;
+		}
+
+		private void View_CellContentClick(object sender, DataGridViewCellEventArgs e)
+		{
+			// A click on a check box is an edit of its own, as in FlexGrid: it ends at once.
+			if (view.IsCurrentCellInEditMode && view.CurrentCell is DataGridViewCheckBoxCell)
+				view.EndEdit();
 		}
 
 		private void View_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)

@@ -171,7 +171,11 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (view == defaultView)
 				return;
 			if (defaultView != null)
+			{
 				defaultView.DeActivate();
+				// The edits of the view left reach the object, which the other views show.
+				JoinEdits(defaultView);
+			}
 			DefaultView = view;
 			view.Activate();
 		}
@@ -240,7 +244,18 @@ namespace IBM.Data.Tools.GUI.Designers
 		public void ReSetTheObject()
 		{
 			foreach (IBMVSDesignerView view in listOfDesignerViews)
-				view.ToObject(inputObject);
+				JoinEdits(view);
+		}
+
+		/// <summary>
+		/// Writes what a view shows into the input object, the edit in hand included: the control
+		/// being edited hands it on as the focus leaves it (the toolbar takes none).
+		/// </summary>
+		private void JoinEdits(IBMVSDesignerView view)
+		{
+			if (ContainsFocus)
+				toolBar.Focus();
+			view.ToObject(inputObject);
 		}
 
 		/// <summary>

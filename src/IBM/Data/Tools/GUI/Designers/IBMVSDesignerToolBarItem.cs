@@ -51,7 +51,13 @@ namespace IBM.Data.Tools.GUI.Designers
 		public bool Visible
 		{
 			get { return button.Available; }
-			set { button.Available = value; }
+			set
+			{
+				button.Available = value;
+				// Mono places an item shown again only when its tool strip lays itself out.
+				if (button.Owner != null)
+					button.Owner.PerformLayout();
+			}
 		}
 
 		internal ToolStripButton Button

@@ -292,6 +292,13 @@ namespace IBM.Data.Tools.GUI.Designers
 				return;
 			int width = ClientSize.Width;
 			int top = 0;
+			// A widget that is no section stays where it stands; the sections follow it.
+			foreach (Control control in Controls)
+			{
+				IBMVSWidgetManager widget = control as IBMVSWidgetManager;
+				if (widget != null && !widget.Sectionlize)
+					top = Math.Max(top, widget.Bottom);
+			}
 			IBMVSWidgetManager last = null;
 			foreach (IBMVSWidgetManager widget in sections)
 			{

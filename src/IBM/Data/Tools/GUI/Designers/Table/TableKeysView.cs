@@ -81,7 +81,8 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		}
 
 		/// <summary>
-		/// Writes the keys of the list (and those taken out of it) into a table.
+		/// Writes the keys of the list (and those taken out of it) into a table, after checking
+		/// them (ValidationErrors_KeysView says what is wrong with them).
 		/// </summary>
 		public override void ToObject(Core A_0)
 		{
@@ -90,6 +91,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 				return;
 			try
 			{
+				ValidationErrorsText = KeyErrors();
 				SortedList keys = new SortedList();
 				SortedList foreignKeys = new SortedList();
 				PrimaryKeyProperties primaryKey;
@@ -240,11 +242,21 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		#region Applying the keys
 		/// <summary>
 		/// Checks the keys of the list and writes them into the designer's table; false, with
-		/// ValidationErrors_KeysView saying why, when one of them can't be made: a primary or
-		/// unique key with no column, a second primary key, a foreign key that does not match
-		/// every key column of its parent table, two keys of one name.
+		/// ValidationErrors_KeysView saying why, when one of them can't be made.
 		/// </summary>
 		private bool applyKeyChanges()
+		{
+			if (ParentDesigner != null)
+				ToObject(ParentDesigner.InputObject);
+			return ValidationErrorsText.Length == 0;
+		}
+
+		/// <summary>
+		/// What is wrong with the keys of the list, a line each: a primary or unique key with no
+		/// column, a second primary key, a foreign key that does not match every key column of
+		/// its parent table, two keys of one name; "" when nothing is.
+		/// </summary>
+		private string KeyErrors()
 		{
 			string errors = "";
 			Hashtable names = new Hashtable();
@@ -270,10 +282,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 					|| foreignKey.Columns.Count != foreignKey.ExternalPrimaryKeys.Count || foreignKey.Columns.ContainsValue("")))
 					errors += CNLS.loadString("TABLE_KEYS_VIEW_ERR_FOREIGN_KEY", name) + "\r\n";
 			}
-			ValidationErrorsText = errors;
-			if (ParentDesigner != null)
-				ToObject(ParentDesigner.InputObject);
-			return errors.Length == 0;
+			return errors;
 		}
 
 		/// <summary>

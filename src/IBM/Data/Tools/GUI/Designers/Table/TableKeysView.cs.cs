@@ -658,24 +658,12 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
                     // The type match here ignores case, unlike SwitchKeySection and
                     // SplitKeyProperties.
+                    // The key's columns are those of its properties (its key object stays as it
+                    // was read).
                     if (string.Compare(keyTypeAndOperation, PrimaryKeyLabel, true) == 0 && primaryKey != null)
-                    {
-                        TableWithColumns primaryKeyCopy = null;
-                        TableWithColumns primaryKeySource = primaryKey.ContainedObject as TableWithColumns;
-                        if (primaryKeySource != null)
-                            primaryKeyCopy = (TableWithColumns)primaryKeySource.Clone();
-                        if (primaryKeyCopy != null)
-                            selectedColumns = primaryKeyCopy.ListOfColumns;
-                    }
+                        selectedColumns = new SortedList(primaryKey.Columns);
                     if (string.Compare(keyTypeAndOperation, UniqueKeyLabel, true) == 0 && uniqueKeys != null)
-                    {
-                        TableWithColumns uniqueKeyCopy = null;
-                        TableWithColumns uniqueKeySource = uniqueKeys.ContainedObject as TableWithColumns;
-                        if (uniqueKeySource != null)
-                            uniqueKeyCopy = (TableWithColumns)uniqueKeySource.Clone();
-                        if (uniqueKeyCopy != null)
-                            selectedColumns = uniqueKeyCopy.ListOfColumns;
-                    }
+                        selectedColumns = new SortedList(uniqueKeys.Columns);
 
                     if (selectedColumns != null)
                     {
@@ -795,6 +783,13 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
                 if (keyClass != null && keyArgs != null && keyArgs.Length > 1)
                 {
+                    // A type picked for the row makes its key one of that type: the key it was
+                    // goes, as a removed row's does.
+                    if (keyClass.KeyType != keyArgs[1].ToString() && intPrevRowIndex == KeysList.gridCurIndex)
+                    {
+                        onRemoveGridRowHandler();
+                        keyClass = AddKeyRow(keyArgs[1].ToString(), keyClass.Name);
+                    }
                     // The type comes from column 1 of the grid row and not from the key object, so
                     // a type picked in the grid's combo decides which branch below applies.
                     keyClass.KeyType = keyArgs[1].ToString();
