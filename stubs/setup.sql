@@ -172,7 +172,8 @@ CREATE OR REPLACE VIEW "SYSCAT"."COLUMNS" ("TABSCHEMA", "TABNAME", "COLNAME", "C
 -- keys, left out). A trigger is in the schema of its table (PostgreSQL's have no schema of
 -- their own). TRIGTIME B before, A after, I instead of; TRIGEVENT I insert, U update, D delete,
 -- M more than one (or another, such as TRUNCATE); GRANULARITY R for each row, S for each
--- statement; TEXT its CREATE TRIGGER statement (PostgreSQL's). PostgreSQL keeps no time at
+-- statement; TEXT its CREATE TRIGGER statement (DB2's, as SYSIBM.CREATE_TRIGGER kept it, else
+-- PostgreSQL's). PostgreSQL keeps no time at
 -- which a trigger was made: CREATE_TIME is null (the triggers of one event fire on it in the
 -- order of their names).
 CREATE OR REPLACE VIEW "SYSCAT"."TRIGGERS" ("TRIGSCHEMA", "TRIGNAME", "OWNER", "TABSCHEMA", "TABNAME", "TRIGTIME",
@@ -181,7 +182,9 @@ CREATE OR REPLACE VIEW "SYSCAT"."TRIGGERS" ("TRIGSCHEMA", "TRIGNAME", "OWNER", "
 		(CASE WHEN t.tgtype & 64 <> 0 THEN 'I' WHEN t.tgtype & 2 <> 0 THEN 'B' ELSE 'A' END)::char(1),
 		(CASE WHEN t.tgtype & 60 = 4 THEN 'I' WHEN t.tgtype & 60 = 8 THEN 'D' WHEN t.tgtype & 60 = 16 THEN 'U' ELSE 'M' END)::char(1),
 		(CASE WHEN t.tgtype & 1 <> 0 THEN 'R' ELSE 'S' END)::char(1),
-		NULL::timestamp, pg_get_triggerdef(t.oid, true)::varchar, obj_description(t.oid, 'pg_trigger')::varchar
+		NULL::timestamp, (CASE WHEN obj_description(t.tgfoid, 'pg_proc') ~* '^\s*CREATE\s+TRIGGER\s'
+			THEN obj_description(t.tgfoid, 'pg_proc') ELSE pg_get_triggerdef(t.oid, true) END)::varchar COLLATE "default",
+		obj_description(t.oid, 'pg_trigger')::varchar
 	FROM pg_trigger t JOIN pg_class c ON c.oid = t.tgrelid JOIN pg_namespace n ON n.oid = c.relnamespace
 	WHERE NOT t.tgisinternal AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
 
@@ -412,3 +415,40 @@ CREATE OR REPLACE VIEW "SYSIBM"."SYSROUTINES" ("ROUTINESCHEMA", "ROUTINENAME", "
 		('SQL' || p.oid)::varchar, upper(l.lanname)::varchar
 	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace JOIN pg_language l ON l.oid = p.prolang
 	WHERE p.prokind IN ('f', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
+-- Triggers: DB2's CREATE TRIGGER name time event ON table [REFERENCING ...] FOR EACH ROW|STATEMENT
+-- MODE DB2SQL triggered-action, which PostgreSQL words otherwise, and DROP TRIGGER name, which
+-- it takes with the table's name only. The client stand-in sends them as calls of these.
+-- SYSIBM.CREATE_TRIGGER makes a trigger function of the trigger's schema and name whose body is
+-- the triggered action (the REFERENCING names of the old and new row declared as aliases of OLD
+-- and NEW; it gives back the row, which a BEFORE trigger passes on), then the trigger on its
+-- table that runs it (PostgreSQL keeps a trigger in its table's schema), and keeps DB2's
+-- statement as the function's comment, which SYSCAT.TRIGGERS gives as the trigger's TEXT.
+-- SYSIBM.DROP_TRIGGER drops the trigger of that name on a table of the schema, and its function.
+CREATE OR REPLACE PROCEDURE "SYSIBM"."CREATE_TRIGGER"(trigger_schema text, trigger_name text, event text,
+		granularity text, aliases text, action text, statement text) LANGUAGE plpgsql AS $$
+DECLARE
+	f text := format('%I.%I', coalesce(nullif(trigger_schema, ''), current_schema()), trigger_name);
+BEGIN
+	EXECUTE format('CREATE OR REPLACE FUNCTION %s() RETURNS trigger LANGUAGE plpgsql AS %L', f,
+		'DECLARE ' || aliases || E'\nBEGIN\n' || action || E';\nRETURN coalesce(NEW, OLD);\nEND');
+	EXECUTE format('CREATE TRIGGER %I %s FOR EACH %s EXECUTE FUNCTION %s()', trigger_name, event, granularity, f);
+	EXECUTE format('COMMENT ON FUNCTION %s() IS %L', f, statement);
+END $$;
+
+CREATE OR REPLACE PROCEDURE "SYSIBM"."DROP_TRIGGER"(trigger_schema text, trigger_name text) LANGUAGE plpgsql AS $$
+DECLARE
+	s text := coalesce(nullif(trigger_schema, ''), current_schema());
+	tab regclass;
+	fn oid;
+BEGIN
+	SELECT t.tgrelid, t.tgfoid INTO tab, fn FROM pg_trigger t JOIN pg_class c ON c.oid = t.tgrelid
+		JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = s AND t.tgname = trigger_name AND NOT t.tgisinternal;
+	IF tab IS NULL THEN
+		RAISE EXCEPTION 'SQL0204N "%.%" is an undefined name.', s, trigger_name USING ERRCODE = '42704';
+	END IF;
+	EXECUTE format('DROP TRIGGER %I ON %s', trigger_name, tab);
+	IF obj_description(fn, 'pg_proc') ~* '^\s*CREATE\s+TRIGGER\s' THEN
+		EXECUTE format('DROP FUNCTION %s', fn::regprocedure);
+	END IF;
+END $$;

@@ -123,6 +123,7 @@ namespace IBM.Data.DB2
 			}
 			sql = Db2XmlIndex.Rewrite(Db2Comment.Rewrite(Db2Grant.Rewrite(sql ?? "")));
 			sql = Db2Index.Rewrite(sql);
+			sql = Db2Trigger.Rewrite(sql);
 			sql = Db2Table.Rewrite(sql);
 			List<Token> tokens = Tokenize(sql);
 			StringBuilder output = new StringBuilder(sql.Length + 32);

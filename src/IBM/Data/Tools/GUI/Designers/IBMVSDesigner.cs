@@ -37,6 +37,8 @@ namespace IBM.Data.Tools.GUI.Designers
 			toolBar.Name = "toolBar";
 			toolBar.Dock = DockStyle.Top;
 			toolBar.GripStyle = ToolStripGripStyle.Hidden;
+			// Leaving an edit for the toolbar validates it (see JoinEdits).
+			toolBar.CausesValidation = true;
 			Controls.Add(viewArea);
 			Controls.Add(toolBar);
 		}
@@ -249,7 +251,8 @@ namespace IBM.Data.Tools.GUI.Designers
 
 		/// <summary>
 		/// Writes what a view shows into the input object, the edit in hand included: the control
-		/// being edited hands it on as the focus leaves it (the toolbar takes none).
+		/// being edited hands it on as the focus leaves it for the toolbar (a click on the
+		/// toolbar takes no focus).
 		/// </summary>
 		private void JoinEdits(IBMVSDesignerView view)
 		{

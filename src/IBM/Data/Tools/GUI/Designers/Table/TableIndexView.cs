@@ -16,7 +16,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
   using IBM.Data.Tools.IBMObjects;
   using IBM.Data.Tools.Widgets;
   
-	public class TableIndexView : IBMVSDesignerView
+	public partial class TableIndexView : IBMVSDesignerView
 	{
     ColumnsSelectorWidget columnsSelectorWidget1;
     KeysListWidget keysListWidget1;
@@ -1048,14 +1048,9 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
       keysListWidget1.gridKeys.UserData(r, currentIndexProp);
 
-      if (keysListWidget1.propertyKeys.PropertyClass != null)
-      {
-        this.updatePropertyControlData(r, currentIndexProp);
-      }
-      else
-      {
-        this.OnMakeBlankProperty();
-      }
+      // The property control shows the new index (blank properties would be named after the
+      // row count that the new row has changed).
+      this.updatePropertyControlData(r, currentIndexProp);
       // A new index starts with no selected columns and the full available list.
       columnsSelectorWidget1.DefineSelectedGridColumns();
       this.refreshAvailableColumns();
@@ -1276,8 +1271,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
     public override void ToObject(Core A_0)
     {
-      // Only the action flags are reset; nothing from the grid is written into the table here.
-      this.LoadIndexes(A_0 as TableObject2);
+      this.SaveIndexes(A_0 as TableObject2);
     }
 
     private bool OnActivateDesigner(object sender, IBMVSDesignerActivateEventArgs e)
