@@ -12,8 +12,8 @@ namespace LandaNex.Tests
 	public class TriggersTests
 	{
 		/// <summary>
-		/// Four triggers of a table on the stand-in (made in PostgreSQL's own syntax: it can't run
-		/// DB2's), as the table designer's input object reads them.
+		/// Four triggers of a table on the stand-in (made in PostgreSQL's own syntax, which the
+		/// client stand-in passes on), as the table designer's input object reads them.
 		/// </summary>
 		private static TableWithColumns TableWithFourTriggers()
 		{

@@ -32,6 +32,8 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 			{
 				keysListWidget1.gridKeys.ClearAll(GridControlWidget.CLEAR_OPTION.ROWS);
 				keysListWidget1.propertyKeys.PropertyClass = null;
+				// The selected columns of an index have an order.
+				columnsSelectorWidget1.DefineSelectedGridColumns();
 				foreach (IIndex item in table.ListOfIndexes)
 				{
 					DbIndex index = item as DbIndex;
