@@ -38,6 +38,8 @@ namespace IBM.Data.Tools.GUI.Designers
 			toolBar.Name = "toolBar";
 			toolBar.Dock = DockStyle.Top;
 			toolBar.GripStyle = ToolStripGripStyle.Hidden;
+			// Leaving an edit for the toolbar validates it (see JoinEdits).
+			toolBar.CausesValidation = true;
 			Controls.Add(viewArea);
 			Controls.Add(toolBar);
 		}
@@ -199,7 +201,11 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (view == defaultView)
 				return;
 			if (defaultView != null)
+			{
 				defaultView.DeActivate();
+				// The edits of the view left reach the object, which the other views show.
+				JoinEdits(defaultView);
+			}
 			DefaultView = view;
 			view.Activate();
 		}
@@ -268,7 +274,19 @@ namespace IBM.Data.Tools.GUI.Designers
 		public void ReSetTheObject()
 		{
 			foreach (IBMVSDesignerView view in listOfDesignerViews)
-				view.ToObject(inputObject);
+				JoinEdits(view);
+		}
+
+		/// <summary>
+		/// Writes what a view shows into the input object, the edit in hand included: the control
+		/// being edited hands it on as the focus leaves it for the toolbar (a click on the
+		/// toolbar takes no focus).
+		/// </summary>
+		private void JoinEdits(IBMVSDesignerView view)
+		{
+			if (ContainsFocus)
+				toolBar.Focus();
+			view.ToObject(inputObject);
 		}
 
 		/// <summary>
