@@ -34,3 +34,16 @@ namespace IBM.Data.Tools.DesignerUtilities { }
 namespace IBM.Data.Tools.db2vcnui.frontend { }
 namespace IBM.Data.Tools.db2vcnui.backend { }
 namespace IBM.Data.Tools.db2vcnui.utilities { }
+namespace IBM.Data.Tools.db2vcmui.gui.apptuning { }
+namespace IBM.Data.Tools.db2vcmui.gui.newproject { }
+namespace IBM.Data.Tools.db2vcmui.gui.stprocs { }
+namespace IBM.Data.Tools.db2vcmui.gui.mq { }
+namespace IBM.Data.Tools.db2vcmui.utils { }
+namespace IBM.Data.Tools.db2vcutl { }
+namespace IBM.Data.Tools.db2vcutl.cert { }
+namespace IBM.Data.Tools.db2vcutl.model { }
+namespace IBM.Data.Tools.db2vcutl.sqlscripts { }
+namespace IBM.Data.Tools.db2vcutl.xml { }
+namespace IBM.Data.Tools.db2vdbgi.image { }
+namespace IBM.Data.Tools.Project { }
+namespace IBM.Data.Tools.UI { }

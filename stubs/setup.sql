@@ -412,3 +412,17 @@ CREATE OR REPLACE VIEW "SYSIBM"."SYSROUTINES" ("ROUTINESCHEMA", "ROUTINENAME", "
 		('SQL' || p.oid)::varchar, upper(l.lanname)::varchar
 	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace JOIN pg_language l ON l.oid = p.prolang
 	WHERE p.prokind IN ('f', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
+-- Data web services. The web service designer keeps the definitions of the services it deployed in
+-- SYSWS.DTWSPRJ95, a table it makes itself the first time; DB2 makes a table's schema with it,
+-- PostgreSQL does not, so the schema is here. EMP is a table of the sample data that a service
+-- can be made from (the explorer's "web service from a table").
+CREATE SCHEMA IF NOT EXISTS "SYSWS";
+CREATE TABLE IF NOT EXISTS "DB2INST1"."EMP" (
+	"ID" integer NOT NULL PRIMARY KEY,
+	"NAME" varchar(40) NOT NULL,
+	"DEPT" char(3),
+	"SALARY" decimal(9, 2)
+);
+INSERT INTO "DB2INST1"."EMP" VALUES (10, 'Haas', 'A00', 52750), (20, 'Thompson', 'B01', 41250),
+	(30, 'Kwan', 'C01', 38250), (50, 'Geyer', 'E01', 40175) ON CONFLICT DO NOTHING;

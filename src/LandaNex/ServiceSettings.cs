@@ -5,6 +5,8 @@ namespace LandaNex
 		public string AdapterName;
 		public string ServiceName;
 		public string TestUrl;
+		public string UserID;
+		public string Password;
 
 		public OperationDefaults[] Operations;
 		

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Xml.Serialization;
 using System.ComponentModel;
+using IBM.Data.Tools.Utilities.Common;
 
 namespace LandaNex
 {
@@ -108,7 +109,7 @@ namespace LandaNex
 		///  <param name="webServiceResult">passing webservice data if it is called from statement builder</param>
 		public void InitializeViewer(string pathname,string javabeanname,string webServiceResult)
 		{
-			AccessibleName = IBM.Data.DB2.CNLS.loadString("DB2_webservice_title");
+			AccessibleName = CNLS.loadString("DB2_webservice_title");
 			// serviceName keeps the raw definition XML, not a display name.
 			serviceName = pathname;
 			selectedModel = webServiceResult;
@@ -320,13 +321,13 @@ namespace LandaNex
 		private void InitializeStrings()
 		{
 			//load localized strings
-			IBM.Data.DB2.CNLS.loadStringControlText("DB2_webservice_title", this);
-			IBM.Data.DB2.CNLS.loadStringControlText("WEBSERVICE_WSDLLOCATION", dadLocationLabel);
-			IBM.Data.DB2.CNLS.loadStringControlText("WEBSERVICE_WSDESCRIPTION", dadLocationTextBox);
-			IBM.Data.DB2.CNLS.loadStringControlText("WEBSERVICE_OPENTESTCLIENT", this.openClientCheckBox);
-			IBM.Data.DB2.CNLS.loadStringControlText("DeployUser", userIDTextBox);
-			IBM.Data.DB2.CNLS.loadStringControlText("DeployPassword", passwordTextBox);
-			IBM.Data.DB2.CNLS.loadStringControlText("OperationDetails", webserviceGrid);
+			CNLS.loadStringControlText("DB2_webservice_title", this);
+			CNLS.loadStringControlText("WEBSERVICE_WSDLLOCATION", dadLocationLabel);
+			CNLS.loadStringControlText("WEBSERVICE_WSDESCRIPTION", dadLocationTextBox);
+			CNLS.loadStringControlText("WEBSERVICE_OPENTESTCLIENT", this.openClientCheckBox);
+			CNLS.loadStringControlText("DeployUser", userIDTextBox);
+			CNLS.loadStringControlText("DeployPassword", passwordTextBox);
+			CNLS.loadStringControlText("OperationDetails", webserviceGrid);
 
 
 			IBM.Data.Tools.db2vcnui.ContextHelp.a(this, "vs.ibmdb.webservices");
@@ -337,20 +338,20 @@ namespace LandaNex
 			// them
 		
 			// This text box displays the description for an operation.
-			descTextBox.AccessibleName = IBM.Data.DB2.CNLS.loadString("WEBSERVICE_WSDESCRIPTION");
+			descTextBox.AccessibleName = CNLS.loadString("WEBSERVICE_WSDESCRIPTION");
 		
 			// This text box displays the path at which generated .NET WSDL file is
 			// saved. To enter the path manually, follow the standard Format.
-			fileLocationTextBox.AccessibleName = IBM.Data.DB2.CNLS.loadString("WEBSERVICE_WSDLLOCATION");
+			fileLocationTextBox.AccessibleName = CNLS.loadString("WEBSERVICE_WSDLLOCATION");
 		
 			// Click this button to select the location of the WSDL file.
-			fileLocationButton.AccessibleName = IBM.Data.DB2.CNLS.loadString("WEBSERVICE_WSDLBUTTON_ACCNAME");
+			fileLocationButton.AccessibleName = CNLS.loadString("WEBSERVICE_WSDLBUTTON_ACCNAME");
 	        
-			userid.AccessibleName = IBM.Data.DB2.CNLS.loadString("DeployUser");
+			userid.AccessibleName = CNLS.loadString("DeployUser");
             
-			password.AccessibleName = IBM.Data.DB2.CNLS.loadString("DeployPassword");
+			password.AccessibleName = CNLS.loadString("DeployPassword");
 
-            dataGrid.AccessibleName = IBM.Data.DB2.CNLS.loadString("OperationDetails");
+            dataGrid.AccessibleName = CNLS.loadString("OperationDetails");
 
 		}
 
@@ -378,8 +379,8 @@ namespace LandaNex
 		{
 			// Filter out other file types
 			
-			String filter = IBM.Data.DB2.CNLS.loadString("WSDLFILES")+" (*.wsdl)|*.wsdl|" +IBM.Data.DB2.CNLS.loadString("ALLFILES")+" (*.*)|*.*";
-			String path  =  ShowSaveFileDialog( filter, IBM.Data.DB2.CNLS.loadString("WEBSERVICE_FILECHOOSER_TITLE"), this.fileLocationTextBox.Text, null );
+			String filter = CNLS.loadString("WSDLFILES")+" (*.wsdl)|*.wsdl|" +CNLS.loadString("ALLFILES")+" (*.*)|*.*";
+			String path  =  ShowSaveFileDialog( filter, CNLS.loadString("WEBSERVICE_FILECHOOSER_TITLE"), this.fileLocationTextBox.Text, null );
 			fileLocationTextBox.Text = path;
 		}
 	
@@ -447,7 +448,7 @@ namespace LandaNex
                                         // not in the table, dr is null and the assignment throws.
                                         // The catch below then stops all further filling.
                                         DataRow dr = dt.Rows.Find(operationName);
-                                        dr[IBM.Data.DB2.CNLS.loadString("WEBSERVICE_DESCRIPTION")] = node3.InnerText;
+                                        dr[CNLS.loadString("WEBSERVICE_DESCRIPTION")] = node3.InnerText;
                                         // Only the first documentation child of each operation is
                                         // used.
                                         break;
@@ -487,17 +488,17 @@ namespace LandaNex
 			this.openClientCheckBox.Visible = true;
 
 			//prepare data table here
-            	dt = new DataTable(IBM.Data.DB2.CNLS.loadString("WEBSERVICE_TITLE"));
-				dt.Columns.Add(IBM.Data.DB2.CNLS.loadString("WEBSERVICE_QUERY"));
+            	dt = new DataTable(CNLS.loadString("WEBSERVICE_TITLE"));
+				dt.Columns.Add(CNLS.loadString("WEBSERVICE_QUERY"));
 				DataColumn column;
 				// The operation name is the primary key, so two statements producing the same name
 				// make Rows.Add throw ConstraintException.
-				column = new DataColumn(IBM.Data.DB2.CNLS.loadString("WEBSERVICE_OPERATION")); 
+				column = new DataColumn(CNLS.loadString("WEBSERVICE_OPERATION")); 
 				DataColumn[] PrimaryKeyColumns = new DataColumn[1];
 				PrimaryKeyColumns[0] = column;
 				dt.Columns.Add(column);
 				dt.PrimaryKey = PrimaryKeyColumns;
-				dt.Columns.Add(IBM.Data.DB2.CNLS.loadString("WEBSERVICE_DESCRIPTION"));
+				dt.Columns.Add(CNLS.loadString("WEBSERVICE_DESCRIPTION"));
 
 				DataRow row = null;
 				string webServiceOperationName ="";
@@ -508,26 +509,26 @@ namespace LandaNex
 						string mystr = statements[i].ToString();
 						
 						row = dt.NewRow();
-						row[IBM.Data.DB2.CNLS.loadString("WEBSERVICE_QUERY")] = (object) mystr;
+						row[CNLS.loadString("WEBSERVICE_QUERY")] = (object) mystr;
 						// For a data adapter, each operation is the DA_NAME value plus "_" plus
 						// that statement's extension, e.g. "Orders" + "_" + "sel" gives
 						// "Orders_sel".
 						webServiceOperationName =  webServiceQuery + "_" + statementExtensions[i].ToString();
-						row[IBM.Data.DB2.CNLS.loadString("WEBSERVICE_OPERATION")] = (object) webServiceOperationName;
-						row[IBM.Data.DB2.CNLS.loadString("WEBSERVICE_DESCRIPTION")] = (object) "";
+						row[CNLS.loadString("WEBSERVICE_OPERATION")] = (object) webServiceOperationName;
+						row[CNLS.loadString("WEBSERVICE_DESCRIPTION")] = (object) "";
 						dt.Rows.Add(row);
 					}
 				}	
 				else
 				{
 					row = dt.NewRow();
-					row[IBM.Data.DB2.CNLS.loadString("WEBSERVICE_QUERY")] = (object) webServiceQuery;
+					row[CNLS.loadString("WEBSERVICE_QUERY")] = (object) webServiceQuery;
 					// For a single statement, baseITEM is used as the prefix instead of the parsed
 					// name. If the root element is none of the recognised kinds,
 					// statementExtensions is empty and index 0 throws ArgumentOutOfRangeException.
 					webServiceOperationName =  baseITEM + "_" + statementExtensions[0].ToString();
-					row[IBM.Data.DB2.CNLS.loadString("WEBSERVICE_OPERATION")] = (object) webServiceOperationName;
-					row[IBM.Data.DB2.CNLS.loadString("WEBSERVICE_DESCRIPTION")] = (object) "";
+					row[CNLS.loadString("WEBSERVICE_OPERATION")] = (object) webServiceOperationName;
+					row[CNLS.loadString("WEBSERVICE_DESCRIPTION")] = (object) "";
 					dt.Rows.Add(row);
 				} 
 
@@ -652,35 +653,35 @@ namespace LandaNex
 
 			     // The order Select, Insert, Update, Delete is kept in step in both lists, because
 			     // BuildOperationTable pairs them by index.
-			     statements.Add(IBM.Data.DB2.CNLS.loadString("SelectStatement"));
-			     statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_SelectFileExtension"));
-			     statements.Add(IBM.Data.DB2.CNLS.loadString("InsertStatement"));
-				 statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_InsertFileExtension"));
-				 statements.Add(IBM.Data.DB2.CNLS.loadString("UpdateStatement"));
-				 statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_UpdateFileExtension"));
-				 statements.Add(IBM.Data.DB2.CNLS.loadString("DeleteStatement"));
-				 statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_DeleteFileExtension"));
+			     statements.Add(CNLS.loadString("SelectStatement"));
+			     statementExtensions.Add(CNLS.loadString("WS_SelectFileExtension"));
+			     statements.Add(CNLS.loadString("InsertStatement"));
+				 statementExtensions.Add(CNLS.loadString("WS_InsertFileExtension"));
+				 statements.Add(CNLS.loadString("UpdateStatement"));
+				 statementExtensions.Add(CNLS.loadString("WS_UpdateFileExtension"));
+				 statements.Add(CNLS.loadString("DeleteStatement"));
+				 statementExtensions.Add(CNLS.loadString("WS_DeleteFileExtension"));
 				 return webserviceName;
 			}
 			else if(string.Compare(xmldoc.DocumentElement.Name.ToString(),"DA_SELECT_STMNT",false) == 0)
 			{
-				webserviceName = IBM.Data.DB2.CNLS.loadString("SelectStatement");
-				statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_SelectFileExtension"));
+				webserviceName = CNLS.loadString("SelectStatement");
+				statementExtensions.Add(CNLS.loadString("WS_SelectFileExtension"));
 			}
 			else if(string.Compare(xmldoc.DocumentElement.Name.ToString(),"DA_INSERT_STMNT",false) == 0)
 			{
-				webserviceName = IBM.Data.DB2.CNLS.loadString("InsertStatement");
-				statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_InsertFileExtension"));
+				webserviceName = CNLS.loadString("InsertStatement");
+				statementExtensions.Add(CNLS.loadString("WS_InsertFileExtension"));
 			}
 			else if(string.Compare(xmldoc.DocumentElement.Name.ToString(),"DA_UPDATE_STMNT",false) == 0)
 			{
-				webserviceName = IBM.Data.DB2.CNLS.loadString("UpdateStatement");
-				statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_UpdateFileExtension"));
+				webserviceName = CNLS.loadString("UpdateStatement");
+				statementExtensions.Add(CNLS.loadString("WS_UpdateFileExtension"));
 			}
 			else if(string.Compare(xmldoc.DocumentElement.Name.ToString(),"DA_DELETE_STMNT",false) == 0)
 			{
-				webserviceName = IBM.Data.DB2.CNLS.loadString("DeleteStatement");
-				statementExtensions.Add(IBM.Data.DB2.CNLS.loadString("WS_DeleteFileExtension"));
+				webserviceName = CNLS.loadString("DeleteStatement");
+				statementExtensions.Add(CNLS.loadString("WS_DeleteFileExtension"));
 			}
             //return final webservice name result string
 			return webserviceName;
@@ -717,10 +718,8 @@ namespace LandaNex
 			serviceSettings.WsdlFileName = this.fileLocationTextBox.Text.Trim();
 			serviceSettings.AdapterName = this.selectedModel;
 			serviceSettings.OpenTestClientEnabled = this.openClientCheckBox.Checked;
-			// The user ID text goes into ServiceName and the password text into TestUrl. The
-			// receiving designer has to read them from those two properties.
-			serviceSettings.ServiceName = this.userid.Text.Trim();
-			serviceSettings.TestUrl = this.password.Text.Trim();
+			serviceSettings.UserID = this.userid.Text.Trim();
+			serviceSettings.Password = this.password.Text.Trim();
 			// The array holds four entries, matching the four statements a data adapter produces.
 			// A single statement fills only index 0 and leaves the other three null. More than
 			// four grid rows would throw IndexOutOfRangeException in the loop below.

@@ -175,7 +175,9 @@ namespace IBM.Data.DB2
 			{
 				cmd = Build();
 				// Key info makes Npgsql's schema table carry base table, key and declared (domain) types.
-				return new DB2DataReader(cmd.ExecuteReader(behavior | CommandBehavior.KeyInfo), cmd);
+				DB2DataReader reader = new DB2DataReader(cmd.ExecuteReader(behavior | CommandBehavior.KeyInfo), cmd);
+				reader.SchemaOnly = (behavior & CommandBehavior.SchemaOnly) != 0;
+				return reader;
 			}
 			catch (NpgsqlException e)
 			{

@@ -33,8 +33,19 @@ namespace IBM.Data.DB2
 			}
 		}
 
+		/// <summary>
+		/// The reader describes its statement's result without running it (CommandBehavior.SchemaOnly).
+		/// </summary>
+		internal bool SchemaOnly;
+
 		public override bool NextResult()
 		{
+			// Npgsql waits in vain for the next result of a schema-only reader whose statement
+			// returns no rows (an INSERT, UPDATE or DELETE): there is none.
+			if (SchemaOnly && inner.FieldCount == 0)
+			{
+				return false;
+			}
 			try
 			{
 				return inner.NextResult();

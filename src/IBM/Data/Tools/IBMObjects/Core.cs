@@ -32,6 +32,14 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		/// <summary>
+		/// Whether the object differs from the original one (given by its designer): by name here.
+		/// </summary>
+		public virtual bool IsDirty(Core original)
+		{
+			return original == null || Name != original.Name;
+		}
+
+		/// <summary>
 		/// Whether a sorted list holds the item, or an object (or name) of the same name as the
 		/// item's: key is the key of the first that matches (its place when the key is no
 		/// number), or -1.

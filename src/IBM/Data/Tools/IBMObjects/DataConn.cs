@@ -8,11 +8,26 @@ namespace IBM.Data.Tools.IBMObjects
 	public class DataConn : Core
 	{
 		private VSConnection vsConnInst;
+		private string connectionString;
 
 		public DataConn(string name, string connectionString)
 		{
 			Name = name;
+			this.connectionString = connectionString;
 			vsConnInst = new VSConnection(this, connectionString);
+		}
+
+		/// <summary>
+		/// The user the connection logs on as (UID), in upper case as DB2 names users.
+		/// </summary>
+		public string UserName
+		{
+			get
+			{
+				System.Data.Common.DbConnectionStringBuilder values = new System.Data.Common.DbConnectionStringBuilder();
+				values.ConnectionString = connectionString;
+				return values.ContainsKey("UID") ? values["UID"].ToString().ToUpperInvariant() : "";
+			}
 		}
 
 		public VSConnection VsConnInst

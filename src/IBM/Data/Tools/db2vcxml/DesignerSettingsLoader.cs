@@ -28,6 +28,30 @@ namespace IBM.Data.Tools.db2vcxml
 		}
 
 		/// <summary>
+		/// The name a new data web service is given; false when none is set.
+		/// </summary>
+		public static bool GetServiceName(out string serviceName)
+		{
+			serviceName = ReadSetting("SERVICE_NAME");
+			return serviceName != null && serviceName.Trim().Length > 0;
+		}
+
+		/// <summary>
+		/// Gives a viewer the font of the settings (FONT_NAME, FONT_SIZE in points), where one is set.
+		/// </summary>
+		public static void a(System.Windows.Forms.Control viewer)
+		{
+			string name = ReadSetting("FONT_NAME");
+			string size = ReadSetting("FONT_SIZE");
+			float points;
+			if (name == null && size == null)
+				return;
+			if (size == null || !float.TryParse(size, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out points))
+				points = viewer.Font.Size;
+			viewer.Font = new System.Drawing.Font(name == null ? viewer.Font.FontFamily.Name : name, points);
+		}
+
+		/// <summary>
 		/// The text of a setting, or null when it is not set.
 		/// </summary>
 		private static string ReadSetting(string name)

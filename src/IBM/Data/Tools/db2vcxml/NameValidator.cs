@@ -22,6 +22,15 @@ namespace IBM.Data.Tools.db2vcxml
 		}
 
 		/// <summary>
+		/// Whether a name can name a data web service: it names the service's project, archive,
+		/// URL and WSDL, so a letter or "_" and then letters, digits and "_" only.
+		/// </summary>
+		public static bool IsValidWebSvceName(string name)
+		{
+			return IsValidName(name) && System.Text.RegularExpressions.Regex.IsMatch(name, "^[A-Za-z_][A-Za-z0-9_]*$");
+		}
+
+		/// <summary>
 		/// Whether a name can name a table (as IsValidName).
 		/// </summary>
 		public static bool isValidDb2Table(string name)

@@ -17,7 +17,9 @@ namespace IBM.Data.Tools.GUI.Designers
 			CREATE = Create, ALTER = Alter,
 			// A widget laid out for a new part (New) or for editing parts (Edit), as the check
 			// constraints and XML index views give their widgets.
-			New, Edit
+			New, Edit,
+			// The language that generated code is in (the operation widgets of a data web service).
+			DOT_NET_CSHARP
 		}
 	}
 }

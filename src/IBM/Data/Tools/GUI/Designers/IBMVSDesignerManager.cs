@@ -105,7 +105,71 @@ namespace IBM.Data.Tools.GUI.Designers
 				table.Refresh();
 				return Launch(factoryId, objectName, table, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 			}
+			if (factory is DSWS.DSWSDesignerFactory)
+			{
+				// A data web service stored under that name opens in Alter mode; any other name is
+				// a table, from which a new service of the table's name takes its operations.
+				ServiceObject service = new ServiceObject();
+				service.Parent = DataConnection;
+				string wsdlUrl = objectName == null || objectName.Length == 0 ? null : StoredServiceWsdlUrl(objectName);
+				if (wsdlUrl != null)
+				{
+					service.Name = objectName;
+					return Launch(factoryId, objectName, service, "", new object[] { objectName, DataConnection.VsConnInst, objectName, wsdlUrl },
+						DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+				}
+				object[] userData = new object[] { "WEBSERVICE" + (++newObjects), DataConnection.VsConnInst,
+					IBM.Data.Tools.Utilities.Common.CNLS.loadString("DEFAULT_WEBSVCE_NAME") + newObjects, null, null, null, null, null };
+				if (objectName != null && objectName.Length > 0)
+				{
+					// The user data the IDE's explorer gives for a table: the service's name, the
+					// kind, schema and name of the object, a function's creator and kind.
+					string[] parts = SplitName(objectName);
+					userData = new object[] { objectName, DataConnection.VsConnInst, parts[1], "Table", parts[0], parts[1], null, null };
+				}
+				service.Name = (string)userData[2];
+				return Launch(factoryId, (string)userData[0], service, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+			}
+			if (factory is WebService.WSDesignerFactory)
+			{
+				// The viewer of the DADX and WSDL settings of the file of that name (see
+				// WebServiceMainView.FromObject).
+				Core file = new Core();
+				file.Name = objectName;
+				file.Parent = DataConnection;
+				return Launch(factoryId, objectName, file, "", new object[] { objectName, DataConnection.VsConnInst, objectName },
+					DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
+		}
+
+		/// <summary>
+		/// The WSDL URL of the data web service stored under that name (SYSWS.DTWSPRJ95), or null
+		/// when there is none.
+		/// </summary>
+		private static string StoredServiceWsdlUrl(string name)
+		{
+			System.Data.DataTable rows = new System.Data.DataTable();
+			try
+			{
+				IBM.Data.Tools.Provider.Common.VSCommand command = DataConnection.VsConnInst.CreateCommand("SELECT SVCINFO FROM SYSWS.DTWSPRJ95 WHERE SVCNAME = ?");
+				System.Data.IDbDataParameter nameParam = command.DbCommandInst.CreateParameter();
+				nameParam.Value = name;
+				command.DbCommandInst.Parameters.Add(nameParam);
+				rows.Load(command.ExecuteReader().DbDataReaderInst);
+			}
+			catch (System.Data.Common.DbException)
+			{
+				// No service has been stored yet (there is no table of them).
+				return null;
+			}
+			if (rows.Rows.Count == 0)
+				return null;
+			string file = System.IO.Path.GetTempFileName();
+			System.IO.File.WriteAllBytes(file, (byte[])rows.Rows[0][0]);
+			System.Data.DataSet stored = IBM.Data.Tools.db2vcmui.gui.DWSUtility.ReadBinary(file);
+			System.IO.File.Delete(file);
+			return stored.Tables["OPTIONS"].Rows[0]["wsdllocn"].ToString();
 		}
 
 		/// <summary>
@@ -114,10 +178,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// </summary>
 		private static string[] SplitName(string objectName)
 		{
-			MatchCollection parts = Regex.Matches(objectName, "\"((?:[^\"]|\"\")*)\"|([^.]+)");
-			string[] names = new string[parts.Count];
-			for (int i = 0; i < parts.Count; i++)
-				names[i] = parts[i].Groups[1].Success ? parts[i].Groups[1].Value.Replace("\"\"", "\"") : parts[i].Groups[2].Value.Trim().ToUpperInvariant();
+			string[] names = (string[])IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierFormatter.ParseQualifiedName(objectName).ToArray(typeof(string));
 			if (names.Length == 1)
 				return new string[] { DataConnection.VsConnInst.CurrentSchema, names[0] };
 			return names;

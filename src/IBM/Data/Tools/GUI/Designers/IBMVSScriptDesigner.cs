@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// The deploying script of the mode: the CREATE or ALTER statement, then the COMMENT and
 		/// GRANT statements, each ended by ";" on a line of its own.
 		/// </summary>
-		public string GetScript()
+		public virtual string GetScript()
 		{
 			ReSetTheObject();
 			string main = Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter ? GenerateAlterStatement() : GenerateCreateStatement();

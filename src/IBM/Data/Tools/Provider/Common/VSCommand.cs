@@ -40,6 +40,18 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// Runs the statement and reads its rows at once (the server's cursor is closed, so other
+		/// commands can run on the connection while they are read).
+		/// </summary>
+		public VSDataReader ExecuteReader()
+		{
+			DataTable table = new DataTable();
+			using (DbDataReader reader = command.ExecuteReader())
+				table.Load(reader);
+			return new VSDataReader(table.CreateDataReader());
+		}
+
+		/// <summary>
 		/// The rows of the statement, run in a transaction that the option ends: Rollback leaves the
 		/// database as it was, any other option commits.
 		/// </summary>

@@ -30,12 +30,16 @@ namespace IBM.Data.Tools.Provider.Common
 		private VSTable tablesFolderProvider = new VSTable();
 		private VSPrivilegeTable privilegeTableObjectProvider = new VSPrivilegeTable();
 		private VSPrivilegeRoutine privilegeRoutineObjectProvider = new VSPrivilegeRoutine();
+		private VSWebService webServiceFolderProvider = new VSWebService();
+		private IBMWebServiceConsumer webServiceConsumer = new IBMWebServiceConsumer();
+		private VSFunc funcFolderProvider;
 
 		public VSConnection(DataConn dataConn, string connectionString)
 		{
 			this.dataConn = dataConn;
 			connection = new DB2Connection(connectionString);
 			features = new ListOfFeatures(DbPlatformName);
+			funcFolderProvider = new VSFunc(this);
 		}
 
 		#region Properties
@@ -120,6 +124,30 @@ namespace IBM.Data.Tools.Provider.Common
 			get { return privilegeRoutineObjectProvider; }
 		}
 
+		/// <summary>
+		/// The definition of data web services.
+		/// </summary>
+		public VSWebService WebServiceFolderProvider
+		{
+			get { return webServiceFolderProvider; }
+		}
+
+		/// <summary>
+		/// The statements of user-defined functions.
+		/// </summary>
+		public VSFunc FuncFolderProvider
+		{
+			get { return funcFolderProvider; }
+		}
+
+		/// <summary>
+		/// The reader of web services' WSDL (and caller of their operations).
+		/// </summary>
+		public IBMWebServiceConsumer IBMWebServiceConsumer
+		{
+			get { return webServiceConsumer; }
+		}
+
 		public VSDbCommandInstOption vsDbCommandInstOption
 		{
 			get { return commandInstOption; }
@@ -142,6 +170,14 @@ namespace IBM.Data.Tools.Provider.Common
 			for (int i = 0; i < values.GetLength(0); i++)
 				root.AppendChild(document.CreateElement(values[i, 0])).InnerText = values[i, 1];
 			return document.OuterXml;
+		}
+
+		/// <summary>
+		/// A command for an SQL statement on this connection.
+		/// </summary>
+		public VSCommand CreateCommand(string statement)
+		{
+			return CreateCommand(statement, CommandType.Text);
 		}
 
 		/// <summary>

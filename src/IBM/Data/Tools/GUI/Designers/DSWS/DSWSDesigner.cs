@@ -97,7 +97,7 @@ namespace IBM.Data.Tools.GUI.Designers.DSWS
 			base.DefaultView = (base.ListOfDesignerViews[0] as IBMVSDesignerView);
 		}
 
-		protected override ArrayList GetDesignerViewInfo()
+		protected override ArrayList GetDesignerViews()
 		{
 			ArrayList arrayList = new ArrayList();
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DESIGNER).TraceInfo);

@@ -35,7 +35,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			this.ManagerID = "WEBSERVICE";
         }
 
-        protected override void Initialize(object[] args)
+        protected override void InitializeDesigner(object[] args)
         {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DWS).TraceInfo);
             // Null arguments are rejected before any handler is subscribed, so a failed initialise
@@ -61,7 +61,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
         #endregion
 
         #region SQLAnalyzer code
-        protected override void SetSqlAnalyzer(string iaObj)
+        protected override void InitializeSqlAnalyzer(string iaObj)
         {
             DataConn conn = (DataConn)this.InputObject.Parent;
             // Without a live connection no analyzer is created and SQLAnalyzer is left as it was.
@@ -75,7 +75,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
         #region VSDesignerInterface overrides
 
-        protected override void CreateDesignerViews()
+        protected override void SetDefaultView()
         {
             // Index 0 is the WebSvceInfoView described by GetDesignerViews. Other methods cast
             // this same entry to WebSvceInfoView.
@@ -239,12 +239,12 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
         /// <summary>
         /// Returns the generated WSDL of the info view, or null for an unchanged existing web service
         /// </summary>
-        public override string GetViewText()
+        public override string GetScript()
         {
             // For an existing service that has not been edited there is nothing to show, so null
             // is returned. A new service, or any edited one, shows the WSDL the info view
             // generated.
-            if (this.Mode != IBMVSCodeGenerator.CodeGeneratorMode.AlterMode || IsDesignerDirty() != 0)
+            if (this.Mode != IBMVSCodeGenerator.CodeGeneratorMode.Alter || IsDesignerDirty() != 0)
             {
                 // This assumes the first designer view is a WebSvceInfoView, as listed by
                 // GetDesignerViews.
@@ -329,7 +329,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
                 WebSvceInfoView view = this.ListOfDesignerViews[0] as WebSvceInfoView;
                 // The existence check applies only to a new service; in AlterMode an existing
                 // service is the expected case.
-                if (view.ServiceExists() && this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.CreateMode)
+                if (view.ServiceExists() && this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Create)
                 {
                     // The message is wrapped in header and trailer lines: "* <header> <web
                     // service> *", then the message, then "* <trailer> <web service> *".
@@ -358,10 +358,10 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
                 // Together with AlterMode, this makes GetRunVisAndEn show and enable the Run
                 // toolbar item for a service deployed in this session.
                 this._reloaded = true;
-                this.Mode = IBMVSCodeGenerator.CodeGeneratorMode.AlterMode;
+                this.Mode = IBMVSCodeGenerator.CodeGeneratorMode.Alter;
                 // Reloads the designer from the now-deployed object, so the next dirty check
                 // compares against the deployed state.
-                this.SetObject(this.InputObject);
+                this.AcceptInputObject();
             }
             catch
             {
@@ -405,7 +405,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
             WebSvceInfoView view = this.ListOfDesignerViews[0] as WebSvceInfoView;
             // In AlterMode the stored details already exist and are updated; otherwise they are
             // saved for the first time.
-            if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.AlterMode)
+            if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter)
             {
                 view.UpdateDatabase();
                 return;
@@ -420,7 +420,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
         /// Returns the tool bar items of this designer.
         /// </summary>
         /// <returns></returns>
-        protected override ArrayList GetToolBarItems()
+        protected override ArrayList GetDesignerToolBarItems()
         {
             ArrayList toolBarItems = new ArrayList();
             try
@@ -468,7 +468,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
             en = false;
 
             //was the web service deployed, or does it exist already ?
-            if (this._reloaded || this.Mode.Equals(IBMVSCodeGenerator.CodeGeneratorMode.AlterMode))
+            if (this._reloaded || this.Mode.Equals(IBMVSCodeGenerator.CodeGeneratorMode.Alter))
             {
                 vis = true;
                 en = true;
@@ -505,9 +505,9 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
             {
                 webServiceInvocationDlgWindow dlgInvokeSP = new webServiceInvocationDlgWindow();
                 DataConn conn = null;
-                // The service and its connection come from the parent designer's input object,
-                // while the WSDL URL comes from this designer's info view.
-                ServiceObject webService = this.ParentDesigner.InputObject as ServiceObject;
+                // The service and its connection come from this designer's input object, and the
+                // WSDL URL from its info view.
+                ServiceObject webService = this.InputObject as ServiceObject;
                 conn = webService.Parent as DataConn;
                 dlgInvokeSP.vsConn = conn.VsConnInst;
                 WebSvceInfoView view = this.ListOfDesignerViews[0] as WebSvceInfoView;

@@ -38,6 +38,10 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 		public string serviceId = "";
 		public string errorMessage = "";
 
+		// The Windows drive (C:\) under which the deploy keeps its archives and scratch files: the
+		// temporary folder here (Mono follows the backslashes of a path, not a drive letter).
+		private static readonly string SystemDrive = GetTempFolder();
+
 		#endregion Properties
 		
 		public WebSvceInfoView()
@@ -91,7 +95,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
 		}
 		
-		public override void SetAccessibility()
+		public override void ApplyAccessibility()
 		{
 			webSvceNameWidget1.Accesselize();
 			OperationsWidget.Accesselize();
@@ -120,7 +124,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			psi.CreateNoWindow = true;
 
 			string argsStr = "";
-			DirectoryInfo dirInfo = new DirectoryInfo("C:\\Temp");
+			DirectoryInfo dirInfo = new DirectoryInfo(SystemDrive + "Temp");
 			try
 			{
 				dirInfo.Refresh();
@@ -132,9 +136,9 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			{
 				dirInfo.Create();
 			}
-			myPath = "C:\\Temp";
+			myPath = SystemDrive + "Temp";
 
-			FileInfo fileInfo = new FileInfo("C:\\Temp\\" + wsname);
+			FileInfo fileInfo = new FileInfo(SystemDrive + "Temp\\" + wsname);
 
 			try
 			{
@@ -155,8 +159,9 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 				}
 			}
 
-			// Paths that contain spaces are quoted so the tool sees each path as one argument.
-			if(war.IndexOf(" ") != -1)
+			// Paths that contain spaces are quoted so the tool sees each path as one argument, and
+			// so are those with backslashes, which Mono reads as escapes outside quotes.
+			if(war.IndexOf(" ") != -1 || war.IndexOf("\\") != -1)
 			{
 				argsStr = argsStr + "\"" + war + "\"";
 			}
@@ -171,7 +176,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			}
 			myPath += wsname;
 			
-			if(myPath.IndexOf(" ") != -1)
+			if(myPath.IndexOf(" ") != -1 || myPath.IndexOf("\\") != -1)
 			{
 				argsStr = argsStr + " \"" + myPath + "\"";
 			}
@@ -194,13 +199,13 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			{
 				// File.Copy without overwrite throws if the target exists, so the old .war is
 				// removed first.
-				System.IO.File.Delete("C:\\Temp\\svcProject" + webSvceNameWidget1.txtWebSvceName.Text + ".war");
+				System.IO.File.Delete(SystemDrive + "Temp\\svcProject" + webSvceNameWidget1.txtWebSvceName.Text + ".war");
 			}
 			catch
 			{
 			}
 
-			System.IO.File.Copy("C:\\Temp\\" + wsname,"C:\\Temp\\svcProject" + webSvceNameWidget1.txtWebSvceName.Text + ".war");
+			System.IO.File.Copy(SystemDrive + "Temp\\" + wsname,SystemDrive + "Temp\\svcProject" + webSvceNameWidget1.txtWebSvceName.Text + ".war");
 
 			return "svcProject" + webSvceNameWidget1.txtWebSvceName.Text + ".war";
 		}
@@ -258,7 +263,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			return Output.ToString();
 		}
 
-		public override void OnScriptGenerate(object sender, IBMVSScriptEventArgs e)
+		public override void OnShowScriptMethod(object sender, IBMVSScriptEventArgs e)
 		{
 			GeneratedWsdl = this.GenerateWsdl();
 		}
@@ -338,8 +343,8 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
 		/// <summary>
 		/// Builds the project, packages it as a WAR and deploys it to Tomcat or WebSphere CE. It
-		/// then checks the service by loading its WSDL. Returns false only when that check fails.
-		/// Cancelling the Axis prompt still returns true.
+		/// then checks the service by loading its WSDL. Returns false when that check fails or the
+		/// Axis prompt is cancelled.
 		/// </summary>
 		public bool DeployWebService()
 		{
@@ -409,7 +414,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 				if (result == DialogResult.Cancel)
 				{
 					IBMVSDesigner.WriteOutput("Web service deployment aborted.");
-					return true;
+					return false;
 				}
 				// Tomcat picks the WAR up from webapps, so the Geronimo descriptor is dropped and
 				// a context.xml is written that links the JNDI name to the global data source.
@@ -450,7 +455,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			DirectoryInfo tempDir = null;
 			try
 			{
-				tempDir = new DirectoryInfo("C:\\Temp");
+				tempDir = new DirectoryInfo(SystemDrive + "Temp");
 				tempDir.Refresh();
 				if (!tempDir.Exists)
 				{
@@ -468,11 +473,13 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
 			if (isTomcat)
 			{
+				// Tomcat deploys what is in its webapps folder.
+				System.IO.File.Copy(SystemDrive + "Temp\\" + warName, serverPath + deployFolder + warName, true);
 				ServerLauncher.StartTomcat(dataSrc, serverPath + deployFolder + warName);
 			}
 			else
 			{
-				ServerLauncher.DeployServer(dataSrc, "C:\\Temp\\" + warName);
+				ServerLauncher.DeployServer(dataSrc, SystemDrive + "Temp\\" + warName);
 			}
 
 			IBMVSDesigner.WriteOutput(CNLS.loadString("WEBSERVICE_STARTED_SRVR_MSG"));
@@ -517,7 +524,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 		}
 
 		/// <summary>
-		/// Copies the DSWS templates into the tools install folder when they are not there. The
+		/// Copies the DSWS templates into the tools install folder's DSWS when they are not there. The
 		/// source is read from tools\vsnet\projecttemplates under the parent of the install path.
 		/// Failures are ignored, so later file reads fail instead.
 		/// </summary>
@@ -529,7 +536,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 				DirectoryInfo dirInfo = new DirectoryInfo(installPath + "\\DSWS");
 				if (!dirInfo.Exists)
 				{
-					string destPath = VSHelperFncs.GetToolsInstallPath();
+					string destPath = VSHelperFncs.GetToolsInstallPath() + "\\DSWS";
 					installPath = installPath.Substring(0, installPath.LastIndexOf("\\"));
 					ServerLauncher.CopyDirectoryTree(installPath + "\\tools\\vsnet\\projecttemplates\\DSWS", destPath);
 				}
@@ -975,10 +982,9 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 					{
 						if (param.Direction != System.Data.ParameterDirection.ReturnValue)
 						{
-							// Each marker is prepended, so the list comes out in reverse order.
-							// Parameters A and B become ":B,:A," and the trailing comma is cut
-							// below, giving "CALL S.P (:B,:A)".
-							paramMarkers = ":" + param.ParameterName + "," + paramMarkers;
+							// Parameters A and B become ":A,:B," and the trailing comma is cut
+							// below, giving "CALL S.P (:A,:B)".
+							paramMarkers = paramMarkers + ":" + param.ParameterName + ",";
 						}
 					}
 					if (paramMarkers.Length > 0)
@@ -1114,7 +1120,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			return typeName.ToUpper();
 		}
 
-		protected override void InitializeDesigner()
+		protected override void OnLoadSections()
 		{
 			WebSvceDesigner = ParentDesigner as DataWebSvceDesigner;
 			webSvceNameWidget1.getDefaultAdvOptions();
@@ -1124,7 +1130,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 		{
 		}
 
-		public override void OnDesignerReady()
+		public void OnDesignerReady()
 		{
 		}
 		
@@ -1167,7 +1173,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			this.OperationsWidget.IncludeConnectionXML = true;
 			this.OperationsWidget.Location = new System.Drawing.Point(3, 231);
 			this.OperationsWidget.MasterModelDOM = null;
-			this.OperationsWidget.Mode = IBMVSCodeGenerator.CodeGeneratorMode.Local;
+			this.OperationsWidget.Mode = IBMVSCodeGenerator.CodeGeneratorMode.Create;
 			this.OperationsWidget.ModelDOMXpath = null;
 			this.OperationsWidget.Name = "webSvceOperationsWidget1";
 			this.OperationsWidget.OriginalMasterModelDOM = null;
@@ -1191,7 +1197,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			this.webSvceNameWidget1.IncludeConnectionXML = true;
 			this.webSvceNameWidget1.Location = new System.Drawing.Point(3, 3);
 			this.webSvceNameWidget1.MasterModelDOM = null;
-			this.webSvceNameWidget1.Mode = IBMVSCodeGenerator.CodeGeneratorMode.Local;
+			this.webSvceNameWidget1.Mode = IBMVSCodeGenerator.CodeGeneratorMode.Create;
 			this.webSvceNameWidget1.ModelDOMXpath = null;
 			this.webSvceNameWidget1.Name = "webSvceNameWidget1";
 			this.webSvceNameWidget1.NamespaceURI_Label = "";
@@ -1253,7 +1259,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
 				object[] myParms = ParentDesigner.UserData;
 
-				if (ParentDesigner.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Remote)
+				if (ParentDesigner.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter)
 				{
 					IBM.Data.Tools.Provider.Common.VSConnection vsConn = (IBM.Data.Tools.Provider.Common.VSConnection) myParms[1];
 
@@ -1270,7 +1276,6 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 						retObj.Name = webSvceNameWidget1.txtWebSvceName.Text;
 					}
 
-					serviceId = retObj.GetNewId();
 					try
 					{
 						WsdlUrl = (string)myParms[3];
@@ -1279,24 +1284,22 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 					{
 					}
 
-					// The row is looked up by name and by GetNewId. Rows[0] then throws if nothing
-					// matches, and the outer catch only traces that.
-					string selectStmt = "Select ID, SVCINFO from SYSWS.DTWSPRJ95 WHERE SVCNAME = ? and ID = ?";
+					// The row is looked up by name, and UpdateDatabase later writes to its id. Rows[0]
+					// throws if nothing matches, and the outer catch only traces that.
+					string selectStmt = "Select ID, SVCINFO from SYSWS.DTWSPRJ95 WHERE SVCNAME = ?";
 					IBM.Data.Tools.Provider.Common.VSCommand cmd = vsConn.CreateCommand(selectStmt, System.Data.CommandType.Text);
 					System.Data.IDbDataParameter nameParam = cmd.DbCommandInst.CreateParameter();
 					nameParam.Value = retObj.Name;
 					cmd.DbCommandInst.Parameters.Add(nameParam);
-					System.Data.IDbDataParameter idParam = cmd.DbCommandInst.CreateParameter();
-					idParam.Value = retObj.GetNewId();
-					cmd.DbCommandInst.Parameters.Add(idParam);
 					IBM.Data.Tools.Provider.Common.VSDataReader reader = cmd.ExecuteReader();
 					System.Data.DataTable svcTable = new System.Data.DataTable();
 					svcTable.Load(reader.DbDataReaderInst);
 					byte[] svcInfo = svcTable.Rows[0]["Svcinfo"] as byte[];
+					serviceId = svcTable.Rows[0]["ID"].ToString();
 
 					try
 					{
-						System.IO.File.Delete("C:\\testbinaryret.bin");
+						System.IO.File.Delete(SystemDrive + "testbinaryret.bin");
 					}
 					catch
 					{
@@ -1304,12 +1307,12 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 					// ReadBinary takes a file path, so the blob is first written to a fixed file.
 					// The delete before it is needed because FileMode.CreateNew fails if the file
 					// already exists.
-					FileStream fs = new FileStream("C:\\testbinaryret.bin", FileMode.CreateNew);
+					FileStream fs = new FileStream(SystemDrive + "testbinaryret.bin", FileMode.CreateNew);
 					BinaryWriter writer = new BinaryWriter(fs);
 					writer.Write(svcInfo);
 					writer.Close();
 					fs.Close();
-					System.Data.DataSet storedInfo = IBM.Data.Tools.db2vcmui.gui.DWSUtility.ReadBinary("C:\\testbinaryret.bin");
+					System.Data.DataSet storedInfo = IBM.Data.Tools.db2vcmui.gui.DWSUtility.ReadBinary(SystemDrive + "testbinaryret.bin");
 
 					try
 					{
@@ -1352,7 +1355,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 				VsaiDB2Trace.FncData(706,1,e.Message);
 			}
 
-			if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Remote)
+			if (ParentDesigner.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter)
 			{
 				SetUIValues();
 			}
@@ -1623,16 +1626,16 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			dset.Tables.Add(serversTable);
 			dset.Tables.Add(optionsTable);
 
-			IBM.Data.Tools.db2vcmui.gui.DWSUtility.WriteBinary("C:\\testbinarysave.bin", dset);
+			IBM.Data.Tools.db2vcmui.gui.DWSUtility.WriteBinary(SystemDrive + "testbinarysave.bin", dset);
 			Guid newId = Guid.NewGuid();
 			// UpdateDatabase later writes to this id, so it must be set before that method is
 			// called.
 			serviceId = newId.ToString();
-			IBM.Data.Tools.db2vcmui.gui.DWSUtility.SaveBinaryToColumn("C:\\testbinarysave.bin", newId.ToString(), webSvceNameWidget1.WebSvceName, myVsConn.VsConnInst, "SYSWS.DTWSPRJ95", "svcInfo");
+			IBM.Data.Tools.db2vcmui.gui.DWSUtility.SaveBinaryToColumn(SystemDrive + "testbinarysave.bin", newId.ToString(), webSvceNameWidget1.WebSvceName, myVsConn.VsConnInst, "SYSWS.DTWSPRJ95", "svcInfo");
 
 			try
 			{
-				System.IO.File.Delete("C:\\testbinarysave.bin");
+				System.IO.File.Delete(SystemDrive + "testbinarysave.bin");
 			}
 			catch
 			{
@@ -1672,12 +1675,12 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 			dset.Tables.Add(serversTable);
 			dset.Tables.Add(optionsTable);
 
-			IBM.Data.Tools.db2vcmui.gui.DWSUtility.WriteBinary("C:\\testbinarysave.bin", dset);
-			IBM.Data.Tools.db2vcmui.gui.DWSUtility.SaveBinaryToColumnUpdate("C:\\testbinarysave.bin", serviceId, webSvceNameWidget1.WebSvceName, myVsConn.VsConnInst, "SYSWS.DTWSPRJ95", "svcInfo");
+			IBM.Data.Tools.db2vcmui.gui.DWSUtility.WriteBinary(SystemDrive + "testbinarysave.bin", dset);
+			IBM.Data.Tools.db2vcmui.gui.DWSUtility.SaveBinaryToColumnUpdate(SystemDrive + "testbinarysave.bin", serviceId, webSvceNameWidget1.WebSvceName, myVsConn.VsConnInst, "SYSWS.DTWSPRJ95", "svcInfo");
 
 			try
 			{
-				System.IO.File.Delete("C:\\testbinarysave.bin");
+				System.IO.File.Delete(SystemDrive + "testbinarysave.bin");
 			}
 			catch
 			{

@@ -108,7 +108,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
             VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.XML_DESIGNER_PLANCLERICAL).TraceInfo);
         }
 
-        protected override void CreateSqlAnalyzer(string xVarToDDL)
+        protected override void InitializeSqlAnalyzer(string xVarToDDL)
         {
             DataConn cnObj;
 
@@ -127,30 +127,28 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
             DB2SQLParserAnalyzer theparseSQLObj = new DB2SQLParserAnalyzer(cnObj.VsConnInst.GetXml());
             this.SQLAnalyzer = theparseSQLObj;
 
-        }//end-CreateSqlAnalyzer
+        }//end-InitializeSqlAnalyzer
 
-        protected override void RunSQLVariation()
+        protected override void SetDefaultView()
         {
-            // This takes the first view from the list built by LoadViewsList. An empty list throws
+            // This takes the first view from the list built by GetDesignerViews. An empty list throws
             // here, and a non-view item gives a null DefaultView.
             this.DefaultView = this.ListOfDesignerViews[0] as IBMVSDesignerView;
             return;
-        }//end-RunSQLVariation
+        }//end-SetDefaultView
 
         /// <summary>
         /// The list holds pairs: an assembly path followed by the fully qualified name of the view
         /// class inside it.
         /// </summary>
-        protected override ArrayList LoadViewsList()
+        protected override ArrayList GetDesignerViews()
         {
             ArrayList views = new ArrayList();
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.XML_DESIGNER_PLANCLERICAL).TraceInfo);
             string IBMDesignerLocation = System.IO.Path.Combine(ExtensionUtil.ToolsLocation, @"LandaNex.dll");
             views.Add(IBMDesignerLocation);
-            // The class named here is WSMainView. The view class in this file is named
-            // WebServiceMainView, and only its designer Name is "WSMainView".
-            views.Add("IBM.Data.Tools.GUI.Designers.WebService.WSMainView");
+            views.Add("IBM.Data.Tools.GUI.Designers.WebService.WebServiceMainView");
             VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.XML_DESIGNER_PLANCLERICAL).TraceInfo);
             return views;
 
@@ -160,7 +158,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
         /// A null result is returned, so this designer produces no script text. Create, alter,
         /// grant and the build methods below also return null.
         /// </summary>
-        protected override string GetScript()
+        public override string GetScript()
         {
             string sScript = null;
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.XML_DESIGNER_PLANCLERICAL).TraceError, sScript);
@@ -217,7 +215,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
             return theStatement;
         }
 
-        protected override string BuildStatement()
+        protected override string GenerateDropStatement()
         {
             string result = null;
 
@@ -351,6 +349,27 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
                 }
             }
             base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Shows the DADX and WSDL settings of the file that the designer was opened on
+        /// (UserData[2]): a statement definition (DATA_ADAPTER, DA_SELECT_STMNT, ...), or a DADX
+        /// file, whose operations and their descriptions are those of the data adapter named as
+        /// the file.
+        /// </summary>
+        public override void FromObject(Core theObject)
+        {
+            string path = this.UserData == null || this.UserData.Length < 3 ? null : this.UserData[2] as string;
+            if (path == null || path.Length == 0)
+                return;
+            System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+            document.XmlResolver = null;
+            document.Load(path);
+            string baseName = Path.GetFileNameWithoutExtension(path);
+            if (document.DocumentElement.Name == "dadx:DADX")
+                this.webServiceViewer1.LoadOperations("<DATA_ADAPTER><DA_NAME>" + baseName + "</DA_NAME></DATA_ADAPTER>", baseName, document);
+            else
+                this.webServiceViewer1.InitializeViewer(document.OuterXml, baseName, null);
         }
 
         #region Windows Form Designer generated code

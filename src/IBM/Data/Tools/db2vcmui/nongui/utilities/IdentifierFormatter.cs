@@ -28,6 +28,18 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		}
 
 		/// <summary>
+		/// The parts of a name such as SCHEMA.NAME: [schema, name], or [name] alone. A part in
+		/// double quotes is taken as written, any other in upper case (as DB2 reads it).
+		/// </summary>
+		public static System.Collections.ArrayList ParseQualifiedName(string qualifiedName)
+		{
+			System.Collections.ArrayList names = new System.Collections.ArrayList();
+			foreach (Match part in Regex.Matches(qualifiedName ?? "", "\"((?:[^\"]|\"\")*)\"|([^.]+)"))
+				names.Add(part.Groups[1].Success ? part.Groups[1].Value.Replace("\"\"", "\"") : part.Groups[2].Value.Trim().ToUpperInvariant());
+			return names;
+		}
+
+		/// <summary>
 		/// The name of a key as the model keeps it: trimmed ("" for null).
 		/// </summary>
 		public static string FormatKeyName(string name)
