@@ -9,7 +9,7 @@ namespace IBM.Data.Tools.Widgets
 {
 	/// <summary>
 	/// The operations of a data web service: a grid of one row an operation, its name and the SQL
-	/// statement it runs (or the name of the procedure it calls). The last row adds an operation.
+	/// statement it runs (or the name of the procedure it calls).
 	/// </summary>
 	public class WebSvceOperationsWidget : IBMVSWidgetManager
 	{
@@ -29,14 +29,12 @@ namespace IBM.Data.Tools.Widgets
 		}
 
 		/// <summary>
-		/// The row that adds an operation comes when the grid is shown, below the operations the
-		/// view was filled with (a grid that offers it while it is empty starts on it, and keeps
-		/// it when rows are added).
+		/// The columns fit the operations the view was filled with, once the grid is laid out.
 		/// </summary>
 		protected override void OnHandleCreated(System.EventArgs e)
 		{
 			base.OnHandleCreated(e);
-			gridColumns.AllowAddNew = true;
+			BeginInvoke(new MethodInvoker(gridColumns.Grid.AutoSizeCols));
 		}
 
 		/// <summary>
