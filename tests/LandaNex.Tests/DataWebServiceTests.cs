@@ -96,6 +96,7 @@ namespace LandaNex.Tests
 				Directory.Delete(Path.Combine(Path.GetTempPath(), "dwsdotnetprojects", "svcProject" + name), true);
 				File.Delete(Path.Combine(Path.GetTempPath(), "Temp", "svcProject" + name + ".zip"));
 				File.Delete(Path.Combine(Path.GetTempPath(), "Temp", "svcProject" + name + ".war"));
+				File.Delete(Path.Combine(server, "deploy", "svcProject" + name + ".war"));
 			}
 		}
 	}

@@ -13,11 +13,6 @@ namespace IBM.Data.Tools.IBMObjects
 		public SortedList methodToCode = new SortedList();
 		public SortedList CustomParm = new SortedList();
 
-		public string NamespaceUri
-		{
-			get { return namespaceUri; }
-		}
-
 		public void SetNamespaceUri(string uri)
 		{
 			namespaceUri = uri == null ? "" : uri;
