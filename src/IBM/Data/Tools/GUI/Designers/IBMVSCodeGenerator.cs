@@ -24,7 +24,9 @@ namespace IBM.Data.Tools.GUI.Designers
 			// A widget of a routine's or a mapping's view (the annotated XML schema designer's).
 			SP,
 			// The modes the data view's widgets are laid out in.
-			Instance, ReadMode, BatchCode
+			Instance, ReadMode, BatchCode,
+			// The language that generated code is in (the operation widgets of a data web service).
+			DOT_NET_CSHARP
 		}
 	}
 }

@@ -32,12 +32,16 @@ namespace IBM.Data.Tools.Provider.Common
 		private VSPrivilegeTable privilegeTableObjectProvider = new VSPrivilegeTable();
 		private VSPrivilegeRoutine privilegeRoutineObjectProvider = new VSPrivilegeRoutine();
 		private VSConnFilterInfo connFilterInfo = null;
+		private VSWebService webServiceFolderProvider = new VSWebService();
+		private IBMWebServiceConsumer webServiceConsumer = new IBMWebServiceConsumer();
+		private VSFunc funcFolderProvider;
 
 		public VSConnection(DataConn dataConn, string connectionString)
 		{
 			this.dataConn = dataConn;
 			connection = new DB2Connection(connectionString);
 			features = new ListOfFeatures(DbPlatformName);
+			funcFolderProvider = new VSFunc(this);
 		}
 
 		#region Properties
@@ -130,6 +134,30 @@ namespace IBM.Data.Tools.Provider.Common
 		{
 			get { return connFilterInfo; }
 			set { connFilterInfo = value; }
+		}
+
+		/// <summary>
+		/// The definition of data web services.
+		/// </summary>
+		public VSWebService WebServiceFolderProvider
+		{
+			get { return webServiceFolderProvider; }
+		}
+
+		/// <summary>
+		/// The statements of user-defined functions.
+		/// </summary>
+		public VSFunc FuncFolderProvider
+		{
+			get { return funcFolderProvider; }
+		}
+
+		/// <summary>
+		/// The reader of web services' WSDL (and caller of their operations).
+		/// </summary>
+		public IBMWebServiceConsumer IBMWebServiceConsumer
+		{
+			get { return webServiceConsumer; }
 		}
 
 		public VSDbCommandInstOption vsDbCommandInstOption
