@@ -1,11 +1,14 @@
 // The start: a plain stand-in for the IDE that loads the designers. It shows one main window with a
 // document area and an output pane, gives the designer manager the data connection of its
-// configuration, and asks it to launch one designer.
+// configuration and its debugger (Debugger.cs), and asks it to launch one designer.
 using System;
 using System.Configuration;
 using System.Drawing;
 using System.Windows.Forms;
 
+using Microsoft.VisualStudio.Shell.Interop;
+
+using IBM.Data.Tools.Debugger;
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Package.Common;
@@ -16,6 +19,7 @@ namespace DesignerHost
 	{
 		private TabControl documents = new TabControl();
 		private TextBox output = new TextBox();
+		private Debugger debugger = new Debugger();
 
 		public DesignerHost()
 		{
@@ -31,12 +35,39 @@ namespace DesignerHost
 			ToolStripMenuItem file = new ToolStripMenuItem("&File");
 			file.DropDownItems.Add(new ToolStripMenuItem("&Save", null, Save_Click, Keys.Control | Keys.S));
 			menu.Items.Add(file);
+			ToolStripMenuItem debug = new ToolStripMenuItem("&Debug");
+			ToolStripMenuItem execute = new ToolStripMenuItem("&Execute", null, Execute_Click);
+			ToolStripMenuItem stepInto = new ToolStripMenuItem("Step &Into", null, StepInto_Click, Keys.F11);
+			ToolStripMenuItem stop = new ToolStripMenuItem("Stop &Debugging", null, delegate { debugger.Stop(); });
+			debug.DropDownItems.AddRange(new ToolStripItem[] { execute, stepInto, stop });
+			debug.DropDownOpening += delegate
+			{
+				bool enabled, isChecked;
+				IExecutable executable = ActiveDesigner as IExecutable;
+				execute.Enabled = false;
+				if (executable != null)
+				{
+					executable.QueryStatusExecute(out enabled, out isChecked);
+					execute.Enabled = enabled;
+				}
+				IDebuggable debuggable = ActiveDesigner as IDebuggable;
+				stepInto.Enabled = false;
+				if (debuggable != null)
+				{
+					debuggable.QueryStatusDebug(out enabled, out isChecked);
+					stepInto.Enabled = enabled;
+				}
+				stop.Enabled = debugger.Running;
+			};
+			menu.Items.Add(debug);
 			Controls.Add(documents);
 			Controls.Add(new Splitter { Dock = DockStyle.Bottom });
 			Controls.Add(output);
 			Controls.Add(menu);
 			MainMenuStrip = menu;
 			VSServiceProvider.OutputManagerInst.MessageAdded += WriteOutput;
+			IBMVSDesignerManager.GetDesignerPackage().AddService(typeof(IVsDebugger), debugger);
+			IBMVSDesignerManager.GetDesignerPackage().AddService(typeof(IDebugEnvironment), debugger);
 			IBMVSDesignerManager.ShowDesigner = ShowDesigner;
 		}
 
@@ -56,16 +87,41 @@ namespace DesignerHost
 		}
 
 		/// <summary>
+		/// The designer of the document shown, or null.
+		/// </summary>
+		private Control ActiveDesigner
+		{
+			get { return documents.SelectedTab != null && documents.SelectedTab.Controls.Count > 0 ? documents.SelectedTab.Controls[0] : null; }
+		}
+
+		/// <summary>
 		/// File Save: the active designer deploys its object.
 		/// </summary>
 		private void Save_Click(object sender, EventArgs e)
 		{
-			if (documents.SelectedTab != null && documents.SelectedTab.Controls.Count > 0)
-			{
-				IBMVSScriptDesigner designer = documents.SelectedTab.Controls[0] as IBMVSScriptDesigner;
-				if (designer != null)
-					designer.FileSaveMenuAction();
-			}
+			IBMVSScriptDesigner designer = ActiveDesigner as IBMVSScriptDesigner;
+			if (designer != null)
+				designer.FileSaveMenuAction();
+		}
+
+		/// <summary>
+		/// Debug Execute: the active designer runs its object.
+		/// </summary>
+		private void Execute_Click(object sender, EventArgs e)
+		{
+			IExecutable designer = ActiveDesigner as IExecutable;
+			if (designer != null)
+				designer.Execute();
+		}
+
+		/// <summary>
+		/// Debug Step Into: the active designer launches the debugger on its object.
+		/// </summary>
+		private void StepInto_Click(object sender, EventArgs e)
+		{
+			IDebuggable designer = ActiveDesigner as IDebuggable;
+			if (designer != null)
+				designer.LaunchDebugger();
 		}
 
 		[STAThread]

@@ -34,3 +34,6 @@ namespace IBM.Data.Tools.DesignerUtilities { }
 namespace IBM.Data.Tools.db2vcnui.frontend { }
 namespace IBM.Data.Tools.db2vcnui.backend { }
 namespace IBM.Data.Tools.db2vcnui.utilities { }
+namespace IBM.Data.Tools.Utilities.Common.Exceptions { }
+namespace IBM.Data.Tools.db2vcnui { }
+namespace IBM.Data.Tools.IBMVSDesgnr { }

@@ -120,12 +120,84 @@ CREATE OR REPLACE VIEW "SYSCAT"."TABAUTH" ("GRANTOR", "GRANTORTYPE", "GRANTEE", 
 	FROM held h LEFT JOIN pg_roles r ON r.oid = h.grantee
 	GROUP BY h.grantor, h.grantee, h.nspname, h.relname, r.rolcanlogin;
 
--- SYSCAT.ROUTINES: functions (ROUTINETYPE F) and procedures (P). A routine's specific name is
--- SQL and its object id.
-CREATE OR REPLACE VIEW "SYSCAT"."ROUTINES" ("ROUTINESCHEMA", "ROUTINENAME", "ROUTINETYPE", "SPECIFICNAME") AS
-	SELECT n.nspname::varchar, p.proname::varchar, (CASE p.prokind WHEN 'p' THEN 'P' ELSE 'F' END)::char(1), ('SQL' || p.oid)::varchar
+-- Procedures as DB2 makes them (the stored procedure designer). PostgreSQL keeps no DB2 text,
+-- specific name, result sets, debug mode or declared parameter types (with their lengths) of a
+-- routine: the client stand-in, which turns DB2's CREATE PROCEDURE into a PL/pgSQL procedure,
+-- has SYSIBM.SET_ROUTINE_OPTIONS keep them here for the routine it made (the one of that schema
+-- and name that the same transaction wrote), and sends DB2's DROP SPECIFIC PROCEDURE as a call
+-- of SYSIBM.DROP_SPECIFIC_ROUTINE. A routine's specific name is the one its SPECIFIC clause gave,
+-- else SQL and its object id.
+CREATE TABLE IF NOT EXISTS "SYSIBM"."SYSROUTINEOPTIONS" (
+	"ROUTINEOID" oid PRIMARY KEY,   -- the PostgreSQL routine
+	"SPECIFICNAME" varchar,         -- of its SPECIFIC clause (null: none)
+	"RESULT_SETS" integer NOT NULL, -- of DYNAMIC RESULT SETS
+	"DEBUG_MODE" varchar NOT NULL,  -- ALLOW, DISALLOW or DISABLE
+	"PARMTYPES" varchar[] NOT NULL, -- the DB2 types of its parameters as declared, in order
+	"TEXT" varchar NOT NULL         -- the CREATE PROCEDURE statement as DB2 SQL
+);
+
+CREATE OR REPLACE FUNCTION "SYSIBM"."ROUTINE_SPECIFICNAME"(routine oid) RETURNS varchar LANGUAGE sql STABLE AS $$
+	SELECT coalesce((SELECT o."SPECIFICNAME" FROM "SYSIBM"."SYSROUTINEOPTIONS" o WHERE o."ROUTINEOID" = routine), 'SQL' || routine)::varchar
+$$;
+
+CREATE OR REPLACE PROCEDURE "SYSIBM"."SET_ROUTINE_OPTIONS"(schema_name text, routine_name text, specific_name text, result_sets integer,
+		debug_mode text, parm_types text[], routine_text text) LANGUAGE plpgsql AS $$
+DECLARE
+	made oid;
+BEGIN
+	SELECT p.oid INTO made FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
+		WHERE n.nspname = coalesce(schema_name, current_schema()) AND p.proname = routine_name
+		ORDER BY p.xmin::text = (pg_current_xact_id()::text::bigint % 4294967296)::text DESC, p.oid DESC LIMIT 1;
+	DELETE FROM "SYSIBM"."SYSROUTINEOPTIONS" o WHERE NOT EXISTS (SELECT 1 FROM pg_proc p WHERE p.oid = o."ROUTINEOID");
+	INSERT INTO "SYSIBM"."SYSROUTINEOPTIONS" VALUES (made, specific_name, result_sets, debug_mode, parm_types, routine_text)
+		ON CONFLICT ("ROUTINEOID") DO UPDATE SET "SPECIFICNAME" = excluded."SPECIFICNAME", "RESULT_SETS" = excluded."RESULT_SETS",
+			"DEBUG_MODE" = excluded."DEBUG_MODE", "PARMTYPES" = excluded."PARMTYPES", "TEXT" = excluded."TEXT";
+END $$;
+
+CREATE OR REPLACE PROCEDURE "SYSIBM"."DROP_SPECIFIC_ROUTINE"(kind text, schema_name text, specific_name text) LANGUAGE plpgsql AS $$
+DECLARE
+	routine oid;
+BEGIN
+	SELECT p.oid INTO routine FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
+		WHERE n.nspname = coalesce(schema_name, current_schema()) AND "SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid) = specific_name
+			AND p.prokind = (CASE upper(kind) WHEN 'PROCEDURE' THEN 'p' ELSE 'f' END);
+	IF routine IS NULL THEN
+		RAISE EXCEPTION 'SQL0204N "%.%" is an undefined name.', coalesce(schema_name, current_schema()), specific_name USING ERRCODE = '42704';
+	END IF;
+	EXECUTE format('DROP %s %s', upper(kind), routine::regprocedure);
+	DELETE FROM "SYSIBM"."SYSROUTINEOPTIONS" o WHERE o."ROUTINEOID" = routine;
+END $$;
+
+-- SYSCAT.ROUTINES: functions (ROUTINETYPE F) and procedures (P), with their object id
+-- (ROUTINEID), comment, text, result sets, debug mode and number of parameters.
+CREATE OR REPLACE VIEW "SYSCAT"."ROUTINES" ("ROUTINESCHEMA", "ROUTINENAME", "ROUTINETYPE", "SPECIFICNAME", "ROUTINEID", "REMARKS",
+		"TEXT", "RESULT_SETS", "DEBUG_MODE", "PARM_COUNT") AS
+	SELECT n.nspname::varchar, p.proname::varchar, (CASE p.prokind WHEN 'p' THEN 'P' ELSE 'F' END)::char(1), "SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid),
+		p.oid::integer, obj_description(p.oid, 'pg_proc')::varchar, coalesce(o."TEXT", pg_get_functiondef(p.oid))::varchar,
+		coalesce(o."RESULT_SETS", 0), coalesce(o."DEBUG_MODE", 'DISALLOW')::varchar, coalesce(array_length(p.proallargtypes, 1), p.pronargs)::integer
 	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
+		LEFT JOIN "SYSIBM"."SYSROUTINEOPTIONS" o ON o."ROUTINEOID" = p.oid
 	WHERE p.prokind IN ('f', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
+-- SYSCAT.ROUTINEPARMS: the parameters of procedures, ORDINAL from 1 in their order; ROWTYPE P
+-- in, O out, B in and out; their types as DB2 declared them where the stand-in made the
+-- procedure (else PostgreSQL's, named as SYSCAT.COLUMNS names them, without a length).
+CREATE OR REPLACE VIEW "SYSCAT"."ROUTINEPARMS" ("ROUTINESCHEMA", "ROUTINENAME", "SPECIFICNAME", "PARMNAME", "ROWTYPE", "ORDINAL",
+		"TYPESCHEMA", "TYPENAME", "LENGTH", "SCALE", "REMARKS") AS
+	SELECT n.nspname::varchar, p.proname::varchar, "SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid), coalesce(a.name, '')::varchar,
+		(CASE a.mode WHEN 'o' THEN 'O' WHEN 'b' THEN 'B' ELSE 'P' END)::char(1), a.ordinal::integer, 'SYSIBM'::varchar,
+		coalesce(upper(substring(o."PARMTYPES"[a.ordinal] FROM '^\s*([^(]*[^(\s])')),
+			CASE t.typname WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT' WHEN 'float4' THEN 'REAL'
+				WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL' WHEN 'bpchar' THEN 'CHARACTER' WHEN 'text' THEN 'CLOB'
+				WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(t.typname) END)::varchar,
+		coalesce(substring(o."PARMTYPES"[a.ordinal] FROM '\(\s*([0-9]+)')::integer, 0),
+		coalesce(substring(o."PARMTYPES"[a.ordinal] FROM ',\s*([0-9]+)')::integer, 0), NULL::varchar
+	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
+		CROSS JOIN LATERAL unnest(coalesce(p.proallargtypes, p.proargtypes::oid[]), p.proargmodes::text[], p.proargnames)
+			WITH ORDINALITY AS a(typ, mode, name, ordinal)
+		JOIN pg_type t ON t.oid = a.typ
+		LEFT JOIN "SYSIBM"."SYSROUTINEOPTIONS" o ON o."ROUTINEOID" = p.oid
+	WHERE p.prokind = 'p' AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
 
 -- SYSCAT.ROUTINEAUTH: the EXECUTE privilege on routines (PostgreSQL gives it to PUBLIC by
 -- default).
@@ -134,7 +206,7 @@ CREATE OR REPLACE VIEW "SYSCAT"."ROUTINEAUTH" ("GRANTOR", "GRANTORTYPE", "GRANTE
 	SELECT pg_get_userbyid(a.grantor)::varchar, 'U'::char(1),
 		(CASE WHEN a.grantee = 0 THEN 'PUBLIC' ELSE pg_get_userbyid(a.grantee) END)::varchar,
 		(CASE WHEN a.grantee = 0 THEN 'G' WHEN r.rolcanlogin THEN 'U' ELSE 'R' END)::char(1),
-		n.nspname::varchar, ('SQL' || p.oid)::varchar, (CASE p.prokind WHEN 'p' THEN 'P' ELSE 'F' END)::char(1),
+		n.nspname::varchar, "SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid), (CASE p.prokind WHEN 'p' THEN 'P' ELSE 'F' END)::char(1),
 		(CASE WHEN a.grantee = p.proowner OR a.is_grantable THEN 'G' ELSE 'Y' END)::char(1)
 	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
 		CROSS JOIN LATERAL aclexplode(coalesce(p.proacl, acldefault('f', p.proowner))) a
@@ -409,6 +481,6 @@ END $$;
 -- reads it).
 CREATE OR REPLACE VIEW "SYSIBM"."SYSROUTINES" ("ROUTINESCHEMA", "ROUTINENAME", "ROUTINETYPE", "SPECIFICNAME", "LANGUAGE") AS
 	SELECT n.nspname::varchar, p.proname::varchar, (CASE p.prokind WHEN 'p' THEN 'P' ELSE 'F' END)::char(1),
-		('SQL' || p.oid)::varchar, upper(l.lanname)::varchar
+		"SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid), upper(l.lanname)::varchar
 	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace JOIN pg_language l ON l.oid = p.prolang
 	WHERE p.prokind IN ('f', 'p') AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';

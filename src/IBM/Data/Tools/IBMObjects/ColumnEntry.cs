@@ -1,3 +1,5 @@
+using IBM.Data.Tools.db2vcmui.nongui;
+
 namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
@@ -14,6 +16,11 @@ namespace IBM.Data.Tools.IBMObjects
 		private string comment = "";
 		private string serverName = "";
 		private string actionFlag = SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString();
+
+		/// <summary>
+		/// The data type of a parameter or of a column a routine returns.
+		/// </summary>
+		public ActionResult a;
 
 		/// <summary>
 		/// The length of a string or LOB type, the precision of DECIMAL; 0 where the type has none.
@@ -68,6 +75,30 @@ namespace IBM.Data.Tools.IBMObjects
 		public void m(string flag)
 		{
 			actionFlag = flag == null ? SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString() : flag;
+		}
+
+		/// <summary>
+		/// Gives it the data type of a descriptor.
+		/// </summary>
+		public void l(ActionResult type)
+		{
+			a = type;
+		}
+
+		/// <summary>
+		/// Sets the length (see Length).
+		/// </summary>
+		public void d(int length)
+		{
+			Length = length;
+		}
+
+		/// <summary>
+		/// Sets the default value (see DefaultValue).
+		/// </summary>
+		public void j(string value)
+		{
+			DefaultValue = value;
 		}
 	}
 }

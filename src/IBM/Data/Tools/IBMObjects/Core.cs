@@ -8,6 +8,14 @@ namespace IBM.Data.Tools.IBMObjects
 	/// </summary>
 	public class Core : ICloneable
 	{
+		/// <summary>
+		/// Whether a designer opens an object that is to be made (eNew) or one on the server (eEdit).
+		/// </summary>
+		public enum DesignerOpenMode
+		{
+			eNew, eEdit
+		}
+
 		private string name = "";
 		private Core parent = null;
 

@@ -8,11 +8,51 @@ namespace IBM.Data.Tools.IBMObjects
 	public class DataConn : Core
 	{
 		private VSConnection vsConnInst;
+		private string connString;
 
 		public DataConn(string name, string connectionString)
 		{
 			Name = name;
+			connString = connectionString;
 			vsConnInst = new VSConnection(this, connectionString);
+		}
+
+		/// <summary>
+		/// The connection string of the data connection.
+		/// </summary>
+		public string ConnString
+		{
+			get { return connString; }
+		}
+
+		/// <summary>
+		/// The name of the ADO.NET provider of the data connection.
+		/// </summary>
+		public string InvariantName
+		{
+			get { return "IBM.Data.DB2"; }
+		}
+
+		/// <summary>
+		/// The user the data connection logs on as (UID of its connection string).
+		/// </summary>
+		public string UserName
+		{
+			get
+			{
+				System.Data.Common.DbConnectionStringBuilder builder = new System.Data.Common.DbConnectionStringBuilder();
+				builder.ConnectionString = connString;
+				object user;
+				return builder.TryGetValue("UID", out user) ? (string)user : "";
+			}
+		}
+
+		/// <summary>
+		/// The version of a z/OS server ("DB_VERSION_7", ...); "" for other platforms.
+		/// </summary>
+		public string DbPlatformVersion
+		{
+			get { return ""; }
 		}
 
 		public VSConnection VsConnInst

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.Common;
 
+using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.IBMObjects
@@ -24,6 +26,18 @@ namespace IBM.Data.Tools.IBMObjects
 		protected DataConn Connection
 		{
 			get { return Parent as DataConn; }
+		}
+
+		/// <summary>
+		/// A query of the catalog about this object (its schema and name the two values).
+		/// </summary>
+		protected DbCommand CatalogCommand(string query)
+		{
+			DbCommand command = Connection.VsConnInst.DbConnectionInst.CreateCommand();
+			command.CommandText = query;
+			command.Parameters.Add(new DB2Parameter("schema", DB2Type.VarChar) { Value = Schema });
+			command.Parameters.Add(new DB2Parameter("name", DB2Type.VarChar) { Value = Name });
+			return command;
 		}
 
 		#region Privileges

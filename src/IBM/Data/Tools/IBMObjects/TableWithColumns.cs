@@ -300,17 +300,6 @@ namespace IBM.Data.Tools.IBMObjects
 			ListOfIndexes = indexes;
 		}
 
-		/// <summary>
-		/// A query of the catalog about this table or view (its schema and name the two values).
-		/// </summary>
-		protected DbCommand CatalogCommand(string query)
-		{
-			DbCommand command = Connection.VsConnInst.DbConnectionInst.CreateCommand();
-			command.CommandText = query;
-			command.Parameters.Add(new DB2Parameter("schema", DB2Type.VarChar) { Value = Schema });
-			command.Parameters.Add(new DB2Parameter("name", DB2Type.VarChar) { Value = Name });
-			return command;
-		}
 		#endregion
 	}
 }

@@ -27,6 +27,10 @@ namespace IBM.Data.Tools.Widgets
 	public class ColumnsGridWidget : IBMVSWidgetManager
 	{
 		public delegate void ImportEventHandler(object sender, EventArgs e);
+		// A row was removed, or moved up or down (the events of a grid of parameters).
+		public delegate void AfterRemoveGridRowEventHandler(object sender, EventArgs e);
+		public delegate void AfterMoveUpEventHandler(object sender, EventArgs e);
+		public delegate void AfterMoveDownEventHandler(object sender, EventArgs e);
 
 		/// <summary>
 		/// Import was clicked (sender: this widget).
@@ -522,12 +526,12 @@ namespace IBM.Data.Tools.Widgets
 
 		private void ColumnProperty_ValueChanged(object sender, EventArgs e)
 		{
-			object properties = ColProperties.PropertyClass;
+			TableColumnProperties properties = ColProperties.PropertyClass as TableColumnProperties;
 			int row = RowOf(properties);
-			if (row < 0)
+			if (row < 0 || properties == null)
 				return;
 			RefreshRow(row);
-			EnableDisableFields(((TableColumnProperties)properties).DataType);
+			EnableDisableFields(properties.DataType);
 		}
 
 		/// <summary>

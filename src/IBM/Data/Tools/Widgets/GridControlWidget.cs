@@ -50,7 +50,9 @@ namespace IBM.Data.Tools.Widgets
 			CLEAR_DATA,
 			// The same for a grid whose columns are fixed: CLEAR and ROWS take away the rows and
 			// the data kept with them.
-			CLEAR, ROWS
+			CLEAR, ROWS,
+			// The same for the parameters grid of a routine.
+			DataOnly
 		}
 
 		#region Fields

@@ -28,6 +28,16 @@ namespace IBM.Data.Tools.db2vcxml
 		}
 
 		/// <summary>
+		/// The schema the designers make routines in; false when none is set (the connection's
+		/// current schema is used).
+		/// </summary>
+		public static bool m(out string targetSchema)
+		{
+			targetSchema = ReadSetting("TARGET_SCHEMA");
+			return targetSchema != null && targetSchema.Trim().Length > 0;
+		}
+
+		/// <summary>
 		/// The text of a setting, or null when it is not set.
 		/// </summary>
 		private static string ReadSetting(string name)

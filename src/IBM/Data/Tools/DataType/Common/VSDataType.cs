@@ -5,6 +5,11 @@ namespace IBM.Data.Tools.DataType.Common
 	/// </summary>
 	public class VSDataType
 	{
+		/// <summary>
+		/// The type of a cursor parameter (DB2 9.7 and later).
+		/// </summary>
+		public const string SQL_TYPE_CURSOR = "CURSOR";
+
 		private string typeName;
 
 		public VSDataType(string typeName)

@@ -736,7 +736,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.sp.spdesigner"))
 			{
-				if (!((dynamic)ParentDesigner).ViewDirtyFlags[1] && !((dynamic)ParentDesigner).ScriptFailed)
+				if (!((SP.SPDesigner)ParentDesigner).ViewDirtyFlags[1] && !((SP.SPDesigner)ParentDesigner).ScriptFailed)
 				{
 					return;
 				}
@@ -931,11 +931,11 @@ namespace IBM.Data.Tools.GUI.Designers {
 		{
 			if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.sp.spdesigner"))
 			{
-				if (((dynamic)ParentDesigner).ViewDirtyFlags[1])//add/edit privileges section toolbox item
+				if (((SP.SPDesigner)ParentDesigner).ViewDirtyFlags[1])//add/edit privileges section toolbox item
 				{
 					return true;
 				}
-				((dynamic)ParentDesigner).ViewDirtyFlags[1] = true;
+				((SP.SPDesigner)ParentDesigner).ViewDirtyFlags[1] = true;
 				this.FromObject(ParentDesigner.OriginalInputObject);
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.table.tabledesigner"))

@@ -27,6 +27,32 @@ namespace IBM.Data.Tools.GUI.Designers
 			return editor.Text.Replace("\r\n", "\n");
 		}
 
+		/// <summary>
+		/// Shows a routine's full source, with the source ids of its body, in place of its body.
+		/// </summary>
+		public void SetIDSText(string source)
+		{
+			SetText(source);
+		}
+
+		/// <summary>
+		/// Shows the body again in place of the full source.
+		/// </summary>
+		public void RemoveIDSText(string body)
+		{
+			SetText(body);
+		}
+
+		/// <summary>
+		/// Removes length characters of the text from start on.
+		/// </summary>
+		public void RemoveText(int start, int length)
+		{
+			string current = GetText();
+			start = Math.Max(0, Math.Min(start, current.Length));
+			SetText(current.Remove(start, Math.Max(0, Math.Min(length, current.Length - start))));
+		}
+
 		public void SetReadOnly(bool readOnly)
 		{
 			editor.ReadOnly = readOnly;

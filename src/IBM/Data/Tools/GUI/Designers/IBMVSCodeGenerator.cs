@@ -17,7 +17,11 @@ namespace IBM.Data.Tools.GUI.Designers
 			CREATE = Create, ALTER = Alter,
 			// A widget laid out for a new part (New) or for editing parts (Edit), as the check
 			// constraints and XML index views give their widgets.
-			New, Edit
+			New, Edit,
+			// The procedure designer's names: a widget laid out as it is (Design), shown only
+			// (Preview) or in a grid (table); the designer's script creates (eCreateStatement),
+			// replaces (eReplaceStatement), drops and creates again, or drops its object.
+			Design = DESIGN, Preview, table, eCreateStatement = Create, eReplaceStatement = Alter, eDropCreateStatement, eDropStatement
 		}
 	}
 }

@@ -25,6 +25,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		private ArrayList builtInToolBarItems = new ArrayList();
 		private IBMVSDesignerView defaultView = null;
 		private string managerID = "";
+		private string moniker = "";
 		private ToolStrip toolBar;
 		private Panel viewArea;
 
@@ -102,6 +103,15 @@ namespace IBM.Data.Tools.GUI.Designers
 			get { return managerID; }
 			set { managerID = value; }
 		}
+
+		/// <summary>
+		/// The name of the designer's document in the IDE (its object's identity).
+		/// </summary>
+		public string Moniker
+		{
+			get { return moniker; }
+			set { moniker = value; }
+		}
 		#endregion
 
 		#region Set-up
@@ -119,6 +129,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			DataConnectionXML = connectionXml;
 			Mode = mode;
 			InitializeDesigner(designerUserData);
+			AppendXmlNodes(XMLManagerRootTagName);
 			InitializeSqlAnalyzer(connectionXml);
 			CreateViews();
 			CreateToolBar();
@@ -225,6 +236,13 @@ namespace IBM.Data.Tools.GUI.Designers
 		}
 
 		/// <summary>
+		/// Hook: the designer's document was brought to the front.
+		/// </summary>
+		protected virtual void ActivateView()
+		{
+		}
+
+		/// <summary>
 		/// 1 when the designer holds changes that are not saved, else 0.
 		/// </summary>
 		public virtual int IsDesignerDirty()
@@ -280,6 +298,7 @@ namespace IBM.Data.Tools.GUI.Designers
 					((TabControl)page.Parent).SelectedTab = page;
 			}
 			Focus();
+			ActivateView();
 			return base.Activate();
 		}
 

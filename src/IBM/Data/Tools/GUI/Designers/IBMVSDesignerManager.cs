@@ -105,7 +105,34 @@ namespace IBM.Data.Tools.GUI.Designers
 				table.Refresh();
 				return Launch(factoryId, objectName, table, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 			}
+			if (factory is SP.SPDesignerFactory)
+			{
+				// The third value is the name a new procedure is given.
+				RoutineObject procedure = new RoutineObject();
+				procedure.Parent = DataConnection;
+				object[] userData = new object[] { "PROCEDURE" + (++newObjects), DataConnection.VsConnInst, null };
+				if (objectName == null || objectName.Length == 0)
+				{
+					procedure.Schema = DataConnection.VsConnInst.CurrentSchema;
+					procedure.Body = "P1: BEGIN\nEND P1";
+					userData[2] = userData[0];
+					return Launch(factoryId, (string)userData[0], procedure, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+				}
+				string[] parts = SplitName(objectName);
+				procedure.Schema = parts[0];
+				procedure.Name = parts[1];
+				procedure.Refresh();
+				return Launch(factoryId, objectName, procedure, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
+		}
+
+		/// <summary>
+		/// The designers' package, through which they reach the IDE's services.
+		/// </summary>
+		public static IBMDesFMPkg GetDesignerPackage()
+		{
+			return IBMDesFMPkg.Instance;
 		}
 
 		/// <summary>
@@ -141,6 +168,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			openDesigners[Key(factory.FactoryID, key)] = designer;
 			if (ShowDesigner != null)
 				ShowDesigner(designer, caption == null || caption.Length == 0 ? key : caption);
+			designer.Activate();
 			return designer;
 		}
 

@@ -51,7 +51,13 @@ namespace IBM.Data.Tools.GUI.Designers
 		public bool Visible
 		{
 			get { return button.Available; }
-			set { button.Available = value; }
+			set
+			{
+				button.Available = value;
+				// Mono lays a toolbar out again only when told to.
+				if (button.Owner != null)
+					button.Owner.PerformLayout();
+			}
 		}
 
 		internal ToolStripButton Button

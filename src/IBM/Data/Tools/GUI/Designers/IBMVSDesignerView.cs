@@ -58,14 +58,16 @@ namespace IBM.Data.Tools.GUI.Designers
 		public override void Initialize(IBMVSWidgetManager parent, string dataConnectionXml)
 		{
 			base.Initialize(parent, dataConnectionXml);
+			SetHelpKeyword();
+		}
+
+		protected override void InitializeWidget(IBMVSWidgetManager parent, string dataConnectionXml)
+		{
 			if (ParentDesigner == null)
 				ParentDesigner = parent as IBMVSDesigner;
 			InitializeWidgets(parent, dataConnectionXml);
 			ReloadSections();
 			OnLoadSections();
-			NLSize();
-			ApplyAccessibility();
-			SetHelpKeyword();
 		}
 
 		/// <summary>
@@ -79,20 +81,6 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// Hook: fills and arranges the sections once the widgets are set up.
 		/// </summary>
 		protected virtual void OnLoadSections()
-		{
-		}
-
-		/// <summary>
-		/// Hook: loads the view's texts in the user's language.
-		/// </summary>
-		public virtual void NLSize()
-		{
-		}
-
-		/// <summary>
-		/// Hook: accessible names and tab order.
-		/// </summary>
-		public virtual void ApplyAccessibility()
 		{
 		}
 
@@ -123,13 +111,6 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// Hook: writes what the view shows into an object.
 		/// </summary>
 		public virtual void ToObject(Core obj)
-		{
-		}
-
-		/// <summary>
-		/// Hook: back to the view's first state.
-		/// </summary>
-		public virtual void Reset()
 		{
 		}
 
@@ -181,7 +162,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// <summary>
 		/// Alt and the letter after the "&amp;" of a label moves the focus to the control it labels.
 		/// </summary>
-		public void AssignTheHotKey(string label, Control control)
+		public override void AssignTheHotKey(string label, Control control)
 		{
 			AssignTheSectionHotKey(label, control);
 		}

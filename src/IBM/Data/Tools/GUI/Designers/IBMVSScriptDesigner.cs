@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
+using IBM.Data.Tools.db2vcxml;
 
 namespace IBM.Data.Tools.GUI.Designers
 {
@@ -90,10 +91,116 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// </summary>
 		public string GetScript()
 		{
+			return GenerateScript();
+		}
+
+		/// <summary>
+		/// Hook: the deploying script of the mode (see GetScript). A designer that writes its
+		/// script itself (writeCode) ends its statements with statementSeparator.
+		/// </summary>
+		public virtual string GenerateScript()
+		{
 			ReSetTheObject();
 			string main = Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter ? GenerateAlterStatement() : GenerateCreateStatement();
 			return JoinStatements(new string[] { main, GenerateCommentStatement(), GenerateGrantStatement() });
 		}
+
+		#region Writing a script
+		private string code = null;
+		private string scriptHeaderText = "";
+		private bool showOnly = false;
+
+		/// <summary>
+		/// The script written so far (writeCode); null before anything is written.
+		/// </summary>
+		protected string Code
+		{
+			get { return code; }
+			set { code = value; }
+		}
+
+		/// <summary>
+		/// What ends each statement of a script the designer writes itself: the statement
+		/// terminator of the designers' settings, else "@" (a routine's body holds ";").
+		/// </summary>
+		protected string statementSeparator
+		{
+			get
+			{
+				string terminator;
+				return DesignerSettingsLoader.r(out terminator) ? terminator.Trim() : "@";
+			}
+		}
+
+		/// <summary>
+		/// The header of the script written last: the script option that names its statement
+		/// terminator, as the IDE's script runner reads it.
+		/// </summary>
+		protected string ScriptHeaderText
+		{
+			get { return scriptHeaderText; }
+		}
+
+		/// <summary>
+		/// The script is made to be shown (Show script), not run.
+		/// </summary>
+		protected bool onlyShowScript
+		{
+			get { return showOnly; }
+		}
+
+		/// <summary>
+		/// Adds text, when there is any, as lines of the script.
+		/// </summary>
+		protected void writeCode(string text)
+		{
+			if (text != null && text.Trim().Length > 0)
+				code += text.TrimEnd() + "\n";
+		}
+
+		protected void generateHeader()
+		{
+			scriptHeaderText = "-- <ScriptOptions statementSeparator=\"" + statementSeparator + "\"/>";
+			writeCode(scriptHeaderText);
+		}
+
+		protected void generateDrop()
+		{
+			writeCode(GenerateDropStatement());
+		}
+
+		/// <summary>
+		/// The COMMENT statements, after the statement before them.
+		/// </summary>
+		protected void generateComments()
+		{
+			WriteStatement(GenerateCommentStatement());
+		}
+
+		/// <summary>
+		/// The GRANT and REVOKE statements, after the statement before them.
+		/// </summary>
+		protected void generateGrant()
+		{
+			WriteStatement(GenerateGrantStatement());
+		}
+
+		/// <summary>
+		/// Ends the script's last statement.
+		/// </summary>
+		protected void generateTrailer()
+		{
+			writeCode(statementSeparator);
+		}
+
+		private void WriteStatement(string statement)
+		{
+			if (statement == null || statement.Trim().Length == 0)
+				return;
+			writeCode(statementSeparator);
+			writeCode(statement);
+		}
+		#endregion
 
 		private static string JoinStatements(string[] statements)
 		{
@@ -215,7 +322,9 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			IBMVSScriptEventArgs args = new IBMVSScriptEventArgs(this);
 			RaiseScriptEvent(OnShowScriptHandler, args);
+			showOnly = true;
 			string script = ScriptOrError(GetScript);
+			showOnly = false;
 			if (script != null)
 				ShowText(CNLS.loadString("TOOLBAR_SHOW_SCRIPT_CMD"), script);
 		}
@@ -255,6 +364,9 @@ namespace IBM.Data.Tools.GUI.Designers
 				window.Text = title;
 				window.Size = new Size(640, 400);
 				window.Controls.Add(box);
+				// Escape closes the window (the host has no window manager to close it with).
+				window.KeyPreview = true;
+				window.KeyDown += delegate (object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Escape) window.Close(); };
 				window.ShowDialog(this);
 			}
 		}

@@ -31,6 +31,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		private Hashtable tops = new Hashtable();
 		// Only a designer's view lays its widgets out as sections.
 		private bool laysOutSections = false;
+		private object userData = null;
 
 		#region Properties
 		public IBMVSCodeGenerator CodeGenerator
@@ -51,7 +52,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			set { includeConnectionXML = value; }
 		}
 
-		public IBMVSCodeGenerator.CodeGeneratorMode Mode
+		public virtual IBMVSCodeGenerator.CodeGeneratorMode Mode
 		{
 			get { return mode; }
 			set { mode = value; }
@@ -67,6 +68,15 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			get { return xmlManagerRootTagName; }
 			set { xmlManagerRootTagName = value; }
+		}
+
+		/// <summary>
+		/// What the widget is set up with (its initializer).
+		/// </summary>
+		public object UserData
+		{
+			get { return userData; }
+			set { userData = value; }
 		}
 
 		/// <summary>
@@ -104,6 +114,49 @@ namespace IBM.Data.Tools.GUI.Designers
 			InitConnectionXml(dataConnectionXml);
 			laysOutSections = parent is IBMVSDesigner;
 			BuildSections();
+			AppendXmlNodes(XMLManagerRootTagName);
+			InitializeWidget(parent, dataConnectionXml);
+			NLSize();
+			ApplyAccessibility();
+		}
+
+		/// <summary>
+		/// Hook: sets the widget up once it is joined to its manager.
+		/// </summary>
+		protected virtual void InitializeWidget(IBMVSWidgetManager parent, string dataConnectionXml)
+		{
+		}
+
+		/// <summary>
+		/// Hook: loads the widget's texts in the user's language.
+		/// </summary>
+		public virtual void NLSize()
+		{
+		}
+
+		/// <summary>
+		/// Hook: accessible names and tab order.
+		/// </summary>
+		public virtual void ApplyAccessibility()
+		{
+		}
+
+		/// <summary>
+		/// Alt and the letter after the "&amp;" of a label moves the focus to the control it labels
+		/// (the view the widget stands in does it).
+		/// </summary>
+		public virtual void AssignTheHotKey(string label, Control control)
+		{
+			IBMVSWidgetManager manager = UIManager as IBMVSWidgetManager;
+			if (manager != null && manager != this)
+				manager.AssignTheHotKey(label, control);
+		}
+
+		/// <summary>
+		/// Hook: back to the widget's first state.
+		/// </summary>
+		public virtual void Reset()
+		{
 		}
 
 		public void InitConnectionXml(string dataConnectionXml)
@@ -155,6 +208,42 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (child == null)
 				child = node.AppendChild(node.OwnerDocument.CreateElement(name));
 			return child;
+		}
+
+		/// <summary>
+		/// The widget's node of the model DOM.
+		/// </summary>
+		public XmlNode GetXMLNodeAbsolute()
+		{
+			return ModelNode();
+		}
+
+		/// <summary>
+		/// Adds the elements of an XML text under a node of the model DOM.
+		/// </summary>
+		public void ImportIntoTheXMLModel(string xml, XmlNode parent)
+		{
+			XmlDocumentFragment fragment = parent.OwnerDocument.CreateDocumentFragment();
+			fragment.InnerXml = xml;
+			parent.AppendChild(fragment);
+		}
+
+		/// <summary>
+		/// Hook: makes the widget's elements in the model DOM (under its root element of that name).
+		/// </summary>
+		protected virtual void AppendXmlNodes(string rootTagName)
+		{
+		}
+
+		/// <summary>
+		/// The text of the element of that name under the widget's node of the model DOM ("" when
+		/// it has none).
+		/// </summary>
+		public string GetXmlNodeValueRelative(string name)
+		{
+			XmlNode node = ModelNode();
+			XmlNode child = node == null ? null : node.SelectSingleNode(name);
+			return child == null ? "" : child.InnerText;
 		}
 
 		/// <summary>

@@ -27,6 +27,14 @@ namespace IBM.Data.Tools.Provider.Common
 				features[ProviderFeature.IDSDesigner_Table_PropertiesGrid_DBSpaceSupport] = SupportEnum.NotSupported;
 				features[ProviderFeature.IDSDesigner_Table_PropertiesGrid_NodeGroupsSupport] = SupportEnum.NotSupported;
 			}
+			// Routines as DB2 for Linux, UNIX and Windows has them: not those of other platforms.
+			if (platform == "UW")
+			{
+				foreach (ProviderFeature feature in new ProviderFeature[] { ProviderFeature.eProvideProcPathSchema, ProviderFeature.eProcSpecificNameAvailable,
+					ProviderFeature.StoredProcedure_ProgramLanguageMaintenance, ProviderFeature.StoredProcedure_SourceIDs, ProviderFeature.FeatureCLOBPre8,
+					ProviderFeature.FeatureReferencingClause, ProviderFeature.FeatureFunctionsBuildingSQLStoredProcedure })
+					features[feature] = SupportEnum.NotSupported;
+			}
 			// The database stand-in (PostgreSQL) has no column-organised tables.
 			features[ProviderFeature.ColumnOrganisedTable] = SupportEnum.NotSupported;
 		}

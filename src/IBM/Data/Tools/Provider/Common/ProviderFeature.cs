@@ -32,6 +32,23 @@ namespace IBM.Data.Tools.Provider.Common
 		Privileges,
 		SchemaQualifierV81,
 		ShowViews,
-		ViewAuthorization
+		ViewAuthorization,
+		// Routines: procedures are found by a path of schemas, with generated names (not DB2's);
+		// routine privileges; specific names with versions (z/OS); global variables; debugging;
+		// the program language and native or external type of a procedure (z/OS); source ids of
+		// a body, large objects before version 8, REFERENCING clauses (Informix); WLM
+		// environments; SQL procedures built from source; procedures at all.
+		eProvideProcPathSchema,
+		eRoutineAuthorization,
+		eProcSpecificNameAvailable,
+		eGlobalVariables,
+		StoredProcedure_Debug,
+		StoredProcedure_ProgramLanguageMaintenance,
+		StoredProcedure_SourceIDs,
+		FeatureCLOBPre8,
+		FeatureReferencingClause,
+		FeatureFunctios_WLM,
+		FeatureFunctionsBuildingSQLStoredProcedure,
+		Stored_Procedures
 	}
 }

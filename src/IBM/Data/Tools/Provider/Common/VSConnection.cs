@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 using IBM.Data.DB2;
@@ -30,12 +31,14 @@ namespace IBM.Data.Tools.Provider.Common
 		private VSTable tablesFolderProvider = new VSTable();
 		private VSPrivilegeTable privilegeTableObjectProvider = new VSPrivilegeTable();
 		private VSPrivilegeRoutine privilegeRoutineObjectProvider = new VSPrivilegeRoutine();
+		private VSProc proceduresFolderProvider;
 
 		public VSConnection(DataConn dataConn, string connectionString)
 		{
 			this.dataConn = dataConn;
 			connection = new DB2Connection(connectionString);
 			features = new ListOfFeatures(DbPlatformName);
+			proceduresFolderProvider = new VSProc(this);
 		}
 
 		#region Properties
@@ -102,6 +105,14 @@ namespace IBM.Data.Tools.Provider.Common
 		public VSTable TablesFolderProvider
 		{
 			get { return tablesFolderProvider; }
+		}
+
+		/// <summary>
+		/// The DDL generator of procedures.
+		/// </summary>
+		public VSProc ProceduresFolderProvider
+		{
+			get { return proceduresFolderProvider; }
 		}
 
 		/// <summary>
@@ -253,9 +264,14 @@ namespace IBM.Data.Tools.Provider.Common
 			}
 		}
 
+		// The IDE's script option comment that names the terminator of the statements after it.
+		private static readonly Regex ScriptOption = new Regex("<ScriptOptions\\s+statementSeparator\\s*=\\s*\"([^\"]+)\"\\s*/>");
+
 		/// <summary>
 		/// The statements of a script, split on ";" outside string literals, quoted names and
-		/// comments; blank ones are left out. Each keeps the line (from 1) it starts on.
+		/// comments (or on the terminator that a comment -- &lt;ScriptOptions
+		/// statementSeparator="@"/&gt; names, from there on); blank ones are left out. Each keeps
+		/// the line (from 1) it starts on.
 		/// </summary>
 		private static ArrayList SplitStatements(string script)
 		{
@@ -263,6 +279,7 @@ namespace IBM.Data.Tools.Provider.Common
 			StringBuilder current = new StringBuilder();
 			int line = 1, startLine = 1;
 			char quote = '\0';
+			string terminator = ";";
 			string text = script == null ? "" : script;
 			for (int i = 0; i < text.Length; i++)
 			{
@@ -278,15 +295,20 @@ namespace IBM.Data.Tools.Provider.Common
 					quote = c;
 				else if (c == '-' && i + 1 < text.Length && text[i + 1] == '-')
 				{
+					int start = i;
 					while (i < text.Length && text[i] != '\n')
 						i++;
+					Match option = ScriptOption.Match(text.Substring(start, i - start));
+					if (option.Success)
+						terminator = option.Groups[1].Value;
 					if (i < text.Length)
 						line++;
 					current.Append('\n');
 					continue;
 				}
-				else if (c == ';')
+				else if (String.CompareOrdinal(text, i, terminator, 0, terminator.Length) == 0)
 				{
+					i += terminator.Length - 1;
 					AddStatement(statements, current.ToString(), startLine);
 					current.Length = 0;
 					startLine = line;

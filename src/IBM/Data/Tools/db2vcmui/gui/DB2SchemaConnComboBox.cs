@@ -11,13 +11,54 @@ namespace IBM.Data.Tools.db2vcmui.gui
 	/// </summary>
 	public class DB2SchemaConnComboBox : UserControl
 	{
+		public delegate void DB2SchemaChangedDelegate(object sender, string schemaName);
+
+		/// <summary>
+		/// The schema typed or picked changed (to that name).
+		/// </summary>
+		public event DB2SchemaChangedDelegate OnDB2SchemaChanged;
+
 		private ComboBox schemaBox = new ComboBox();
+		private string currentConnXml = null;
 
 		public DB2SchemaConnComboBox()
 		{
 			schemaBox.Dock = DockStyle.Fill;
+			schemaBox.TextChanged += new EventHandler(SchemaBox_TextChanged);
 			Controls.Add(schemaBox);
 			Height = schemaBox.Height;
+		}
+
+		/// <summary>
+		/// As high as its box, however wide it is laid out.
+		/// </summary>
+		public override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
+		{
+			return new System.Drawing.Size(Math.Max(proposedSize.Width, schemaBox.PreferredSize.Width), schemaBox.PreferredSize.Height);
+		}
+
+		private void SchemaBox_TextChanged(object sender, EventArgs e)
+		{
+			if (OnDB2SchemaChanged != null)
+				OnDB2SchemaChanged(this, schemaBox.Text);
+		}
+
+		/// <summary>
+		/// The description of the connection whose schemas are listed.
+		/// </summary>
+		public string CurrentConnXML
+		{
+			get { return currentConnXml; }
+			set { currentConnXml = value; }
+		}
+
+		/// <summary>
+		/// The schema typed or picked (the same as DB2SchemaName).
+		/// </summary>
+		public string CurrentValue
+		{
+			get { return DB2SchemaName; }
+			set { DB2SchemaName = value; }
 		}
 
 		public ComboBox SchemaBoxComboBox

@@ -4,7 +4,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui
 	/// The analyzer of the SQL typed in the designers' editors, for the database of a connection
 	/// (the provider connection's GetXml).
 	/// </summary>
-	public class DB2SQLParserAnalyzer
+	public class DB2SQLParserAnalyzer : IBM.Data.Tools.IBMObjects.ISqlAnalyzer
 	{
 		private string connectionXml;
 

@@ -48,7 +48,7 @@ namespace IBM.Data.Tools.GUI.Designers.ProcedureParamWidget
             commitCheckBox.Text = CNLS.loadString("PROC_COMMIT");
         }
 
-        public override void SetAccessibleNames()
+        public override void ApplyAccessibility()
         {
             paramDataGrid.AccessibleName = CNLS.loadString("PARAM_INPUT_GRID");
             paramDataGrid.AccessibleDescription = CNLS.loadString("PARAM_INPUT_GRID");

@@ -65,7 +65,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			base.Dispose(disposing);
 		}
 
-		protected override void ApplyStringValue(string xstr) 
+		protected void ApplyStringValue(string xstr) 
 		{
 		}
 
@@ -80,7 +80,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
 		}
 
-		protected override void RefreshParameterList()
+		protected void RefreshParameterList()
 		{
 			(this.ParamListBox as IBMVSNetListBox).ListBoxItemObjectCollection = Model.ParametersList;
 			// The OS390 and AS400 flags must be set before AdjustForOS390 runs, since that call
@@ -111,7 +111,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		#endregion
 
 		#region Code to Initialize and load the tool from the DOM node 
-		public override void SetAccessibilityNames()
+		public override void ApplyAccessibility()
 		{
 		
 			ParamListBox.AccessibleDescription = (ParamListBox as IBMVSNetListBox).ListBoxLabel;
@@ -161,7 +161,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			base.ImportIntoTheXMLModel(xstr, DomParentNode); // add the parent
 		}
 
-		public override void LoadParametersFromXml()
+		public override void FromXML()
 		{
 			// 1. Get Current selection in ListBox, if any
 			object objSelected;
@@ -206,10 +206,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			(ParamListBox as IBMVSNetListBox).IgnoreSelectedIndexChanged = true;
 			(ParamListBox as IBMVSNetListBox).Clear();
 
-			IEnumerator Enumerator = ((DebugRoutine)Routine).a().Keys.GetEnumerator();
+			IEnumerator Enumerator = ((DebugRoutine)Routine).Parameters.Keys.GetEnumerator();
 			while(Enumerator.MoveNext())
 			{
-				CurrentParam = ((DebugRoutine)Routine).a()[Enumerator.Current] as ParameterObject2;
+				CurrentParam = ((DebugRoutine)Routine).Parameters[Enumerator.Current] as ParameterObject2;
 				(ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).f());
 			}
 

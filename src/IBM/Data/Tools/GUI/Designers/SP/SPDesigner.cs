@@ -43,7 +43,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			this.ScriptFailed = false;
 		}
 
-		protected override void Initialize(object[] aobjParams)
+		protected override void InitializeDesigner(object[] aobjParams)
 		{
 			string connectionXml = aobjParams[0] as string;
 			string identifier = aobjParams[1] as string;
@@ -112,7 +112,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			}
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.eSPDesigner).TraceInfo);
 		}
-		protected override void WriteXmlNodes(string strPath)
+		protected override void AppendXmlNodes(string strPath)
 		{
 			CreateAndAppendNode("RESULT_SETS",null);
 			CreateAndAppendNode("PARM_COUNT",null);
@@ -200,10 +200,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			this.RefreshMainView(!IsDebugRunning());	
 		}
 	
-		public override void Hide()
+		public new void Hide()
 		{
 		}
-		public override void Show()
+		public new void Show()
 		{
 		}
 		public void ActivateMainView()
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 				VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.eSPDesigner).TraceInfo);
 				SPMainView sectionview = this.ListOfDesignerViews[0] as SPMainView;
 				if (sectionview != null)
-					this.CurrentActiveView = sectionview;
+					this.DefaultView = sectionview;
 
 			}
 			catch (Exception e)
@@ -266,7 +266,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		{
 		}
 
-		protected override ArrayList GetDesignerViewTypes()
+		protected override ArrayList GetDesignerViews()
 		{
 			ArrayList listOfViews = new ArrayList();
 			try
@@ -289,7 +289,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			}
 			return listOfViews;
 		}
-		protected override ArrayList GetToolBarItems()
+		protected override ArrayList GetDesignerToolBarItems()
 		{
 			ArrayList tools = new ArrayList();
 			try
@@ -366,7 +366,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.eSPDesigner).TraceInfo);
 
 		}
-		public override void GetProcedureIdentification(out string ORGName, out string ORGSchema, out string ORGSpecificName)
+		public void GetProcedureIdentification(out string ORGName, out string ORGSchema, out string ORGSpecificName)
 		{
 			ORGName = GetXmlNodeValueRelative(@"SP_IDENTIFICATION/PROCNAME");
 			ORGSchema = GetXmlNodeValueRelative(@"SP_IDENTIFICATION/PROCSCHEMA");
@@ -592,7 +592,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			{
 				string stuff = (string) args.TheString;
 				string title = args.Title;
-				IBMVSDesignerView view = this.CurrentActiveView;
+				IBMVSDesignerView view = this.DefaultView;
 				MessageBox.Show(view, stuff,title );
 			}
 			catch(Exception ex)
@@ -651,7 +651,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.eSPDesigner).TraceInfo);
 			return strIGeneratedDDL;
 		}
-		protected override string generateheader()
+		protected override string GenerateCommentStatement()
 		{
 			string strHeader= null;
 			try
@@ -798,9 +798,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 				return true;
 
 			// ProcBody caches the located body of the original object. It is reset to null after
-			// each successful script, so the body is located again only once per run. Both objects
-			// are rewritten to the located body so that later comparisons start from the same
-			// text, and BodyChanged records that rewrite.
+			// each successful script, so the body is located again only once per run. Each object
+			// is rewritten to its own located body so that the comparison sees the bodies alone,
+			// and BodyChanged records that rewrite.
 			if (ProcBody == null)
 			{
 				ProcBody = IBMVSDesignerUtilities.LocateSPBody(spOld.Body);
@@ -809,9 +809,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 					spOld.Body = ProcBody;
 					spOld.BodyChanged = true;
 				}
-				if (!ProcBody.Equals(sp.Body))
+				string editedBody = IBMVSDesignerUtilities.LocateSPBody(sp.Body);
+				if (!editedBody.Equals(sp.Body))
 				{
-					sp.Body = ProcBody;
+					sp.Body = editedBody;
 					sp.BodyChanged = true;
 				}
 			}
@@ -889,7 +890,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 				}
 				else
 				{
-					proc.QueryStatusDebug(sp.DebugName, sp.Schema, sp.SpecificName, out activeState, out checkState);
+					proc.QueryStatusDebug(sp.Name, sp.Schema, sp.DebugName, out activeState, out checkState);
 				}
 
 				// A command is enabled or checked only when both the main view and the provider

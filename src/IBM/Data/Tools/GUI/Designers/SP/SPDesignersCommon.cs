@@ -186,7 +186,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // A scalar function whose body kind is NO_MODIFICATION gets a fixed result here and
             // the error is not raised through the base designer.
             if (OutPutTypeXML.Equals(UDFOutPutType.SCALAR) &&
-                ((IFunctionBody)Parameters2).a().Equals(IFunctionBody.ParameterKind.NO_MODIFICATION))
+                ((IFunctionBody)Parameters2).Kind().Equals(IFunctionBody.ParameterKind.NO_MODIFICATION))
             {
                 return ActionResult.a(ActionResult.ag);
             }
@@ -251,7 +251,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         /// Get the Default Object Name
         /// </summary>
         /// <returns></returns>
-        public override string getDefaultName()
+        public override string getUniqueDefaultName()
         {
             string retValue;
             string prefix;
@@ -321,7 +321,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // Re-keys by position minus one, so the columns come out in position order
                 // whatever the original keys were; two columns with the same position make Add
                 // throw.
-                sortedList.Add(((Db2SqlFormatter)retCol).a() - 1, retCol);
+                sortedList.Add(((Db2SqlFormatter)retCol).Position() - 1, retCol);
             }
 
             return sortedList;

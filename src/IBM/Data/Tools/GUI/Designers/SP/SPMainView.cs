@@ -52,12 +52,13 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             XMLManagerRootTagName = "SP_MAIN_VIEW_ROOT";
 		}
 
-        protected override void Initialize( IBMVSWidgetManager ParentWidget, string XMLBaseDOMPath )
+        protected override void InitializeWidgets( IBMVSWidgetManager ParentWidget, string XMLBaseDOMPath )
         {
             try
             {
                 SPDesigner spParentDesigner = ParentDesigner as SPDesigner;
                 mainDesigner = spParentDesigner.ProcedureSession;
+                bodyCodeView = base.GetCodeEditor(spBody.Name);
                 this.spIdWidget.Initialize(this, null);
                 this.ParameterWidget.Initialize(this, null);
 
@@ -67,11 +68,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
                 // Adding HOOKS to the complex widgets
                 spIdWidget.ModifySignatureEvent += new
-                    SpIdentificationWidget.ModifySignatureHandler(this.LocalizeView_ObjectHasBeenSet);
+                    SpIdentificationWidget.ModifySignatureHandler(this.Designer_ObjectHasBeenSet);
                 spIdWidget.OnDebugModeChangedHandler += new SpIdentificationWidget.DebugModeChangedDelegate(this.onDebugModeChanged);
                 spIdWidget.OnProcedureTypeChangedHandler += new SpIdentificationWidget.ProcedureTypeChangedDelegate(this.onProcedureTypeChanged);
                 // Param Widget
-                ParameterWidget.OnParamChange += new SPParamWidget.ParamChangeHandler(this.LocalizeView_ObjectHasBeenSet);
+                ParameterWidget.OnParamChange += new SPParamWidget.ParamChangeHandler(this.Designer_ObjectHasBeenSet);
                 ParameterWidget.paramGridWidget.OnAfterRemoveGridRowHandler +=
                     new ColumnsGridWidget.AfterRemoveGridRowEventHandler(this.ParameterWidget.paramGridWidget.ModifySignature);
                 ParameterWidget.paramGridWidget.OnAfterMoveUpButtonClicked +=
@@ -641,7 +642,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			codeView.SetReadOnly(editingOrPreview);
 		}
 	
-		public override void LocalizeView_ObjectHasBeenSet(object sender, IBMVSScriptEventArgs e)
+		public void LocalizeView_ObjectHasBeenSet(object sender, IBMVSScriptEventArgs e)
 		{
 			RefreshSQLScript();
 		}

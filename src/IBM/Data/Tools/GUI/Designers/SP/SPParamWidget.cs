@@ -178,7 +178,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         /// Any failure here is only traced, so a partly configured panel can still be shown to the
         /// user.
         /// </summary>
-        protected override void ConfigureWidget(IBMVSWidgetManager inputUIManger, string widgetXpath)
+        protected override void InitializeWidget(IBMVSWidgetManager inputUIManger, string widgetXpath)
         {
             try
             {
@@ -227,7 +227,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     // objRoutine and objFunction both start as fresh placeholder objects, so each
                     // null check here passes for whichever type was not the input; j() and f() on
                     // those placeholders decide whether the second block also runs.
-                    if (objRoutine != null && objRoutine.j() != null && objRoutine.j().Length > 0)
+                    if (objRoutine != null && objRoutine.ModuleName() != null && objRoutine.ModuleName().Length > 0)
                     {
                         tableLayoutPanel.Enabled = false;
                         this.columnPropertiesWidget.Enabled = false;
@@ -236,7 +236,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                         this.paramGridWidget.Enabled = false;
                     }
 
-                    if (objFunction != null && objFunction.f() != null && objFunction.f().Length > 0)
+                    if (objFunction != null && objFunction.FunctionModuleName() != null && objFunction.FunctionModuleName().Length > 0)
                     {
                         tableLayoutPanel.Enabled = false;
                         this.columnPropertiesWidget.Enabled = false;
@@ -312,7 +312,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
                 /// get the enumerator to get the parameters from the routine object
                 /// and set this into the columns grid
-                IEnumerator objDictEnum = ((DebugRoutine)A_0).a().Keys.GetEnumerator();
+                IEnumerator objDictEnum = ((DebugRoutine)A_0).Parameters.Keys.GetEnumerator();
                 SPParamProperties objSPParam = null;
 
                 while (objDictEnum.MoveNext())
@@ -321,7 +321,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     // enumerator walks the same dictionary's Keys, so adding or removing entries
                     // inside this loop makes the next MoveNext throw, and the exception lands in
                     // the catch below, leaving the grid partly filled.
-                    ParameterObject objParam = ((DebugRoutine)A_0).a()[objDictEnum.Current] as ParameterObject;
+                    ParameterObject objParam = ((DebugRoutine)A_0).Parameters[objDictEnum.Current] as ParameterObject;
 
                     // A parameter of cursor type, whether its type string matches as given or
                     // after IdentifierFormatter.g, has m("NONE") set on it before it is added to
@@ -370,6 +370,25 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.UI_DDLDESIGN).TraceInfo);
             }
 
+        }
+
+        /// <summary>
+        /// Writes the parameters of the grid into a routine, in the grid's order (positions 1,
+        /// 2, ...).
+        /// </summary>
+        public void SaveParameterGrid(RoutineObject routine)
+        {
+            SortedList parameters = new SortedList();
+            for (int row = this.paramGridWidget.gridColumns.Grid.Rows.Fixed; row < this.paramGridWidget.gridColumns.Rows; row++)
+            {
+                UIPropertyClass properties = this.paramGridWidget.gridColumns.UserData(row) as UIPropertyClass;
+                if (properties == null)
+                    continue;
+                ParameterObject2 parameter = (ParameterObject2)((ParameterObject2)properties.ContainedObject).Clone();
+                parameter.Position = parameters.Count + 1;
+                parameters.Add(parameter.Position, parameter);
+            }
+            routine.Parameters = parameters;
         }
 
         #region Import methods

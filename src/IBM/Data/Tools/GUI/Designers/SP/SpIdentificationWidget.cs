@@ -23,7 +23,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
     /// shows depends on the features the connected server reports.
     /// </summary>
     public class SpIdentificationWidget :
-              IBM.Data.Tools.IBMVSDesgnr.IBMVSWidgetManager
+              IBMVSWidgetManager
     {
         public System.Windows.Forms.TextBox SpNameTextBox;
         public System.Windows.Forms.TextBox SpecificNameTextBox;
@@ -138,7 +138,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             this.layoutPanel.AutoSize = true;
             this.layoutPanel.ColumnCount = 3;
             this.layoutPanel.ColumnStyles.Add((ColumnStyle)new System.Windows.Forms.ColumnStyle(SizeType.Absolute, 100f));
-            this.layoutPanel.ColumnStyles.Add((ColumnStyle)new System.Windows.Forms.ColumnStyle(SizeType.Absolute, 488f));
+            this.layoutPanel.ColumnStyles.Add((ColumnStyle)new System.Windows.Forms.ColumnStyle(SizeType.Percent, 100f));
             this.layoutPanel.ColumnStyles.Add((ColumnStyle)new System.Windows.Forms.ColumnStyle(SizeType.Absolute, 14f));
             this.layoutPanel.Controls.Add((Control)this.schemaNameLabel, 0, 1);
             this.layoutPanel.Controls.Add((Control)this.SpNameTextBox, 1, 0);
@@ -445,7 +445,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         /// moves rows for features the server lacks. Any exception is traced and swallowed, so a
         /// failure partway leaves the panel half configured.
         /// </summary>
-        protected override void LoadDesignerData(IBMVSWidgetManager parentManager, string xmlData)
+        protected override void InitializeWidget(IBMVSWidgetManager parentManager, string xmlData)
         {
             try
             {
@@ -539,7 +539,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                             this.DebugModeComboBox.Items.Add((object)DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE.ToString());
                         }
                     }
-                    else if (this.dataConnection.VsConnInst.IsFeatureSupported(ProviderFeature.FeatureFunctionsBuildingSQLStoredProcedure))
+                    else if (this.dataConnection.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.FeatureFunctionsBuildingSQLStoredProcedure))
                     {
                         this.DebugModeComboBox.Items.Add((object)DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE.ToString());
                     }
@@ -669,7 +669,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         /// Copies each label's current text into the accessible name and description and assigns
         /// the hot key. Call it after NLSize, otherwise the designer placeholder texts are used.
         /// </summary>
-        public override void SetAccessibility()
+        public override void ApplyAccessibility()
         {
             this.SpNameTextBox.AccessibleName = this.spNameLabel.Text;
             this.SpNameTextBox.AccessibleDescription = this.spNameLabel.Text;
@@ -974,7 +974,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 {
                     this.SpecificNameTextBox.Text = routine.f();
                     this.ProcedureTypeComboBox.Text = routine.a().m();
-                    this.AsuTimeLimitTextBox.Text = routine.a().a().ToString();
+                    this.AsuTimeLimitTextBox.Text = routine.a().AsuTimeLimit().ToString();
                     this.WlmEnvTextBox.Text = routine.a().e();
                     this.ProcedureTypeComboBox.Text = routine.a().m();
                     // The procedure type of an existing mainframe routine is shown but cannot be

@@ -5,6 +5,7 @@ using IBM.Data.Tools.BravoZa;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.db2vcmui.eventargs;
 using IBM.Data.Tools.db2vcxml;
+using IBM.Data.Tools.IBMObjects;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -152,7 +153,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // is chosen only when none of OS/390, AS/400 or LUW is reported.
             if (platformState == null)
             {
-                OS390 = MetaDataParserInstance.b();
+                OS390 = MetaDataParserInstance.IsOS390();
                 AS400 = ((ConnectionPlatform)MetaDataParserInstance).a();
                 LUW = MetaDataParserInstance.c();
                 if (OS390 || AS400 || LUW)
@@ -198,7 +199,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // AS400. The first designer gives "PROCEDURE1", or "SPROC1" on AS/400.
             _spName = getUniqueDefaultName();
             CodeGenManager = new VSSPCodeGenManager();
-            CodeGenManager.ObjectFactory += new VSSPCodeGenManager.ObjectFactoryDelegate(this.HandleCodeGenError);
+            CodeGenManager.ObjectFactory += new VSSPCodeGenManager.ObjectFactoryDelegate(this.CreateParameter);
 
         }
 
@@ -252,6 +253,14 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		}
 
         /// <summary>
+        /// The columns a UDF returns, parsed from its body; a procedure returns none.
+        /// </summary>
+		public virtual System.Collections.SortedList getIBMObjectsFromModel()
+		{
+			return new System.Collections.SortedList();
+		}
+
+        /// <summary>
         /// Gets or sets the sorted list that contains the names of the columns returned by a table UDF.
         /// </summary>
         public virtual System.Collections.SortedList UDFReturnedColumsList
@@ -296,7 +305,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 {
                     return sTargetSchema;
                 }
-                return IdentifierFormatter.c(((ConnectionPlatform)MetaDataParserInstance).a());
+                return IdentifierFormatter.c(((ConnectionPlatform)MetaDataParserInstance).Schema());
             }
         }
 
@@ -825,7 +834,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // Stored positions are one-based and the keys are zero-based, so position 1
                 // becomes key 0. SortedList.Add throws ArgumentException when two parameters share
                 // a position.
-                pos = ((Db2SqlFormatter)dParam).a() - 1;
+                pos = ((Db2SqlFormatter)dParam).Position() - 1;
                 sTmp2.Add(pos, dParam);
             }
             ColumnsByPosition = sTmp2;
@@ -837,7 +846,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 IFunctionBody sqlObject = (IFunctionBody)SqlStatements[key];
                 // Statements are keyed the same way. A duplicate position throws before any result
                 // set is counted.
-                pos = sqlObject.a() - 1;
+                pos = sqlObject.Position() - 1;
                 sTmp1.Add(pos, sqlObject);
                 string sql = sqlObject.a();
 
@@ -1139,11 +1148,12 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		/// </summary>
 		/// <param name="sender">The widget or class that generates the error.</param>
 		/// <param name="evt">A standard error event</param>
-		protected virtual void RaiseErrorEvent(System.Object sender, MessageEventArgs evt)
+		protected virtual ActionResult RaiseErrorEvent(System.Object sender, MessageEventArgs evt)
 		{
 			// When nothing is subscribed, errors are dropped without notice.
 			if (OnErrorEvent != null)
 				OnErrorEvent(sender, evt);
+			return null;
 		}
 
 		/// <summary>

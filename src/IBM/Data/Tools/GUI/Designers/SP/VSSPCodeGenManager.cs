@@ -502,7 +502,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // The SECURITY clause is left out when the value is blank or equals Os390SetUp.h.
             if ( ProcedureOptions.o() != null && 
                 ProcedureOptions.o().Trim().Length != 0 &&
-                !ProcedureOptions.o().Equals( Os390SetUp.h ) )
+                !ProcedureOptions.o().Equals( Os390SetUp.DefaultSecurity ) )
             {
                 res += Append( "\tSECURITY " + ProcedureOptions.o() );
             }

@@ -61,5 +61,117 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 			System.Xml.XmlNode child = parent == null ? null : parent.SelectSingleNode(childName);
 			return child == null ? "" : child.InnerText;
 		}
+
+		#region Names in the procedure designer
+		/// <summary>
+		/// A typed name as SQL text writes it: one in double quotes as it is, any other trimmed
+		/// and in upper case (as DB2 reads it). Null gives "".
+		/// </summary>
+		public static string c(string name)
+		{
+			if (name == null)
+				return "";
+			string text = name.Trim();
+			return text.StartsWith("\"") && text.EndsWith("\"") && text.Length >= 2 ? text : text.ToUpperInvariant();
+		}
+
+		/// <summary>
+		/// A name as SQL text writes it (the same as c).
+		/// </summary>
+		public static string Qualify(string name)
+		{
+			return c(name);
+		}
+
+		/// <summary>
+		/// A schema as SQL text writes it before the "." of a qualified name (the same as c).
+		/// </summary>
+		public static string e(string schema)
+		{
+			return c(schema);
+		}
+
+		/// <summary>
+		/// A name as Informix reads it: one in double quotes as it is, any other trimmed and in
+		/// lower case.
+		/// </summary>
+		public static string f(string name)
+		{
+			string text = name == null ? "" : name.Trim();
+			return text.StartsWith("\"") && text.EndsWith("\"") && text.Length >= 2 ? text : text.ToLowerInvariant();
+		}
+
+		/// <summary>
+		/// A name as the catalog holds it: the text between double quotes (a doubled quote
+		/// standing for one), any other trimmed. Null gives "".
+		/// </summary>
+		public static string a(string name)
+		{
+			return IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatModelIdentifier(name);
+		}
+
+		/// <summary>
+		/// The name of a data type without its length (VARCHAR of VARCHAR(20)).
+		/// </summary>
+		public static string GetBaseTypeName(string typeName)
+		{
+			string text = typeName == null ? "" : typeName.Trim();
+			int open = text.IndexOf('(');
+			return (open < 0 ? text : text.Substring(0, open)).Trim().ToUpperInvariant();
+		}
+
+		/// <summary>
+		/// The name of a data type without its length (the same as GetBaseTypeName).
+		/// </summary>
+		public static string g(string typeName)
+		{
+			return GetBaseTypeName(typeName);
+		}
+
+		/// <summary>
+		/// The text of the child element of that name of a node ("" when there is none; the same
+		/// as GetDB2DecodedString).
+		/// </summary>
+		public static string GetNodeValue(System.Xml.XmlNode parent, string childName)
+		{
+			return GetDB2DecodedString(parent, childName);
+		}
+
+		/// <summary>
+		/// The text of the child element of that name of a node (the same as GetNodeValue).
+		/// </summary>
+		public static string a(System.Xml.XmlNode parent, string childName)
+		{
+			return GetNodeValue(parent, childName);
+		}
+
+		/// <summary>
+		/// The text of the child element of a node that holds a flag: False when there is none.
+		/// </summary>
+		public static string b(System.Xml.XmlNode parent, string childName)
+		{
+			string value = GetNodeValue(parent, childName).Trim();
+			return value.Length == 0 ? bool.FalseString : value;
+		}
+
+		/// <summary>
+		/// Writes a text into a file (made, or written over); the file's full path.
+		/// </summary>
+		public static string d(string path, string text)
+		{
+			System.IO.File.WriteAllText(path, text);
+			return System.IO.Path.GetFullPath(path);
+		}
+
+		/// <summary>
+		/// The text of a file, or null where no file is named or there is none.
+		/// </summary>
+		public static string k(string path)
+		{
+			if (path == null || path.Trim().Length == 0 || !System.IO.File.Exists(path))
+				return null;
+			return System.IO.File.ReadAllText(path);
+		}
+		#endregion
 	}
 }

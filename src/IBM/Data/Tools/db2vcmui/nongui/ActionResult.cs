@@ -1,0 +1,34 @@
+namespace IBM.Data.Tools.db2vcmui.nongui
+{
+	/// <summary>
+	/// A data type as the procedure script generator gives it to a parameter (ColumnEntry.l): its
+	/// name as DB2 writes it (CHAR for o, the SQLSTATE; INTEGER for b, the SQLCODE). ag is no type
+	/// at all (one not known yet).
+	/// </summary>
+	public class ActionResult
+	{
+		public static readonly ActionResult o = new ActionResult("CHAR");
+		public static readonly ActionResult b = new ActionResult("INTEGER");
+		public static readonly ActionResult ag = new ActionResult("");
+
+		private string typeName;
+
+		public ActionResult(string typeName)
+		{
+			this.typeName = typeName == null ? "" : typeName.Trim().ToUpperInvariant();
+		}
+
+		/// <summary>
+		/// A descriptor of the same type.
+		/// </summary>
+		public static ActionResult a(ActionResult type)
+		{
+			return new ActionResult(type == null ? "" : type.typeName);
+		}
+
+		public override string ToString()
+		{
+			return typeName;
+		}
+	}
+}
