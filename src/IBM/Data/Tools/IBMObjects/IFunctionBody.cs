@@ -14,8 +14,10 @@ namespace IBM.Data.Tools.IBMObjects
 	/// its cursor), its text, which refers to the procedure's parameters as :NAME, its place among
 	/// the statements, whether what it selects is returned (f(): SP_SQL_RETURN_NONE when not) and
 	/// its comment. Bound to the procedure's parameters (a(SortedList, string)), a parameter
-	/// reference becomes the parameter's name, or NAME_TMP for an OUT parameter (the generator
-	/// declares that variable and copies it into the parameter at the end).
+	/// reference becomes the parameter's name qualified by the procedure's (a column of that name
+	/// would hide it), or NAME_TMP for an OUT parameter (the generator declares that variable and
+	/// copies it into the parameter at the end). A query whose rows are returned (no SELECT INTO)
+	/// gets a cursor WITH RETURN that the body opens.
 	/// </summary>
 	public class IFunctionBody
 	{
@@ -155,7 +157,7 @@ namespace IBM.Data.Tools.IBMObjects
 				string reference = ":" + parameter.f();
 				if (bound.IndexOf(reference, StringComparison.OrdinalIgnoreCase) < 0)
 					continue;
-				string variable = IdentifierFormatter.a(parameter.f()) + (parameter.k() == "OUT" ? "_TMP" : "");
+				string variable = parameter.k() == "OUT" ? IdentifierFormatter.a(parameter.f()) + "_TMP" : IdentifierFormatter.c(procedureName) + "." + IdentifierFormatter.c(parameter.f());
 				bound = Regex.Replace(bound, Regex.Escape(reference) + @"\b", variable, RegexOptions.IgnoreCase);
 				parameter.a()[name] = this;
 			}
@@ -177,7 +179,7 @@ namespace IBM.Data.Tools.IBMObjects
 
 		private bool ReturnsRows
 		{
-			get { return Kind() == ParameterKind.NO_MODIFICATION && IsReturnStatement() && bound.Trim().Length > 0; }
+			get { return Kind() == ParameterKind.NO_MODIFICATION && IsReturnStatement() && bound.Trim().Length > 0 && !Regex.IsMatch(bound, @"\bINTO\b", RegexOptions.IgnoreCase); }
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace IBM.Data.Tools.Property
 			}
 		}
 
-		[Category("TABCOL_PROP_CATEGORY")]
+		[Category("SPPARAM_PROP_CATEGORY")]
 		[DisplayName("TABCOL_PROP_NAME")]
 		[Description("SPPARAM_PROP_NAME_DESC")]
 		public string Name
@@ -35,7 +35,7 @@ namespace IBM.Data.Tools.Property
 			set { parameter.Name = SQLIdentifierFormatter.FormatUserIdentifier(value); }
 		}
 
-		[Category("TABCOL_PROP_CATEGORY")]
+		[Category("SPPARAM_PROP_CATEGORY")]
 		[DisplayName("SPPARAM_PROP_MODE")]
 		[Description("SPPARAM_PROP_MODE_DESC")]
 		[TypeConverter(typeof(ModeConverter))]
@@ -48,7 +48,7 @@ namespace IBM.Data.Tools.Property
 		/// <summary>
 		/// The name of the parameter's data type; a new type takes its default length and scale.
 		/// </summary>
-		[Category("TABCOL_PROP_CATEGORY")]
+		[Category("SPPARAM_PROP_CATEGORY")]
 		[DisplayName("TABCOL_PROP_DATATYPE")]
 		[Description("TABCOL_PROP_DATATYPE_DESC")]
 		[TypeConverter(typeof(TableColumnProperties.ColumnTypeConverter))]
@@ -66,7 +66,7 @@ namespace IBM.Data.Tools.Property
 			}
 		}
 
-		[Category("TABCOL_PROP_CATEGORY")]
+		[Category("SPPARAM_PROP_CATEGORY")]
 		[DisplayName("TABCOL_PROP_LENGTH")]
 		[Description("TABCOL_PROP_LENGTH_DESC")]
 		public int Length
@@ -75,7 +75,7 @@ namespace IBM.Data.Tools.Property
 			set { parameter.Length = value; }
 		}
 
-		[Category("TABCOL_PROP_CATEGORY")]
+		[Category("SPPARAM_PROP_CATEGORY")]
 		[DisplayName("TABCOL_PROP_SCALE")]
 		[Description("TABCOL_PROP_SCALE_DESC")]
 		public int Scale
@@ -84,7 +84,7 @@ namespace IBM.Data.Tools.Property
 			set { parameter.Scale = value; }
 		}
 
-		[Category("TABCOL_PROP_CATEGORY")]
+		[Category("SPPARAM_PROP_CATEGORY")]
 		[DisplayName("TABCOL_PROP_COMMENT")]
 		[Description("SPPARAM_PROP_COMMENT_DESC")]
 		public string Comment

@@ -32,35 +32,137 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 			prelinkOptions = "", buildUtility = "";
 
 		#region Options
-		public string m() { return procedureType; }
-		public string GetProcedureType() { return m(); }
-		public void h(string type) { procedureType = type; }
-		public int AsuTimeLimit() { return asuTimeLimit; }
-		public void a(int limit) { asuTimeLimit = limit; }
-		public string e() { return wlmEnvironment; }
-		public void d(string environment) { wlmEnvironment = environment; }
-		public string i() { return dataAccess; }
-		public void l(string access) { dataAccess = access; }
-		public string n() { return collectionId; }
-		public void a(string id) { collectionId = id; }
-		public string o() { return security; }
-		public void n(string externalSecurity) { security = externalSecurity; }
-		public string f() { return runOptions; }
-		public void i(string options) { runOptions = options; }
-		public string p() { return externalName; }
-		public void k(string name) { externalName = name; }
-		public bool a() { return stayResident; }
-		public void b(bool resident) { stayResident = resident; }
+		public string m()
+		{
+			return procedureType;
+		}
+
+		public string GetProcedureType()
+		{
+			return m();
+		}
+
+		public void h(string type)
+		{
+			procedureType = type;
+		}
+
+		public int AsuTimeLimit()
+		{
+			return asuTimeLimit;
+		}
+
+		public void a(int limit)
+		{
+			asuTimeLimit = limit;
+		}
+
+		public string e()
+		{
+			return wlmEnvironment;
+		}
+
+		public void d(string environment)
+		{
+			wlmEnvironment = environment;
+		}
+
+		public string i()
+		{
+			return dataAccess;
+		}
+
+		public void l(string access)
+		{
+			dataAccess = access;
+		}
+
+		public string n()
+		{
+			return collectionId;
+		}
+
+		public void a(string id)
+		{
+			collectionId = id;
+		}
+
+		public string o()
+		{
+			return security;
+		}
+
+		public void n(string externalSecurity)
+		{
+			security = externalSecurity;
+		}
+
+		public string f()
+		{
+			return runOptions;
+		}
+
+		public void i(string options)
+		{
+			runOptions = options;
+		}
+
+		public string p()
+		{
+			return externalName;
+		}
+
+		public void k(string name)
+		{
+			externalName = name;
+		}
+
+		public bool a()
+		{
+			return stayResident;
+		}
+
+		public void b(bool resident)
+		{
+			stayResident = resident;
+		}
 		#endregion
 
 		#region Build options
-		public void m(string options) { bindOptions = options; }
-		public void g(string owner) { buildOwner = owner; }
-		public void b(string options) { compileOptions = options; }
-		public void e(string options) { linkOptions = options; }
-		public void o(string options) { precompileOptions = options; }
-		public void c(string options) { prelinkOptions = options; }
-		public void j(string utility) { buildUtility = utility; }
+		public void m(string options)
+		{
+			bindOptions = options;
+		}
+
+		public void g(string owner)
+		{
+			buildOwner = owner;
+		}
+
+		public void b(string options)
+		{
+			compileOptions = options;
+		}
+
+		public void e(string options)
+		{
+			linkOptions = options;
+		}
+
+		public void o(string options)
+		{
+			precompileOptions = options;
+		}
+
+		public void c(string options)
+		{
+			prelinkOptions = options;
+		}
+
+		public void j(string utility)
+		{
+			buildUtility = utility;
+		}
 		#endregion
 
 		/// <summary>
