@@ -100,6 +100,8 @@ namespace LandaNex.Tests
 			Assert.StartsWith("CREATE OR REPLACE PROCEDURE DB2INST1.SPT2 (IN X INTEGER, OUT Y VARCHAR(20))\n\tSPECIFIC DB2INST1.SQL1\n\tDYNAMIC RESULT SETS 1\n"
 				+ "\tLANGUAGE SQL\n\tALLOW DEBUG MODE", ddl.GetAlterDDL(original, debugged));
 			Assert.Equal("", ddl.GetComments(original, debugged));
+			debugged.SpecificName = "";
+			Assert.StartsWith("CREATE OR REPLACE PROCEDURE DB2INST1.SPT2", ddl.GetAlterDDL(original, debugged));
 
 			RoutineObject renamed = (RoutineObject)original.Clone();
 			((ParameterObject2)renamed.Parameters[1]).Name = "Z";

@@ -143,32 +143,37 @@ namespace IBM.Data.Tools.Provider.Common
 
 		#region ALTER and DROP
 		/// <summary>
-		/// Whether a procedure can be replaced in place by the new one: the same schema, name,
-		/// specific name and parameters (mode, name, type).
+		/// Whether a procedure can be replaced in place by the new one: the same schema, name and
+		/// parameters (mode, name, type), and the same specific name (none given keeps the
+		/// original's).
 		/// </summary>
 		private static bool SameSignature(RoutineObject original, RoutineObject procedure)
 		{
+			string specificName = SQLIdentifierFormatter.FormatModelIdentifier(procedure.SpecificName);
 			return Signature(original) == Signature(procedure)
-				&& SQLIdentifierFormatter.FormatModelIdentifier(original.SpecificName) == SQLIdentifierFormatter.FormatModelIdentifier(procedure.SpecificName);
+				&& (specificName.Length == 0 || specificName == SQLIdentifierFormatter.FormatModelIdentifier(original.SpecificName));
 		}
 
 		/// <summary>
 		/// The statements that make the original procedure into the new one: none when only its
 		/// comment changed; CREATE OR REPLACE PROCEDURE when its definition changed but its name
 		/// and parameters did not, else DROP and CREATE PROCEDURE; then the REVOKE and GRANT
-		/// statements of its privileges (all of them after a DROP).
+		/// statements of its privileges (all of them after a DROP). A procedure replaced in place
+		/// keeps its specific name.
 		/// </summary>
 		public string GetAlterDDL(RoutineObject original, RoutineObject procedure)
 		{
 			List<string> statements = new List<string>();
-			string create = GetCreateStatement(procedure);
 			if (!SameSignature(original, procedure))
 			{
 				statements.Add(GetDropDDL(original));
-				statements.Add(create);
+				statements.Add(GetCreateStatement(procedure));
 				AddGrants(statements, null, procedure);
 				return Join(statements);
 			}
+			RoutineObject replacing = (RoutineObject)procedure.Clone();
+			replacing.SpecificName = original.SpecificName;
+			string create = GetCreateStatement(replacing);
 			if (create != GetCreateStatement(original))
 				statements.Add("CREATE OR REPLACE" + create.Substring("CREATE".Length));
 			AddGrants(statements, original, procedure);
