@@ -138,6 +138,7 @@ namespace LandaNex.Tests
 			StoredProcedureDesigner session = new StoredProcedureDesigner(Designers.Connection().VsConnInst.GetXml(), null, null);
 			session.SPName = "p2";
 			session.SchemaName = "DB2INST1";
+			session.Comment = "see " + new string('x', 90);
 			ParameterObject2 dept = session.CreateParameter("DEPT", "SMALLINT");
 			dept.Position = 1;
 			ParameterObject2 count = session.CreateParameter("N", "INTEGER");
@@ -159,6 +160,7 @@ namespace LandaNex.Tests
 			Assert.DoesNotContain("DECLARE C2", code);
 			Assert.Contains("OPEN C1;\n\nSELECT COUNT(*) INTO N_TMP FROM STAFF;", code);
 			Assert.Contains("SET N =  N_TMP;\n\nEND P1", code);
+			Assert.Contains("-- see\n-- " + new string('x', 80) + "\n-- xxxxxxxxxx\n", code);
 		}
 	}
 }

@@ -679,7 +679,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
 		private void ImportTables(ArrayList Cols)
 		{
-			(this.ParamListBox as IBMVSNetListBox).IgnoreSelectedIndexChanged = false;
+			(this.ParamListBox as IBMVSNetListBox).IgnoreSelectedIndexChanged = true;
 			// The flag silences the duplicate-name message for the whole import loop. It is reset
 			// right after the loop.
 			ImportingColumns = true;
@@ -849,7 +849,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			ParameterObject2 Param = (ParameterObject2)Args.Args[0];
 			string OldName = (string)Args.Args[1];
 			// get rid of old name, use new name
-			Model.RenameParameterReferences(Param, OldName);
+			Model.RenameParameterReferences(Param, nameField.Text);
 		}
 
 		private void IBMSPParamDefinitionWidget_OnRemoveShuffleUp(object sender, EventArgs e)

@@ -389,7 +389,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             }
 
             StgUDFGen.GetSpecificClause();
-            ((VSSPCodeGenManager)StgUDFGen).WriteHeader();
+            StgUDFGen.GetCommentHeader();
             StgUDFGen.GetBeginBlock();
             StgUDFGen.GetVariableDeclarations();
             StgUDFGen.GetResultSetComments();

@@ -445,9 +445,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 IBMVSTblMappingImport objTableImport = new IBMVSTblMappingImport();
                 objTableImport.VsConnInst = this.dataConnection.VsConnInst;
                 objTableImport.SetSQLAnalyzer(gridColumns.m_db2ParserAnalyzer);
-                // objRoutine.af() is read even when the input is a FunctionObject; in that case it
-                // is still the placeholder created above.
-                objTableImport.Init(gridColumns.DataConnectionXML, CNLS.loadString("IMPORT"), objRoutine.af());
+                // The schema of the input, a routine or a function, is the one listed first.
+                objTableImport.Init(gridColumns.DataConnectionXML, CNLS.loadString("IMPORT"), ((SchemaObject2)designerView.ParentDesigner.InputObject).af());
                 objTableImport.ShowDialog();
 
                 // Only Cancel aborts; any other dialog result goes on to read the imported table

@@ -824,11 +824,12 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             while ( lineEnd < itLen )
             {
                 int currPos = lineEnd - 1;
-                // If the window has no space, the scan stops at itPos and the cut is made there.
+                // If the window has no space, the line is cut at the end of the window.
                 while ( currPos > itPos && line[currPos] != ' ' )
                 {
                     currPos--;
                 }
+                if ( currPos == itPos ) { currPos = lineEnd - 1; }
                 subStr = line.Substring( itPos, currPos - itPos + 1 ).TrimEnd( new char[0] );
                 wrapedStringComment = wrapedStringComment + "-- " + GetIndent( nestLevel ) + subStr + "\r\n";
                 itPos += currPos - itPos + 1;
