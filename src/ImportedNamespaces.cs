@@ -50,3 +50,6 @@ namespace IBM.Data.Tools.db2vcutl.xml { }
 namespace IBM.Data.Tools.db2vdbgi.image { }
 namespace IBM.Data.Tools.Project { }
 namespace IBM.Data.Tools.UI { }
+namespace IBM.Data.Tools.Utilities.Common.Exceptions { }
+namespace IBM.Data.Tools.db2vcnui { }
+namespace IBM.Data.Tools.IBMVSDesgnr { }

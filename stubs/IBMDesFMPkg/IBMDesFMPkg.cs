@@ -1,14 +1,15 @@
 // Stand-in for the IDE's designer package (IBMDesFMPkg): its XML tool window, in which the data view
 // edits the text of an XML cell (a plain editable text box with OK and Cancel), and the IDE's
-// services, of which the stand-in offers none.
+// services by type: those the host hands in (AddService, such as its debugger); any other is null.
 using System;
+using System.ComponentModel.Design;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace IBM.Data.Tools.GUI.Designers
 {
-	public class IBMDesFMPkg
+	public class IBMDesFMPkg : ServiceContainer
 	{
 		private static IBMDesFMPkg instance = new IBMDesFMPkg();
 		private static ComplexToolWindow xmlWindow = null;
@@ -48,14 +49,6 @@ namespace IBM.Data.Tools.GUI.Designers
 			xmlWindow.FormClosed += (sender, e) => xmlWindow = null;
 			xmlWindow.Show();
 			return xmlWindow;
-		}
-
-		/// <summary>
-		/// A service of the IDE (such as EnvDTE._DTE); the stand-in has none and gives null.
-		/// </summary>
-		public object GetService(Type serviceType)
-		{
-			return null;
 		}
 	}
 }

@@ -8,13 +8,29 @@ namespace IBM.Data.Tools.IBMObjects
 	public class DataConn : Core
 	{
 		private VSConnection vsConnInst;
-		private string connectionString;
+		private string connString;
 
 		public DataConn(string name, string connectionString)
 		{
 			Name = name;
-			this.connectionString = connectionString;
+			connString = connectionString;
 			vsConnInst = new VSConnection(this, connectionString);
+		}
+
+		/// <summary>
+		/// The connection string of the data connection.
+		/// </summary>
+		public string ConnString
+		{
+			get { return connString; }
+		}
+
+		/// <summary>
+		/// The name of the ADO.NET provider of the data connection.
+		/// </summary>
+		public string InvariantName
+		{
+			get { return "IBM.Data.DB2"; }
 		}
 
 		/// <summary>
@@ -25,9 +41,17 @@ namespace IBM.Data.Tools.IBMObjects
 			get
 			{
 				System.Data.Common.DbConnectionStringBuilder values = new System.Data.Common.DbConnectionStringBuilder();
-				values.ConnectionString = connectionString;
+				values.ConnectionString = connString;
 				return values.ContainsKey("UID") ? values["UID"].ToString().ToUpperInvariant() : "";
 			}
+		}
+
+		/// <summary>
+		/// The version of a z/OS server ("DB_VERSION_7", ...); "" for other platforms.
+		/// </summary>
+		public string DbPlatformVersion
+		{
+			get { return ""; }
 		}
 
 		public VSConnection VsConnInst

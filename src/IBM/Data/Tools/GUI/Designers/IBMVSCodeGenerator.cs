@@ -26,7 +26,11 @@ namespace IBM.Data.Tools.GUI.Designers
 			// The modes the data view's widgets are laid out in.
 			Instance, ReadMode, BatchCode,
 			// The language that generated code is in (the operation widgets of a data web service).
-			DOT_NET_CSHARP
+			DOT_NET_CSHARP,
+			// The procedure designer's names: a widget laid out as it is (Design), shown only
+			// (Preview) or in a grid (table); the designer's script creates (eCreateStatement),
+			// replaces (eReplaceStatement), drops and creates again, or drops its object.
+			Design = DESIGN, Preview, table, eCreateStatement = Create, eReplaceStatement = Alter, eDropCreateStatement, eDropStatement
 		}
 	}
 }

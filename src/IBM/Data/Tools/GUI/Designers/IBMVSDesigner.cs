@@ -26,6 +26,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		private IBMVSDesignerView defaultView = null;
 		private string managerID = "";
 		private Microsoft.VisualStudio.Data.DataViewHierarchyAccessor dataViewHierarchy = null;
+		private string moniker = "";
 		private ToolStrip toolBar;
 		private Panel viewArea;
 
@@ -124,6 +125,15 @@ namespace IBM.Data.Tools.GUI.Designers
 			get { return dataViewHierarchy; }
 			set { dataViewHierarchy = value; }
 		}
+
+		/// <summary>
+		/// The name of the designer's document in the IDE (its object's identity).
+		/// </summary>
+		public string Moniker
+		{
+			get { return moniker; }
+			set { moniker = value; }
+		}
 		#endregion
 
 		#region Set-up
@@ -142,6 +152,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			Mode = mode;
 			IBMVSDesignerToolBarImp.DesignerInSetup = this;
 			InitializeDesigner(designerUserData);
+			AppendXmlNodes(XMLManagerRootTagName);
 			InitializeSqlAnalyzer(connectionXml);
 			CreateViews();
 			CreateToolBar();
@@ -259,6 +270,13 @@ namespace IBM.Data.Tools.GUI.Designers
 		}
 
 		/// <summary>
+		/// Hook: the designer's document was brought to the front.
+		/// </summary>
+		protected virtual void ActivateView()
+		{
+		}
+
+		/// <summary>
 		/// 1 when the designer holds changes that are not saved, else 0.
 		/// </summary>
 		public virtual int IsDesignerDirty()
@@ -326,6 +344,7 @@ namespace IBM.Data.Tools.GUI.Designers
 					((TabControl)page.Parent).SelectedTab = page;
 			}
 			Focus();
+			ActivateView();
 			return base.Activate();
 		}
 

@@ -68,14 +68,16 @@ namespace IBM.Data.Tools.GUI.Designers
 		public override void Initialize(IBMVSWidgetManager parent, string dataConnectionXml)
 		{
 			base.Initialize(parent, dataConnectionXml);
+			SetHelpKeyword();
+		}
+
+		protected override void InitializeWidget(IBMVSWidgetManager parent, string dataConnectionXml)
+		{
 			if (ParentDesigner == null)
 				ParentDesigner = parent as IBMVSDesigner;
 			InitializeWidgets(parent, dataConnectionXml);
 			ReloadSections();
 			OnLoadSections();
-			NLSize();
-			ApplyAccessibility();
-			SetHelpKeyword();
 		}
 
 		/// <summary>
@@ -89,20 +91,6 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// Hook: fills and arranges the sections once the widgets are set up.
 		/// </summary>
 		protected virtual void OnLoadSections()
-		{
-		}
-
-		/// <summary>
-		/// Hook: loads the view's texts in the user's language.
-		/// </summary>
-		public virtual void NLSize()
-		{
-		}
-
-		/// <summary>
-		/// Hook: accessible names and tab order.
-		/// </summary>
-		public virtual void ApplyAccessibility()
 		{
 		}
 
@@ -133,13 +121,6 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// Hook: the designer was given new user data (a routine run again); the view shows it.
 		/// </summary>
 		public virtual void RefreshViewData()
-		{
-		}
-
-		/// <summary>
-		/// Hook: back to the view's first state.
-		/// </summary>
-		public virtual void Reset()
 		{
 		}
 
@@ -191,7 +172,7 @@ namespace IBM.Data.Tools.GUI.Designers
 		/// <summary>
 		/// Alt and the letter after the "&amp;" of a label moves the focus to the control it labels.
 		/// </summary>
-		public void AssignTheHotKey(string label, Control control)
+		public override void AssignTheHotKey(string label, Control control)
 		{
 			AssignTheSectionHotKey(label, control);
 		}

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 using IBM.Data.DB2;
@@ -35,6 +36,7 @@ namespace IBM.Data.Tools.Provider.Common
 		private VSWebService webServiceFolderProvider = new VSWebService();
 		private IBMWebServiceConsumer webServiceConsumer = new IBMWebServiceConsumer();
 		private VSFunc funcFolderProvider;
+		private VSProc proceduresFolderProvider;
 
 		public VSConnection(DataConn dataConn, string connectionString)
 		{
@@ -42,6 +44,7 @@ namespace IBM.Data.Tools.Provider.Common
 			connection = new DB2Connection(connectionString);
 			features = new ListOfFeatures(DbPlatformName);
 			funcFolderProvider = new VSFunc(this);
+			proceduresFolderProvider = new VSProc(this);
 		}
 
 		#region Properties
@@ -108,6 +111,14 @@ namespace IBM.Data.Tools.Provider.Common
 		public VSTable TablesFolderProvider
 		{
 			get { return tablesFolderProvider; }
+		}
+
+		/// <summary>
+		/// The DDL generator of procedures.
+		/// </summary>
+		public VSProc ProceduresFolderProvider
+		{
+			get { return proceduresFolderProvider; }
 		}
 
 		/// <summary>
@@ -329,9 +340,14 @@ namespace IBM.Data.Tools.Provider.Common
 			}
 		}
 
+		// The IDE's script option comment that names the terminator of the statements after it.
+		private static readonly Regex ScriptOption = new Regex("<ScriptOptions\\s+statementSeparator\\s*=\\s*\"([^\"]+)\"\\s*/>");
+
 		/// <summary>
 		/// The statements of a script, split on ";" outside string literals, quoted names and
-		/// comments; blank ones are left out. Each keeps the line (from 1) it starts on.
+		/// comments (or on the terminator that a comment -- &lt;ScriptOptions
+		/// statementSeparator="@"/&gt; names, from there on); blank ones are left out. Each keeps
+		/// the line (from 1) it starts on.
 		/// </summary>
 		private static ArrayList SplitStatements(string script)
 		{
@@ -339,6 +355,7 @@ namespace IBM.Data.Tools.Provider.Common
 			StringBuilder current = new StringBuilder();
 			int line = 1, startLine = 1;
 			char quote = '\0';
+			string terminator = ";";
 			string text = script == null ? "" : script;
 			for (int i = 0; i < text.Length; i++)
 			{
@@ -354,15 +371,20 @@ namespace IBM.Data.Tools.Provider.Common
 					quote = c;
 				else if (c == '-' && i + 1 < text.Length && text[i + 1] == '-')
 				{
+					int start = i;
 					while (i < text.Length && text[i] != '\n')
 						i++;
+					Match option = ScriptOption.Match(text.Substring(start, i - start));
+					if (option.Success)
+						terminator = option.Groups[1].Value;
 					if (i < text.Length)
 						line++;
 					current.Append('\n');
 					continue;
 				}
-				else if (c == ';')
+				else if (String.CompareOrdinal(text, i, terminator, 0, terminator.Length) == 0)
 				{
+					i += terminator.Length - 1;
 					AddStatement(statements, current.ToString(), startLine);
 					current.Length = 0;
 					startLine = line;

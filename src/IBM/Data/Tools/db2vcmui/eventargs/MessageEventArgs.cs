@@ -3,32 +3,62 @@ using System;
 namespace IBM.Data.Tools.db2vcmui.eventargs
 {
 	/// <summary>
-	/// A message for the user that a designer raises: its text and the caption of the box that
-	/// shows it.
+	/// An event that carries a message or an object (TheString), a title (the caption of the box
+	/// that shows a message), and the values of a list event (Args: the item, its old name or text,
+	/// its index).
 	/// </summary>
 	public class MessageEventArgs : EventArgs
 	{
-		private object messageText;
-		private string caption;
+		private object theString;
+		private string title = "";
+		private object[] args;
 
-		public MessageEventArgs(object messageText) : this(messageText, "")
+		public MessageEventArgs(object value)
 		{
+			theString = value;
+			args = value as object[];
 		}
 
-		public MessageEventArgs(object messageText, string caption)
+		public object TheString
 		{
-			this.messageText = messageText;
-			this.caption = caption;
+			get { return theString; }
+			set { theString = value; }
+		}
+
+		public string Title
+		{
+			get { return title; }
+			set { title = value; }
+		}
+
+		public object[] Args
+		{
+			get { return args; }
+		}
+
+		public object a()
+		{
+			return theString;
+		}
+
+		public void a(object value)
+		{
+			theString = value;
+		}
+
+		public void a(string text)
+		{
+			title = text;
 		}
 
 		public object GetMessageText()
 		{
-			return messageText;
+			return theString;
 		}
 
 		public string GetCaption()
 		{
-			return caption;
+			return title;
 		}
 	}
 }
