@@ -80,15 +80,20 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 		}
 
 		/// <summary>
-		/// Handles a click on the import data toolbar button.
+		/// Handles a click on the import data toolbar button: the annotation test, which imports a
+		/// sample XML document into the tables that the object's annotations name.
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="args"></param>
 		private void ToolBarItem_Click(object sender, EventArgs args)
 		{
-
-			MessageBox.Show("DS4");
-
+			XSRMainView view = (XSRMainView)this.ListOfDesignerViews[0];
+			AnnotationTestForm test = new AnnotationTestForm();
+			test.VsConnection = getDataConnectionFromHierarchy().VsConnInst;
+			test.FirstParameterValue = view.ObjectNameWidget.txtObjectSchema.DB2SchemaName;
+			test.SecondParameterValue = view.ObjectNameWidget.txtObjectID.Text;
+			test.ThirdParameterValue = test.SecondParameterValue;
+			test.ShowDialog();
 		}
 
 		#endregion
@@ -118,7 +123,6 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 			toolBarItem.ToolBarItemLabel = CNLS.loadString("IMPORT_DATA_TOOLBAR_LABEL");						
 			toolBarItem.Enabled = true;
 			toolBarItem.ToolBarItemToolTip = CNLS.loadString("IMPORT_DATA_TOOLBAR_TOOLTIP");
-            // Clicking the button only shows a notice; no data is imported by this handler.
             toolBarItem.OnToolBarItemClick +=
                 new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(
                     ToolBarItem_Click);
