@@ -707,3 +707,45 @@ CREATE TABLE IF NOT EXISTS "DB2INST1"."EMP" (
 );
 INSERT INTO "DB2INST1"."EMP" VALUES (10, 'Haas', 'A00', 52750), (20, 'Thompson', 'B01', 41250),
 	(30, 'Kwan', 'C01', 38250), (50, 'Geyer', 'E01', 40175) ON CONFLICT DO NOTHING;
+
+-- User-defined functions (the function designer). The client stand-in turns DB2's CREATE FUNCTION
+-- into a PostgreSQL SQL function, with a call of SYSIBM.SET_ROUTINE_OPTIONS that keeps its specific
+-- name, DB2 text and the declared types of its parameters followed by those of what it returns.
+-- SYSCAT.FUNCTIONS: the functions (trigger functions left out), TYPE S scalar, T table; BODY the
+-- CREATE FUNCTION statement as DB2 SQL (else PostgreSQL's).
+CREATE OR REPLACE VIEW "SYSCAT"."FUNCTIONS" ("FUNCSCHEMA", "FUNCNAME", "SPECIFICNAME", "TYPE", "PARM_COUNT", "BODY", "REMARKS") AS
+	SELECT n.nspname::varchar, p.proname::varchar, "SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid), (CASE WHEN p.proretset THEN 'T' ELSE 'S' END)::char(1),
+		p.pronargs::integer, coalesce(o."TEXT", pg_get_functiondef(p.oid))::varchar, obj_description(p.oid, 'pg_proc')::varchar
+	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
+		LEFT JOIN "SYSIBM"."SYSROUTINEOPTIONS" o ON o."ROUTINEOID" = p.oid
+	WHERE p.prokind = 'f' AND p.prorettype <> 'trigger'::regtype AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
+
+-- SYSCAT.FUNCPARMS: the parameters of functions (ROWTYPE P, ORDINAL from 1), the return type of a
+-- scalar function (C, ORDINAL 0) and the columns a table function returns (R, ORDINAL from 1); their
+-- types as DB2 declared them where the stand-in made the function (else PostgreSQL's, without a
+-- length).
+CREATE OR REPLACE VIEW "SYSCAT"."FUNCPARMS" ("FUNCSCHEMA", "FUNCNAME", "SPECIFICNAME", "ROWTYPE", "ORDINAL", "PARMNAME", "TYPESCHEMA",
+		"TYPENAME", "LENGTH", "SCALE", "REMARKS") AS
+	SELECT f."FUNCSCHEMA", f."FUNCNAME", f."SPECIFICNAME",
+		(CASE WHEN a.mode = 't' THEN 'R' WHEN a.mode = 'r' THEN 'C' ELSE 'P' END)::char(1),
+		(CASE WHEN a.mode = 't' THEN a.position - p.pronargs WHEN a.mode = 'r' THEN 0 ELSE a.position END)::integer,
+		coalesce(a.name, '')::varchar, 'SYSIBM'::varchar,
+		coalesce(upper(substring(o."PARMTYPES"[a.position] FROM '^\s*([^(]*[^(\s])')),
+			CASE t.typname WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT' WHEN 'float4' THEN 'REAL'
+				WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL' WHEN 'bpchar' THEN 'CHARACTER' WHEN 'text' THEN 'CLOB'
+				WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(t.typname) END)::varchar,
+		coalesce(substring(o."PARMTYPES"[a.position] FROM '\(\s*([0-9]+)')::integer, 0),
+		coalesce(substring(o."PARMTYPES"[a.position] FROM ',\s*([0-9]+)')::integer, 0), NULL::varchar
+	FROM "SYSCAT"."FUNCTIONS" f JOIN pg_namespace n ON n.nspname = f."FUNCSCHEMA"
+		JOIN pg_proc p ON p.pronamespace = n.oid AND p.proname = f."FUNCNAME" AND "SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid) = f."SPECIFICNAME"
+		CROSS JOIN LATERAL (SELECT u.typ, u.mode, u.name, u.position::integer
+				FROM unnest(coalesce(p.proallargtypes, p.proargtypes::oid[]), p.proargmodes::text[], p.proargnames)
+					WITH ORDINALITY AS u(typ, mode, name, position)
+			UNION ALL SELECT p.prorettype, 'r', NULL, p.pronargs + 1 WHERE NOT p.proretset) a
+		JOIN pg_type t ON t.oid = a.typ
+		LEFT JOIN "SYSIBM"."SYSROUTINEOPTIONS" o ON o."ROUTINEOID" = p.oid;
+
+-- SYSIBM.SYSTABLES: the tables and views (TYPE T, V) with their schema (CREATOR), as the function
+-- designer's sample queries read them. PostgreSQL keeps no time a table was made: CTIME is null.
+CREATE OR REPLACE VIEW "SYSIBM"."SYSTABLES" ("NAME", "CREATOR", "TYPE", "CTIME") AS
+	SELECT "TABNAME"::varchar(128), "TABSCHEMA"::varchar(128), "TYPE", NULL::timestamp FROM "SYSCAT"."TABLES";

@@ -21,7 +21,7 @@ namespace IBM.Data.DB2
 {
 	internal static class Db2Procedure
 	{
-		private const string Name = @"(?:""(?:[^""]|"""")*""|[A-Za-z_][A-Za-z0-9_$#@]*)";
+		internal const string Name = @"(?:""(?:[^""]|"""")*""|[A-Za-z_][A-Za-z0-9_$#@]*)";
 
 		private static readonly Regex Create = new Regex(@"^\s*CREATE\s+(?<replace>OR\s+REPLACE\s+)?PROCEDURE\s+(?<name>" + Name + @"(?:\s*\.\s*" + Name + @")?)\s*\(",
 			RegexOptions.IgnoreCase | RegexOptions.Singleline);
@@ -149,7 +149,7 @@ namespace IBM.Data.DB2
 		}
 
 		/// <summary>The index of the ')' that closes the '(' before start, or -1.</summary>
-		private static int Close(string sql, int start)
+		internal static int Close(string sql, int start)
 		{
 			int depth = 1;
 			char quote = '\0';
@@ -177,7 +177,7 @@ namespace IBM.Data.DB2
 		}
 
 		/// <summary>The parts of a text between separators outside parentheses and quotes.</summary>
-		private static List<string> Split(string text, char separator)
+		internal static List<string> Split(string text, char separator)
 		{
 			List<string> parts = new List<string>();
 			int depth = 0, start = 0;
@@ -219,7 +219,7 @@ namespace IBM.Data.DB2
 			return parts[parts.Count - 1];
 		}
 
-		private static string Literal(string text)
+		internal static string Literal(string text)
 		{
 			return "'" + text.Replace("'", "''") + "'";
 		}

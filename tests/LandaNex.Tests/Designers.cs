@@ -76,6 +76,44 @@ namespace LandaNex.Tests
 		/// </summary>
 		public static string Answering(Action action)
 		{
+			return Watching(action, Answer);
+		}
+
+		/// <summary>
+		/// Does what runs a routine, giving its parameters these values (in their order) in the
+		/// run dialog and clicking its Run button; other windows are answered as Answering does.
+		/// </summary>
+		public static string RunRoutine(Action action, params string[] values)
+		{
+			return Watching(action, form =>
+			{
+				if (!(form is IBM.Data.Tools.Widgets.ProcedureRunOptionsDlg))
+					return Answer(form);
+				System.Data.DataTable parameters = ((IBM.Data.Tools.Widgets.GridControlWidget)form.Controls.Find("parameterGrid", true)[0]).DataSource;
+				for (int i = 0; i < values.Length; i++)
+					parameters.Rows[i][3] = values[i];
+				((Button)form.Controls.Find("runButton", true)[0]).PerformClick();
+				return "";
+			});
+		}
+
+		private static string Answer(Form form)
+		{
+			string text = form.Text + ": " + AllText(form) + "\n";
+			Button yes = Find(form, "Yes");
+			if (yes != null)
+				yes.PerformClick();
+			else
+				form.Close();
+			return text;
+		}
+
+		/// <summary>
+		/// Runs an action while the modal windows it opens are handled (the text handle gives
+		/// is kept); returns those texts with the output pane's lines.
+		/// </summary>
+		private static string Watching(Action action, Func<Form, string> handle)
+		{
 			string seen = "";
 			OutputManager.MessageHandler toOutput = message => seen += message + "\n";
 			VSServiceProvider.OutputManagerInst.MessageAdded += toOutput;
@@ -86,12 +124,7 @@ namespace LandaNex.Tests
 				{
 					if (form.Modal)
 					{
-						seen += form.Text + ": " + AllText(form) + "\n";
-						Button yes = Find(form, "Yes");
-						if (yes != null)
-							yes.PerformClick();
-						else
-							form.Close();
+						seen += handle(form);
 						break;
 					}
 				}

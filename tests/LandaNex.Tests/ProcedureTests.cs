@@ -61,6 +61,11 @@ namespace LandaNex.Tests
 			Assert.Equal("X", Parameter(view, 1).Name);
 			Assert.Equal("OUT", Parameter(view, 2).Mode);
 			Assert.Contains("SET Y = X * 2;", view.GetCodeEditor("ibmvsideCodeEditor1").GetText());
+			string output = Designers.RunRoutine(() => ((IBM.Data.Tools.Debugger.IExecutable)designer).Execute(), "21");
+			Assert.Contains("Y = 42", output);
+			string key = "DB2INST1." + ((RoutineObject)designer.InputObject).SpecificName;
+			DataSet result = (DataSet)IBMVSDesignerManager.FindDesigner(IBM.Data.Tools.GUI.Designers.DataView.DataViewDesignerFactory.DataViewDesignerFactoryID, key).UserData[0];
+			Assert.Equal(42, result.Tables[0].Rows[0]["Y"]);
 			Identification(designer).CommentTextBox.Text = "twice X";
 			Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD"));
 			Assert.Equal("twice X", Query("SELECT REMARKS FROM SYSCAT.ROUTINES WHERE ROUTINENAME = 'SPT1'").Rows[0][0]);

@@ -87,6 +87,14 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		/// <summary>
+		/// The analyzer of the SQL of the connection's database.
+		/// </summary>
+		public DB2SQLParserAnalyzer Analyzer
+		{
+			get { return analyzer; }
+		}
+
+		/// <summary>
 		/// The connection's current schema.
 		/// </summary>
 		public string Schema()

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
+using System.Data;
 using System.Text.RegularExpressions;
 using System.Xml;
 
+using IBM.Data.DB2;
 using IBM.Data.Tools.db2vcmui.nongui;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using IBM.Data.Tools.Utilities.Common;
@@ -221,10 +223,12 @@ namespace IBM.Data.Tools.IBMObjects
 		#endregion
 
 		/// <summary>
-		/// The columns the body returns, from its query's select list (the first only for a
-		/// scalar function), in order: each a SortedList of its name ([0]) and data type ([1],
-		/// ActionResult). The text alone does not tell the types: they are left unknown
-		/// (ActionResult.ag) and complete is false. Null for a body that is no query.
+		/// The columns the body returns (the first only for a scalar function), in order: each a
+		/// SortedList of its name ([0]), data type ([1], ActionResult), length or precision ([2])
+		/// and scale ([3]), as the connection's analyzer describes the body's query (complete is
+		/// then true). Where it can't (the query names the function's parameters), they come from
+		/// the query's select list, their types left unknown (ActionResult.ag; complete false).
+		/// Null for a body that is no query.
 		/// </summary>
 		public virtual SortedList a(bool scalar, ConnectionPlatform connection, ref bool complete, bool os390, bool as400)
 		{
@@ -233,6 +237,26 @@ namespace IBM.Data.Tools.IBMObjects
 			if (!query.Success)
 				return null;
 			SortedList columns = new SortedList();
+			DataTable described = connection == null || connection.Analyzer == null ? null
+				: connection.Analyzer.DescribeResult(Regex.Replace(a(), @"^\s*RETURN\s+", "", RegexOptions.IgnoreCase).Trim().TrimEnd(';'));
+			if (described != null)
+			{
+				foreach (DataRow row in described.Rows)
+				{
+					string type = TypeName((DB2Type)Convert.ToInt32(row["ProviderType"]));
+					bool decimalType = type == "DECIMAL";
+					SortedList column = new SortedList();
+					column.Add(0, Regex.IsMatch(Convert.ToString(row["ColumnName"]), "^[A-Za-z_][A-Za-z0-9_]*$") ? Convert.ToString(row["ColumnName"]).ToUpperInvariant() : "COL" + (columns.Count + 1));
+					column.Add(1, new ActionResult(type));
+					column.Add(2, Size(row[decimalType ? "NumericPrecision" : "ColumnSize"], type));
+					column.Add(3, decimalType ? Size(row["NumericScale"], type) : 0);
+					columns.Add(columns.Count, column);
+					if (scalar)
+						break;
+				}
+				complete = true;
+				return columns;
+			}
 			foreach (string item in SplitTopLevel(query.Groups["list"].Value))
 			{
 				Match name = Regex.Match(item, @"(?:\bAS\s+)?(?<name>""[^""]+""|[A-Za-z_][A-Za-z0-9_]*)\s*$", RegexOptions.IgnoreCase);
@@ -245,6 +269,26 @@ namespace IBM.Data.Tools.IBMObjects
 			}
 			complete = false;
 			return columns;
+		}
+
+		/// <summary>
+		/// The catalog's name of a DB2 type.
+		/// </summary>
+		private static string TypeName(DB2Type type)
+		{
+			if (type == DB2Type.Char)
+				return "CHARACTER";
+			if (type == DB2Type.DecimalFloat)
+				return "DECFLOAT";
+			return type.ToString().ToUpperInvariant();
+		}
+
+		/// <summary>
+		/// A size of a described column where its type has one; else 0.
+		/// </summary>
+		private static int Size(object value, string type)
+		{
+			return IBM.Data.Tools.DataType.Common.VSColumnTypes.HasLength(type) && value is int && (int)value > 0 ? (int)value : 0;
 		}
 
 		/// <summary>

@@ -20,6 +20,8 @@ namespace IBM.Data.Tools.IBMObjects
 		private string mode = "IN";
 		private int position = 0;
 		private bool incomplete = false;
+		private int precision = 0;
+		private string units = "";
 		private SortedList references = new SortedList();
 
 		public ParameterObject2()
@@ -82,6 +84,57 @@ namespace IBM.Data.Tools.IBMObjects
 			get { return position; }
 			set { position = value; }
 		}
+
+		/// <summary>
+		/// The precision of a type that has one besides its length: DECIMAL's (its length), the
+		/// fractional digits of TIMESTAMP; 0 for others.
+		/// </summary>
+		public int Precision
+		{
+			get { return precision; }
+			set { precision = value < 0 ? 0 : value; }
+		}
+
+		/// <summary>
+		/// The units of a string type's length (CODEUNITS32, OCTETS, ...); "" for the default.
+		/// </summary>
+		public string Units
+		{
+			get { return units; }
+			set { units = value == null ? "" : value; }
+		}
+
+		#region As a column a function returns
+		public string GetName()
+		{
+			return Name;
+		}
+
+		public string GetDataType()
+		{
+			return DataType;
+		}
+
+		public int GetLength()
+		{
+			return Length;
+		}
+
+		public int GetPrecision()
+		{
+			return Precision;
+		}
+
+		public int GetScale()
+		{
+			return Scale;
+		}
+
+		public string GetUnits()
+		{
+			return Units;
+		}
+		#endregion
 
 		/// <summary>
 		/// Marks the parameter as one whose definition is not complete (a column a function

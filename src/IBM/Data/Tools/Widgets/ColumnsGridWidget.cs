@@ -31,6 +31,8 @@ namespace IBM.Data.Tools.Widgets
 		public delegate void AfterRemoveGridRowEventHandler(object sender, EventArgs e);
 		public delegate void AfterMoveUpEventHandler(object sender, EventArgs e);
 		public delegate void AfterMoveDownEventHandler(object sender, EventArgs e);
+		// The columns a function returns are to be found again (a grid of return columns).
+		public delegate void DiscoverReturnedTypesHandler(object sender, EventArgs e);
 
 		/// <summary>
 		/// Import was clicked (sender: this widget).

@@ -66,8 +66,8 @@ namespace IBM.Data.Tools.Widgets
 			// The same for a grid whose columns are fixed: CLEAR and ROWS take away the rows and
 			// the data kept with them.
 			CLEAR, ROWS,
-			// The same for the parameters grid of a routine.
-			DataOnly
+			// The same for the parameters grid of a routine, and for a grid bound to a table.
+			DataOnly, CLEAR_DATASOURCE
 		}
 
 		#region Fields

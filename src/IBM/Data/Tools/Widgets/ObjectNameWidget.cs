@@ -36,7 +36,7 @@ namespace IBM.Data.Tools.Widgets
 			Controls.Add(layout);
 		}
 
-		private void AddRow(Label label, Control field)
+		protected void AddRow(Label label, Control field)
 		{
 			label.AutoSize = true;
 			label.Anchor = AnchorStyles.Left;

@@ -55,6 +55,22 @@ namespace IBM.Data.Tools.Widgets
 		}
 
 		/// <summary>
+		/// The parameters of the function schema.routineName, run as a scalar function (its
+		/// value) or a table function (its rows) with the command of the function provider.
+		/// </summary>
+		public ProcParamDataView(MODE mode, VSConnection connection, string schema, string routineName, bool scalar, bool table)
+			: this(mode, connection, schema, routineName)
+		{
+			VSCommand run = scalar ? connection.FuncFolderProvider.GetRunRoutineCmdScalarUDF(schema, schema, routineName)
+				: connection.FuncFolderProvider.GetRunRoutineCmdTableUDF(schema, schema, routineName);
+			DbParameter[] parameters = new DbParameter[command.DbCommandInst.Parameters.Count];
+			command.DbCommandInst.Parameters.CopyTo(parameters, 0);
+			command.DbCommandInst.Parameters.Clear();
+			run.DbCommandInst.Parameters.AddRange(parameters);
+			command = run;
+		}
+
+		/// <summary>
 		/// What the last run returned: a DataSet of its result sets, or null before a run.
 		/// </summary>
 		public object Result

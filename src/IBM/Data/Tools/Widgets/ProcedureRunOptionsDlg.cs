@@ -16,10 +16,24 @@ namespace IBM.Data.Tools.Widgets
 		private ProcParamDataView paramView;
 
 		public ProcedureRunOptionsDlg(ProcParamDataView.MODE mode, VSConnection connection, string schema, string routineName)
+			: this(new ProcParamDataView(mode, connection, schema, routineName), schema + "." + routineName)
 		{
-			Text = CNLS.loadString("RUN_ROUTINE_TITLE") + " " + schema + "." + routineName;
+		}
+
+		/// <summary>
+		/// Runs the function whose specific name is given by its name, as a scalar function (its
+		/// value) or a table function (its rows).
+		/// </summary>
+		public ProcedureRunOptionsDlg(ProcParamDataView.MODE mode, VSConnection connection, string schema, string specificName, bool scalar, bool table, string routineName)
+			: this(new ProcParamDataView(mode, connection, schema, routineName, scalar, table), schema + "." + routineName)
+		{
+		}
+
+		private ProcedureRunOptionsDlg(ProcParamDataView view, string routine)
+		{
+			Text = CNLS.loadString("RUN_ROUTINE_TITLE") + " " + routine;
 			Size = new Size(520, 320);
-			paramView = new ProcParamDataView(mode, connection, schema, routineName);
+			paramView = view;
 			paramView.Dock = DockStyle.Fill;
 			FlowLayoutPanel buttons = new FlowLayoutPanel();
 			buttons.Dock = DockStyle.Bottom;

@@ -150,6 +150,23 @@ namespace IBM.Data.Tools.Widgets
 			return rows;
 		}
 
+		/// <summary>
+		/// Copies of the parameters of the rows, in the grid's order (positions 1, 2, ...).
+		/// </summary>
+		public SortedList GetParameters()
+		{
+			SortedList list = new SortedList();
+			foreach (UIPropertyClass properties in RowProperties())
+			{
+				if (properties == null)
+					continue;
+				ParameterObject2 parameter = (ParameterObject2)((ParameterObject2)properties.ContainedObject).Clone();
+				parameter.Position = list.Count + 1;
+				list.Add(parameter.Position, parameter);
+			}
+			return list;
+		}
+
 		private static object[] RowValues(UIPropertyClass properties)
 		{
 			SPParamProperties parameter = (SPParamProperties)properties;

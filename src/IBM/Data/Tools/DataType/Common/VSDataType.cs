@@ -10,6 +10,13 @@ namespace IBM.Data.Tools.DataType.Common
 		/// </summary>
 		public const string SQL_TYPE_CURSOR = "CURSOR";
 
+		/// <summary>
+		/// DB2 for z/OS's timestamp with a time zone, and its length in bytes (that of
+		/// TIMESTAMP(6), 10, and 2 of the time zone).
+		/// </summary>
+		public const string SQL_TYPE_TIMESTAMP_WITH_TIMEZONE = "TIMESTAMP WITH TIME ZONE";
+		public const int SQL_DEFAULT_TIMESTAMP_WITH_TIMEZONE_LENGTH = 12;
+
 		private string typeName;
 
 		public VSDataType(string typeName)

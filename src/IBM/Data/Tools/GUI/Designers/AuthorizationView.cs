@@ -743,7 +743,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.function.functiondesigner"))
 			{
-				if (!((dynamic)ParentDesigner).ViewsCreated[1] && !((dynamic)ParentDesigner).ScriptDone)
+				if (!((Function.FunctionDesigner)ParentDesigner).ViewsCreated[1] && !((Function.FunctionDesigner)ParentDesigner).ScriptDone)
 				{
 					return;
 				}
@@ -949,11 +949,11 @@ namespace IBM.Data.Tools.GUI.Designers {
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.function.functiondesigner"))
 			{
-				if (((dynamic)ParentDesigner).ViewsCreated[1]) //add/edit privileges section toolbox item
+				if (((Function.FunctionDesigner)ParentDesigner).ViewsCreated[1]) //add/edit privileges section toolbox item
 				{
 					return true;
 				}
-				((dynamic)ParentDesigner).ViewsCreated[1] = true;
+				((Function.FunctionDesigner)ParentDesigner).ViewsCreated[1] = true;
 				this.FromObject(ParentDesigner.OriginalInputObject);
 			}
 			else if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.sqlview.sqlviewdesigner"))

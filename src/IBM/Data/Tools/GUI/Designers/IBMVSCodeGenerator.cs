@@ -30,7 +30,10 @@ namespace IBM.Data.Tools.GUI.Designers
 			// The procedure designer's names: a widget laid out as it is (Design), shown only
 			// (Preview) or in a grid (table); the designer's script creates (eCreateStatement),
 			// replaces (eReplaceStatement), drops and creates again, or drops its object.
-			Design = DESIGN, Preview, table, eCreateStatement = Create, eReplaceStatement = Alter, eDropCreateStatement, eDropStatement
+			Design = DESIGN, Preview, table, eCreateStatement = Create, eReplaceStatement = Alter, eDropCreateStatement, eDropStatement,
+			// The function designer's names: a new function (AddModify), and its view filled from
+			// a new (DataToGUICreate) or an existing function (DataToGUIAlter).
+			AddModify = Create, DataToGUICreate = Create, DataToGUIAlter = Alter
 		}
 	}
 }

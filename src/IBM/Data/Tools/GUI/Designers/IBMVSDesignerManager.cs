@@ -214,6 +214,26 @@ namespace IBM.Data.Tools.GUI.Designers
 				procedure.Refresh();
 				return Launch(factoryId, objectName, procedure, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 			}
+			if (factory is Function.FunctionDesignerFactory)
+			{
+				// The third value is the name a new function is given; its body is the sample
+				// query of a scalar function.
+				FunctionObject function = new FunctionObject();
+				function.Parent = DataConnection;
+				object[] userData = new object[] { SP.UdfDesigner.DefaultNamePrefix + (++newObjects), DataConnection.VsConnInst, null };
+				if (objectName == null || objectName.Length == 0)
+				{
+					function.Schema = DataConnection.VsConnInst.CurrentSchema;
+					function.Body = Function.FunctionMainView.ScalarDefaultSource;
+					userData[2] = userData[0];
+					return Launch(factoryId, (string)userData[0], function, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+				}
+				string[] parts = SplitName(objectName);
+				function.Schema = parts[0];
+				function.Name = parts[1];
+				function.Refresh();
+				return Launch(factoryId, objectName, function, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
 		}
 

@@ -207,16 +207,31 @@ namespace IBM.Data.Tools.GUI.Designers
 		}
 		#endregion
 
-		private static string JoinStatements(string[] statements)
+		// A compound statement (a routine's body), whose statements end with ";".
+		private static readonly System.Text.RegularExpressions.Regex Compound = new System.Text.RegularExpressions.Regex(@"\bBEGIN\b.*;.*\bEND\b",
+			System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
+
+		/// <summary>
+		/// The statements, each ended by ";" on a line of its own; where one holds a compound
+		/// statement or the statement terminator, by the terminator, after the script option that
+		/// names it.
+		/// </summary>
+		private string JoinStatements(string[] statements)
 		{
-			StringBuilder script = new StringBuilder();
+			string terminator = ";";
+			foreach (string statement in statements)
+			{
+				if (statement != null && (Compound.IsMatch(statement) || statement.IndexOf(statementSeparator) >= 0))
+					terminator = statementSeparator;
+			}
+			StringBuilder script = new StringBuilder(terminator == ";" ? "" : "-- <ScriptOptions statementSeparator=\"" + terminator + "\"/>\n");
 			foreach (string statement in statements)
 			{
 				string text = statement == null ? "" : statement.Trim();
 				if (text.EndsWith(";"))
 					text = text.Substring(0, text.Length - 1).Trim();
 				if (text.Length > 0)
-					script.Append(text).Append("\n;\n");
+					script.Append(text).Append("\n" + terminator + "\n");
 			}
 			return script.ToString();
 		}

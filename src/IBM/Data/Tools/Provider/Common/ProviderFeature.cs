@@ -54,6 +54,12 @@ namespace IBM.Data.Tools.Provider.Common
 		FeatureReferencingClause,
 		FeatureFunctios_WLM,
 		FeatureFunctionsBuildingSQLStoredProcedure,
-		Stored_Procedures
+		Stored_Procedures,
+		// Routines can be run from their designer; modules hold routines (DB2 9.7); routines
+		// can be obfuscated (wrapped); DB2 for z/OS 10 (CREATE PROCEDURE of z/OS 17).
+		RoutineExecution,
+		Modules,
+		OBFUSCATED_ROUTINES,
+		CREATE_PROCEDURE_ZOS17
 	}
 }

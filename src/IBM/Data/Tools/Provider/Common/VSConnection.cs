@@ -196,6 +196,15 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// The IDE's language service of the connection's SQL, for the editors that show it; the
+		/// host (the IDE's stand-in) has none.
+		/// </summary>
+		public object GetDefaultLangService
+		{
+			get { return null; }
+		}
+
+		/// <summary>
 		/// The provider of the connection: its factory of parameters and data adapters.
 		/// </summary>
 		public VSDbProvider VsProviderInst

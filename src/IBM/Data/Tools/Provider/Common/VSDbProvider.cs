@@ -7,7 +7,7 @@ namespace IBM.Data.Tools.Provider.Common
 	/// <summary>
 	/// The DB2 provider of a connection: it makes the provider's parameters and data adapters.
 	/// </summary>
-	public class VSDbProvider
+	public class VSDbProvider : IBM.Data.Tools.Extension.Common.ExtensionBase
 	{
 		public DbProviderFactory DbFactory
 		{

@@ -1,13 +1,24 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Text;
 
 using IBM.Data.DB2;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.Common
 {
 	/// <summary>
-	/// The statements of user-defined functions.
+	/// The statements of user-defined functions, and the commands that run them. Each kind of
+	/// function (IFunction) has its statements here: those of SQL functions (FunctionObject) so
+	/// far; a kind it has none for is refused (VSCreateDDLException). The statements of one DDL
+	/// text are separated as VSProc separates them. DB2 replaces a function in place (CREATE OR
+	/// REPLACE, which keeps its privileges and comment) while its name, parameters and what it
+	/// returns stay; one where they changed is dropped and made again.
 	/// </summary>
 	public class VSFunc
 	{
@@ -18,6 +29,186 @@ namespace IBM.Data.Tools.Provider.Common
 			this.connection = connection;
 		}
 
+		/// <summary>
+		/// The SQL function a function is; VSCreateDDLException for a kind of function whose
+		/// statements are not made here.
+		/// </summary>
+		private static FunctionObject SqlFunction(IFunction function)
+		{
+			FunctionObject sqlFunction = function as FunctionObject;
+			if (sqlFunction == null)
+				throw new VSCreateDDLException(CNLS.loadString("FN_DDL_KIND_NOT_SUPPORTED", new string[] { function.GetType().Name }), null);
+			return sqlFunction;
+		}
+
+		/// <summary>
+		/// Parameters or returned columns in their order (by Position).
+		/// </summary>
+		private static List<ParameterObject2> InOrder(ICollection values)
+		{
+			List<ParameterObject2> ordered = new List<ParameterObject2>();
+			foreach (object value in values)
+				ordered.Add((ParameterObject2)value);
+			ordered.Sort(delegate (ParameterObject2 x, ParameterObject2 y) { return x.Position.CompareTo(y.Position); });
+			return ordered;
+		}
+
+		/// <summary>
+		/// Names and types of parameters or of returned columns, as a signature writes them;
+		/// VSCreateDDLException when one has no name or the name of another.
+		/// </summary>
+		private static string NamesAndTypes(FunctionObject function, ICollection values, string noNameKey, string duplicateKey)
+		{
+			List<string> declared = new List<string>();
+			Hashtable names = new Hashtable();
+			foreach (ParameterObject2 value in InOrder(values))
+			{
+				string name = SQLIdentifierFormatter.FormatModelIdentifier(value.Name);
+				if (name.Length == 0)
+					throw new VSCreateDDLException(CNLS.loadString(noNameKey, new string[] { function.Name, value.Position.ToString() }), null);
+				if (names.ContainsKey(name))
+					throw new VSCreateDDLException(CNLS.loadString(duplicateKey, new string[] { function.Name, name }), null);
+				names[name] = value;
+				declared.Add(VSProc.Sql(value.Name) + " " + value.TypeText(true, false));
+			}
+			return string.Join(", ", declared.ToArray());
+		}
+
+		/// <summary>
+		/// What the function returns as its RETURNS clause: the type of a scalar function, the
+		/// columns of a table function.
+		/// </summary>
+		private static string Returns(FunctionObject function)
+		{
+			List<ParameterObject2> returned = InOrder(function.ReturnColumns.Values);
+			if (returned.Count == 0)
+				throw new VSCreateDDLException(CNLS.loadString("FN_DDL_NO_RETURN_TYPE", new string[] { function.Name }), null);
+			if (function.IsScalar)
+				return "RETURNS " + returned[0].TypeText(true, false);
+			return "RETURNS TABLE (" + NamesAndTypes(function, function.ReturnColumns.Values, "FN_DDL_NO_COLUMN_NAME", "FN_DDL_DUPLICATE_COLUMN") + ")";
+		}
+
+		private static string Signature(FunctionObject function)
+		{
+			return VSProc.QualifiedName(function, function.Name) + " ("
+				+ NamesAndTypes(function, function.Parameters.Values, "FN_DDL_NO_PARAM_NAME", "FN_DDL_DUPLICATE_PARAM") + ")\n\t" + Returns(function);
+		}
+
+		#region CREATE
+		/// <summary>
+		/// The CREATE FUNCTION statement of an SQL function: its name and parameters, what it
+		/// returns, its specific name and language, then its body. VSCreateDDLException when it
+		/// has no name, returns nothing, or a parameter or returned column has no name or the name
+		/// of another.
+		/// </summary>
+		private static string GetCreateStatement(FunctionObject function)
+		{
+			if (SQLIdentifierFormatter.FormatModelIdentifier(function.Name).Length == 0)
+				throw new VSCreateDDLException(CNLS.loadString("FN_DDL_NO_NAME"), null);
+			string create = "CREATE FUNCTION " + Signature(function);
+			if (SQLIdentifierFormatter.FormatModelIdentifier(function.SpecificName).Length > 0)
+				create += "\n\tSPECIFIC " + VSProc.QualifiedName(function, function.SpecificName);
+			return create + "\n\tLANGUAGE SQL\n" + function.Body.Trim();
+		}
+
+		/// <summary>
+		/// The statement that makes a new function.
+		/// </summary>
+		public string GetCreateDDL(IFunction function)
+		{
+			return GetCreateStatement(SqlFunction(function));
+		}
+		#endregion
+
+		#region ALTER and DROP
+		/// <summary>
+		/// Whether a function can be replaced in place by the new one: the same schema, name,
+		/// parameters and returns, and the same specific name (none given keeps the original's).
+		/// </summary>
+		private static bool SameSignature(FunctionObject original, FunctionObject function)
+		{
+			string specificName = SQLIdentifierFormatter.FormatModelIdentifier(function.SpecificName);
+			return Signature(original) == Signature(function)
+				&& (specificName.Length == 0 || specificName == SQLIdentifierFormatter.FormatModelIdentifier(original.SpecificName));
+		}
+
+		/// <summary>
+		/// The statements that make the original function into the new one: none when only its
+		/// comment or privileges changed; CREATE OR REPLACE FUNCTION when its body changed, else
+		/// DROP and CREATE FUNCTION. A function replaced in place keeps its specific name.
+		/// </summary>
+		public string GetAlterDDL(IFunction originalFunction, IFunction newFunction)
+		{
+			FunctionObject original = SqlFunction(originalFunction);
+			FunctionObject function = SqlFunction(newFunction);
+			if (!SameSignature(original, function))
+				return VSProc.Join(new List<string>(new string[] { GetDropDDL(original), GetCreateStatement(function) }));
+			FunctionObject replacing = (FunctionObject)function.Clone();
+			replacing.SpecificName = original.SpecificName;
+			string create = GetCreateStatement(replacing);
+			if (create == GetCreateStatement(original))
+				return "";
+			return "CREATE OR REPLACE" + create.Substring("CREATE".Length);
+		}
+
+		/// <summary>
+		/// DROP SPECIFIC FUNCTION (DROP FUNCTION for one whose specific name is not known).
+		/// </summary>
+		public string GetDropDDL(IFunction function)
+		{
+			FunctionObject sqlFunction = SqlFunction(function);
+			if (SQLIdentifierFormatter.FormatModelIdentifier(sqlFunction.SpecificName).Length > 0)
+				return "DROP SPECIFIC FUNCTION " + VSProc.QualifiedName(sqlFunction, sqlFunction.SpecificName);
+			return "DROP FUNCTION " + VSProc.QualifiedName(sqlFunction, sqlFunction.Name);
+		}
+		#endregion
+
+		#region COMMENT
+		private static string CommentOn(FunctionObject function)
+		{
+			return "COMMENT ON FUNCTION " + VSProc.QualifiedName(function, function.Name) + " IS '" + function.Comment.Replace("'", "''") + "'";
+		}
+
+		/// <summary>
+		/// The COMMENT statement of a new function; none when it has no comment.
+		/// </summary>
+		public string GetComments(IFunction function)
+		{
+			FunctionObject sqlFunction = SqlFunction(function);
+			return sqlFunction.Comment.Length == 0 ? "" : CommentOn(sqlFunction);
+		}
+
+		/// <summary>
+		/// The COMMENT statement of a function whose comment changed (an empty one takes the
+		/// comment away), or that is dropped and made again with a comment.
+		/// </summary>
+		public string GetComments(IFunction originalFunction, IFunction newFunction)
+		{
+			FunctionObject original = SqlFunction(originalFunction);
+			FunctionObject function = SqlFunction(newFunction);
+			if (!SameSignature(original, function))
+				return GetComments(function);
+			return function.Comment == original.Comment ? "" : CommentOn(function);
+		}
+		#endregion
+
+		/// <summary>
+		/// The specific name of the function of that schema and name whose parameters and
+		/// returned values (SYSCAT.FUNCPARMS) number that many; null when there is none.
+		/// </summary>
+		public string GetSpecificName(string schema, string name, int parameterCount)
+		{
+			DbCommand command = connection.DbConnectionInst.CreateCommand();
+			command.CommandText = "SELECT SPECIFICNAME FROM SYSCAT.FUNCPARMS WHERE FUNCSCHEMA = ? AND FUNCNAME = ? " +
+				"GROUP BY SPECIFICNAME HAVING COUNT(*) = ?";
+			command.Parameters.Add(new DB2Parameter("schema", DB2Type.VarChar) { Value = SQLIdentifierFormatter.FormatModelIdentifier(schema) });
+			command.Parameters.Add(new DB2Parameter("name", DB2Type.VarChar) { Value = SQLIdentifierFormatter.FormatModelIdentifier(name) });
+			command.Parameters.Add(new DB2Parameter("count", DB2Type.Integer) { Value = parameterCount });
+			object specificName = command.ExecuteScalar();
+			return specificName == null || specificName is DBNull ? null : (string)specificName;
+		}
+
+		#region Run
 		/// <summary>
 		/// The command that runs a table function: its rows, with a marker for each argument.
 		/// </summary>
@@ -44,5 +235,6 @@ namespace IBM.Data.Tools.Provider.Common
 				call.Append(i == 0 ? "?" : ", ?");
 			return connection.CreateCommand(string.Format(form, call.Append(')')), CommandType.Text);
 		}
+		#endregion
 	}
 }

@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.Provider.Common
 			}
 		}
 
-		private static string Join(List<string> statements)
+		internal static string Join(List<string> statements)
 		{
 			return string.Join("\n" + Terminator + "\n", statements.ToArray());
 		}
@@ -59,12 +59,12 @@ namespace IBM.Data.Tools.Provider.Common
 		/// A name of the model (as the catalog holds it, or typed in double quotes) as SQL text
 		/// writes it.
 		/// </summary>
-		private static string Sql(string name)
+		internal static string Sql(string name)
 		{
 			return IdentifierFormatter.FormatIdentifier(SQLIdentifierFormatter.FormatModelIdentifier(name));
 		}
 
-		private static string QualifiedName(RoutineObject procedure, string name)
+		internal static string QualifiedName(RoutineObject procedure, string name)
 		{
 			string schema = SQLIdentifierFormatter.FormatModelIdentifier(procedure.Schema);
 			return schema.Length == 0 ? Sql(name) : Sql(schema) + "." + Sql(name);
@@ -73,7 +73,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <summary>
 		/// The parameters of a procedure in their order.
 		/// </summary>
-		private static List<ParameterObject2> Parameters(RoutineObject procedure)
+		internal static List<ParameterObject2> Parameters(RoutineObject procedure)
 		{
 			List<ParameterObject2> parameters = new List<ParameterObject2>();
 			foreach (object parameter in procedure.Parameters.Values)

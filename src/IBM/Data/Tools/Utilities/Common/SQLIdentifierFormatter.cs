@@ -28,6 +28,19 @@ namespace IBM.Data.Tools.Utilities.Common
 		}
 
 		/// <summary>
+		/// A name as the catalog holds it, as a user types it: in double quotes (a quote in it
+		/// doubled) unless it is an ordinary identifier in upper case, or always where
+		/// onlyWhenNeeded is false. True when it was quoted.
+		/// </summary>
+		public static bool QuoteIdentifier(bool onlyWhenNeeded, string name, out string typed)
+		{
+			string text = name == null ? "" : name;
+			bool quote = !onlyWhenNeeded || !System.Text.RegularExpressions.Regex.IsMatch(text, "^[A-Z_][A-Z0-9_]*$");
+			typed = quote ? "\"" + text.Replace("\"", "\"\"") + "\"" : text;
+			return quote;
+		}
+
+		/// <summary>
 		/// A name of the model (as the catalog holds it) as it stays in the model: one in double
 		/// quotes as written inside them, any other trimmed. Null gives "".
 		/// </summary>

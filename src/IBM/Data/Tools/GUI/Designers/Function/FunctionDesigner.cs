@@ -8,6 +8,7 @@ using IBM.Data.Tools.db2vcmui.eventargs;
 using IBM.Data.Tools.db2vcmui.nongui;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using IBM.Data.Tools.db2vcxml;
+using IBM.Data.Tools.Debugger;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.IBMObjects;
@@ -43,6 +44,11 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 		{
 			// Elements 0 and 1 of the initializer are passed as strings to the UdfDesigner. A
 			// non-string element becomes null.
+			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceInfo);
+			if (designerInitializer == null) {
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceError, "ArgumentException: DesignerInitializer");
+				throw new ArgumentException("DesignerInitializer");
+			}
 			string text = designerInitializer[0] as string;
 			string text2 = designerInitializer[1] as string;
 			this.SpEngine = new UdfDesigner(base.DataConnectionXML, text, text2);
@@ -50,11 +56,6 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			this.SpEngine.OnErrorEvent += new EventHandler(this.OnSpEngineError);
 			this.Analyzer = new DB2SQLParserAnalyzer(base.DataConnectionXML);
 			this.SpEngine.SqlAnalyzer = this.Analyzer;
-			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceInfo);
-			if (designerInitializer == null) {
-				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceError, "ArgumentException: DesignerInitializer");
-				throw new ArgumentException("DesignerInitializer");
-			}
 			// The label read here is stored in ResourceLabel.
 			DesignerSettingsLoader.r(out ResourceLabel);
 			base.OnExecuteBeforeScriptHandler += new ScriptEventHandler(OnExecuteBeforeScript);
@@ -84,7 +85,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			base.DefaultView = base.ListOfDesignerViews[0] as IBMVSDesignerView;
 		}
 
-		protected override ArrayList GetDesignerViewList()
+		protected override ArrayList GetDesignerViews()
 		{
 			ArrayList list = new ArrayList();
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceInfo);
@@ -136,7 +137,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				// Both the message text and the caption come from the event arguments. A failure
 				// while showing them is only traced.
 				string text = (string)(object)messageEventArgs.a();
-				string caption = messageEventArgs.a();
+				string caption = messageEventArgs.GetCaption();
 				MessageBox.Show(text, caption);
 			} catch (Exception ex) {
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceError, ex.StackTrace);
@@ -164,7 +165,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 						if (!ViewsCreated[0]) {
 							FunctionMainView functionMainView = base.ListOfDesignerViews[0] as FunctionMainView;
 							functionMainView.LoadParameters();
-							functionMainView.a(function);
+							functionMainView.ToObject(function);
 						}
 						if (!ViewsCreated[1]) {
 							// The flag is set before copying, so the authorization settings are
@@ -202,10 +203,10 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			string result = null;
 			FunctionObject function = base.InputObject as FunctionObject;
 			FunctionObject originalFunction = base.OriginalInputObject as FunctionObject;
-			DataConn dataConn = ((Core)function).Parent as DataConn;
 			if (function == null) {
 				return null;
 			}
+			DataConn dataConn = ((Core)function).Parent as DataConn;
 			try {
 				VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceInfo);
 				if (dataConn != null) {
@@ -215,9 +216,9 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 						// Alter mode the original and edited privileges are compared to produce
 						// grant and revoke statements. Any other mode returns null.
 						if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.AddModify) {
-							result = vSPrivilegeRoutine.GetGrantRevokeStatement(((SchemaObject2)function).b(), (IServerCore)function);
+							result = vSPrivilegeRoutine.GetGrantRevokeStatement(((SchemaObject2)function).Privileges(), (IServerCore)function);
 						} else if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter) {
-							result = vSPrivilegeRoutine.GetGrantRevokeStatement(((SchemaObject2)originalFunction).b(), ((SchemaObject2)function).b(), (IServerCore)function);
+							result = vSPrivilegeRoutine.GetGrantRevokeStatement(((SchemaObject2)originalFunction).Privileges(), ((SchemaObject2)function).Privileges(), (IServerCore)function);
 						}
 					}
 				}
@@ -342,16 +343,16 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					if (schemaObject.af() == null || schemaObject.af().Length == 0) {
 						if (dataConn.VsConnInst.CurrentSchema != null) {
 							if (dataConn.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.DelimitedIdentifiers)) {
-								schemaObject.ae(IdentifierFormatter.h(dataConn.VsConnInst.CurrentSchema));
+								schemaObject.Schema = (SQLIdentifierFormatter.FormatModelIdentifier(dataConn.VsConnInst.CurrentSchema));
 							} else {
-								schemaObject.ae(dataConn.VsConnInst.CurrentSchema.ToUpper());
+								schemaObject.Schema = (dataConn.VsConnInst.CurrentSchema.ToUpper());
 							}
 						}
 					}
 					if (function.a == null || function.a.Length == 0) {
 						// The name call gets the function name plus the sum of the counts of the
 						// two routine lists.
-						function.a = dataConn.VsConnInst.FuncFolderProvider.GetSpecificName(schemaObject.af(), ((Core)function).Name, routine.a().Count + routine.b().Count);
+						function.a = dataConn.VsConnInst.FuncFolderProvider.GetSpecificName(schemaObject.af(), ((Core)function).Name, function.getParmList().Count + function.getRTN_DEFINE().Count);
 					}
 				} catch {
 				}
@@ -436,7 +437,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			}
 			// ViewsCreated is passed so that only the views the user actually opened take part in
 			// the comparison.
-			if (((FunctionObject)base.InputObject).a(base.OriginalInputObject, ViewsCreated)) {
+			if (((FunctionObject)base.InputObject).IsModified(base.OriginalInputObject, ViewsCreated)) {
 				return 1;
 			}
 			return 0;
@@ -456,10 +457,10 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			DebugRoutine originalRoutine = originalFunction;
 			// Both bodies null or empty counts as unchanged. If exactly one is null it counts as
 			// changed, even when the other is empty.
-			if (string.IsNullOrEmpty(originalRoutine.x()) && string.IsNullOrEmpty(routine.x())) {
+			if (string.IsNullOrEmpty(originalRoutine.GetBody()) && string.IsNullOrEmpty(routine.GetBody())) {
 				return false;
 			}
-			if (originalRoutine.x() == null || routine.x() == null) {
+			if (originalRoutine.GetBody() == null || routine.GetBody() == null) {
 				return true;
 			}
 			// The baseline body is computed once and cached in SpBody until
@@ -473,24 +474,24 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				if (spDesigner.OS390 || spDesigner.AS400 || spDesigner.IDS) {
 					FunctionMainView functionMainView = base.ListOfDesignerViews[0] as FunctionMainView;
 					if (functionMainView != null) {
-						originalRoutine.r(functionMainView.StripReturnPrefix(originalRoutine.x()));
+						originalRoutine.SetBody(functionMainView.StripReturnPrefix(originalRoutine.GetBody()));
 					}
 				}
-				SpBody = IBMVSDesignerUtilities.LocateSPBody(originalRoutine.x());
+				SpBody = IBMVSDesignerUtilities.LocateSPBody(originalRoutine.GetBody());
 				// Text that does not start with "CREATE" is used whole as the body. Otherwise only
 				// the located body part is compared.
-				if (!originalRoutine.x().StartsWith("CREATE")) {
-					SpBody = originalRoutine.x();
+				if (!originalRoutine.GetBody().StartsWith("CREATE")) {
+					SpBody = originalRoutine.GetBody();
 				} else {
-					SpBody = IBMVSDesignerUtilities.LocateSPBody(originalRoutine.x());
+					SpBody = IBMVSDesignerUtilities.LocateSPBody(originalRoutine.GetBody());
 				}
 			}
 			// The comparison is case-sensitive, so a change only in letter case still counts as a
 			// body change.
-			return string.Compare(SpBody, routine.x(), false) != 0;
+			return string.Compare(SpBody, routine.GetBody(), false) != 0;
 		}
 
-		protected override ArrayList GetToolBarItems()
+		protected override ArrayList GetDesignerToolBarItems()
 		{
 			ArrayList list = new ArrayList();
 			try {
@@ -529,7 +530,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					if (!ViewsCreated[0]) {
 						FunctionMainView functionMainView = base.ListOfDesignerViews[0] as FunctionMainView;
 						functionMainView.LoadParameters();
-						functionMainView.a(function);
+						functionMainView.ToObject(function);
 					}
 					if (!ViewsCreated[1]) {
 						ViewsCreated[1] = true;
@@ -631,7 +632,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				SchemaObject2 schemaObject = function;
 				if (schemaObject.af() == null || schemaObject.af().Length == 0) {
 					if (dataConn.VsConnInst.CurrentSchema != null) {
-						schemaObject.ae(dataConn.VsConnInst.CurrentSchema);
+						schemaObject.Schema = (dataConn.VsConnInst.CurrentSchema);
 					}
 				}
 				string schemaName = schemaObject.af();
@@ -652,10 +653,10 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				}
 				// Scalar functions pass true then false to the dialog. All other function kinds
 				// pass false then true.
-				if (function.l.Equals("Scalar")) {
-					runOptionsDlg = new ProcedureRunOptionsDlg(ProcParamDataView.MODE.Execute, dataConn.VsConnInst, schemaName, specificName, true, false, ((Core)function).Name);
+				if (function.l.Equals(CNLS.loadString("WIS_UDF_OUT_SCALAR_TYPE"))) {
+					runOptionsDlg = new ProcedureRunOptionsDlg(ProcParamDataView.MODE.EXECUTE, dataConn.VsConnInst, schemaName, specificName, true, false, ((Core)function).Name);
 				} else {
-					runOptionsDlg = new ProcedureRunOptionsDlg(ProcParamDataView.MODE.Execute, dataConn.VsConnInst, schemaName, specificName, false, true, ((Core)function).Name);
+					runOptionsDlg = new ProcedureRunOptionsDlg(ProcParamDataView.MODE.EXECUTE, dataConn.VsConnInst, schemaName, specificName, false, true, ((Core)function).Name);
 				}
 				ProcParamDataView procParamDataView = runOptionsDlg.ProcedureRuntOptionWidget;
 				runOptionsDlg.ShowDialog();
@@ -674,7 +675,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				// data below depend on it.
 				if (schemaObject.af() == null || schemaObject.af().Length == 0) {
 					if (dataConn.VsConnInst.CurrentSchema != null) {
-						schemaObject.ae(dataConn.VsConnInst.CurrentSchema);
+						schemaObject.Schema = (dataConn.VsConnInst.CurrentSchema);
 					}
 				}
 				// The order of this array is what the result designer reads. Position 0 is the

@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
             this.OnActivateHandler += new IBM.Data.Tools.GUI.Designers.IBMVSDesignerCore.ActivateDesignerEventHandler(ActivateView);
         }
 
-        protected override void OnDesignerActivated(IBMVSWidgetManager subWidgetManager, string paramAlterType)
+        protected override void InitializeWidgets(IBMVSWidgetManager subWidgetManager, string paramAlterType)
         {
             FunctionObject procedureObj = this.ParentDesigner.InputObject as FunctionObject;
 
@@ -97,12 +97,12 @@ namespace IBM.Data.Tools.GUI.Designers.Function
             // scalar.
             if (((StoredProcedureDesigner)ScriptState).IDS)
             {
-                this.ReturnTypeSection.returnTypeGridWidget1.setOutputType("Table");
-                this.fnwNameWidget.ObjectOutputTypeControl.Text = "Table";
+                this.ReturnTypeSection.returnTypeGridWidget1.setOutputType(CNLS.loadString("WIS_UDF_OUT_TABLE_TYPE"));
+                this.fnwNameWidget.ObjectOutputTypeControl.Text = CNLS.loadString("WIS_UDF_OUT_TABLE_TYPE");
             }
             else
             {
-                this.ReturnTypeSection.returnTypeGridWidget1.setOutputType("Scalar");
+                this.ReturnTypeSection.returnTypeGridWidget1.setOutputType(CNLS.loadString("WIS_UDF_OUT_SCALAR_TYPE"));
             }
 
 			this.ReturnTypeSection.returnTypeGridWidget1.OnDiscoverRtnTypesHandler +=new ColumnsGridWidget.DiscoverReturnedTypesHandler(OnDiscoverReturnTypes);			
@@ -116,6 +116,14 @@ namespace IBM.Data.Tools.GUI.Designers.Function
             // Records the starting output type so that the first selection event with the same
             // value is ignored.
             PreviousOutputType = this.fnwNameWidget.ObjectOutputTypeControl.Text;
+        }
+
+        /// <summary>
+        /// The editor is set up once the sections are made (the handlers of their buttons).
+        /// </summary>
+        protected override void OnLoadSections()
+        {
+            SetupEditor();
         }
 
       #region NLSize
@@ -139,7 +147,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 
         #region Accesselize
 
-		public override void ApplyAccessibleNames()
+		public override void ApplyAccessibility()
 		{
 			this.fnwNameWidget.Accesselize();
 			this.ParametersSection.Accesselize();
@@ -159,7 +167,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
         /// <summary>
         /// Loads the function body into the code editor and adapts the name widget to the server platform.
         /// </summary>
-        protected override void LoadEditorState()
+        protected override void SetupEditor()
         {
             Designer = this.ParentDesigner as FunctionDesigner;
             if (Designer == null)
@@ -184,7 +192,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 
                 // On OS390 and AS400 servers, and on IDS, any text before a leading comment that
                 // comes ahead of RETURN is removed before the body is shown.
-                if ((port.DbPlatformName != null &&
+                if ((port != null && port.DbPlatformName != null &&
                     (port.DbPlatformName.ToUpper() == "OS390" || port.DbPlatformName.ToUpper() == "AS400"))
                     || ((StoredProcedureDesigner)ScriptState).IDS)
                 {
@@ -239,6 +247,9 @@ namespace IBM.Data.Tools.GUI.Designers.Function
                 this.fnwNameWidget.ShowObjectWithListingIn(true);
             }
 
+            if (procedureObj == null)
+                return;
+
             this.fnwNameWidget.txtObjectSchema.SchemaBoxComboBox.Text = procedureObj.getSchema();
             this.ParametersSection.CollapseExpandButton.Click += new EventHandler(OnRefreshParameters);
 
@@ -252,9 +263,6 @@ namespace IBM.Data.Tools.GUI.Designers.Function
             {
                 DiscoverRtnTypes();
             }
-
-            if (procedureObj == null)
-                return;
 
             DataConn connection = procedureObj.Parent as DataConn;
             if (!connection.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.OBFUSCATED_ROUTINES))
@@ -287,6 +295,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
                 FunctionObject procedureObj = inputObject as FunctionObject;
                 if (procedureObj == null)
                     return;
+                this.Mode = this.ParentDesigner.Mode;
 
                 object[] userData = this.ParentDesigner.UserData;
                 // A new function without a name takes its name from the third element of the
@@ -318,6 +327,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
                 // Populate the ObjectOutputType
                 if (procedureObj.OutputType != null)
                 {
+                    PreviousOutputType = procedureObj.OutputType;
                     this.fnwNameWidget.ObjectOutputTypeControl.Text = procedureObj.OutputType;
                 }
 
@@ -326,6 +336,9 @@ namespace IBM.Data.Tools.GUI.Designers.Function
                     LoadParameters();
                 }
 
+                // A function that has no return type yet keeps the one SetupEditor found from its
+                // body.
+                if (procedureObj.getRTN_DEFINE().Count > 0)
                 try
                 {
                     VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.GENERATOR).TraceInfo);
@@ -350,7 +363,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
                             // The grid row template follows the output type currently shown: table
                             // or scalar. If the scalar lookup throws or gives null, the table
                             // template is used.
-                            if (this.fnwNameWidget.ObjectOutputTypeControl.Text.Equals("Table"))
+                            if (this.fnwNameWidget.ObjectOutputTypeControl.Text.Equals(CNLS.loadString("WIS_UDF_OUT_TABLE_TYPE")))
                             {
                                 typeProp = procedureObj.GetTableReturnType() as UDFReturnTypeProperties;
                             }
@@ -404,7 +417,29 @@ namespace IBM.Data.Tools.GUI.Designers.Function
         {
         }
 
-        public override void ResetLayout()
+        /// <summary>
+        /// Writes what the view shows into the function object: its identification, output type,
+        /// parameters (once the parameter grid was filled from the function), what it returns and
+        /// its body.
+        /// </summary>
+        public override void ToObject(Core outputObject)
+        {
+            FunctionObject function = outputObject as FunctionObject;
+            if (function == null)
+                return;
+            function.Name = this.fnwNameWidget.ObjectName;
+            function.Schema = this.fnwNameWidget.ObjectSchema;
+            function.SpecificName = this.fnwNameWidget.ObjectSpecificName;
+            function.Comment = this.fnwNameWidget.ObjectComment;
+            function.OutputType = this.fnwNameWidget.ObjectOutputTypeControl.Text;
+            if (((FunctionDesigner)this.ParentDesigner).ViewsCreated[0])
+                this.ParametersSection.SaveParameterGrid(function);
+            function.ReturnColumns = this.ReturnTypeSection.returnTypeGridWidget1.GetParameters();
+            if (this.SqlBodyView != null)
+                function.SetBody(this.SqlBodyView.GetText());
+        }
+
+        public override void Reset()
         {
         }
 
@@ -434,7 +469,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
         /// Handler. Called from class owning this FN widget.
         /// Disables the output and specific name fields.
         /// </summary>
-        public override void DisableOutputAndSpecificName(object sender, IBM.Data.Tools.GUI.Designers.IBMVSScriptEventArgs e)
+        public void DisableOutputAndSpecificName(object sender, IBM.Data.Tools.GUI.Designers.IBMVSScriptEventArgs e)
         {
 
             this.fnwNameWidget.ObjectOutputTypeControl.Enabled = false;
@@ -560,7 +595,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				{
 					// Each entry becomes one row in the return-type grid, kept in the order of the
 					// list.
-					System.Collections.SortedList colInfo = ((StoredProcedureDesigner)ScriptState).ExitNesting();
+					System.Collections.SortedList colInfo = ((StoredProcedureDesigner)ScriptState).getIBMObjectsFromModel();
 
 					// loop through each return type
 					for (int colNumber = 0; colNumber < colInfo.Count; ++colNumber)
@@ -569,7 +604,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 						FunctionObject procedureObj = this.ParentDesigner.InputObject as FunctionObject;
 
 						UDFReturnTypeProperties item;
-						if (fnwNameWidget.ObjectOutputTypeControl.Text.Equals("Table"))
+						if (fnwNameWidget.ObjectOutputTypeControl.Text.Equals(CNLS.loadString("WIS_UDF_OUT_TABLE_TYPE")))
 						{
 							item = procedureObj.GetTableReturnType() as UDFReturnTypeProperties;
 						}
@@ -896,7 +931,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			return outputReturnSql;
 		}
 
-		public override void OnScriptUpdated(object sender, IBM.Data.Tools.GUI.Designers.IBMVSScriptEventArgs e)
+		public void OnScriptUpdated(object sender, IBM.Data.Tools.GUI.Designers.IBMVSScriptEventArgs e)
 		{
 			LoadParameters();
 		}

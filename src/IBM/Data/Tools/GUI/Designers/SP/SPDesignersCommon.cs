@@ -6,6 +6,7 @@ using IBM.Data.Tools.db2vcmui.nongui;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using IBM.Data.Tools.db2vcmui.eventargs;
 using IBM.Data.Tools.db2vcxml;
+using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.GUI.Designers.CmdConsoleDesign;
@@ -230,6 +231,12 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 SortedList obj = (SortedList)result[item_num];
                 ParameterObject2 colObj = CreateParameter((string)obj[0], null);
                 ((ColumnEntry)colObj).a = obj[1] as ActionResult;
+                if (obj.Count > 2)
+                {
+                    colObj.Length = (int)obj[2];
+                    colObj.Scale = (int)obj[3];
+                    colObj.Precision = VSColumnTypes.HasScale(colObj.DataType) ? colObj.Length : 0;
+                }
                 #endregion
 
                 // The parse reports through b whether column details were complete; when not, each

@@ -378,17 +378,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         /// </summary>
         public void SaveParameterGrid(RoutineObject routine)
         {
-            SortedList parameters = new SortedList();
-            for (int row = this.paramGridWidget.gridColumns.Grid.Rows.Fixed; row < this.paramGridWidget.gridColumns.Rows; row++)
-            {
-                UIPropertyClass properties = this.paramGridWidget.gridColumns.UserData(row) as UIPropertyClass;
-                if (properties == null)
-                    continue;
-                ParameterObject2 parameter = (ParameterObject2)((ParameterObject2)properties.ContainedObject).Clone();
-                parameter.Position = parameters.Count + 1;
-                parameters.Add(parameter.Position, parameter);
-            }
-            routine.Parameters = parameters;
+            routine.Parameters = this.paramGridWidget.GetParameters();
         }
 
         #region Import methods
