@@ -6,7 +6,8 @@
 // ";" outside quotes, so PostgreSQL's BEGIN ATOMIC bodies can't be sent) holds the statements of
 // DB2's (those of a compound statement [label:] BEGIN [ATOMIC] ... END [label], else the one),
 // rewritten as any DB2 text: RETURN of a query as the query, RETURN of an expression as its SELECT;
-// comments are dropped. Of DB2's options,
+// comments are dropped; its unqualified names are those of the schemas current when it is made,
+// as on DB2 (SET search_path FROM CURRENT). Of DB2's options,
 // CALLED ON NULL INPUT and RETURNS NULL ON NULL INPUT are kept; the others (SPECIFIC,
 // [NOT] DETERMINISTIC, [NO] EXTERNAL ACTION, READS SQL DATA, CONTAINS SQL, ...) are dropped, the
 // specific name, the declared types of the parameters and of what the function returns, and the DB2
@@ -112,7 +113,7 @@ namespace IBM.Data.DB2
 			Match nullInput = NullInput.Match(options);
 			StringBuilder text = new StringBuilder("CREATE ");
 			text.Append(create.Groups["replace"].Success ? "OR REPLACE " : "").Append("FUNCTION ").Append(create.Groups["name"].Value);
-			text.Append("(").Append(parameters).Append(") RETURNS ").Append(table ? "TABLE (" + returned + ")" : returned).Append(" LANGUAGE SQL");
+			text.Append("(").Append(parameters).Append(") RETURNS ").Append(table ? "TABLE (" + returned + ")" : returned).Append(" LANGUAGE SQL SET \"search_path\" FROM CURRENT");
 			text.Append(nullInput.Success ? " " + nullInput.Value : "").Append("\n");
 			text.Append(FunctionBody(body.Success ? rest.Substring(body.Index) : "")).Append(";\n");
 			text.Append("CALL \"SYSIBM\".\"SET_ROUTINE_OPTIONS\"(").Append(name.Count > 1 ? Db2Procedure.Literal(name[0]) : "NULL").Append(", ");

@@ -62,6 +62,8 @@ namespace LandaNex.Tests
 				{
 					if (item.Text == label)
 					{
+						if (!item.Enabled || !item.Available)
+							throw new Exception("Toolbar button " + label + " is not offered");
 						item.PerformClick();
 						return;
 					}

@@ -72,18 +72,18 @@ namespace IBM.Data.Tools.Debugger
 		}
 
 		/// <summary>
-		/// Execute can be offered for a routine that is on the server: one of that schema, name
-		/// and specific name (SYSCAT.ROUTINES).
+		/// Execute is offered (supported), and can be chosen (enabled), for a routine that is on
+		/// the server: one of that schema, name and specific name (SYSCAT.ROUTINES).
 		/// </summary>
-		public static void QueryStatusExecute(VSConnection connection, string name, string schema, string specificName, out bool enabled, out bool isChecked)
+		public static void QueryStatusExecute(VSConnection connection, string name, string schema, string specificName, out bool supported, out bool enabled)
 		{
-			isChecked = false;
 			DbCommand command = connection.DbConnectionInst.CreateCommand();
 			command.CommandText = "SELECT COUNT(*) FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND SPECIFICNAME = ?";
 			command.Parameters.Add(new DB2Parameter("schema", DB2Type.VarChar) { Value = SQLIdentifierFormatter.FormatModelIdentifier(schema) });
 			command.Parameters.Add(new DB2Parameter("name", DB2Type.VarChar) { Value = SQLIdentifierFormatter.FormatModelIdentifier(name) });
 			command.Parameters.Add(new DB2Parameter("specific", DB2Type.VarChar) { Value = SQLIdentifierFormatter.FormatModelIdentifier(specificName) });
-			enabled = Convert.ToInt32(command.ExecuteScalar()) > 0;
+			supported = Convert.ToInt32(command.ExecuteScalar()) > 0;
+			enabled = supported;
 		}
 	}
 }

@@ -329,6 +329,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
                 {
                     PreviousOutputType = procedureObj.OutputType;
                     this.fnwNameWidget.ObjectOutputTypeControl.Text = procedureObj.OutputType;
+                    this.ReturnTypeSection.returnTypeGridWidget1.setOutputType(procedureObj.OutputType);
                 }
 
                 if (((FunctionDesigner)this.ParentDesigner).ScriptDone)
