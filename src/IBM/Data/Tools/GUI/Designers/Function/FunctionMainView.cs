@@ -107,6 +107,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 
 			this.ReturnTypeSection.returnTypeGridWidget1.OnDiscoverRtnTypesHandler +=new ColumnsGridWidget.DiscoverReturnedTypesHandler(OnDiscoverReturnTypes);			
 			this.ReturnTypeSection.returnTypeGridWidget1.btnImport.Visible = true;
+			this.ReturnTypeSection.returnTypeGridWidget1.OnImportHandler += new ColumnsGridWidget.ImportEventHandler(ParametersSection.ImportColumns);
             this.ReturnTypeSection.ExpandInitially = false;
 
             // Associate the image for the tab item that will contain this widget

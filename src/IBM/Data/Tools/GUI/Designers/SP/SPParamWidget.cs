@@ -448,7 +448,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
                 ArrayList araryOfImportedTables = objTableImport.ListOfImportedTables;
 
-                this.paramGridWidget.PopulateTheSPParamListWithImportedCols(araryOfImportedTables);
+                // The columns go to the grid whose Import was clicked (a function's return columns too).
+                ((SPParamGridWidget)gridColumns).PopulateTheSPParamListWithImportedCols(araryOfImportedTables);
             }
             catch (Exception de)
             {
