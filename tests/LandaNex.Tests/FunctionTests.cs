@@ -35,7 +35,7 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
-		public void NewScalarFunctionDeploysThenOpensRunsInTheDataViewAndDrops()
+		public void NewScalarFunctionDeploysThenOpensChangesRunsInTheDataViewAndDrops()
 		{
 			Designers.Run("DROP FUNCTION IF EXISTS FT1");
 			IBMVSDesigner designer = Designers.Launch("FunctionDesignerFactory", "");
@@ -62,11 +62,14 @@ namespace LandaNex.Tests
 			Assert.Equal("X", Row(view.ParametersSection.paramGridWidget, 1).Name);
 			Assert.Equal("INTEGER", Row(view.ReturnTypeSection.returnTypeGridWidget1, 1).DataType);
 			Assert.Equal("RETURN X * 2", view.GetCodeEditor("ibmvsideCodeEditor1").GetText().Trim());
+			view.GetCodeEditor("ibmvsideCodeEditor1").SetText("RETURN X * 3");
+			Assert.Contains("CREATE OR REPLACE FUNCTION DB2INST1.FT1 (X INTEGER)", Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD")));
 
+			designer = Designers.Launch("FunctionDesignerFactory", "FT1");
 			Designers.RunRoutine(() => Designers.Click(designer, CNLS.loadString("cmdidFunctionRun")), "21");
 			string key = "DB2INST1." + ((FunctionObject)designer.InputObject).SpecificName;
 			DataSet result = (DataSet)IBMVSDesignerManager.FindDesigner(DataViewDesignerFactory.DataViewDesignerFactoryID, key).UserData[0];
-			Assert.Equal(42, result.Tables[0].Rows[0][0]);
+			Assert.Equal(63, result.Tables[0].Rows[0][0]);
 
 			Designers.Click(designer, CNLS.loadString("TOOLBAR_DROP_CMD"));
 			Assert.Equal(0, Query("SELECT FUNCNAME FROM SYSCAT.FUNCTIONS WHERE FUNCNAME = 'FT1'").Rows.Count);
