@@ -133,6 +133,9 @@ namespace DesignerHost
 				return 2;
 			}
 			Application.EnableVisualStyles();
+			// As the IDE does, what a designer's event handler throws is reported, and the designer
+			// goes on.
+			Application.ThreadException += (sender, e) => MessageBox.Show(e.Exception.Message, e.Exception.GetType().Name);
 			IBMVSDesignerManager.DataConnection = new DataConn("SAMPLE", ConfigurationManager.ConnectionStrings["SAMPLE"].ConnectionString);
 			DesignerHost host = new DesignerHost();
 			host.Load += (sender, e) =>

@@ -749,3 +749,25 @@ CREATE OR REPLACE VIEW "SYSCAT"."FUNCPARMS" ("FUNCSCHEMA", "FUNCNAME", "SPECIFIC
 -- designer's sample queries read them. PostgreSQL keeps no time a table was made: CTIME is null.
 CREATE OR REPLACE VIEW "SYSIBM"."SYSTABLES" ("NAME", "CREATOR", "TYPE", "CTIME") AS
 	SELECT "TABNAME"::varchar(128), "TABSCHEMA"::varchar(128), "TYPE", NULL::timestamp FROM "SYSCAT"."TABLES";
+
+-- Web service functions (the web service function designer) call DB2's web service consumer
+-- functions, which send a SOAP request over HTTP to a service's address with a SOAP action and
+-- the request's body, and give back the response: DB2XML.SOAPHTTPNV as VARCHAR, DB2XML.SOAPHTTPNC
+-- as a CLOB. These two are plain stand-ins: they send no SOAP request, and calling one says so
+-- (an error). DB2XML.XMLVARCHAR and XMLCLOB (the XML Extender's types of an XML text) and
+-- EXTRACTVARCHAR and EXTRACTCLOB (the text that a location path finds in one) do their work.
+CREATE SCHEMA IF NOT EXISTS "DB2XML";
+CREATE OR REPLACE FUNCTION "DB2XML"."SOAPHTTPNV"(endpoint_url text, soap_action text, soap_body text) RETURNS varchar LANGUAGE plpgsql AS $$
+BEGIN
+	RAISE EXCEPTION 'DB2XML.SOAPHTTPNV is a stand-in: it sends no SOAP request (to %)', endpoint_url;
+END $$;
+CREATE OR REPLACE FUNCTION "DB2XML"."SOAPHTTPNC"(endpoint_url text, soap_action text, soap_body text) RETURNS "CLOB" LANGUAGE plpgsql AS $$
+BEGIN
+	RAISE EXCEPTION 'DB2XML.SOAPHTTPNC is a stand-in: it sends no SOAP request (to %)', endpoint_url;
+END $$;
+CREATE OR REPLACE FUNCTION "DB2XML"."XMLVARCHAR"(doc text) RETURNS varchar LANGUAGE sql AS $$ SELECT doc $$;
+CREATE OR REPLACE FUNCTION "DB2XML"."XMLCLOB"(doc text) RETURNS "CLOB" LANGUAGE sql AS $$ SELECT doc $$;
+CREATE OR REPLACE FUNCTION "DB2XML"."EXTRACTVARCHAR"(doc text, path text) RETURNS varchar LANGUAGE sql AS $$
+	SELECT (xpath('string(' || path || ')', doc::xml))[1]::text $$;
+CREATE OR REPLACE FUNCTION "DB2XML"."EXTRACTCLOB"(doc text, path text) RETURNS "CLOB" LANGUAGE sql AS $$
+	SELECT (xpath('string(' || path || ')', doc::xml))[1]::text $$;

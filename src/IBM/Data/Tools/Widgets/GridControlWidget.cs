@@ -604,7 +604,9 @@ namespace IBM.Data.Tools.Widgets
 			if (dataSource != null && index >= 0 && index < dataSource.Columns.Count)
 			{
 				DataColumn column = dataSource.Columns[index];
-				IList choices = (column.ExtendedProperties["Combo"] ?? column.ExtendedProperties["ComboEdit"]) as IList;
+				object combo = column.ExtendedProperties["Combo"] ?? column.ExtendedProperties["ComboEdit"];
+				// A list of choices, or a dictionary whose values they are.
+				IList choices = combo is IDictionary ? new ArrayList(((IDictionary)combo).Values) : combo as IList;
 				if (choices != null)
 				{
 					// FlexGrid's ComboList: "a|b" picks one, "|a|b" also takes any text.

@@ -11,8 +11,9 @@ namespace IBM.Data.Tools.GUI.Designers
 			// A widget being laid out (DESIGN), or one that checks a definition given to it
 			// (VALIDATE: its name and comment can't be changed).
 			DESIGN, VALIDATE,
-			// A widget that is a part of a view (its view's mode is the designer's).
-			Widget,
+			// A widget that is a part of a view (its view's mode is the designer's); the web service
+			// function view's name of it is View.
+			Widget, View = Widget,
 			// The table designer's names of the designer's modes.
 			CREATE = Create, ALTER = Alter,
 			// A widget laid out for a new part (New) or for editing parts (Edit), as the check

@@ -185,6 +185,14 @@ namespace IBM.Data.Tools.GUI.Designers
 				service.Name = (string)userData[2];
 				return Launch(factoryId, (string)userData[0], service, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
 			}
+			if (factory is WebService.WSUDFDesignerFactory)
+			{
+				// A new web service function, in the current schema unless the user names another.
+				WebServiceFunction function = new WebServiceFunction();
+				function.Parent = DataConnection;
+				object[] userData = new object[] { "WSFUNCTION" + (++newObjects), DataConnection.VsConnInst };
+				return Launch(factoryId, (string)userData[0], function, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+			}
 			if (factory is WebService.WSDesignerFactory)
 			{
 				// The viewer of the DADX and WSDL settings of the file of that name (see

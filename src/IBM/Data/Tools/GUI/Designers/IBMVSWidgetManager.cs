@@ -31,6 +31,8 @@ namespace IBM.Data.Tools.GUI.Designers
 		private Hashtable tops = new Hashtable();
 		// Only a designer's view lays its widgets out as sections.
 		private bool laysOutSections = false;
+		// The widget was hidden itself (Visible can't tell while the window is not shown).
+		private bool hidden = false;
 		private object userData = null;
 
 		#region Properties
@@ -369,6 +371,12 @@ namespace IBM.Data.Tools.GUI.Designers
 			return expanded[widget] == null || (bool)expanded[widget];
 		}
 
+		protected override void SetVisibleCore(bool value)
+		{
+			hidden = !value;
+			base.SetVisibleCore(value);
+		}
+
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
@@ -381,11 +389,12 @@ namespace IBM.Data.Tools.GUI.Designers
 				return;
 			int width = ClientSize.Width;
 			int top = 0;
-			// A widget that is no section stays where it stands; the sections follow it.
+			// A widget that is no section stays where it stands; the sections follow it unless it
+			// is hidden.
 			foreach (Control control in Controls)
 			{
 				IBMVSWidgetManager widget = control as IBMVSWidgetManager;
-				if (widget != null && !widget.Sectionlize)
+				if (widget != null && !widget.Sectionlize && !widget.hidden)
 					top = Math.Max(top, widget.Bottom);
 			}
 			IBMVSWidgetManager last = null;

@@ -97,10 +97,9 @@ namespace IBM.Data.Tools.Provider.Common
 		public string Invoke(string operationName, List<string> values)
 		{
 			Operation operation = FindOperation(operationName);
-			Message input = description.Messages[operation.Messages.Input.Message.Name];
-			// A document/literal message is its one element; an rpc one is wrapped in the operation.
-			XmlQualifiedName wrapper = input.Parts.Count == 1 && !input.Parts[0].Element.IsEmpty ? input.Parts[0].Element
-				: new XmlQualifiedName(operationName, description.TargetNamespace);
+			string address, action;
+			XmlQualifiedName wrapper;
+			GetRequestInfo(operationName, out address, out action, out wrapper);
 			StringBuilder content = new StringBuilder("<tns:" + wrapper.Name + ">");
 			int index = 0;
 			foreach (KeyValuePair<string, XmlQualifiedName> parameter in Parts(operation.Messages.Input))
@@ -113,8 +112,6 @@ namespace IBM.Data.Tools.Provider.Common
 			string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soapenv:Envelope xmlns:soapenv=\"" + SoapEnvelopeNamespace +
 				"\" xmlns:tns=\"" + wrapper.Namespace + "\"><soapenv:Body>" + content + "</soapenv:Body></soapenv:Envelope>";
 
-			string address, action;
-			Endpoint(operationName, out address, out action);
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
 			request.Method = "POST";
 			request.ContentType = "text/xml; charset=utf-8";
@@ -150,6 +147,20 @@ namespace IBM.Data.Tools.Provider.Common
 			names.AddNamespace("soapenv", SoapEnvelopeNamespace);
 			XmlNode replyBody = document.SelectSingleNode("/soapenv:Envelope/soapenv:Body", names);
 			return replyBody == null ? reply : replyBody.InnerXml;
+		}
+
+		/// <summary>
+		/// Where and how a request of an operation is sent: the SOAP address of the service, the
+		/// SOAP action of the operation, and the element of the SOAP body that holds the values of
+		/// its input (each as an element of the same namespace): a document/literal message's one
+		/// element, else (rpc) the operation in the WSDL's target namespace.
+		/// </summary>
+		public void GetRequestInfo(string operationName, out string address, out string action, out XmlQualifiedName wrapper)
+		{
+			Message input = description.Messages[FindOperation(operationName).Messages.Input.Message.Name];
+			wrapper = input.Parts.Count == 1 && !input.Parts[0].Element.IsEmpty ? input.Parts[0].Element
+				: new XmlQualifiedName(operationName, description.TargetNamespace);
+			Endpoint(operationName, out address, out action);
 		}
 
 		private Operation FindOperation(string operationName)

@@ -196,6 +196,14 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// The names of the server's data types (those a column can have).
+		/// </summary>
+		public System.Collections.Generic.List<string> GetSupportedDataTypes()
+		{
+			return new System.Collections.Generic.List<string>(IBM.Data.Tools.DataType.Common.VSColumnTypes.TableColumnTypes);
+		}
+
+		/// <summary>
 		/// The IDE's language service of the connection's SQL, for the editors that show it; the
 		/// host (the IDE's stand-in) has none.
 		/// </summary>

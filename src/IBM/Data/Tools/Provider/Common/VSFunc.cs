@@ -20,7 +20,7 @@ namespace IBM.Data.Tools.Provider.Common
 	/// REPLACE, which keeps its privileges and comment) while its name, parameters and what it
 	/// returns stay; one where they changed is dropped and made again.
 	/// </summary>
-	public class VSFunc
+	public partial class VSFunc
 	{
 		private VSConnection connection;
 
@@ -116,6 +116,8 @@ namespace IBM.Data.Tools.Provider.Common
 		/// </summary>
 		public string GetCreateDDL(IFunction function)
 		{
+			if (function is WebServiceFunction)
+				return GetWebServiceCreateStatement((WebServiceFunction)function);
 			return GetCreateStatement(SqlFunction(function));
 		}
 		#endregion

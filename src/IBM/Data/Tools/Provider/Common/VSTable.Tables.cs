@@ -391,7 +391,7 @@ namespace IBM.Data.Tools.Provider.Common
 			return "COMMENT ON COLUMN " + TableName(table) + "." + IdentifierFormatter.FormatIdentifier(column.Name) + " IS " + StringLiteral(column.Comment);
 		}
 
-		private static string StringLiteral(string text)
+		internal static string StringLiteral(string text)
 		{
 			return "'" + (text ?? "").Replace("'", "''") + "'";
 		}

@@ -20,7 +20,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			base.ManagerID = "FUNCTION";
 		}
 
-		protected override void Initialize(object[] args)
+		protected override void InitializeDesigner(object[] args)
 		{
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceInfo);
 			// Only a null array is rejected; the contents of args are never read.
@@ -41,7 +41,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceInfo);
 		}
 
-		protected override void InitializeAnalyzer(string text)
+		protected override void InitializeSqlAnalyzer(string text)
 		{
 			// This is a direct cast, so a parent that is not a DataConn throws
 			// InvalidCastException; a null parent casts to null and returns early.
@@ -157,7 +157,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.CodeGeneration).TraceError, "Error in Code generation for create");
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.CodeGeneration).TraceError, ex.Message);
-				VsaiDB2Trace.FncData(205, 1, ex.Message);
+				VsaiDB2Trace.FncData(205, 2, ex.Message);
 			}
 			// The failure paths also reach this exit trace, except when the method throws.
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.CodeGeneration).TraceInfo);
@@ -188,14 +188,14 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 						// the result stays null.
 						if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Create)
 						{
-							statement = privilegeProvider.GetGrantRevokeStatement(((SchemaObject2)function).b(), function);
+							statement = privilegeProvider.GetGrantRevokeStatement(((SchemaObject2)function).Privileges(), function);
 						}
 						else if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter)
 						{
 							// In Alter mode the privileges of the original object and of the
 							// edited one are both passed, so that grants and revokes can be worked
 							// out from the two; originalFunction is cast without a null check.
-							statement = privilegeProvider.GetGrantRevokeStatement(((SchemaObject2)originalFunction).b(), ((SchemaObject2)function).b(), function);
+							statement = privilegeProvider.GetGrantRevokeStatement(((SchemaObject2)originalFunction).Privileges(), ((SchemaObject2)function).Privileges(), function);
 						}
 					}
 				}
@@ -234,7 +234,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			return statement;
 		}
 
-		protected override string GenerateRevokeStatement()
+		protected string GenerateRevokeStatement()
 		{
 			string statement = null;
 			try

@@ -40,7 +40,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			combobj = new SortedList( );
 		}
 
-		protected override void SetupWidgets( IBMVSWidgetManager widgetManager, string key)
+		protected override void InitializeWidgets( IBMVSWidgetManager widgetManager, string key)
 		{
 			// The first message option starts checked so that exactly one radio button is set
 			// before ToObject reads them.
@@ -58,7 +58,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			this.ToolbarActivateImage =IBM.Data.Tools.GUI.Designers.DB2DesignerGraphics.GetWebServiceFunctionImage();
 		}
 
-		protected override void LoadDesignerData( )
+		protected override void OnLoadSections( )
 		{
 			/*associate the help file with this designer.On pressing F1
 			 * while the designer has focus,it brings up topic associated
@@ -147,7 +147,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 				dt.Columns[ paramDBType ].ReadOnly = false;
 				dt.Columns[ paramWMType ].ReadOnly = true;
 				// The database-type column offers its dropdown from combobj. combobj is filled in
-				// LoadDesignerData, and that must run before NLSize for the list to have entries.
+				// OnLoadSections, and that must run before NLSize for the list to have entries.
 				dt.Columns[paramDBType].ExtendedProperties.Add( "Combo", combobj );
 				this.wsWSDLMgr.SetGridColumnsDefinition( dt );
                 this.wsWSDLMgr.gridControlWidget1.Grid.ComboCloseUp += new RowColEventHandler(Grid_ComboCloseUp);
@@ -167,8 +167,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			// Runs when a type is picked from the database-type dropdown. Grid column 5 is the
 			// size column; the other columns are name, mode, web method type and database type, in
 			// that order. The checks go in order, so a type containing both CHAR and INT gets 254.
-			// TIME comes last, so DATE and TIMESTAMP already match DATE and get 4; only a plain
-			// TIME type reaches the value 2.
+			// DATE, TIME and TIMESTAMP get 4, as in FillTableParams.
 			string str = this.wsWSDLMgr.gridControlWidget1.Grid[e.Row,e.Col].ToString();
 			if( str.ToUpper().IndexOf( "CHAR" ) >= 0)
 			{
@@ -196,7 +195,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			}
 			else if(str.ToUpper().IndexOf( "TIME" ) >= 0)
 			{
-				this.wsWSDLMgr.gridControlWidget1.Grid[e.Row,5]= "2";
+				this.wsWSDLMgr.gridControlWidget1.Grid[e.Row,5]= "4";
 			}
 			else
 			{
@@ -210,6 +209,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			Dictionary<string, string> paramModes = new Dictionary<string, string>();
 			Dictionary<string, string> paramWSTypes = new Dictionary<string, string>();
 			Dictionary<string, string> paramDBTypes = new Dictionary<string, string>();
+			Dictionary<string, string> paramSizes = new Dictionary<string, string>();
 			WebServiceFunction wsdl = coreObject as WebServiceFunction;
 			try
 			{
@@ -231,25 +231,22 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 					// are kept either way.
 					for(int count = 1;count < rowno; count ++)
 					{
-						// This writes to the paramName field, which held the caption of the name
-						// column. BuildParamTable must not run after this, or the name column
-						// would be built with a parameter's name as its caption.
-						paramName = this.wsWSDLMgr.gridControlWidget1.GetValue(1,count);
-						paramNames.Add(paramName);
-                        paramModes.Add(paramName, this.wsWSDLMgr.gridControlWidget1.GetValue(2, count));
-                        paramWSTypes.Add(paramName, this.wsWSDLMgr.gridControlWidget1.GetValue(3, count));
-                        paramDBTypes.Add(paramName, this.wsWSDLMgr.gridControlWidget1.GetValue(4, count));
+						string name = this.wsWSDLMgr.gridControlWidget1.GetValue(1,count);
+						paramNames.Add(name);
+                        paramModes.Add(name, this.wsWSDLMgr.gridControlWidget1.GetValue(2, count));
+                        paramWSTypes.Add(name, this.wsWSDLMgr.gridControlWidget1.GetValue(3, count));
+                        paramDBTypes.Add(name, this.wsWSDLMgr.gridControlWidget1.GetValue(4, count));
+                        paramSizes.Add(name, this.wsWSDLMgr.gridControlWidget1.GetValue(5, count));
 					}
 
                     wsdl.ParamNameList = paramNames;
-                    // ParamName is given the mode per parameter, keyed by name, not the names
-                    // themselves.
-                    wsdl.ParamName = paramModes;
+                    wsdl.ParamMode = paramModes;
                     wsdl.ParamWSDLType = paramWSTypes;
                     wsdl.ParamDB2Type = paramDBTypes;
+                    wsdl.ParamSize = paramSizes;
 
                     wsdl.LateBinding  = this.wsAdvOptsWS.latebindingCheckBox.Checked;
-                    // The two radio buttons are exclusive, and SetupWidgets checks the first one.
+                    // The two radio buttons are exclusive, and InitializeWidgets checks the first one.
                     // So WSSoapEnv and ResponseMsgSize are normally opposite flags.
                     wsdl.WSSoapEnv = this.wsAdvOptsWS.wsSOAPEnvRdBtn1.Checked;
                     wsdl.ResponseMsgSize  = this.wsAdvOptsWS.wsSOAPEnvRdBtn2.Checked;
@@ -273,7 +270,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 				row[2] = wstype;
 				row[3] = dbType;
 				// Sets the default size of a new row from its database type. The checks follow the
-				// same order as Grid_ComboCloseUp, except TIME gets 4 here, not 2. When no type
+				// same order as Grid_ComboCloseUp. When no type
 				// matches, row[4] stays null rather than "0". A null dbType throws here, and the
 				// catch below then drops the row.
 				if(dbType.ToUpper().IndexOf( "CHAR" ) >= 0)
