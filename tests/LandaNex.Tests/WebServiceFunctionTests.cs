@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using IBM.Data.Tools.GUI.Designers;
+using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Widgets;
 using Xunit;
@@ -21,10 +22,12 @@ namespace LandaNex.Tests
 			+ "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:tns=\"urn:quotes\" targetNamespace=\"urn:quotes\">"
 			+ "<types><xsd:schema targetNamespace=\"urn:quotes\" elementFormDefault=\"qualified\">{0}</xsd:schema></types>{1}"
 			+ "<service name=\"Quotes\"><port name=\"QuotesPort\" binding=\"tns:QuotesBinding\"><soap:address location=\"http://localhost:8080/quotes\"/></port></service></definitions>";
-		[Fact]
-		public void AnOperationsParametersMakeAFunctionThatCallsTheService()
+
+		/// <summary>
+		/// Writes the service's WSDL to a file; its path.
+		/// </summary>
+		private static string Wsdl()
 		{
-			Designers.Run("DROP FUNCTION IF EXISTS WSQ1");
 			string wsdl = Path.Combine(Path.GetTempPath(), "wsudftests.wsdl");
 			string elements = "", messages = "", operations = "", bindings = "";
 			foreach (string[] operation in new string[][] { new[] { "getQuote", "symbol:string days:int", "price:double" }, new[] { "ping", "host:string", "reply:string" } })
@@ -44,10 +47,17 @@ namespace LandaNex.Tests
 			}
 			File.WriteAllText(wsdl, string.Format(Quotes, elements, messages + "<portType name=\"QuotesType\">" + operations + "</portType>"
 				+ "<binding name=\"QuotesBinding\" type=\"tns:QuotesType\"><soap:binding style=\"document\" transport=\"http://schemas.xmlsoap.org/soap/http\"/>" + bindings + "</binding>"));
+			return wsdl;
+		}
+
+		[Fact]
+		public void AnOperationsParametersMakeAFunctionThatCallsTheService()
+		{
+			Designers.Run("DROP FUNCTION IF EXISTS WSQ1");
 			IBMVSDesigner designer = Designers.Launch("WSUDFDesignerFactory", "");
 			Control view = designer.GetView(0);
 			WSDLWidget service = (WSDLWidget)view.Controls.Find("wsdlWidget1", true)[0];
-			service.wsdlURLTxtBox.Text = wsdl;
+			service.wsdlURLTxtBox.Text = Wsdl();
 			service.browseBtn.PerformClick();
 			Assert.Equal(new object[] { "getQuote", "ping" }, new ArrayList(service.wsdlOpeartionsComboBox.Items).ToArray());
 			service.wsdlOpeartionsComboBox.SelectedItem = "getQuote";
@@ -64,6 +74,31 @@ namespace LandaNex.Tests
 			Exception call = Assert.ThrowsAny<Exception>(() => Designers.Run("VALUES WSQ1('IBM', 5)"));
 			Assert.Contains("sends no SOAP request", call.Message);
 			Designers.Run("DROP FUNCTION WSQ1");
+		}
+
+		/// <summary>
+		/// A function of several results is a table function of one row; with late binding it
+		/// sends to the address it is given, and a response of up to 1M is a CLOB.
+		/// </summary>
+		[Fact]
+		public void SeveralResultsMakeATableFunctionThatSendsToTheAddressGiven()
+		{
+			Designers.Run("DROP FUNCTION IF EXISTS WSQ2");
+			WebServiceFunction function = new WebServiceFunction { Name = "WSQ2", Parent = Designers.Connection(), WSDLURL = Wsdl(), WSDLOperation = "getQuote",
+				LateBinding = true, ResponseMsgSize = true };
+			foreach (string[] parameter in new[] { new[] { "symbol", "IN", "VARCHAR", "8" }, new[] { "days", "INOUT", "INTEGER", "4" }, new[] { "price", "OUT", "DOUBLE", "" } })
+			{
+				function.ParamNameList.Add(parameter[0]);
+				function.ParamMode[parameter[0]] = parameter[1];
+				function.ParamDB2Type[parameter[0]] = parameter[2];
+				function.ParamSize[parameter[0]] = parameter[3];
+			}
+			string create = Designers.Connection().VsConnInst.FuncFolderProvider.GetCreateDDL(function);
+			Assert.Contains("WSQ2 (ENDPOINT_URL VARCHAR(256), \"symbol\" VARCHAR(8), \"days\" INTEGER)\n\tRETURNS TABLE (\"days\" INTEGER, \"price\" DOUBLE)", create);
+			Designers.Run(create);
+			Exception call = Assert.ThrowsAny<Exception>(() => Designers.Run("SELECT * FROM TABLE(WSQ2('http://localhost/q', 'IBM', 5))"));
+			Assert.Contains("SOAPHTTPNC is a stand-in: it sends no SOAP request (to http://localhost/q)", call.Message);
+			Designers.Run("DROP FUNCTION WSQ2");
 		}
 
 		private static string Rows(DataTable table)
