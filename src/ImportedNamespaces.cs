@@ -36,6 +36,7 @@ namespace IBM.Data.Tools.db2vcnui.frontend { }
 namespace IBM.Data.Tools.db2vcnui.backend { }
 namespace IBM.Data.Tools.db2vcnui.utilities { }
 namespace IBM.Data.Tools.Common { }
+namespace IBM.Data.Tools.Utilities.XML { }
 namespace IBM.Data.Tools.Query { }
 namespace IBM.Data.Tools.db2vcmui.gui.apptuning { }
 namespace IBM.Data.Tools.db2vcmui.gui.newproject { }

@@ -749,3 +749,69 @@ CREATE OR REPLACE VIEW "SYSCAT"."FUNCPARMS" ("FUNCSCHEMA", "FUNCNAME", "SPECIFIC
 -- designer's sample queries read them. PostgreSQL keeps no time a table was made: CTIME is null.
 CREATE OR REPLACE VIEW "SYSIBM"."SYSTABLES" ("NAME", "CREATOR", "TYPE", "CTIME") AS
 	SELECT "TABNAME"::varchar(128), "TABSCHEMA"::varchar(128), "TYPE", NULL::timestamp FROM "SYSCAT"."TABLES";
+
+-- OLE DB table functions (the OLE DB table function designer). DB2 reads the rows of such a
+-- function from an OLE DB provider, a Windows service that can't be had here: these are plain
+-- stand-ins whose only OLE DB source is this database, named by a connection string whose
+-- Data Source, Database, Initial Catalog or Location is its name (SAMPLE). The client stand-in
+-- turns CREATE FUNCTION ... LANGUAGE OLEDB into an SQL function over the rowset here, and gives
+-- OLEDBListColumns its rowset as PostgreSQL takes it (a quoted name, or a query).
+-- OLEDBTESTCONNECT: 1 when the connection string names this database, else 0.
+CREATE OR REPLACE FUNCTION public."OLEDBTESTCONNECT"(connect_string text) RETURNS integer LANGUAGE sql STABLE AS $$
+	SELECT CASE WHEN EXISTS (SELECT 1 FROM regexp_split_to_table(connect_string, ';') AS p(pair)
+			WHERE lower(trim(split_part(pair, '=', 1))) IN ('data source', 'database', 'initial catalog', 'location')
+				AND lower(trim(substring(pair FROM position('=' IN pair) + 1))) = lower(current_database()))
+		THEN 1 ELSE 0 END
+$$;
+
+CREATE OR REPLACE FUNCTION public."OLEDB_SOURCE"(connect_string text) RETURNS void LANGUAGE plpgsql AS $$
+BEGIN
+	IF public."OLEDBTESTCONNECT"(connect_string) <> 1 THEN
+		RAISE EXCEPTION 'OLE DB: the connection string names no source this server reaches: %', connect_string USING ERRCODE = '08001';
+	END IF;
+END $$;
+
+-- OLEDBListTables: the tables and views of the source (SCHEMA.NAME), as OLE DB lists them to the
+-- designer (on Windows it reads them through OLE DB itself); PostgreSQL's and DB2's catalog left out.
+CREATE OR REPLACE FUNCTION public."OLEDBLISTTABLES"(connect_string text) RETURNS TABLE ("NAME" varchar) LANGUAGE plpgsql AS $$
+BEGIN
+	PERFORM public."OLEDB_SOURCE"(connect_string);
+	RETURN QUERY SELECT ("TABSCHEMA" || '.' || "TABNAME")::varchar FROM "SYSCAT"."TABLES"
+		WHERE "TABSCHEMA" NOT IN ('SYSCAT', 'SYSIBM', 'SYSPROC', 'public');
+END $$;
+
+-- OLEDBListColumns: the columns of a rowset (a table or view, or a query), in their order, with
+-- their OLE DB type (TYPE), DB2 type (named as SYSCAT.COLUMNS names it, with its length: DB2TYPE),
+-- size (of a decimal its precision), precision and scale. PRECISION is a PostgreSQL keyword, which
+-- the client stand-in leaves unquoted: that column is named in lower case.
+CREATE OR REPLACE FUNCTION public."OLEDBLISTCOLUMNS"(connect_string text, rowset text) RETURNS TABLE ("NAME" varchar, "TYPE" varchar,
+		"DB2TYPE" varchar, "COLUMNSIZE" integer, "precision" integer, "SCALE" integer) LANGUAGE plpgsql AS $$
+DECLARE
+	shape text := 'oledb_rowset_' || pg_backend_pid();
+BEGIN
+	PERFORM public."OLEDB_SOURCE"(connect_string);
+	EXECUTE format('CREATE TEMPORARY VIEW %I AS %s', shape,
+		CASE WHEN rowset ~* '^\s*\(*\s*(SELECT|WITH|VALUES)\M' THEN rowset ELSE 'SELECT * FROM ' || rowset END);
+	RETURN QUERY SELECT c.name::varchar, c.oledb::varchar,
+			(c.db2 || CASE WHEN c.db2 = 'DECIMAL' THEN '(' || c.size || ',' || c.scale || ')'
+				WHEN c.db2 IN ('CHARACTER', 'VARCHAR') THEN '(' || c.size || ')' ELSE '' END)::varchar,
+			c.size, (CASE WHEN c.db2 = 'DECIMAL' THEN c.size ELSE 0 END), c.scale
+		FROM (SELECT a.attnum, a.attname AS name,
+				(CASE t.typname WHEN 'int2' THEN 'DBTYPE_I2' WHEN 'int4' THEN 'DBTYPE_I4' WHEN 'int8' THEN 'DBTYPE_I8'
+					WHEN 'float4' THEN 'DBTYPE_R4' WHEN 'float8' THEN 'DBTYPE_R8' WHEN 'numeric' THEN 'DBTYPE_NUMERIC'
+					WHEN 'date' THEN 'DBTYPE_DBDATE' WHEN 'time' THEN 'DBTYPE_DBTIME' WHEN 'timestamp' THEN 'DBTYPE_DBTIMESTAMP'
+					WHEN 'bytea' THEN 'DBTYPE_BYTES' WHEN 'bool' THEN 'DBTYPE_BOOL' ELSE 'DBTYPE_WSTR' END) AS oledb,
+				(CASE t.typname WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT'
+					WHEN 'float4' THEN 'REAL' WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL'
+					WHEN 'bpchar' THEN 'CHARACTER' WHEN 'varchar' THEN 'VARCHAR' WHEN 'text' THEN 'CLOB'
+					WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(t.typname) END) AS db2,
+				(CASE WHEN t.typname IN ('varchar', 'bpchar') AND a.atttypmod > 0 THEN a.atttypmod - 4
+					WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN ((a.atttypmod - 4) >> 16) & 65535
+					WHEN t.typname IN ('text', 'bytea', 'CLOB', 'DBCLOB', 'BLOB') THEN 1048576 WHEN t.typname = 'varchar' THEN 32672
+					WHEN t.typlen > 0 THEN t.typlen ELSE 0 END)::integer AS size,
+				(CASE WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN (a.atttypmod - 4) & 65535 ELSE 0 END)::integer AS scale
+			FROM pg_attribute a JOIN pg_type t ON t.oid = a.atttypid
+			WHERE a.attrelid = format('pg_temp.%I', shape)::regclass AND a.attnum > 0) c
+		ORDER BY c.attnum;
+	EXECUTE format('DROP VIEW %I', shape);
+END $$;

@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Widgets
 		/// </summary>
 		public new enum OBJECT_FIELDS
 		{
-			SCHEMA_FIELD, LANGUAGE_FIELD, OBJECTSPECIFICNAME_FIELD
+			SCHEMA_FIELD, LANGUAGE_FIELD, OBJECTSPECIFICNAME_FIELD, OBJECTNAME
 		}
 
 		private TextBox txtSpecificName = new TextBox();
@@ -109,6 +109,8 @@ namespace IBM.Data.Tools.Widgets
 				txtObjectSchema.Enabled = enable;
 			else if (field == OBJECT_FIELDS.OBJECTSPECIFICNAME_FIELD)
 				txtSpecificName.Enabled = enable;
+			else if (field == OBJECT_FIELDS.OBJECTNAME)
+				txtObjectName.Enabled = enable;
 		}
 
 		#region Fields

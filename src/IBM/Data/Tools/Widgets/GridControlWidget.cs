@@ -67,7 +67,9 @@ namespace IBM.Data.Tools.Widgets
 			// the data kept with them.
 			CLEAR, ROWS,
 			// The same for the parameters grid of a routine, and for a grid bound to a table.
-			DataOnly, CLEAR_DATASOURCE
+			DataOnly, CLEAR_DATASOURCE,
+			// The same for the OLE DB table function designer's grids.
+			ROWS_ONLY
 		}
 
 		#region Fields

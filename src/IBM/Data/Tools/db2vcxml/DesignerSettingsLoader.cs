@@ -96,6 +96,15 @@ namespace IBM.Data.Tools.db2vcxml
 		}
 
 		/// <summary>
+		/// The location of the data provider (PROVIDER_LOCATION); false when none is set.
+		/// </summary>
+		public static bool GetProviderLocation(out string location)
+		{
+			location = ReadSetting("PROVIDER_LOCATION");
+			return location != null && location.Trim().Length > 0;
+		}
+
+		/// <summary>
 		/// The text of a setting, or null when it is not set.
 		/// </summary>
 		private static string ReadSetting(string name)

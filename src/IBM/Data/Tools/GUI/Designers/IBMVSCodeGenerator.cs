@@ -33,7 +33,10 @@ namespace IBM.Data.Tools.GUI.Designers
 			Design = DESIGN, Preview, table, eCreateStatement = Create, eReplaceStatement = Alter, eDropCreateStatement, eDropStatement,
 			// The function designer's names: a new function (AddModify), and its view filled from
 			// a new (DataToGUICreate) or an existing function (DataToGUIAlter).
-			AddModify = Create, DataToGUICreate = Create, DataToGUIAlter = Alter
+			AddModify = Create, DataToGUICreate = Create, DataToGUIAlter = Alter,
+			// The OLE DB table function designer's names: a new function (RAD), one on the server
+			// (DESGNR); its widgets are laid out to be used (Runtime).
+			RAD = Create, DESGNR = Alter, Runtime = RuntimeMode
 		}
 	}
 }

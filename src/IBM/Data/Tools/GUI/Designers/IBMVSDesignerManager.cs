@@ -234,6 +234,16 @@ namespace IBM.Data.Tools.GUI.Designers
 				function.Refresh();
 				return Launch(factoryId, objectName, function, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 			}
+			if (factory is OLEDB.OLEDBTableFunctionDesignerFactory)
+			{
+				// A new OLE DB table function in the current schema; the first value is the name it
+				// is given.
+				OLEDBFunction function = new OLEDBFunction();
+				function.Parent = DataConnection;
+				function.Schema = DataConnection.VsConnInst.CurrentSchema;
+				object[] userData = new object[] { SP.UdfDesigner.DefaultNamePrefix + (++newObjects), DataConnection.VsConnInst };
+				return Launch(factoryId, (string)userData[0], function, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.RAD);
+			}
 			return LaunchDesigner(factoryId, objectName, null, "", null, "");
 		}
 

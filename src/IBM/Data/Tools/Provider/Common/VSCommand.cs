@@ -40,6 +40,17 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// The rows of the statement as the one table of a DataSet, committed (commit) or rolled
+		/// back.
+		/// </summary>
+		public DataSet GetDataSetBasic(bool commit)
+		{
+			DataSet rows = new DataSet();
+			rows.Tables.Add(GetDataTable(commit ? VSTransactionOption.TransactionOnIfSuccess : VSTransactionOption.Rollback));
+			return rows;
+		}
+
+		/// <summary>
 		/// The rows of the statement, committed.
 		/// </summary>
 		public DataTable GetDataTable()

@@ -14,8 +14,9 @@ namespace IBM.Data.Tools.Provider.Common
 {
 	/// <summary>
 	/// The statements of user-defined functions, and the commands that run them. Each kind of
-	/// function (IFunction) has its statements here: those of SQL functions (FunctionObject) so
-	/// far; a kind it has none for is refused (VSCreateDDLException). The statements of one DDL
+	/// function (IFunction) has its statements here: those of SQL functions (FunctionObject), the
+	/// CREATE of OLE DB table functions (OLEDBFunction, dropped as any function); a kind it has
+	/// none for is refused (VSCreateDDLException). The statements of one DDL
 	/// text are separated as VSProc separates them. DB2 replaces a function in place (CREATE OR
 	/// REPLACE, which keeps its privileges and comment) while its name, parameters and what it
 	/// returns stay; one where they changed is dropped and made again.
@@ -112,10 +113,32 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// The CREATE FUNCTION statement of an OLE DB table function: its name, the columns it
+		/// returns, its specific name, its language and EXTERNAL NAME '!rowset!connection string'
+		/// (then !COLLATING_SEQUENCE=Y where the source collates as the database does).
+		/// VSCreateDDLException when it has no name or source, or a returned column has no name or
+		/// the name of another.
+		/// </summary>
+		private static string GetCreateStatement(OLEDBFunction function)
+		{
+			if (SQLIdentifierFormatter.FormatModelIdentifier(function.Name).Length == 0)
+				throw new VSCreateDDLException(CNLS.loadString("FN_DDL_NO_NAME"), null);
+			if (function.ConnectString.Trim().Length == 0 || function.Rowset.Trim().Length == 0)
+				throw new VSCreateDDLException(CNLS.loadString("OLEDB_FN_DDL_NO_SOURCE", new string[] { function.Name }), null);
+			string create = "CREATE FUNCTION " + Signature(function);
+			if (SQLIdentifierFormatter.FormatModelIdentifier(function.SpecificName).Length > 0)
+				create += "\n\tSPECIFIC " + VSProc.QualifiedName(function, function.SpecificName);
+			string externalName = "!" + function.Rowset.Trim() + "!" + function.ConnectString.Trim() + (function.CollatingSequence ? "!COLLATING_SEQUENCE=Y" : "");
+			return create + "\n\tLANGUAGE OLEDB\n\tEXTERNAL NAME '" + externalName.Replace("'", "''") + "'";
+		}
+
+		/// <summary>
 		/// The statement that makes a new function.
 		/// </summary>
 		public string GetCreateDDL(IFunction function)
 		{
+			if (function is OLEDBFunction)
+				return GetCreateStatement((OLEDBFunction)function);
 			return GetCreateStatement(SqlFunction(function));
 		}
 		#endregion

@@ -14,6 +14,8 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <summary>All statements in one transaction, rolled back at the end.</summary>
 		Rollback,
 		/// <summary>The statement runs in a transaction of its own, committed at its end.</summary>
-		Supported
+		Supported,
+		/// <summary>Statements that read and write, each committing on its own (as ScriptExec_NoTransaction).</summary>
+		VS_TRANS_READ_WRITE
 	}
 }

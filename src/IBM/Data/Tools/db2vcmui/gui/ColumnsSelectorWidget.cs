@@ -188,6 +188,24 @@ namespace IBM.Data.Tools.db2vcmui.gui
 		}
 
 		/// <summary>
+		/// Whether DefineSelectedGridColumns gives the selected columns an order column.
+		/// </summary>
+		public void ShowOrderColumn(bool show)
+		{
+			showOrderCol = show;
+		}
+
+		/// <summary>
+		/// Shows a new, empty table of available columns (name and data type).
+		/// </summary>
+		public void DefineAvailableGridColumns()
+		{
+			availableTable = NewListTable("AvailableColumns");
+			availableNames = new ArrayList();
+			gridAvailableColumns.DataSource = availableTable;
+		}
+
+		/// <summary>
 		/// Shows or hides the Up and Down buttons.
 		/// </summary>
 		public void ShowUpAndDownButtons(bool show)

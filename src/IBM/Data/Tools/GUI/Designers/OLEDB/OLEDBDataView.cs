@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Data;
-using ActiproSoftware.SyntaxEditor;
 using EnvDTE;
 using System.Windows.Forms ;
 
@@ -80,7 +79,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 			sourceDataWidget.TitleCaption = CNLSLoader.loadString( "OLEDBSRCDATA_WGT_SECTION_TITLE" ) ;
 			sourceDataWidget.ExpandInitially = true;
 			sourceDataWidget.comboTblName.SelectedIndexChanged +=new EventHandler(comboTblName_SelectedIndexChanged);
-			sourceDataWidget.ibmvssqlEditor1.db2IntellisenseEditorWidget.TextChanged +=new ActiproSoftware.SyntaxEditor.DocumentModificationEventHandler(SqlTextChangedEvent);
+			sourceDataWidget.ibmvssqlEditor1.db2IntellisenseEditorWidget.TextChanged +=new EventHandler(SqlTextChangedEvent);
 			sourceDataWidget.ButtonClicked +=new OLEDBSourceDataWidget.ButtonClickedEventHandler(LoadColumnMetadata);
 			sourceDataWidget.comboTblName.SelectedIndexChanged +=new EventHandler(comboTblName_SelectedIndexChanged);
 			sourceDataWidget.btnExecuteQuery.Click +=new EventHandler(btnExecuteQuery_Click);
@@ -123,7 +122,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 		/// <summary>
 		/// UI Rules
 		/// </summary>
-		public override void ApplyAccessState() {
+		public override void ApplyAccessibility() {
 			sourceDataWidget.Accesselize() ;
 			sampleDataWidget.Accesselize();
 			columnsSelectorWidget.Accesselize();
@@ -143,7 +142,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 				return ;
 		}
 
-		public override void ClearState() {
+		public override void Reset() {
 			return ;
 		}
 
@@ -284,6 +283,18 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.GUI).TraceInfo);
 		}
 
+		/// <summary>
+		/// Writes the function's source (the table or query) and the columns it returns (those
+		/// of the mapping) into it.
+		/// </summary>
+		public override void ToObject(Core InputObj) {
+			OLEDBFunction function = InputObj as OLEDBFunction;
+			if( function == null )
+				return;
+			function.Rowset = selectedTableOrQuery;
+			function.ReturnColumns = columnMappingWidget.OLEDBColumnGridWidget1.GetParameters();
+		}
+
 		#endregion
 
 		#region Control Events
@@ -323,7 +334,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 		/// </summary>
 		private void UpdateSQLStmt(EnvDTE.Document doc) {
 			string preparedSqlStmt = null;
-			preparedSqlStmt = QueryBuilderHelper.amh(selectedTableIndex);
+			preparedSqlStmt = QueryBuilderHelper.GetQueryText(selectedTableIndex);
 			if(preparedSqlStmt != null && preparedSqlStmt.Trim().Length > 0) 
 			{
 				sourceDataWidget.ibmvssqlEditor1.Text= preparedSqlStmt;        
@@ -549,8 +560,10 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 				// Execute function to retrieve sample table data				
 				if( sampleDataWidget.GetSampleData(items, tblCols, false, connectionString, sampleSource) ) {
 					sampleDataLoaded = true;
-					// tempFunctionCount is the next free slot in tempFunctionNames, which has room
-					// for 50 names.
+					// tempFunctionCount is the next free slot in tempFunctionNames, which grows
+					// when it is full.
+					if( tempFunctionCount == tempFunctionNames.Length )
+						Array.Resize(ref tempFunctionNames, tempFunctionCount * 2);
 					tempFunctionNames[tempFunctionCount] = sampleDataWidget.fnName;
 					tempFunctionCount = tempFunctionCount + 1 ;
 				}
@@ -853,7 +866,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 		/// <summary>
 		/// Drops the temporary functions created for the sample data.
 		/// </summary>
-		public override void OnScriptCleanup(object sender, IBMVSScriptEventArgs e) {
+		public override void AfterExecuteScriptMethod(object sender, IBMVSScriptEventArgs e) {
 			sampleDataWidget.dropTempFunction(tempFunctionNames, tempFunctionCount);
 		}
 
@@ -861,7 +874,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 			sampleDataWidget.dropTempFunction(tempFunctionNames, tempFunctionCount);
 		}
 
-		public override void OnScriptExecuting(object sender, IBMVSScriptEventArgs e) {
+		public override void OnExecuteBeforeScript(object sender, IBMVSScriptEventArgs e) {
             // The warning is shown only in query mode when the current text has not been executed
             // since its last edit.
             if (!sourceDataWidget.radioBtnQuery.Checked || queryExecutionPending)

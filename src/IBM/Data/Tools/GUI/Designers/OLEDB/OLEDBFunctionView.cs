@@ -72,7 +72,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
         /// Initialize the Designer view.
         ///
         /// </summary>
-        protected override void InitializeFromParent(IBMVSWidgetManager myManager, string ParameterMode)
+        protected override void InitializeWidgets(IBMVSWidgetManager myManager, string ParameterMode)
         {
             int count = 0;
             string localMachine;
@@ -195,7 +195,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
         /// <summary>
         /// Loads the schemas and the specific name from the designer's input object.
         /// </summary>
-        protected override void LoadParentObject()
+        protected override void OnLoadSections()
         {
             TableFunctionDesigner = ParentDesigner as OLEDBTableFunctionDesigner;
 
@@ -221,7 +221,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
         {
         }
 
-        public override void ReleaseState()
+        public void ReleaseState()
         {
         }
 
@@ -385,6 +385,21 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
             VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.OLEDBFunctionView_CS).TraceInfo);
         }
 
+        /// <summary>
+        /// Writes the function's names, comment, connection string and options into it.
+        /// </summary>
+        public override void ToObject(IBM.Data.Tools.IBMObjects.Core anObject)
+        {
+            OLEDBFunction function = anObject as OLEDBFunction;
+            if (function == null)
+                return;
+            function.Name = ObjectNamesWidget.ObjectName;
+            function.Schema = ObjectNamesWidget.ObjectSchema;
+            function.SpecificName = ObjectNamesWidget.ObjectSpecificName;
+            function.Comment = ObjectNamesWidget.ObjectComment;
+            function.ConnectString = SelectedConnectionString;
+            function.CollatingSequence = OptionsWidget.chkCollatingSequence.Checked;
+        }
 
         /// <summary>
         ///  Disables the object name field
@@ -442,7 +457,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
             {
                 // An invalid name shows a message and returns false. If the check itself throws,
                 // the exception is only traced and the name is accepted.
-                if (!db2vcxml.NameValidator.b(ObjectNamesWidget.ObjectName))
+                if (!db2vcxml.NameValidator.IsValidName(ObjectNamesWidget.ObjectName))
                 {
                     MessageBox.Show(CNLS.loadString("TABCOLS_NO_TABLE_NAME"));
                     return false;

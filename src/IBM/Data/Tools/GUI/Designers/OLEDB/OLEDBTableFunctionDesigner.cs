@@ -3,6 +3,7 @@ using System.Collections;
 using IBM.Data.Tools.Utilities.Common;
 using IBMObj=IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.GUI.Designers.Oledb;
+using CodeGeneratorMode = IBM.Data.Tools.GUI.Designers.IBMVSCodeGenerator.CodeGeneratorMode;
 
 namespace IBM.Data.Tools.GUI.Designers.OLEDB
 {
@@ -20,7 +21,7 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 			ManagerID = "FUNCTION";
 		}
 
-		protected override void Initialize(object[] args)
+		protected override void InitializeDesigner(object[] args)
 		{
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.LANDANEX).TraceInfo);
 			// Initialization requires an argument array even though its contents are unused here.
@@ -39,7 +40,7 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.LANDANEX).TraceInfo);
 		}
 
-		protected override void SetSqlAnalyzer(string input)
+		protected override void InitializeSqlAnalyzer(string input)
 		{
 			IBMObj.DataConn _DataConnNode;
 			// The analyzer is only set when the input has a parent connection with a live
@@ -49,12 +50,12 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 				_DataConnNode = (IBMObj.DataConn)this.InputObject.Parent;
 				if(_DataConnNode.VsConnInst != null)
 				{
-					SQLAnalyzer = new db2vcmui.nongui.DB2SQLParserAnalyzer(_DataConnNode.VsConnInst.GetXml()) as IBMObj.ISqlAnalyzer; 
+					SQLAnalyzer = new db2vcmui.nongui.DB2SQLParserAnalyzer(_DataConnNode.VsConnInst.GetXml()); 
 				}
 			}
 		}
 
-		protected override void SelectDefaultDesignerView()
+		protected override void SetDefaultView()
 		{
 			// The first listed view, the function definition view, opens by default.
 			DefaultView = ListOfDesignerViews[0] as IBM.Data.Tools.GUI.Designers.IBMVSDesignerView;			
@@ -81,7 +82,7 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 			return _Al;
 		}
 
-		protected override string GetDropStatement()
+		protected override string GenerateDropStatement()
 		{
 			string retval = null;
 			IBMObj.ConnectionNode v_Function = null;
@@ -182,12 +183,10 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 			IBMObj.ConnectionNode funcObj = InputObject as IBMObj.ConnectionNode;
 			IBMObj.ConnectionNode funcObjOrg = OriginalInputObject as IBMObj.ConnectionNode;
 
-			// Dereferences funcObj before the null check below, so a non-ConnectionNode input
-			// throws here rather than returning null.
-			IBMObj.DataConn connObj = funcObj.Parent as IBMObj.DataConn;
 			IBM.Data.Tools.Provider.Common.VSPrivilegeRoutine privProv;
 			if(funcObj == null) 
 				return null;
+			IBMObj.DataConn connObj = funcObj.Parent as IBMObj.DataConn;
 
 			try
 			{
@@ -202,14 +201,14 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 						// GRANT or REVOKE.
 						if(this.Mode.Equals(CodeGeneratorMode.RAD))
 						{
-							ScriptCodeGrant = privProv.GetGrantRevokeStatement(((IBMObj.SchemaObject2)funcObj).GetPrivileges(), funcObj);
+							ScriptCodeGrant = privProv.GetGrantRevokeStatement(((IBMObj.SchemaObject2)funcObj).Privileges(), funcObj);
 						}
 						else if(this.Mode.Equals(CodeGeneratorMode.DESGNR))
 						{
 							// Assumes OriginalInputObject is also a SchemaObject2 when in designer
 							// mode; otherwise the cast throws and is logged by the general catch,
 							// yielding null.
-							ScriptCodeGrant = privProv.GetGrantRevokeStatement(((IBMObj.SchemaObject2)funcObjOrg).GetPrivileges(), ((IBMObj.SchemaObject2)funcObj).GetPrivileges(), funcObj);
+							ScriptCodeGrant = privProv.GetGrantRevokeStatement(((IBMObj.SchemaObject2)funcObjOrg).Privileges(), ((IBMObj.SchemaObject2)funcObj).Privileges(), funcObj);
 						}
 					}
 				}
@@ -227,7 +226,7 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 			return ScriptCodeGrant;
 		}
 
-		protected override string SetReqViewName()
+		protected string SetReqViewName()
 		{
 			string RequestViewName = "";
 			return RequestViewName;

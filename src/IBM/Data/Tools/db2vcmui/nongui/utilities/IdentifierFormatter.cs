@@ -123,6 +123,41 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		}
 
 		/// <summary>
+		/// The parts of a DB2 connection string: its database, user, password and server
+		/// (host[:port]); "" for one it does not give.
+		/// </summary>
+		public static void a(string connectionString, out string database, out string user, out string password, out string server)
+		{
+			System.Data.Common.DbConnectionStringBuilder parts = new System.Data.Common.DbConnectionStringBuilder();
+			parts.ConnectionString = connectionString == null ? "" : connectionString;
+			database = Part(parts, "Database");
+			user = Part(parts, "UID");
+			password = Part(parts, "PWD");
+			server = Part(parts, "Server");
+		}
+
+		private static string Part(System.Data.Common.DbConnectionStringBuilder parts, string key)
+		{
+			object value;
+			return parts.TryGetValue(key, out value) ? System.Convert.ToString(value) : "";
+		}
+
+		/// <summary>
+		/// The addresses of this machine (those of its name, and the loopback addresses) and of
+		/// the hosts named (none for null); localMachine gets this machine's name.
+		/// </summary>
+		public static System.Net.IPAddress[] a(string[] hosts, out string localMachine)
+		{
+			localMachine = System.Net.Dns.GetHostName();
+			System.Collections.Generic.List<System.Net.IPAddress> addresses = new System.Collections.Generic.List<System.Net.IPAddress>(
+				new System.Net.IPAddress[] { System.Net.IPAddress.Loopback, System.Net.IPAddress.IPv6Loopback });
+			addresses.AddRange(System.Net.Dns.GetHostAddresses(localMachine));
+			foreach (string host in hosts == null ? new string[0] : hosts)
+				addresses.AddRange(System.Net.Dns.GetHostAddresses(host));
+			return addresses.ToArray();
+		}
+
+		/// <summary>
 		/// The name of a data type without its length (VARCHAR of VARCHAR(20)).
 		/// </summary>
 		public static string GetBaseTypeName(string typeName)
