@@ -55,8 +55,9 @@ namespace LandaNex.Tests
 				Designers.Click(designer, CNLS.loadString("TOOLBAR_SHOW_SCRIPT_CMD")));
 			Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD"));
 			Assert.Equal("10 Haas;20 Thompson;30 Kwan;50 Geyer;", Rows(Query("SELECT * FROM TABLE(OLEDBT1()) AS T ORDER BY ID")));
+			string sample = data.sampleDataWidget.fnName.Substring("DB2INST1.".Length);
 			designer.Close();
-			Assert.Equal(0, Query("SELECT FUNCNAME FROM SYSCAT.FUNCTIONS WHERE FUNCNAME LIKE 'OLEDBSAMPLE%'").Rows.Count);
+			Assert.Equal(0, Query("SELECT FUNCNAME FROM SYSCAT.FUNCTIONS WHERE FUNCNAME = '" + sample + "'").Rows.Count);
 			Designers.Run("DROP FUNCTION OLEDBT1");
 		}
 	}

@@ -48,6 +48,12 @@ namespace IBM.Data.Tools.Widgets
 			AddRow(lblRoutineModifier, txtRoutineModifier);
 			AddRow(lblRefClause, txtRefClause);
 			AddRow(lblListingIn, txtListingIn);
+			// The rows after the specific name show where a designer shows them.
+			ShowObjectOutputType(false);
+			ShowObjectExternalName(false);
+			ShowObjectRoutineModifier(false);
+			ShowObjectRefClause(false);
+			ShowObjectWithListingIn(false);
 		}
 
 		/// <summary>

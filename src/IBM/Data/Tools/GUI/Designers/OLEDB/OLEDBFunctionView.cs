@@ -270,7 +270,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
 			this.ObjectNamesWidget.ObjectSpecificName_Label = "";
 			this.ObjectNamesWidget.OriginalMasterModelDOM = null;
 			this.ObjectNamesWidget.Sectionlize = true;
-			this.ObjectNamesWidget.Size = new System.Drawing.Size(376, 90);
+			this.ObjectNamesWidget.Size = new System.Drawing.Size(376, 112);
 			this.ObjectNamesWidget.TabIndex = 0;
 			this.ObjectNamesWidget.UIManager = null;
 			this.ObjectNamesWidget.Value = null;
