@@ -122,7 +122,6 @@ namespace IBM.Data.DB2
 				throw new InvalidOperationException("No DB2 connection has been opened yet.");
 			}
 			sql = Db2XmlIndex.Rewrite(Db2Comment.Rewrite(Db2Grant.Rewrite(Db2Function.Rewrite(Db2OleDb.Rewrite(Db2Procedure.Rewrite(sql ?? ""))))));
-			sql = Db2XsrComment.Rewrite(sql);
 			sql = Db2Index.Rewrite(sql);
 			sql = Db2Trigger.Rewrite(sql);
 			sql = Db2Table.Rewrite(sql);
