@@ -13,7 +13,8 @@
 // specific name, the declared types of the parameters and of what the function returns, and the DB2
 // text being kept by a call of SYSIBM.SET_ROUTINE_OPTIONS sent with the CREATE statement, so that
 // the catalog views give them back. A return type is one name with its size in parentheses.
-// DROP SPECIFIC FUNCTION becomes a call of SYSIBM.DROP_SPECIFIC_ROUTINE (stubs/setup.sql).
+// DROP SPECIFIC FUNCTION becomes a call of SYSIBM.DROP_SPECIFIC_ROUTINE (stubs/setup.sql) in
+// Db2Procedure.
 //
 // The commands that run a function: DB2's VALUES expression (without parentheses) becomes
 // VALUES (expression), and a table function's FROM TABLE(f(...)) becomes FROM f(...).
@@ -25,40 +26,25 @@ namespace IBM.Data.DB2
 {
 	internal static class Db2Function
 	{
-		private const string Qualified = Db2Procedure.Name + @"(?:\s*\.\s*" + Db2Procedure.Name + ")?";
-
-		private static readonly Regex Create = new Regex(@"^\s*CREATE\s+(?<replace>OR\s+REPLACE\s+)?FUNCTION\s+(?<name>" + Qualified + @")\s*\(",
-			RegexOptions.IgnoreCase | RegexOptions.Singleline);
-		private static readonly Regex DropSpecific = new Regex(@"^\s*DROP\s+SPECIFIC\s+FUNCTION\s+(?<name>" + Qualified + @")\s*$",
+		private static readonly Regex Create = new Regex(@"^\s*CREATE\s+(?<replace>OR\s+REPLACE\s+)?FUNCTION\s+(?<name>" + Db2Procedure.Qualified + @")\s*\(",
 			RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex Returns = new Regex(@"^\s*RETURNS\s+(?:(?<table>TABLE\s*\()|(?<type>" + Db2Procedure.Name + @"(?:\s*\([^)]*\))?))",
 			RegexOptions.IgnoreCase | RegexOptions.Singleline);
-		private static readonly Regex Specific = new Regex(@"\bSPECIFIC\s+(?<name>" + Qualified + ")", RegexOptions.IgnoreCase);
 		// A function of another language than SQL, or with PostgreSQL's body, is no DB2 SQL function.
 		private static readonly Regex OtherLanguage = new Regex(@"\bLANGUAGE\s+(?!SQL\b)|\bAS\s*[$']", RegexOptions.IgnoreCase);
 		private static readonly Regex NullInput = new Regex(@"\b(?:CALLED|RETURNS\s+NULL)\s+ON\s+NULL\s+INPUT\b", RegexOptions.IgnoreCase);
 		// Where the body starts after the options: a compound statement, else RETURN.
 		private static readonly Regex Body = new Regex(@"(?:\b[A-Za-z_][A-Za-z0-9_]*\s*:\s*)?\bBEGIN\b|\bRETURN\b", RegexOptions.IgnoreCase);
-		private static readonly Regex Block = new Regex(@"^\s*(?:[A-Za-z_][A-Za-z0-9_]*\s*:\s*)?BEGIN(?:\s+ATOMIC)?\b(?<inner>.*)\bEND(?:\s+[A-Za-z_][A-Za-z0-9_]*)?\s*;?\s*$",
-			RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex Return = new Regex(@"^\s*RETURN\b\s*(?<value>.*?)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex Query = new Regex(@"^\s*\(*\s*(?:SELECT|WITH|VALUES)\b", RegexOptions.IgnoreCase);
 		private static readonly Regex Values = new Regex(@"^\s*VALUES\s+(?!\()(?<value>.*?)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex TableCall = new Regex(@"(?<=\bFROM\s+)TABLE\s*\(", RegexOptions.IgnoreCase);
 
 		/// <summary>
-		/// A CREATE FUNCTION, DROP SPECIFIC FUNCTION or run of a function as PostgreSQL takes it;
-		/// any other text as it is.
+		/// A CREATE FUNCTION or run of a function as PostgreSQL takes it; any other text as it is.
 		/// </summary>
 		internal static string Rewrite(string sql)
 		{
-			Match drop = DropSpecific.Match(sql);
-			if (drop.Success)
-			{
-				List<string> parts = Db2SqlText.SplitName(drop.Groups["name"].Value);
-				return "CALL \"SYSIBM\".\"DROP_SPECIFIC_ROUTINE\"('FUNCTION', " + (parts.Count > 1 ? Db2Procedure.Literal(parts[0]) : "NULL") + ", "
-					+ Db2Procedure.Literal(parts[parts.Count - 1]) + ")";
-			}
 			Match values = Values.Match(sql);
 			if (values.Success)
 			{
@@ -106,45 +92,15 @@ namespace IBM.Data.DB2
 			{
 				return sql;
 			}
-			List<string> types = Types(parameters);
-			types.AddRange(table ? Types(returned) : new List<string>(new string[] { returned.Trim() }));
-			List<string> name = Db2SqlText.SplitName(create.Groups["name"].Value);
-			Match specific = Specific.Match(options);
+			List<string> types = Db2Procedure.Types(parameters);
+			types.AddRange(table ? Db2Procedure.Types(returned) : new List<string>(new string[] { returned.Trim() }));
 			Match nullInput = NullInput.Match(options);
 			StringBuilder text = new StringBuilder("CREATE ");
 			text.Append(create.Groups["replace"].Success ? "OR REPLACE " : "").Append("FUNCTION ").Append(create.Groups["name"].Value);
 			text.Append("(").Append(parameters).Append(") RETURNS ").Append(table ? "TABLE (" + returned + ")" : returned).Append(" LANGUAGE SQL SET \"search_path\" FROM CURRENT");
 			text.Append(nullInput.Success ? " " + nullInput.Value : "").Append("\n");
 			text.Append(FunctionBody(body.Success ? rest.Substring(body.Index) : "")).Append(";\n");
-			text.Append("CALL \"SYSIBM\".\"SET_ROUTINE_OPTIONS\"(").Append(name.Count > 1 ? Db2Procedure.Literal(name[0]) : "NULL").Append(", ");
-			text.Append(Db2Procedure.Literal(name[name.Count - 1])).Append(", ");
-			text.Append(specific.Success ? Db2Procedure.Literal(SpecificName(specific.Groups["name"].Value)) : "NULL").Append(", 0, 'DISALLOW', ARRAY[");
-			for (int i = 0; i < types.Count; i++)
-			{
-				text.Append(i > 0 ? ", " : "").Append(Db2Procedure.Literal(types[i].ToUpperInvariant()));
-			}
-			return text.Append("]::text[], ").Append(Db2Procedure.Literal(sql.Trim())).Append(")").ToString();
-		}
-
-		private static string SpecificName(string name)
-		{
-			List<string> parts = Db2SqlText.SplitName(name);
-			return parts[parts.Count - 1];
-		}
-
-		/// <summary>
-		/// The declared types of a list of parameters or columns (name type [DEFAULT value]).
-		/// </summary>
-		private static List<string> Types(string declarations)
-		{
-			List<string> types = new List<string>();
-			foreach (string declaration in Db2Procedure.Split(declarations, ','))
-			{
-				string declared = Regex.Replace(declaration, @"^\s*(?:IN|OUT|INOUT)\s+", "", RegexOptions.IgnoreCase).Trim();
-				int space = Regex.Match(declared, @"^" + Db2Procedure.Name + @"\s*").Length;
-				types.Add(Regex.Replace(declared.Substring(space), @"\s+DEFAULT\s.*$", "", RegexOptions.IgnoreCase | RegexOptions.Singleline).Trim());
-			}
-			return types;
+			return text.Append(Db2Procedure.RoutineOptions(sql, create.Groups["name"].Value, options, "0", "DISALLOW", types)).ToString();
 		}
 
 		/// <summary>
@@ -154,7 +110,7 @@ namespace IBM.Data.DB2
 		/// </summary>
 		private static string FunctionBody(string body)
 		{
-			Match block = Block.Match(body);
+			Match block = Db2Procedure.Block.Match(body);
 			StringBuilder statements = new StringBuilder();
 			int markers;
 			foreach (string statement in Db2Procedure.Split(block.Success ? block.Groups["inner"].Value : body, ';'))
@@ -201,14 +157,7 @@ namespace IBM.Data.DB2
 					kept.Append('\n');
 					continue;
 				}
-				if (quote != '\0')
-				{
-					quote = c == quote ? '\0' : quote;
-				}
-				else if (c == '\'' || c == '"')
-				{
-					quote = c;
-				}
+				Db2Procedure.Nesting(c, ref quote);
 				kept.Append(c);
 			}
 			return kept.ToString();
