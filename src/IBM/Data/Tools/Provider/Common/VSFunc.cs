@@ -43,35 +43,14 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
-		/// Parameters or returned columns in their order (by Position).
-		/// </summary>
-		private static List<ParameterObject2> InOrder(ICollection values)
-		{
-			List<ParameterObject2> ordered = new List<ParameterObject2>();
-			foreach (object value in values)
-				ordered.Add((ParameterObject2)value);
-			ordered.Sort(delegate (ParameterObject2 x, ParameterObject2 y) { return x.Position.CompareTo(y.Position); });
-			return ordered;
-		}
-
-		/// <summary>
 		/// Names and types of parameters or of returned columns, as a signature writes them;
 		/// VSCreateDDLException when one has no name or the name of another.
 		/// </summary>
 		private static string NamesAndTypes(FunctionObject function, ICollection values, string noNameKey, string duplicateKey)
 		{
 			List<string> declared = new List<string>();
-			Hashtable names = new Hashtable();
-			foreach (ParameterObject2 value in InOrder(values))
-			{
-				string name = SQLIdentifierFormatter.FormatModelIdentifier(value.Name);
-				if (name.Length == 0)
-					throw new VSCreateDDLException(CNLS.loadString(noNameKey, new string[] { function.Name, value.Position.ToString() }), null);
-				if (names.ContainsKey(name))
-					throw new VSCreateDDLException(CNLS.loadString(duplicateKey, new string[] { function.Name, name }), null);
-				names[name] = value;
+			foreach (ParameterObject2 value in VSProc.Named(function, values, noNameKey, duplicateKey))
 				declared.Add(VSProc.Sql(value.Name) + " " + value.TypeText(true, false));
-			}
 			return string.Join(", ", declared.ToArray());
 		}
 
@@ -81,7 +60,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// </summary>
 		private static string Returns(FunctionObject function)
 		{
-			List<ParameterObject2> returned = InOrder(function.ReturnColumns.Values);
+			List<ParameterObject2> returned = VSProc.InOrder(function.ReturnColumns.Values);
 			if (returned.Count == 0)
 				throw new VSCreateDDLException(CNLS.loadString("FN_DDL_NO_RETURN_TYPE", new string[] { function.Name }), null);
 			if (function.IsScalar)
@@ -189,18 +168,12 @@ namespace IBM.Data.Tools.Provider.Common
 		#endregion
 
 		#region COMMENT
-		private static string CommentOn(FunctionObject function)
-		{
-			return "COMMENT ON FUNCTION " + VSProc.QualifiedName(function, function.Name) + " IS '" + function.Comment.Replace("'", "''") + "'";
-		}
-
 		/// <summary>
 		/// The COMMENT statement of a new function; none when it has no comment.
 		/// </summary>
 		public string GetComments(IFunction function)
 		{
-			FunctionObject sqlFunction = SqlFunction(function);
-			return sqlFunction.Comment.Length == 0 ? "" : CommentOn(sqlFunction);
+			return VSProc.CommentOn("FUNCTION", null, SqlFunction(function));
 		}
 
 		/// <summary>
@@ -211,9 +184,7 @@ namespace IBM.Data.Tools.Provider.Common
 		{
 			FunctionObject original = SqlFunction(originalFunction);
 			FunctionObject function = SqlFunction(newFunction);
-			if (!SameSignature(original, function))
-				return GetComments(function);
-			return function.Comment == original.Comment ? "" : CommentOn(function);
+			return VSProc.CommentOn("FUNCTION", SameSignature(original, function) ? original : null, function);
 		}
 		#endregion
 

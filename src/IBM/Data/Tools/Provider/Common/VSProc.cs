@@ -71,21 +71,41 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
-		/// The parameters of a procedure in their order.
+		/// Parameters (or the columns a function returns) in their order (by Position).
 		/// </summary>
-		internal static List<ParameterObject2> Parameters(RoutineObject procedure)
+		internal static List<ParameterObject2> InOrder(ICollection values)
 		{
-			List<ParameterObject2> parameters = new List<ParameterObject2>();
-			foreach (object parameter in procedure.Parameters.Values)
-				parameters.Add((ParameterObject2)parameter);
-			parameters.Sort(delegate (ParameterObject2 x, ParameterObject2 y) { return x.Position.CompareTo(y.Position); });
-			return parameters;
+			List<ParameterObject2> ordered = new List<ParameterObject2>();
+			foreach (object value in values)
+				ordered.Add((ParameterObject2)value);
+			ordered.Sort(delegate (ParameterObject2 x, ParameterObject2 y) { return x.Position.CompareTo(y.Position); });
+			return ordered;
+		}
+
+		/// <summary>
+		/// Parameters (or returned columns) of a routine in their order; VSCreateDDLException (the
+		/// message of noNameKey or duplicateKey) when one has no name or the name of another.
+		/// </summary>
+		internal static List<ParameterObject2> Named(RoutineObject routine, ICollection values, string noNameKey, string duplicateKey)
+		{
+			List<ParameterObject2> ordered = InOrder(values);
+			Hashtable names = new Hashtable();
+			foreach (ParameterObject2 value in ordered)
+			{
+				string name = SQLIdentifierFormatter.FormatModelIdentifier(value.Name);
+				if (name.Length == 0)
+					throw new VSCreateDDLException(CNLS.loadString(noNameKey, new string[] { routine.Name, value.Position.ToString() }), null);
+				if (names.ContainsKey(name))
+					throw new VSCreateDDLException(CNLS.loadString(duplicateKey, new string[] { routine.Name, name }), null);
+				names[name] = value;
+			}
+			return ordered;
 		}
 
 		private static string Signature(RoutineObject procedure)
 		{
 			List<string> parameters = new List<string>();
-			foreach (ParameterObject2 parameter in Parameters(procedure))
+			foreach (ParameterObject2 parameter in InOrder(procedure.Parameters.Values))
 				parameters.Add(parameter.Mode + " " + Sql(parameter.Name) + " " + parameter.TypeText(true, false));
 			return QualifiedName(procedure, procedure.Name) + " (" + string.Join(", ", parameters.ToArray()) + ")";
 		}
@@ -100,16 +120,7 @@ namespace IBM.Data.Tools.Provider.Common
 		{
 			if (SQLIdentifierFormatter.FormatModelIdentifier(procedure.Name).Length == 0)
 				throw new VSCreateDDLException(CNLS.loadString("SP_DDL_NO_NAME"), null);
-			Hashtable names = new Hashtable();
-			foreach (ParameterObject2 parameter in Parameters(procedure))
-			{
-				string name = SQLIdentifierFormatter.FormatModelIdentifier(parameter.Name);
-				if (name.Length == 0)
-					throw new VSCreateDDLException(CNLS.loadString("SP_DDL_NO_PARAM_NAME", new string[] { procedure.Name, parameter.Position.ToString() }), null);
-				if (names.ContainsKey(name))
-					throw new VSCreateDDLException(CNLS.loadString("SP_DDL_DUPLICATE_PARAM", new string[] { procedure.Name, name }), null);
-				names[name] = parameter;
-			}
+			Named(procedure, procedure.Parameters.Values, "SP_DDL_NO_PARAM_NAME", "SP_DDL_DUPLICATE_PARAM");
 			string create = "CREATE PROCEDURE " + Signature(procedure);
 			if (SQLIdentifierFormatter.FormatModelIdentifier(procedure.SpecificName).Length > 0)
 				create += "\n\tSPECIFIC " + QualifiedName(procedure, procedure.SpecificName);
@@ -192,9 +203,15 @@ namespace IBM.Data.Tools.Provider.Common
 		#endregion
 
 		#region COMMENT
-		private static string CommentOn(RoutineObject procedure)
+		/// <summary>
+		/// The COMMENT ON statement of a routine of that kind (PROCEDURE, FUNCTION): of a new one
+		/// (original null) when it has a comment, else when its comment is not the original's.
+		/// </summary>
+		internal static string CommentOn(string kind, RoutineObject original, RoutineObject routine)
 		{
-			return "COMMENT ON PROCEDURE " + QualifiedName(procedure, procedure.Name) + " IS '" + procedure.Comment.Replace("'", "''") + "'";
+			if (original == null ? routine.Comment.Length == 0 : routine.Comment == original.Comment)
+				return "";
+			return "COMMENT ON " + kind + " " + QualifiedName(routine, routine.Name) + " IS '" + routine.Comment.Replace("'", "''") + "'";
 		}
 
 		/// <summary>
@@ -202,7 +219,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// </summary>
 		public string GetComments(RoutineObject procedure)
 		{
-			return procedure.Comment.Length == 0 ? "" : CommentOn(procedure);
+			return CommentOn("PROCEDURE", null, procedure);
 		}
 
 		/// <summary>
@@ -211,9 +228,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// </summary>
 		public string GetComments(RoutineObject original, RoutineObject procedure)
 		{
-			if (!SameSignature(original, procedure))
-				return GetComments(procedure);
-			return procedure.Comment == original.Comment ? "" : CommentOn(procedure);
+			return CommentOn("PROCEDURE", SameSignature(original, procedure) ? original : null, procedure);
 		}
 		#endregion
 
