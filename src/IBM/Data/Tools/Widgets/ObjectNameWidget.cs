@@ -38,6 +38,14 @@ namespace IBM.Data.Tools.Widgets
 
 		protected void AddRow(Label label, Control field)
 		{
+			AddRow(layout, label, field);
+		}
+
+		/// <summary>
+		/// Adds a row of a label and its field to a layout of two columns.
+		/// </summary>
+		internal static void AddRow(TableLayoutPanel layout, Label label, Control field)
+		{
 			label.AutoSize = true;
 			label.Anchor = AnchorStyles.Left;
 			field.Dock = DockStyle.Fill;

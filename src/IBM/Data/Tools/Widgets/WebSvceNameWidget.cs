@@ -32,23 +32,14 @@ namespace IBM.Data.Tools.Widgets
 			layout.ColumnCount = 2;
 			layout.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 120));
 			layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-			AddRow(lblName, txtWebSvceName);
-			AddRow(lblNamespace, txtNamespaceURI);
+			ObjectNameWidget.AddRow(layout, lblName, txtWebSvceName);
+			ObjectNameWidget.AddRow(layout, lblNamespace, txtNamespaceURI);
 			btnAdvOptions.Name = "btnAdvOptions";
 			btnAdvOptions.AutoSize = true;
 			layout.Controls.Add(btnAdvOptions, 1, 2);
 			txtWebSvceName.Name = "txtWebSvceName";
 			txtNamespaceURI.Name = "txtNamespaceURI";
 			Controls.Add(layout);
-		}
-
-		private void AddRow(Label label, Control field)
-		{
-			label.AutoSize = true;
-			label.Anchor = AnchorStyles.Left;
-			field.Dock = DockStyle.Fill;
-			layout.Controls.Add(label);
-			layout.Controls.Add(field);
 		}
 
 		/// <summary>

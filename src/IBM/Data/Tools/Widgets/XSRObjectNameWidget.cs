@@ -59,27 +59,18 @@ namespace IBM.Data.Tools.Widgets
 			layout.ColumnCount = 2;
 			layout.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 170));
 			layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-			AddRow(lblObjectName, fileSelectionWidget1);
-			AddRow(tblObjectID, txtObjectID);
-			AddRow(lblObjectSchema, txtObjectSchema);
-			AddRow(lblNameSpace, txtNameSpace);
-			AddRow(lblDecompose, decomposeControl);
-			AddRow(lblObjectComment, txtObjectComment);
+			ObjectNameWidget.AddRow(layout, lblObjectName, fileSelectionWidget1);
+			ObjectNameWidget.AddRow(layout, tblObjectID, txtObjectID);
+			ObjectNameWidget.AddRow(layout, lblObjectSchema, txtObjectSchema);
+			ObjectNameWidget.AddRow(layout, lblNameSpace, txtNameSpace);
+			ObjectNameWidget.AddRow(layout, lblDecompose, decomposeControl);
+			ObjectNameWidget.AddRow(layout, lblObjectComment, txtObjectComment);
 			Controls.Add(layout);
 			fileSelectionWidget1.Filter = "XML Schema file|*.xsd|All files|*.*";
 			fileSelectionWidget1.FileSelected += new EventHandler(FileSelected);
 			decomposeControl.DropDownStyle = ComboBoxStyle.DropDownList;
 			decomposeControl.Items.AddRange(new object[] { "True", "False" });
 			decomposeControl.SelectedIndex = 1;
-		}
-
-		private void AddRow(Label label, Control field)
-		{
-			label.AutoSize = true;
-			label.Anchor = AnchorStyles.Left;
-			field.Dock = DockStyle.Fill;
-			layout.Controls.Add(label);
-			layout.Controls.Add(field);
 		}
 
 		/// <summary>
