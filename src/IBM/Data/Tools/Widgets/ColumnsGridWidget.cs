@@ -398,6 +398,19 @@ namespace IBM.Data.Tools.Widgets
 			int row = gridColumns.Row;
 			if (row < gridColumns.Grid.Rows.Fixed || row >= gridColumns.Rows)
 				return;
+			RemoveGridRow(row);
+			int current = Math.Min(row, gridColumns.Rows - 1);
+			if (current >= gridColumns.Grid.Rows.Fixed)
+				gridColumns.Row = current;
+			ShowProperties(current);
+			gridColumns.SetFocus();
+		}
+
+		/// <summary>
+		/// Removes a row (counted as the grid counts them: the first is 1).
+		/// </summary>
+		public void RemoveGridRow(int row)
+		{
 			SkipEnterCell_And_AfterRowColChange = true;
 			try
 			{
@@ -407,11 +420,6 @@ namespace IBM.Data.Tools.Widgets
 			{
 				SkipEnterCell_And_AfterRowColChange = false;
 			}
-			int current = Math.Min(row, gridColumns.Rows - 1);
-			if (current >= gridColumns.Grid.Rows.Fixed)
-				gridColumns.Row = current;
-			ShowProperties(current);
-			gridColumns.SetFocus();
 		}
 
 		public void btnUp_Click(object sender, EventArgs e)

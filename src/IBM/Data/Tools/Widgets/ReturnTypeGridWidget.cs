@@ -73,21 +73,5 @@ namespace IBM.Data.Tools.Widgets
 		{
 			btnDiscover.Visible = show;
 		}
-
-		/// <summary>
-		/// Removes a row (counted as the grid counts them: the first is 1).
-		/// </summary>
-		public void RemoveGridRow(int row)
-		{
-			SkipEnterCell_And_AfterRowColChange = true;
-			try
-			{
-				gridColumns.RemoveRow(row);
-			}
-			finally
-			{
-				SkipEnterCell_And_AfterRowColChange = false;
-			}
-		}
 	}
 }

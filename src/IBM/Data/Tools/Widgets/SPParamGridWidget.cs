@@ -225,15 +225,7 @@ namespace IBM.Data.Tools.Widgets
 			int row = gridColumns.Row;
 			if (row < gridColumns.Grid.Rows.Fixed || row >= gridColumns.Rows)
 				return;
-			SkipEnterCell_And_AfterRowColChange = true;
-			try
-			{
-				gridColumns.RemoveRow(row);
-			}
-			finally
-			{
-				SkipEnterCell_And_AfterRowColChange = false;
-			}
+			RemoveGridRow(row);
 			int current = Math.Min(row, gridColumns.Rows - 1);
 			if (current >= gridColumns.Grid.Rows.Fixed)
 				gridColumns.Row = current;
