@@ -196,7 +196,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// SYSCAT.FUNCPARMS): its specific name, comment, output type, body, parameters and what
 		/// it returns; ArgumentException when there is none.
 		/// </summary>
-		public new void Refresh()
+		public override void Refresh()
 		{
 			DbCommand command = CatalogCommand("SELECT SPECIFICNAME, REMARKS, TYPE, BODY FROM SYSCAT.FUNCTIONS " +
 				"WHERE FUNCSCHEMA = ? AND FUNCNAME = ? ORDER BY SPECIFICNAME");

@@ -274,7 +274,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// SYSCAT.ROUTINEPARMS): its specific name, comment, result sets, debug mode, body and
 		/// parameters; ArgumentException when there is none.
 		/// </summary>
-		public void Refresh()
+		public virtual void Refresh()
 		{
 			DbCommand command = CatalogCommand("SELECT SPECIFICNAME, REMARKS, RESULT_SETS, DEBUG_MODE, TEXT FROM SYSCAT.ROUTINES " +
 				"WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = 'P' ORDER BY SPECIFICNAME");

@@ -204,43 +204,11 @@ namespace IBM.Data.Tools.GUI.Designers
 					DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
 			}
 			if (factory is SP.SPDesignerFactory)
-			{
-				// The third value is the name a new procedure is given.
-				RoutineObject procedure = new RoutineObject();
-				procedure.Parent = DataConnection;
-				object[] userData = new object[] { "PROCEDURE" + (++newObjects), DataConnection.VsConnInst, null };
-				if (objectName == null || objectName.Length == 0)
-				{
-					procedure.Schema = DataConnection.VsConnInst.CurrentSchema;
-					procedure.Body = "P1: BEGIN\nEND P1";
-					userData[2] = userData[0];
-					return Launch(factoryId, (string)userData[0], procedure, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
-				}
-				string[] parts = SplitName(objectName);
-				procedure.Schema = parts[0];
-				procedure.Name = parts[1];
-				procedure.Refresh();
-				return Launch(factoryId, objectName, procedure, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
-			}
+				return LaunchRoutine(factoryId, objectName, new RoutineObject(), "PROCEDURE", "P1: BEGIN\nEND P1");
 			if (factory is Function.FunctionDesignerFactory)
 			{
-				// The third value is the name a new function is given; its body is the sample
-				// query of a scalar function.
-				FunctionObject function = new FunctionObject();
-				function.Parent = DataConnection;
-				object[] userData = new object[] { SP.UdfDesigner.DefaultNamePrefix + (++newObjects), DataConnection.VsConnInst, null };
-				if (objectName == null || objectName.Length == 0)
-				{
-					function.Schema = DataConnection.VsConnInst.CurrentSchema;
-					function.Body = Function.FunctionMainView.ScalarDefaultSource;
-					userData[2] = userData[0];
-					return Launch(factoryId, (string)userData[0], function, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
-				}
-				string[] parts = SplitName(objectName);
-				function.Schema = parts[0];
-				function.Name = parts[1];
-				function.Refresh();
-				return Launch(factoryId, objectName, function, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
+				// A new function's body is the sample query of a scalar function.
+				return LaunchRoutine(factoryId, objectName, new FunctionObject(), SP.UdfDesigner.DefaultNamePrefix, Function.FunctionMainView.ScalarDefaultSource);
 			}
 			if (factory is OLEDB.OLEDBTableFunctionDesignerFactory)
 			{
@@ -302,6 +270,29 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (names.Length == 1)
 				return new string[] { DataConnection.VsConnInst.CurrentSchema, names[0] };
 			return names;
+		}
+
+		/// <summary>
+		/// Opens a routine's designer: on a new routine (the name prefix's, of that body) in the
+		/// current schema, else on the routine SCHEMA.NAME read from the catalog. The third value
+		/// of the user data is the name a new routine is given.
+		/// </summary>
+		private static IBMVSDesigner LaunchRoutine(string factoryId, string objectName, RoutineObject routine, string namePrefix, string body)
+		{
+			routine.Parent = DataConnection;
+			object[] userData = new object[] { namePrefix + (++newObjects), DataConnection.VsConnInst, null };
+			if (objectName == null || objectName.Length == 0)
+			{
+				routine.Schema = DataConnection.VsConnInst.CurrentSchema;
+				routine.Body = body;
+				userData[2] = userData[0];
+				return Launch(factoryId, (string)userData[0], routine, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Create);
+			}
+			string[] parts = SplitName(objectName);
+			routine.Schema = parts[0];
+			routine.Name = parts[1];
+			routine.Refresh();
+			return Launch(factoryId, objectName, routine, "", userData, DataConnection.VsConnInst.GetXml(), IBMVSCodeGenerator.CodeGeneratorMode.Alter);
 		}
 
 		private static IBMVSDesigner Launch(string factoryId, string key, Core input, string caption, object[] userData, string connectionXml, IBMVSCodeGenerator.CodeGeneratorMode mode)
