@@ -42,6 +42,14 @@ END $$;
 CREATE SCHEMA IF NOT EXISTS "SYSIBM";
 CREATE SCHEMA IF NOT EXISTS "SYSCAT";
 
+-- DB2's name of a PostgreSQL type (its name in pg_type), as the catalog views give it.
+CREATE OR REPLACE FUNCTION "SYSIBM"."TYPENAME"(type_name name) RETURNS varchar LANGUAGE sql IMMUTABLE AS $$
+	SELECT (CASE type_name WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT'
+		WHEN 'float4' THEN 'REAL' WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL'
+		WHEN 'bpchar' THEN 'CHARACTER' WHEN 'varchar' THEN 'VARCHAR' WHEN 'text' THEN 'CLOB'
+		WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(type_name) END)::varchar
+$$;
+
 -- SYSIBM.SYSDUMMY1: the one-row table of DB2.
 CREATE OR REPLACE VIEW "SYSIBM"."SYSDUMMY1" ("IBMREQD") AS SELECT 'Y'::char(1);
 
@@ -186,10 +194,7 @@ CREATE OR REPLACE VIEW "SYSCAT"."ROUTINEPARMS" ("ROUTINESCHEMA", "ROUTINENAME", 
 		"TYPESCHEMA", "TYPENAME", "LENGTH", "SCALE", "REMARKS") AS
 	SELECT n.nspname::varchar, p.proname::varchar, "SYSIBM"."ROUTINE_SPECIFICNAME"(p.oid), coalesce(a.name, '')::varchar,
 		(CASE a.mode WHEN 'o' THEN 'O' WHEN 'b' THEN 'B' ELSE 'P' END)::char(1), a.ordinal::integer, 'SYSIBM'::varchar,
-		coalesce(upper(substring(o."PARMTYPES"[a.ordinal] FROM '^\s*([^(]*[^(\s])')),
-			CASE t.typname WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT' WHEN 'float4' THEN 'REAL'
-				WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL' WHEN 'bpchar' THEN 'CHARACTER' WHEN 'text' THEN 'CLOB'
-				WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(t.typname) END)::varchar,
+		coalesce(upper(substring(o."PARMTYPES"[a.ordinal] FROM '^\s*([^(]*[^(\s])')), "SYSIBM"."TYPENAME"(t.typname))::varchar,
 		coalesce(substring(o."PARMTYPES"[a.ordinal] FROM '\(\s*([0-9]+)')::integer, 0),
 		coalesce(substring(o."PARMTYPES"[a.ordinal] FROM ',\s*([0-9]+)')::integer, 0), NULL::varchar
 	FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
@@ -224,10 +229,7 @@ CREATE OR REPLACE VIEW "SYSCAT"."COLUMNS" ("TABSCHEMA", "TABNAME", "COLNAME", "C
 	SELECT n.nspname::varchar, c.relname::varchar, a.attname::varchar,
 		(row_number() OVER (PARTITION BY c.oid ORDER BY a.attnum) - 1)::smallint,
 		(CASE WHEN tn.nspname IN ('pg_catalog', 'public') THEN 'SYSIBM' ELSE tn.nspname END)::varchar,
-		(CASE t.typname WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT'
-			WHEN 'float4' THEN 'REAL' WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL'
-			WHEN 'bpchar' THEN 'CHARACTER' WHEN 'varchar' THEN 'VARCHAR' WHEN 'text' THEN 'CLOB'
-			WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(t.typname) END)::varchar,
+		"SYSIBM"."TYPENAME"(t.typname),
 		(CASE WHEN t.typname IN ('varchar', 'bpchar') AND a.atttypmod > 0 THEN a.atttypmod - 4
 			WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN ((a.atttypmod - 4) >> 16) & 65535
 			WHEN t.typlen > 0 THEN t.typlen ELSE 0 END)::integer,
@@ -730,10 +732,7 @@ CREATE OR REPLACE VIEW "SYSCAT"."FUNCPARMS" ("FUNCSCHEMA", "FUNCNAME", "SPECIFIC
 		(CASE WHEN a.mode = 't' THEN 'R' WHEN a.mode = 'r' THEN 'C' ELSE 'P' END)::char(1),
 		(CASE WHEN a.mode = 't' THEN a.position - p.pronargs WHEN a.mode = 'r' THEN 0 ELSE a.position END)::integer,
 		coalesce(a.name, '')::varchar, 'SYSIBM'::varchar,
-		coalesce(upper(substring(o."PARMTYPES"[a.position] FROM '^\s*([^(]*[^(\s])')),
-			CASE t.typname WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT' WHEN 'float4' THEN 'REAL'
-				WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL' WHEN 'bpchar' THEN 'CHARACTER' WHEN 'text' THEN 'CLOB'
-				WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(t.typname) END)::varchar,
+		coalesce(upper(substring(o."PARMTYPES"[a.position] FROM '^\s*([^(]*[^(\s])')), "SYSIBM"."TYPENAME"(t.typname))::varchar,
 		coalesce(substring(o."PARMTYPES"[a.position] FROM '\(\s*([0-9]+)')::integer, 0),
 		coalesce(substring(o."PARMTYPES"[a.position] FROM ',\s*([0-9]+)')::integer, 0), NULL::varchar
 	FROM "SYSCAT"."FUNCTIONS" f JOIN pg_namespace n ON n.nspname = f."FUNCSCHEMA"
@@ -823,10 +822,7 @@ BEGIN
 					WHEN 'float4' THEN 'DBTYPE_R4' WHEN 'float8' THEN 'DBTYPE_R8' WHEN 'numeric' THEN 'DBTYPE_NUMERIC'
 					WHEN 'date' THEN 'DBTYPE_DBDATE' WHEN 'time' THEN 'DBTYPE_DBTIME' WHEN 'timestamp' THEN 'DBTYPE_DBTIMESTAMP'
 					WHEN 'bytea' THEN 'DBTYPE_BYTES' WHEN 'bool' THEN 'DBTYPE_BOOL' ELSE 'DBTYPE_WSTR' END) AS oledb,
-				(CASE t.typname WHEN 'int2' THEN 'SMALLINT' WHEN 'int4' THEN 'INTEGER' WHEN 'int8' THEN 'BIGINT'
-					WHEN 'float4' THEN 'REAL' WHEN 'float8' THEN 'DOUBLE' WHEN 'numeric' THEN 'DECIMAL'
-					WHEN 'bpchar' THEN 'CHARACTER' WHEN 'varchar' THEN 'VARCHAR' WHEN 'text' THEN 'CLOB'
-					WHEN 'bytea' THEN 'BLOB' WHEN 'bool' THEN 'BOOLEAN' ELSE upper(t.typname) END) AS db2,
+				"SYSIBM"."TYPENAME"(t.typname) AS db2,
 				(CASE WHEN t.typname IN ('varchar', 'bpchar') AND a.atttypmod > 0 THEN a.atttypmod - 4
 					WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN ((a.atttypmod - 4) >> 16) & 65535
 					WHEN t.typname IN ('text', 'bytea', 'CLOB', 'DBCLOB', 'BLOB') THEN 1048576 WHEN t.typname = 'varchar' THEN 32672
