@@ -62,6 +62,8 @@ namespace LandaNex.Tests
 			Assert.Equal("X", Row(view.ParametersSection.paramGridWidget, 1).Name);
 			Assert.Equal("INTEGER", Row(view.ReturnTypeSection.returnTypeGridWidget1, 1).DataType);
 			Assert.Equal("RETURN X * 2", view.GetCodeEditor("ibmvsideCodeEditor1").GetText().Trim());
+			// Unchanged, it deploys nothing: the privileges it holds stay as the catalog has them.
+			Assert.Equal("", ((IBMVSScriptDesigner)designer).GetScript().Trim());
 			view.GetCodeEditor("ibmvsideCodeEditor1").SetText("RETURN X * 3");
 			Assert.Contains("CREATE OR REPLACE FUNCTION DB2INST1.FT1 (X INTEGER)", Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD")));
 

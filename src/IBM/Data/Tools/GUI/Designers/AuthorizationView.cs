@@ -620,6 +620,9 @@ namespace IBM.Data.Tools.GUI.Designers {
 		///This is the ToObject Method between Identifier And Privilege Grids  as well as with Designer Objects 
 		/// </summary>
 		public override void ToObject(IBM.Data.Tools.IBMObjects.Core A_0) {
+			// A view that was never loaded (FromObject) shows none of the object's privileges.
+			if(_privLst == null)
+				return;
 			WriteToObject(A_0);
 		}
 
