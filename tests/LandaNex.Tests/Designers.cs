@@ -27,6 +27,9 @@ namespace LandaNex.Tests
 		public static IBMVSDesigner Launch(string factory, string objectName)
 		{
 			Connection();
+			// The windows of designers that closed are gone first (Mono closes a window on its
+			// next message), so that none takes a dialog of the new designer with it.
+			Application.DoEvents();
 			IBMVSDesignerManager.ShowDesigner = (designer, caption) =>
 			{
 				Form window = new Form { Text = caption, Size = new System.Drawing.Size(800, 600) };
