@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Reflection;
+using System.Windows.Forms;
 
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.GUI.Designers.DataView;
@@ -67,6 +69,16 @@ namespace LandaNex.Tests
 			view.ActionButtons.CancelButton.PerformClick();
 			Assert.Equal("x", rows.Rows[0]["NAME"]);
 			Assert.Equal(3, rows.Rows.Count);
+			Assert.Null(rows.GetChanges());
+
+			// A row added in the grid (Down on its last row) and still being typed into is cancelled too.
+			DataGridView grid = (DataGridView)view.DataGrid.Grid.Controls["view"];
+			grid.CurrentCell = grid[0, grid.RowCount - 1];
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Down) });
+			grid[0, grid.RowCount - 1].Value = 5;
+			Assert.Equal(4, rows.DefaultView.Count);
+			view.ActionButtons.CancelButton.PerformClick();
+			Assert.Equal(3, rows.DefaultView.Count);
 			Assert.Null(rows.GetChanges());
 			designer.Close();
 		}

@@ -26,6 +26,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             {
                 DataTable dtData	= gridControl.DataSource;
 
+                // A row the grid is adding goes into the table only when its edit ends, as before
+                // a save: then it is dropped with the other changes.
+                FinishGridEditing();
                 dtData.RejectChanges();
 
                 // UserData is expected to carry the schema at index 2 and the object name at index
