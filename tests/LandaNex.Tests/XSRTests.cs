@@ -1,5 +1,7 @@
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.GUI.Designers.XMLSchema;
@@ -58,6 +60,33 @@ namespace LandaNex.Tests
 				registered.Rows[0][0], registered.Rows[0][1], registered.Rows[0][2], registered.Rows[0][3], registered.Rows[0][4] });
 			Assert.Equal("D", registered.Rows[1][4]);
 			Assert.Equal("item.xsd", registered.Rows[1][5]);
+			// The Import button's annotation test decomposes a document with the object, in the
+			// schema it was registered in (none was typed); a message box it shows is closed.
+			string result = null;
+			Timer answer = new Timer { Interval = 200 };
+			answer.Tick += (sender, e) =>
+			{
+				foreach (Form form in Application.OpenForms.Cast<Form>().Where(open => open.Modal && open.Visible).ToArray())
+				{
+					if (!(form is AnnotationTestForm))
+						form.Close();
+					else if (result == null)
+					{
+						result = "";
+						form.BeginInvoke((MethodInvoker)delegate
+						{
+							form.Controls.Find("richTextBox1", true)[0].Text = "<order xmlns=\"urn:shop\"/>";
+							((Button)form.Controls.Find("button3", true)[0]).PerformClick();
+							result = form.Controls.Find("textBox2", true)[0].Text;
+							form.Close();
+						});
+					}
+				}
+			};
+			answer.Start();
+			((ToolStrip)designer.Controls["toolBar"]).Items.Cast<ToolStripItem>().First(item => item.Text == CNLS.loadString("IMPORT_DATA_TOOLBAR_LABEL")).PerformClick();
+			answer.Stop();
+			Assert.Equal(CNLS.loadString("XSRMTEST1"), result);
 			// Registered, it is clean until its comment changes.
 			Assert.Equal(0, designer.IsDesignerDirty());
 			view.ObjectHeader.ObjectComment = "orders";
