@@ -63,10 +63,20 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		}
 
 
+		/// <summary>
+		/// The Import button: the annotation test of the object the annotated schema was
+		/// registered as, which decomposes a sample XML document into the tables it maps onto.
+		/// </summary>
 		private void AnnotatedXSRDesignerToolBarClick(System.Object sender, System.EventArgs e)
 		{
-		    System.Windows.Forms.MessageBox.Show("DS4");	
-		}		
+			GraphGenerator mapping = ((AnnotatedXSRMainView)ListOfDesignerViews[0]).mappingWidget;
+			IBM.Data.Tools.GUI.Designers.XMLSchema.AnnotationTestForm test = new IBM.Data.Tools.GUI.Designers.XMLSchema.AnnotationTestForm();
+			test.VsConnection = getDataConnectionFromHierarchy().VsConnInst;
+			test.FirstParameterValue = mapping.currentSchemaName;
+			test.SecondParameterValue = mapping.currentXSRName;
+			test.ThirdParameterValue = test.SecondParameterValue;
+			test.ShowDialog();
+		}
 		#endregion
 				
 		#region Toolbar Implementation
@@ -100,7 +110,6 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 			item1.ToolBarItemLabel = CNLS.loadString("IMPORT_DATA_TOOLBAR_LABEL");
 			item1.Enabled = true;
 			item1.ToolBarItemToolTip = CNLS.loadString("IMPORT_DATA_TOOLBAR_TOOLTIP");
-			// Clicking the single toolbar item only shows a message box.
 			item1.OnToolBarItemClick += new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(this.AnnotatedXSRDesignerToolBarClick);
 			item1.ToolBarItemImage = DB2DesignerGraphics.GetImportDataAltImage();
 			
