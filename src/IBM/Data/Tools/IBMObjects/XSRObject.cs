@@ -9,8 +9,8 @@ namespace IBM.Data.Tools.IBMObjects
 	/// <summary>
 	/// An XML schema registered in the XML schema repository (an XSR object): its name, schema,
 	/// comment, the schema location of its primary document, and whether it is enabled for
-	/// decomposition. Refresh reads a registered one from the catalog and writes its primary
-	/// document to a file (FileName).
+	/// decomposition. Refresh reads a registered one from the catalog and writes its documents to
+	/// files (FileName: the primary one's).
 	/// </summary>
 	public class XSRObject : SchemaObject2
 	{
@@ -46,15 +46,16 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		/// <summary>
-		/// Reads the object from the catalog (SYSIBM.SYSXSROBJECTS and its primary document), and
-		/// writes that document to SCHEMA.NAME.xsd in the temporary folder.
+		/// Reads the object from the catalog (SYSIBM.SYSXSROBJECTS and its documents), and writes
+		/// its primary document to SCHEMA.NAME.xsd in a folder SCHEMA.NAME of the temporary folder,
+		/// each other document beside it under the schemaLocation the documents name it by.
 		/// </summary>
 		public void Refresh()
 		{
 			DbCommand command = Connection.VsConnInst.DbConnectionInst.CreateCommand();
-			command.CommandText = "SELECT X.SCHEMALOCATION, X.DECOMPOSITION, X.REMARKS, C.COMPONENT FROM SYSIBM.SYSXSROBJECTS X " +
-				"JOIN SYSIBM.SYSXSROBJECTHIERARCHIES H ON H.XSROBJECTID = X.XSROBJECTID AND H.HTYPE = 'P' " +
-				"JOIN SYSIBM.SYSXSROBJECTCOMPONENTS C ON C.XSRCOMPONENTID = H.XSRCOMPONENTID WHERE X.XSROBJECTSCHEMA = ? AND X.XSROBJECTNAME = ?";
+			command.CommandText = "SELECT X.SCHEMALOCATION, X.DECOMPOSITION, X.REMARKS, C.COMPONENT, H.HTYPE, H.SCHEMALOCATION FROM SYSIBM.SYSXSROBJECTS X " +
+				"JOIN SYSIBM.SYSXSROBJECTHIERARCHIES H ON H.XSROBJECTID = X.XSROBJECTID AND (H.HTYPE = 'P' OR H.SCHEMALOCATION IS NOT NULL) " +
+				"JOIN SYSIBM.SYSXSROBJECTCOMPONENTS C ON C.XSRCOMPONENTID = H.XSRCOMPONENTID WHERE X.XSROBJECTSCHEMA = ? AND X.XSROBJECTNAME = ? ORDER BY H.HTYPE DESC";
 			command.Parameters.Add(new DB2Parameter("schema", DB2Type.VarChar) { Value = Schema });
 			command.Parameters.Add(new DB2Parameter("name", DB2Type.VarChar) { Value = Name });
 			using (DbDataReader reader = command.ExecuteReader())
@@ -64,11 +65,18 @@ namespace IBM.Data.Tools.IBMObjects
 				SchemaLocation = reader.IsDBNull(0) ? "" : reader.GetString(0);
 				Decomposition = reader.GetString(1) == "Y";
 				Comment = reader.IsDBNull(2) ? "" : reader.GetString(2);
-				string file = Schema + "." + Name + ".xsd";
+				string file = Schema + "." + Name;
 				foreach (char invalid in Path.GetInvalidFileNameChars())
 					file = file.Replace(invalid, '_');
-				fileName = Path.Combine(Path.GetTempPath(), file);
-				File.WriteAllBytes(fileName, (byte[])reader.GetValue(3));
+				string folder = Path.Combine(Path.GetTempPath(), file);
+				fileName = Path.Combine(folder, file + ".xsd");
+				do
+				{
+					file = reader.GetString(4) == "P" ? fileName : Path.Combine(folder, reader.GetString(5));
+					Directory.CreateDirectory(Path.GetDirectoryName(file));
+					File.WriteAllBytes(file, (byte[])reader.GetValue(3));
+				}
+				while (reader.Read());
 			}
 		}
 	}
