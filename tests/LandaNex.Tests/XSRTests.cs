@@ -1,4 +1,5 @@
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -26,7 +27,7 @@ namespace LandaNex.Tests
 		/// </summary>
 		private static string SchemaFiles(string includes)
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "xsrtests");
+			string folder = Path.Combine(Path.GetTempPath(), "xsrtests" + Process.GetCurrentProcess().Id);
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(folder, "item.xsd"), string.Format(Schema, "<xs:element name=\"item\"/>"));
 			File.WriteAllText(Path.Combine(folder, "order.xsd"), string.Format(Schema, includes + "<xs:element name=\"order\"/>"));

@@ -415,7 +415,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		{
 			if (sourceSchema == null)
 				return "";
-			string file = Path.Combine(Path.GetDirectoryName(sourceFile), Path.GetFileNameWithoutExtension(sourceFile) + ".annotated" + ext);
+			string file = Annotated(sourceFile, ext);
 			try
 			{
 				WriteAnnotatedSchema(file);
@@ -431,7 +431,8 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		/// <summary>
 		/// The source schema with a db2-xdb:rowSetMapping for each arrow, in the annotation of
 		/// the declaration it maps, and a db2-xdb:table for each table mapped onto (its rowSet is
-		/// its name), in the schema's annotation.
+		/// its name), in the schema's annotation; a document it includes or imports that holds a
+		/// declaration mapped is written annotated beside its file (NAME.annotated + ext).
 		/// </summary>
 		private void WriteAnnotatedSchema(string file)
 		{
@@ -468,9 +469,64 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 				sourceSchema.Items.Insert(0, tableNames);
 				written.Add(new object[] { sourceSchema, tableNames });
 			}
-			sourceSchema.Namespaces.Add("db2-xdb", Db2Xdb);
-			using (StreamWriter writer = new StreamWriter(file, false, new UTF8Encoding(false)))
-				sourceSchema.Write(writer);
+			Hashtable holding = new Hashtable();
+			foreach (XmlSchemaObject declaration in declarations)
+			{
+				XmlSchemaObject document = declaration;
+				while (document != null && !(document is XmlSchema))
+					document = document.Parent;
+				if (document != null)
+					holding[document] = document;
+			}
+			WriteDocument(sourceSchema, file, holding, new Hashtable());
+		}
+
+		/// <summary>
+		/// Writes a schema document annotated to file (the source schema always, another one when
+		/// it holds a mapping or names a document so written, whose annotated file it then names)
+		/// and tells whether it did.
+		/// </summary>
+		private bool WriteDocument(XmlSchema document, string file, Hashtable holding, Hashtable done)
+		{
+			done[document] = false;
+			Hashtable locations = new Hashtable();
+			foreach (XmlSchemaExternal external in document.Includes)
+			{
+				XmlSchema named = external.Schema;
+				if (named == null || external.SchemaLocation == null || named.SourceUri == null)
+					continue;
+				string path = new Uri(named.SourceUri).LocalPath;
+				if (done.Contains(named) ? (bool)done[named] : WriteDocument(named, Annotated(path, Path.GetExtension(path)), holding, done))
+				{
+					locations[external] = external.SchemaLocation;
+					external.SchemaLocation = Annotated(external.SchemaLocation, Path.GetExtension(external.SchemaLocation));
+				}
+			}
+			bool write = document == sourceSchema || holding.Contains(document) || locations.Count > 0;
+			try
+			{
+				if (write)
+				{
+					document.Namespaces.Add("db2-xdb", Db2Xdb);
+					using (StreamWriter writer = new StreamWriter(file, false, new UTF8Encoding(false)))
+						document.Write(writer);
+				}
+			}
+			finally
+			{
+				foreach (DictionaryEntry location in locations)
+					((XmlSchemaExternal)location.Key).SchemaLocation = (string)location.Value;
+			}
+			done[document] = write;
+			return write;
+		}
+
+		/// <summary>
+		/// The name of an annotated document: path.ext as path.annotated + ext.
+		/// </summary>
+		private static string Annotated(string path, string ext)
+		{
+			return path.Substring(0, path.Length - Path.GetExtension(path).Length) + ".annotated" + ext;
 		}
 
 		private void CollectMappings(TreeNodeCollection nodes, XmlDocument markup, ArrayList declarations, Hashtable mappings, ArrayList tables)
