@@ -45,7 +45,7 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
-		public void ServiceOfATableDeploysIsStoredReopensAndKeepsItsName()
+		public void ServiceOfATableIsNamedDeploysIsStoredReopensAndKeepsItsName()
 		{
 			// Names and port of this run alone: the project folder and archives are in the shared
 			// temporary folder.
@@ -59,7 +59,10 @@ namespace LandaNex.Tests
 			try
 			{
 				IBMVSDesigner designer = Designers.Launch("DSWSDesignerFactory", "DB2INST1.EMP");
-				WebSvceInfoView view = Prepare(designer, name, port);
+				WebSvceInfoView view = Prepare(designer, name + " BAD", port);
+				Assert.DoesNotContain(CNLS.loadString("WEBSERVICE_CREATE_MSG"), Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD")));
+				Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), "dwsdotnetprojects", "svcProject" + name + " BAD")));
+				view.Controls.Find("txtWebSvceName", true)[0].Text = name;
 				Assert.Equal(4, view.OperationsWidget.gridColumns.DataSource.Rows.Count);
 				string wsdl = Designers.Click(designer, CNLS.loadString("TOOLBAR_SHOW_SCRIPT_CMD"));
 				Assert.Contains("<wsdl:operation name=\"Operation4\">", wsdl);

@@ -305,6 +305,14 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
             IBMVSScriptEventArgs evnt = new IBMVSScriptEventArgs((IBMVSDesigner)this);
 
+            // A name that can't name the service's project, archive and URL is refused before
+            // anything is packed.
+            if (!((WebSvceInfoView)this.ListOfDesignerViews[0]).IsValidInput_FinishCommand())
+            {
+                evnt.Cancel = true;
+                return evnt;
+            }
+
             // The prompt is shown only when executeOnlyFlag is set. A No answer returns the event
             // with Cancel set and deploys nothing.
             if (executeOnlyFlag && !ConfirmExecute())

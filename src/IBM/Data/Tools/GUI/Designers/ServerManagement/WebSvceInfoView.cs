@@ -1474,7 +1474,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 		/// Returns false only when the name validator rejects the name. If the validator itself
 		/// throws, the input is accepted.
 		/// </summary>
-		private bool IsValidInput_FinishCommand()
+		internal bool IsValidInput_FinishCommand()
 		{
 			try
 			{
