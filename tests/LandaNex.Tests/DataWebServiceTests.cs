@@ -45,7 +45,7 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
-		public void ServiceOfATableIsNamedDeploysIsStoredReopensAndKeepsItsName()
+		public void ServiceOfATableIsNamedDeploysRunsIsStoredReopensAndKeepsItsName()
 		{
 			// Names and port of this run alone: the project folder and archives are in the shared
 			// temporary folder.
@@ -75,6 +75,7 @@ namespace LandaNex.Tests
 				Assert.Equal(new[] { "Operation1", "Operation2", "Operation3", "Operation4" }, consumer.GetOperations());
 				consumer.InitializeParamInfo("Operation3");
 				Assert.Equal("INTEGER", consumer.ParamNameDbTypeList["p1"]);
+				Assert.Contains("Operation1", Designers.Click(designer, CNLS.loadString("cmdidWebServiceRun")));
 				designer.Close();
 
 				designer = Designers.Launch("DSWSDesignerFactory", name);

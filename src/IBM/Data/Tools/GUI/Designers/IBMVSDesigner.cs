@@ -23,6 +23,8 @@ namespace IBM.Data.Tools.GUI.Designers
 		private ArrayList listOfDesignerViews = new ArrayList();
 		private ArrayList listOfToolBarItems = new ArrayList();
 		private ArrayList builtInToolBarItems = new ArrayList();
+		// How GetDesignerToolBarItems gave each of the designer's own items: shown, enabled.
+		private ArrayList readToolBarStates = new ArrayList();
 		private IBMVSDesignerView defaultView = null;
 		private string managerID = "";
 		private Microsoft.VisualStudio.Data.DataViewHierarchyAccessor dataViewHierarchy = null;
@@ -67,6 +69,21 @@ namespace IBM.Data.Tools.GUI.Designers
 		{
 			get { return userData; }
 			set { userData = value; }
+		}
+
+		/// <summary>
+		/// The designer's mode; once it changes, the designer's own toolbar items are read again.
+		/// </summary>
+		public override IBMVSCodeGenerator.CodeGeneratorMode Mode
+		{
+			get { return base.Mode; }
+			set
+			{
+				bool changed = value != base.Mode;
+				base.Mode = value;
+				if (changed && readToolBarStates.Count > 0)
+					ReadToolBarItemsAgain();
+			}
 		}
 
 		public ArrayList ListOfDesignerViews
@@ -201,9 +218,33 @@ namespace IBM.Data.Tools.GUI.Designers
 			if (items != null)
 				listOfToolBarItems.AddRange(items);
 			foreach (IBMVSDesignerToolBarItem item in listOfToolBarItems)
+			{
 				toolBar.Items.Add(item.Button);
+				readToolBarStates.Add(new bool[] { item.Visible, item.Enabled });
+			}
 			foreach (IBMVSDesignerToolBarItem item in builtInToolBarItems)
 				toolBar.Items.Add(item.Button);
+		}
+
+		/// <summary>
+		/// Reads the designer's own items again (an item may show by the mode, as Run once the
+		/// object is on the server): an item takes the state it reads with where that differs from
+		/// the one it read with before, and keeps what the designer set on it since otherwise.
+		/// </summary>
+		private void ReadToolBarItemsAgain()
+		{
+			ArrayList items = GetDesignerToolBarItems();
+			for (int i = 0; items != null && i < items.Count && i < listOfToolBarItems.Count; i++)
+			{
+				IBMVSDesignerToolBarItem read = (IBMVSDesignerToolBarItem)items[i];
+				IBMVSDesignerToolBarItem item = (IBMVSDesignerToolBarItem)listOfToolBarItems[i];
+				bool[] before = (bool[])readToolBarStates[i];
+				if (read.Visible != before[0])
+					item.Visible = read.Visible;
+				if (read.Enabled != before[1])
+					item.Enabled = read.Enabled;
+				readToolBarStates[i] = new bool[] { read.Visible, read.Enabled };
+			}
 		}
 
 		private void ViewButton_Click(object sender, EventArgs e)

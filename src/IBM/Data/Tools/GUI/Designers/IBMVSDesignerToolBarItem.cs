@@ -54,9 +54,13 @@ namespace IBM.Data.Tools.GUI.Designers
 			set
 			{
 				button.Available = value;
-				// Mono places an item shown again only when its tool strip lays itself out.
+				// Mono places an item shown again only when its tool strip lays itself out, and
+				// sizes it to its text and image only on the second layout.
 				if (button.Owner != null)
+				{
 					button.Owner.PerformLayout();
+					button.Owner.PerformLayout();
+				}
 			}
 		}
 

@@ -441,8 +441,8 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
                 // determine if we should be disabled
                 bool vis;
                 bool en;
-                // Visibility and enabled state are read when the toolbar items are built, so they
-                // reflect the mode at that moment.
+                // Visibility and enabled state are read when the toolbar items are built, and read
+                // again by the framework when the mode changes, so they follow the mode.
                 this.GetRunVisAndEn(out vis, out en);
 
                 itemRun.Enabled = en;
