@@ -45,7 +45,7 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
-		public void ServiceOfATableIsNamedDeploysRunsIsStoredReopensAndKeepsItsName()
+		public void ServiceOfATableIsNamedDeploysRunsIsStoredReopensWithoutDropAndKeepsItsName()
 		{
 			// Names and port of this run alone: the project folder and archives are in the shared
 			// temporary folder.
@@ -82,6 +82,7 @@ namespace LandaNex.Tests
 				view = (WebSvceInfoView)designer.GetView(0);
 				Assert.Equal(4, view.OperationsWidget.gridColumns.DataSource.Rows.Count);
 				Assert.Contains("Operation1", Designers.Click(designer, CNLS.loadString("cmdidWebServiceRun")));
+				Assert.Throws<System.Exception>(() => Designers.Click(designer, CNLS.loadString("TOOLBAR_DROP_CMD")));
 				designer.Close();
 
 				designer = Designers.Launch("DSWSDesignerFactory", "DB2INST1.EMP");

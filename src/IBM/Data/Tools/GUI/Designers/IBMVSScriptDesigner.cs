@@ -14,8 +14,8 @@ namespace IBM.Data.Tools.GUI.Designers
 	/// <summary>
 	/// A designer that deploys its object with a script: CREATE (Create mode) or ALTER (Alter mode)
 	/// with the COMMENT and GRANT statements, or DROP. The framework's own toolbar items show the
-	/// script, run it, and drop the object of an Alter-mode designer; the script events tell the
-	/// designer about each step (a designer passes them on to its views).
+	/// script, run it, and drop the object of an Alter-mode designer that makes a drop statement;
+	/// the script events tell the designer about each step (a designer passes them on to its views).
 	/// </summary>
 	public class IBMVSScriptDesigner : IBMVSDesigner
 	{
@@ -39,7 +39,9 @@ namespace IBM.Data.Tools.GUI.Designers
 			// In the order of IBMVSDesignerToolBarImp's item numbers.
 			AddBuiltInItem("TOOLBAR_SHOW_SCRIPT_CMD", new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(ShowScript_Click));
 			AddBuiltInItem("TOOLBAR_EXECUTE_SCRIPT_CMD", new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(ExecuteScript_Click));
-			AddBuiltInItem("TOOLBAR_DROP_CMD", new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(Drop_Click));
+			// Drop is offered only to a designer that makes a drop statement.
+			if (GetType().GetMethod("GenerateDropStatement", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).DeclaringType != typeof(IBMVSScriptDesigner))
+				AddBuiltInItem("TOOLBAR_DROP_CMD", new IBMVSDesignerToolBarItem.ToolBarClickEventHandler(Drop_Click));
 		}
 
 		private void AddBuiltInItem(string label, IBMVSDesignerToolBarItem.ToolBarClickEventHandler click)
