@@ -45,7 +45,7 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
-		public void ServiceOfATableDeploysIsStoredReopensAndKeepsItsName()
+		public void ServiceOfATableIsNamedDeploysRunsIsStoredReopensWithoutDropAndKeepsItsName()
 		{
 			// Names and port of this run alone: the project folder and archives are in the shared
 			// temporary folder.
@@ -59,7 +59,10 @@ namespace LandaNex.Tests
 			try
 			{
 				IBMVSDesigner designer = Designers.Launch("DSWSDesignerFactory", "DB2INST1.EMP");
-				WebSvceInfoView view = Prepare(designer, name, port);
+				WebSvceInfoView view = Prepare(designer, name + " BAD", port);
+				Assert.DoesNotContain(CNLS.loadString("WEBSERVICE_CREATE_MSG"), Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD")));
+				Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), "dwsdotnetprojects", "svcProject" + name + " BAD")));
+				view.Controls.Find("txtWebSvceName", true)[0].Text = name;
 				Assert.Equal(4, view.OperationsWidget.gridColumns.DataSource.Rows.Count);
 				string wsdl = Designers.Click(designer, CNLS.loadString("TOOLBAR_SHOW_SCRIPT_CMD"));
 				Assert.Contains("<wsdl:operation name=\"Operation4\">", wsdl);
@@ -72,12 +75,14 @@ namespace LandaNex.Tests
 				Assert.Equal(new[] { "Operation1", "Operation2", "Operation3", "Operation4" }, consumer.GetOperations());
 				consumer.InitializeParamInfo("Operation3");
 				Assert.Equal("INTEGER", consumer.ParamNameDbTypeList["p1"]);
+				Assert.Contains("Operation1", Designers.Click(designer, CNLS.loadString("cmdidWebServiceRun")));
 				designer.Close();
 
 				designer = Designers.Launch("DSWSDesignerFactory", name);
 				view = (WebSvceInfoView)designer.GetView(0);
 				Assert.Equal(4, view.OperationsWidget.gridColumns.DataSource.Rows.Count);
 				Assert.Contains("Operation1", Designers.Click(designer, CNLS.loadString("cmdidWebServiceRun")));
+				Assert.Throws<System.Exception>(() => Designers.Click(designer, CNLS.loadString("TOOLBAR_DROP_CMD")));
 				designer.Close();
 
 				designer = Designers.Launch("DSWSDesignerFactory", "DB2INST1.EMP");

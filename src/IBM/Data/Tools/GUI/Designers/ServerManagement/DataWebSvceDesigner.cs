@@ -305,6 +305,14 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
             IBMVSScriptEventArgs evnt = new IBMVSScriptEventArgs((IBMVSDesigner)this);
 
+            // A name that can't name the service's project, archive and URL is refused before
+            // anything is packed.
+            if (!((WebSvceInfoView)this.ListOfDesignerViews[0]).IsValidInput_FinishCommand())
+            {
+                evnt.Cancel = true;
+                return evnt;
+            }
+
             // The prompt is shown only when executeOnlyFlag is set. A No answer returns the event
             // with Cancel set and deploys nothing.
             if (executeOnlyFlag && !ConfirmExecute())
@@ -433,8 +441,8 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
                 // determine if we should be disabled
                 bool vis;
                 bool en;
-                // Visibility and enabled state are read when the toolbar items are built, so they
-                // reflect the mode at that moment.
+                // Visibility and enabled state are read when the toolbar items are built, and read
+                // again by the framework when the mode changes, so they follow the mode.
                 this.GetRunVisAndEn(out vis, out en);
 
                 itemRun.Enabled = en;
