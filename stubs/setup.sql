@@ -204,8 +204,9 @@ CREATE OR REPLACE VIEW "SYSCAT"."ROUTINEPARMS" ("ROUTINESCHEMA", "ROUTINENAME", 
 		LEFT JOIN "SYSIBM"."SYSROUTINEOPTIONS" o ON o."ROUTINEOID" = p.oid
 	WHERE p.prokind = 'p' AND n.nspname NOT LIKE 'pg\_%' AND n.nspname <> 'information_schema';
 
--- SYSCAT.ROUTINEAUTH: the EXECUTE privilege on routines (PostgreSQL gives it to PUBLIC by
--- default).
+-- SYSCAT.ROUTINEAUTH: the EXECUTE privilege on routines. DB2 gives a new routine's EXECUTE to its
+-- owner alone; PostgreSQL gives it to PUBLIC too, unless its default privileges say otherwise.
+ALTER DEFAULT PRIVILEGES REVOKE EXECUTE ON FUNCTIONS FROM PUBLIC;
 CREATE OR REPLACE VIEW "SYSCAT"."ROUTINEAUTH" ("GRANTOR", "GRANTORTYPE", "GRANTEE", "GRANTEETYPE", "SCHEMA", "SPECIFICNAME",
 		"ROUTINETYPE", "EXECUTEAUTH") AS
 	SELECT pg_get_userbyid(a.grantor)::varchar, 'U'::char(1),

@@ -201,6 +201,7 @@ namespace LandaNex.Tests
 		public void ExecuteOnARoutineIsRevokedWithRestrictAndGranted()
 		{
 			Designers.Run("CREATE FUNCTION ATF1 () RETURNS INTEGER LANGUAGE SQL RETURN 1");
+			Designers.Run("GRANT EXECUTE ON FUNCTION ATF1 TO PUBLIC");
 			IBMVSScriptDesigner designer = new IBMVSScriptDesigner();
 			FunctionObject function = Existing<FunctionObject>("ATF1");
 			FunctionObject original = (FunctionObject)function.Clone();

@@ -1,10 +1,13 @@
 using System.Collections;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
 
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.GUI.Designers.DataView;
 using IBM.Data.Tools.GUI.Designers.Function;
+using IBM.Data.Tools.GUI.Designers.Oledb;
+using IBM.Data.Tools.GUI.Designers.SP;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Provider.Common;
@@ -162,6 +165,68 @@ namespace LandaNex.Tests
 
 			Designers.Run("DROP SPECIFIC FUNCTION FT4SPEC");
 			Assert.Equal(0, Query("SELECT FUNCNAME FROM SYSCAT.FUNCTIONS WHERE FUNCNAME = 'FT4'").Rows.Count);
+		}
+
+		/// <summary>
+		/// OLE DB and web service functions deploy their comment; Get operations lists the
+		/// operations of the WSDL read last; a procedure or function dropped and made again
+		/// grants the others what they held, and its creator nothing (DB2 gives it EXECUTE).
+		/// </summary>
+		[Fact]
+		public void FunctionsOfOtherSourcesDeployTheirCommentAndRemadeRoutinesGrantOthersOnly()
+		{
+			foreach (string drop in new[] { "FUNCTION IF EXISTS OLEDBT2", "FUNCTION IF EXISTS WSQ3", "FUNCTION IF EXISTS FT5", "PROCEDURE IF EXISTS SPT5", "ROLE IF EXISTS RTU1" })
+				Designers.Run("DROP " + drop);
+			IBMVSDesigner designer = Designers.Launch("OLEDBTableFunctionDesignerFactory", "");
+			Identification(designer).ObjectName = "OLEDBT2";
+			Identification(designer).ObjectComment = "staff";
+			((OLEDBFunctionView)designer.GetView(0)).ProviderWidget.txtSpecOLEDBCS.Text = "Data Source=SAMPLE";
+			Designers.Click(designer, CNLS.loadString("OLEDB_FN_DATA_VIEW"));
+			OLEDBDataView data = (OLEDBDataView)designer.GetView(1);
+			data.sourceDataWidget.comboTblName.SelectedItem = "DB2INST1.EMP";
+			data.columnsSelectorWidget.gridAvailableColumns.Row = 1;
+			data.columnsSelectorWidget.btnForward.PerformClick();
+			Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD"));
+			designer.Close();
+
+			designer = Designers.Launch("WSUDFDesignerFactory", "");
+			WSDLWidget service = (WSDLWidget)designer.GetView(0).Controls.Find("wsdlWidget1", true)[0];
+			string rates = Path.Combine(Path.GetTempPath(), "wsudfrates.wsdl");
+			File.WriteAllText(rates, File.ReadAllText(WebServiceFunctionTests.Wsdl()).Replace("getQuote", "getRate").Replace("ping", "echo"));
+			service.wsdlURLTxtBox.Text = WebServiceFunctionTests.Wsdl();
+			service.browseBtn.PerformClick();
+			service.wsdlURLTxtBox.Text = rates;
+			service.browseBtn.PerformClick();
+			Assert.Equal(new object[] { "getRate", "echo" }, new ArrayList(service.wsdlOpeartionsComboBox.Items).ToArray());
+			Assert.Equal("symbol", service.gridControlWidget1.DataSource.Rows[0][0]);
+			((FunctionNameWidget)designer.GetView(0).Controls.Find("functionNameWidget1", true)[0]).ObjectName = "WSQ3";
+			((FunctionNameWidget)designer.GetView(0).Controls.Find("functionNameWidget1", true)[0]).ObjectComment = "rates";
+			Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD"));
+			Assert.Equal("rates;staff;", OLEDBTests.Rows(Query("SELECT REMARKS FROM SYSCAT.FUNCTIONS WHERE FUNCNAME IN ('OLEDBT2', 'WSQ3') ORDER BY FUNCNAME DESC")));
+			designer.Close();
+
+			Designers.Run("CREATE USER RTU1");
+			Designers.Run("CREATE FUNCTION FT5 (X INTEGER) RETURNS INTEGER LANGUAGE SQL RETURN X + 1");
+			Designers.Run("-- <ScriptOptions statementSeparator=\"@\"/>\nCREATE PROCEDURE SPT5 (IN X INTEGER, OUT Y INTEGER) LANGUAGE SQL\nBEGIN SET Y = X + 1; END\n@");
+			Designers.Run("GRANT EXECUTE ON FUNCTION FT5 TO USER RTU1");
+			Designers.Run("GRANT EXECUTE ON PROCEDURE SPT5 TO USER RTU1");
+			designer = Designers.Launch("SPDesignerFactory", "SPT5");
+			SPMainView procedure = (SPMainView)designer.GetView(0);
+			((SPParamProperties)procedure.ParameterWidget.paramGridWidget.gridColumns.UserData(1)).Name = "Z";
+			procedure.GetCodeEditor("ibmvsideCodeEditor1").SetText("BEGIN SET Y = Z + 1; END");
+			string script = Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD"));
+			Assert.Contains("GRANT EXECUTE ON PROCEDURE DB2INST1.SPT5 TO USER RTU1\n@", script);
+			Assert.DoesNotContain("db2inst1", script);
+			designer = Designers.Launch("FunctionDesignerFactory", "FT5");
+			FunctionMainView function = (FunctionMainView)designer.GetView(0);
+			((Button)function.ParametersSection.CollapseExpandButton).PerformClick();
+			Row(function.ParametersSection.paramGridWidget, 1).Name = "Z";
+			function.GetCodeEditor("ibmvsideCodeEditor1").SetText("RETURN Z + 1");
+			Assert.Contains("GRANT EXECUTE ON FUNCTION DB2INST1.FT5 TO USER RTU1\n@", Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD")));
+			Assert.Equal("FT5 RTU1;SPT5 RTU1;", OLEDBTests.Rows(Query("SELECT R.ROUTINENAME, A.GRANTEE FROM SYSCAT.ROUTINEAUTH A JOIN SYSCAT.ROUTINES R "
+				+ "ON R.SPECIFICNAME = A.SPECIFICNAME WHERE R.ROUTINENAME IN ('FT5', 'SPT5') AND A.GRANTEE <> 'db2inst1' ORDER BY 1")));
+			foreach (string drop in new[] { "FUNCTION OLEDBT2", "FUNCTION WSQ3", "FUNCTION FT5", "PROCEDURE SPT5", "ROLE RTU1" })
+				Designers.Run("DROP " + drop);
 		}
 	}
 }

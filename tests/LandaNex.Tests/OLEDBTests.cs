@@ -20,7 +20,7 @@ namespace LandaNex.Tests
 			return ((DataSet)results[0]).Tables[0];
 		}
 
-		private static string Rows(DataTable table)
+		internal static string Rows(DataTable table)
 		{
 			string text = "";
 			foreach (DataRow row in table.Rows)

@@ -26,7 +26,7 @@ namespace LandaNex.Tests
 		/// <summary>
 		/// Writes the service's WSDL to a file; its path.
 		/// </summary>
-		private static string Wsdl()
+		internal static string Wsdl()
 		{
 			string wsdl = Path.Combine(Path.GetTempPath(), "wsudftests.wsdl");
 			string elements = "", messages = "", operations = "", bindings = "";

@@ -156,6 +156,17 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
+		/// The REVOKE and GRANT statements of the new function's privileges: those that changed, or
+		/// all but its creator's when it is dropped and made again.
+		/// </summary>
+		public string GetGrantRevokeStatement(IFunction originalFunction, IFunction newFunction)
+		{
+			FunctionObject original = SqlFunction(originalFunction);
+			FunctionObject function = SqlFunction(newFunction);
+			return connection.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(SameSignature(original, function) ? original : null, function);
+		}
+
+		/// <summary>
 		/// DROP SPECIFIC FUNCTION (DROP FUNCTION for one whose specific name is not known).
 		/// </summary>
 		public string GetDropDDL(IFunction function)

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Data.Common;
 
 using IBM.Data.DB2;
@@ -28,6 +29,21 @@ namespace IBM.Data.Tools.Provider.Common
 		protected override string RevokeClause
 		{
 			get { return " RESTRICT"; }
+		}
+
+		/// <summary>
+		/// The REVOKE and GRANT statements that give a routine its privileges: those that changed
+		/// from the original's; of a routine made (again, original null) all but those of its
+		/// creator, the connection's user, to whom DB2 gives EXECUTE on CREATE and refuses a grant
+		/// (SQL0554N).
+		/// </summary>
+		public string GetGrantRevokeStatement(RoutineObject original, RoutineObject routine)
+		{
+			if (original != null)
+				return GetGrantRevokeStatement(original.Privileges(), routine.Privileges(), routine);
+			string creator = ((DataConn)routine.Parent).UserName;
+			return GetGrantRevokeStatement(routine.Privileges().FindAll(privilege => !(privilege is PrivilegeItem && ((PrivilegeItem)privilege).IsUser()
+				&& string.Compare(((PrivilegeItem)privilege).AuthIdOrRoleName().Trim(), creator, true) == 0)), routine);
 		}
 
 		/// <summary>

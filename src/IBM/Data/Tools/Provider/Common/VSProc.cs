@@ -133,7 +133,7 @@ namespace IBM.Data.Tools.Provider.Common
 
 		/// <summary>
 		/// The statements that make a new procedure: CREATE PROCEDURE and the GRANT statements of
-		/// its privileges.
+		/// its privileges but its creator's.
 		/// </summary>
 		public string GetCreateDDL(RoutineObject procedure)
 		{
@@ -145,8 +145,7 @@ namespace IBM.Data.Tools.Provider.Common
 
 		private void AddGrants(List<string> statements, RoutineObject original, RoutineObject procedure)
 		{
-			string grants = connection.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(original == null ? null : original.Privileges(),
-				procedure.Privileges(), procedure);
+			string grants = connection.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(original, procedure);
 			foreach (string grant in grants.Split(new string[] { ";\n" }, StringSplitOptions.RemoveEmptyEntries))
 				statements.Add(grant);
 		}
@@ -169,8 +168,8 @@ namespace IBM.Data.Tools.Provider.Common
 		/// The statements that make the original procedure into the new one: none when only its
 		/// comment changed; CREATE OR REPLACE PROCEDURE when its definition changed but its name
 		/// and parameters did not, else DROP and CREATE PROCEDURE; then the REVOKE and GRANT
-		/// statements of its privileges (all of them after a DROP). A procedure replaced in place
-		/// keeps its specific name.
+		/// statements of its privileges (all but its creator's after a DROP). A procedure replaced
+		/// in place keeps its specific name.
 		/// </summary>
 		public string GetAlterDDL(RoutineObject original, RoutineObject procedure)
 		{

@@ -214,11 +214,12 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					if (vSPrivilegeRoutine != null) {
 						// In AddModify mode the grants come from the edited function alone. In
 						// Alter mode the original and edited privileges are compared to produce
-						// grant and revoke statements. Any other mode returns null.
+						// grant and revoke statements (all but the creator's grants for a function
+						// dropped and made again). Any other mode returns null.
 						if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.AddModify) {
 							result = vSPrivilegeRoutine.GetGrantRevokeStatement(((SchemaObject2)function).Privileges(), (IServerCore)function);
 						} else if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.Alter) {
-							result = vSPrivilegeRoutine.GetGrantRevokeStatement(((SchemaObject2)originalFunction).Privileges(), ((SchemaObject2)function).Privileges(), (IServerCore)function);
+							result = dataConn.VsConnInst.FuncFolderProvider.GetGrantRevokeStatement((IFunction)originalFunction, (IFunction)function);
 						}
 					}
 				}

@@ -226,6 +226,17 @@ namespace IBM.Data.Tools.GUI.Designers.OLEDB
 			return ScriptCodeGrant;
 		}
 
+		/// <summary>
+		/// The COMMENT ON FUNCTION statement of the function's comment, as the function designer
+		/// makes it.
+		/// </summary>
+		protected override string GenerateCommentStatement()
+		{
+			IBMObj.FunctionObject function = InputObject as IBMObj.FunctionObject;
+			IBMObj.DataConn connection = function == null ? null : function.Parent as IBMObj.DataConn;
+			return connection == null ? null : connection.VsConnInst.FuncFolderProvider.GetComments(function);
+		}
+
 		protected string SetReqViewName()
 		{
 			string RequestViewName = "";

@@ -215,6 +215,17 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			return statement;
 		}
 
+		/// <summary>
+		/// The COMMENT ON FUNCTION statement of the function's comment, as the function designer
+		/// makes it.
+		/// </summary>
+		protected override string GenerateCommentStatement()
+		{
+			WebServiceFunction function = base.InputObject as WebServiceFunction;
+			DataConn connection = function == null ? null : function.Parent as DataConn;
+			return connection == null ? null : connection.VsConnInst.FuncFolderProvider.GetComments(function);
+		}
+
 		protected override string GenerateAlterStatement()
 		{
 			string statement = null;

@@ -334,18 +334,20 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 				}
 				if( wsoperations != null && wsoperations.Count != 0 )
 				{
+					// The list holds the operations of this WSDL alone; no operation is chosen
+					// while it is emptied.
+					this.wsWSDLMgr.OnWSDLOpSelChangedHandler -= wsWSDLMgr_OnWSDLOpSelChangedHandler;
+					wsWSDLMgr.wsdlOpeartionsComboBox.Items.Clear();
+					this.wsWSDLMgr.OnWSDLOpSelChangedHandler += wsWSDLMgr_OnWSDLOpSelChangedHandler;
 					for( numotles = 0;numotles < wsoperations.Count;numotles++ )
 					{
-						// Operations already in the list are not added again, so clicking several
-						// times does not create duplicates. Operations from an earlier URL stay in
-						// the list.
+						// Operations already in the list are not added again.
 						if( !wsWSDLMgr.wsdlOpeartionsComboBox.Items.Contains( wsoperations[numotles].ToString()))
 						{
 							wsWSDLMgr.wsdlOpeartionsComboBox.Items.Add(wsoperations[numotles].ToString());
 						}
 					}
-					// Setting the text selects the first item in the list, which may be an
-					// operation from an earlier URL.
+					// Setting the text selects the first operation of this WSDL.
 					this.wsWSDLMgr.wsdlOpeartionsComboBox.Text = this.wsWSDLMgr.wsdlOpeartionsComboBox.Items[0].ToString();
 				}
 			}
