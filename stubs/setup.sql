@@ -803,7 +803,8 @@ BEGIN
 END $$;
 
 -- OLEDBListColumns: the columns of a rowset (a table or view, or a query), in their order, with
--- their OLE DB type (TYPE), DB2 type (named as SYSCAT.COLUMNS names it, with its length: DB2TYPE),
+-- their OLE DB type (TYPE), DB2 type (named as SYSCAT.COLUMNS names it, with its length; an XML
+-- column, which no OLE DB source has, as the CLOB of its text: DB2TYPE),
 -- size (of a decimal its precision), precision and scale. PRECISION is a PostgreSQL keyword, which
 -- the client stand-in leaves unquoted: that column is named in lower case.
 CREATE OR REPLACE FUNCTION public."OLEDBLISTCOLUMNS"(connect_string text, rowset text) RETURNS TABLE ("NAME" varchar, "TYPE" varchar,
@@ -823,10 +824,10 @@ BEGIN
 					WHEN 'float4' THEN 'DBTYPE_R4' WHEN 'float8' THEN 'DBTYPE_R8' WHEN 'numeric' THEN 'DBTYPE_NUMERIC'
 					WHEN 'date' THEN 'DBTYPE_DBDATE' WHEN 'time' THEN 'DBTYPE_DBTIME' WHEN 'timestamp' THEN 'DBTYPE_DBTIMESTAMP'
 					WHEN 'bytea' THEN 'DBTYPE_BYTES' WHEN 'bool' THEN 'DBTYPE_BOOL' ELSE 'DBTYPE_WSTR' END) AS oledb,
-				"SYSIBM"."TYPENAME"(t.typname) AS db2,
+				(CASE t.typname WHEN 'xml' THEN 'CLOB' ELSE "SYSIBM"."TYPENAME"(t.typname) END) AS db2,
 				(CASE WHEN t.typname IN ('varchar', 'bpchar') AND a.atttypmod > 0 THEN a.atttypmod - 4
 					WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN ((a.atttypmod - 4) >> 16) & 65535
-					WHEN t.typname IN ('text', 'bytea', 'CLOB', 'DBCLOB', 'BLOB') THEN 1048576 WHEN t.typname = 'varchar' THEN 32672
+					WHEN t.typname IN ('text', 'bytea', 'xml', 'CLOB', 'DBCLOB', 'BLOB') THEN 1048576 WHEN t.typname = 'varchar' THEN 32672
 					WHEN t.typlen > 0 THEN t.typlen ELSE 0 END)::integer AS size,
 				(CASE WHEN t.typname = 'numeric' AND a.atttypmod > 0 THEN (a.atttypmod - 4) & 65535 ELSE 0 END)::integer AS scale
 			FROM pg_attribute a JOIN pg_type t ON t.oid = a.atttypid
