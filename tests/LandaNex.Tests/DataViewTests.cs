@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.GUI.Designers.DataView;
 using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Widgets;
 using Xunit;
 
@@ -22,6 +23,18 @@ namespace LandaNex.Tests
 			foreach (DataRow row in rows.Rows)
 				text += string.Join(",", Array.ConvertAll(row.ItemArray, value => Convert.ToString(value))) + ";";
 			return text;
+		}
+
+		/// <summary>
+		/// Makes the table anew with these rows and opens its data view; returns its grid's rows.
+		/// </summary>
+		private static DataTable Open(string table, string columns, string rows, out IBMVSDesigner designer)
+		{
+			Designers.Run("DROP TABLE IF EXISTS " + table);
+			Designers.Run("CREATE TABLE " + table + " (" + columns + ")");
+			Designers.Run("INSERT INTO " + table + " VALUES " + rows);
+			designer = Designers.Launch("DataViewDesignerFactory", table);
+			return ((DataViewMainView)designer.GetView(0)).DataGrid.DataSource;
 		}
 
 		/// <summary>
@@ -106,6 +119,43 @@ namespace LandaNex.Tests
 			rows.Rows[0].Delete();
 			Assert.Contains("DELETE FROM DB2INST1.DVN WHERE ID=? AND NAME=?", Save(designer));
 			Assert.Equal("<b/>,2,b;", Rows("SELECT * FROM DVN"));
+			designer.Close();
+		}
+
+		[Fact]
+		public void AChangedKeyAKeylessRowARowBeingTypedAndAnImportAreSavedOnce()
+		{
+			// A changed key value is found by the key's original value.
+			IBMVSDesigner designer;
+			DataTable rows = Open("DVC", "ID INTEGER NOT NULL PRIMARY KEY, NAME VARCHAR(20)", "(1, 'a'), (2, 'b')", out designer);
+			DataViewMainView view = (DataViewMainView)designer.GetView(0);
+			rows.Rows[0]["ID"] = 10;
+			Save(designer);
+			Assert.Equal("2,b;10,a;", Rows("SELECT * FROM DVC ORDER BY ID"));
+
+			// Update inserts a row still being typed into the grid's new row.
+			DataGridView grid = (DataGridView)view.DataGrid.Grid.Controls["view"];
+			grid.CurrentCell = grid[0, grid.RowCount - 1];
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Down) });
+			grid[0, grid.RowCount - 1].Value = 3;
+			Designers.Answering(() => view.ActionButtons.UpdateButton.PerformClick());
+			Assert.Equal("2,b;3,;10,a;", Rows("SELECT * FROM DVC ORDER BY ID"));
+
+			// Imported rows, once saved, leave nothing to save again.
+			rows.Rows.Clear();
+			rows.Rows.Add(new object[] { 4, "d" });
+			((DataViewDesigner)designer).IsImportInProgress = true;
+			Save(designer);
+			Assert.Equal(0, designer.IsDesignerDirty());
+			Assert.DoesNotContain(CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION"), Save(designer));
+			Assert.Equal("2,b;3,;4,d;10,a;", Rows("SELECT * FROM DVC ORDER BY ID"));
+			designer.Close();
+
+			// No key: a row is found by the original values of its columns.
+			rows = Open("DVL", "ID INTEGER, NAME VARCHAR(20)", "(1, 'a'), (2, 'b')", out designer);
+			rows.Rows[0]["NAME"] = "x";
+			Save(designer);
+			Assert.Equal("1,x;2,b;", Rows("SELECT * FROM DVL ORDER BY ID"));
 			designer.Close();
 		}
 

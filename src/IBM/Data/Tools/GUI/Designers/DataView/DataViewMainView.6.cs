@@ -181,7 +181,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
             // WHERE parameters follow the SET parameters, in the same order that strparam3 was
             // built. Read-only, byte and XML columns are skipped here just as they were left out
-            // of strparam3, and when the key is the WHERE, every column but the key's.
+            // of strparam3, and when the key is the WHERE, every column but the key's. They take
+            // the row's original values, which find it even when the key or a column changed.
             for (int colCount = 0; colCount < dsinsert.Columns.Count; colCount++)
             {
                 try
@@ -201,6 +202,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                     // "NAME2".
                     dp.ParameterName = dsinsert.Columns[colCount].ColumnName + colCount.ToString();
                     dp.SourceColumn = dsinsert.Columns[colCount].ColumnName;
+                    dp.SourceVersion = DataRowVersion.Original;
 
                     if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("INT") > 0) dp.DbType = DbType.Int32;
                     else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("FLOAT") > 0) dp.DbType = DbType.Double;

@@ -374,9 +374,10 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         dataAdapter2.Update(changes, userData[3].ToString());
 
         // Merging the updated changes back, then AcceptChanges, leaves dataSet matching what the
-        // database now holds.
+        // database now holds; the grid's rows are saved too, so the next save sends none again.
         dataSet.Merge(changes, true, MissingSchemaAction.Add);
         dataSet.AcceptChanges();
+        gridTable.AcceptChanges();
 
         IBM.Data.Tools.Utilities.Common.VSTrace.ExitIf(IBM.Data.Tools.Utilities.Common.VSTrace.GetTraceSwitch(IBM.Data.Tools.Utilities.Common.VSComponent.DATAVIEW_DESIGNER).TraceInfo);
 
@@ -471,7 +472,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
           {
             IBMVSDesigner.WriteOutput(CNLS.loadString("DATA_VIEW_ERROR_IMPORT_CAPTION") + "\n\r" + e.Message);
             MessageBox.Show(CNLS.loadString("DATA_VIEW_ERROR_IMPORT_CAPTION") + "\n\r" + e.Message, CNLS.loadString("DATA_VIEW_ERROR_IMPORT_CAPTION"));
+            // The error is all that a failed import reports.
             result = false;
+            return result;
           }
 
         }

@@ -444,6 +444,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
       private void HandleDesignerSave(object sender, EventArgs e)
       {
+         // As before File > Save, the row being typed goes into the table first.
+         FinishGridEditing();
+         CommitGridEdits();
          SaveData();
       }
 
