@@ -53,6 +53,7 @@ namespace IBM.Data.Tools.Widgets
 		private string objectName = null;
 		private string objectSchemaName = null;
 		private OBJECT_TYPE objectType = OBJECT_TYPE.TABLE;
+		private string statement = "";
 
 		public DataFilterWidget()
 		{
@@ -235,6 +236,16 @@ namespace IBM.Data.Tools.Widgets
 			set { objectType = value; }
 		}
 
+		/// <summary>
+		/// The statement whose rows are shown when they are no table's or view's (the run of a
+		/// routine): the query (SQL) then, as it is.
+		/// </summary>
+		public string Statement
+		{
+			get { return statement; }
+			set { statement = value == null ? "" : value; }
+		}
+
 		public Control ApplyButtonControl
 		{
 			get { return applyButton; }
@@ -253,11 +264,13 @@ namespace IBM.Data.Tools.Widgets
 
 		#region Query
 		/// <summary>
-		/// The query of all the object's rows, or "" when no object is named.
+		/// The query of all the object's rows, or "" when no object is named or it is a routine
+		/// (its rows are those of a run).
 		/// </summary>
 		public string getTablSQL()
 		{
-			if (objectName == null || objectName.Length == 0)
+			if (objectName == null || objectName.Length == 0 || objectType == OBJECT_TYPE.PROC || objectType == OBJECT_TYPE.PROCEDURE
+				|| objectType == OBJECT_TYPE.PROCEDURE_RESULT_SET || objectType == OBJECT_TYPE.FUNCTION)
 				return "";
 			return "SELECT * FROM " + IdentifierFormatter.FormatQualifiedName(objectSchemaName, objectName, null);
 		}
@@ -290,7 +303,7 @@ namespace IBM.Data.Tools.Widgets
 				}
 				string sql = getTablSQL();
 				if (sql.Length == 0)
-					return "";
+					return statement;
 				return sql + (where.Length > 0 ? " WHERE " + where : "") + order;
 			}
 		}

@@ -39,6 +39,15 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         }
 
         /// <summary>
+        /// The view shown takes the designer's activation (a procedure's results: read-only).
+        /// </summary>
+        protected override void ActivateView()
+        {
+            if (DefaultView != null)
+                DefaultView.Activate();
+        }
+
+        /// <summary>
         /// At this point, users should be using DesignerView, but not Designer. 
         /// There should be no need to ovrride Initialize, but for emergency needs.  
         /// </summary>
@@ -111,7 +120,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                       // back on for deleted rows.
                       if (dt.Rows.Count != 0)
                         {
-                          buttons.DeleteButton.Enabled = true;
+                          // A read-only grid (a procedure's results) deletes no rows.
+                          buttons.DeleteButton.Enabled = !mainF.DataGrid.ReadOnly;
                           if (!buttons.ExportButton.Enabled)
                             buttons.ExportButton.Enabled = true;
                         }

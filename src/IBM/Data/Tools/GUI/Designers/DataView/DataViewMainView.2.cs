@@ -44,9 +44,11 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				RetrieveData(dt, objType, DesignerData[2].ToString(), DesignerData[3].ToString());
 			}
 
-			// Procedure output is shown read-only, with import disabled and cell errors visible.
+			// Procedure output is shown read-only, with import disabled and cell errors visible;
+			// Refresh runs the procedure again.
 			if (DesignerData[1].ToString().Equals("PROC"))
 			{
+				FilterWidget.Statement = RoutineStatement(command);
 				IBMVSDesignerToolBarImp.TempToolbarEnabled(this.ParentDesigner, CNLS.loadString("IMPORT_DATA_TOOLBAR_LABEL"), false);
 				gridControl.ReadOnly = true;
 				gridControl.AllowAddNew = false;
@@ -420,6 +422,26 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 		private void ResetDesignerState()
 		{
+		}
+
+		/// <summary>
+		/// The statement that runs a routine again with the values of its run: a function's command
+		/// is one; a procedure's names it, and is called with a marker for each parameter.
+		/// </summary>
+		private static string RoutineStatement(VSCommand run)
+		{
+			if (run == null)
+				return "";
+			System.Data.Common.DbCommand call = run.DbCommandInst;
+			if (call.CommandType != CommandType.StoredProcedure)
+				return call.CommandText;
+			string markers = "";
+			foreach (System.Data.Common.DbParameter parameter in call.Parameters)
+			{
+				if (parameter.Direction != ParameterDirection.ReturnValue)
+					markers += markers.Length == 0 ? "?" : ", ?";
+			}
+			return "CALL " + call.CommandText + "(" + markers + ")";
 		}
 	}
 }

@@ -208,6 +208,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			// UserData index 0 holds the data, and indexes 2 and 3 are the two name parts passed
 			// to the grid.
 			this.DesignerData = (object[]) this.ParentDesigner.UserData;
+			// Refresh runs the routine as this run did.
+			this.command = this.DesignerData[4] as VSCommand;
+			this.FilterWidget.Statement = RoutineStatement(this.command);
 			DataFilterWidget.OBJECT_TYPE eObjType = DataFilterWidget.OBJECT_TYPE.PROCEDURE;
 			this.gridControl.ClearAll();
 			if (this.DesignerData[0].GetType().Name.Equals("DataTable"))

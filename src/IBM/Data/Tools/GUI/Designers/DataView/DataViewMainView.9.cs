@@ -275,7 +275,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
          IBMVSDesignerToolBarImp.enableTooBarItem(false, false, IBMVSDesignerToolBarImp.m_showScript, ParentDesigner);
 
          // Procedures get a read-only grid with no update, delete or import, and no row limit
-         // controls, because their result set is not a table that can be written back.
+         // (all the rows of a run), because their result set is not a table that can be written back.
          if (DesignerData[1].ToString() == "PROC")
          {
             FilterWidget.ObjectType = DataFilterWidget.OBJECT_TYPE.PROC;
@@ -284,6 +284,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             commandButtons.ImportButton.Enabled = false;
             FilterWidget.MaxRowsControl.Visible = false;
             FilterWidget.MaxRowsControlLabel.Visible = false;
+            FilterWidget.MAX_ROWS = "-1";
 
             gridControl.ReadOnly = true;
             gridControl.AllowAddNew = false;
