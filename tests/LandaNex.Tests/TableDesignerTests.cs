@@ -88,17 +88,37 @@ namespace LandaNex.Tests
 			return view;
 		}
 
+		/// <summary>
+		/// A new table whose first column is made NOT NULL, and a new key on the keys page.
+		/// </summary>
+		private static TableKeysView NewTableAndKey(IBMVSDesigner designer, string name, int columns)
+		{
+			TableColumnsView view = NewTable(designer, name, columns);
+			((TableColumnProperties)view.columnsGridWidget.gridColumns.UserData(1)).Nullable = false;
+			TableKeysView keys = Show<TableKeysView>(designer, 1);
+			keys.KeysList.btnAdd.PerformClick();
+			return keys;
+		}
+
+		/// <summary>
+		/// A new index of the first column on the indexes page.
+		/// </summary>
+		private static void NewIndex(IBMVSDesigner designer, string name)
+		{
+			Control indexes = Show<TableIndexView>(designer, 2);
+			KeysListWidget indexList = (KeysListWidget)indexes.Controls["keysListWidget1"];
+			indexList.btnAdd.PerformClick();
+			Edit(indexList.gridKeys, 1, 1, name);
+			Forward((ColumnsSelectorWidget)indexes.Controls["columnsSelectorWidget1"], 1);
+		}
+
 		[Fact]
 		public void KeysAndACheckConstraintReachTheScriptAsTheyAreEditedAndAKeyOfNoColumnsIsRefused()
 		{
 			Designers.Run("DROP TABLE IF EXISTS TDT1");
 			IBMVSDesigner designer = Designers.Launch("TableDesignerFactory", null);
-			TableColumnsView columns = NewTable(designer, "TDT1", 2);
-			((TableColumnProperties)columns.columnsGridWidget.gridColumns.UserData(1)).Nullable = false;
-
 			// The keys page offers the column made NOT NULL on the columns page just left.
-			TableKeysView keys = Show<TableKeysView>(designer, 1);
-			keys.KeysList.btnAdd.PerformClick();
+			TableKeysView keys = NewTableAndKey(designer, "TDT1", 2);
 			Assert.Contains(CNLS.loadString("TABLE_KEYS_VIEW_ERR_NO_COLUMNS", new string[] { "" }), Designers.Click(designer, ShowScript));
 			Forward(keys.ColumnsSelector, 1);
 			Edit(keys.KeysList.gridKeys, 1, 1, "PK_TDT1");
@@ -129,11 +149,7 @@ namespace LandaNex.Tests
 			Designers.Run("CREATE TABLE TDL2 (ID INTEGER)");
 			IBMVSDesigner designer = Designers.Launch("TableDesignerFactory", null);
 			NewTable(designer, "TDT2", 1);
-			Control indexes = Show<TableIndexView>(designer, 2);
-			KeysListWidget indexList = (KeysListWidget)indexes.Controls["keysListWidget1"];
-			indexList.btnAdd.PerformClick();
-			Edit(indexList.gridKeys, 1, 1, "TDT2_IX");
-			Forward((ColumnsSelectorWidget)indexes.Controls["columnsSelectorWidget1"], 1);
+			NewIndex(designer, "TDT2_IX");
 			Control triggers = Show<IBM.Data.Tools.GUI.Designers.Triggers.TriggersView>(designer, 5);
 			((KeysListWidget)triggers.Controls["keysListWidget1"]).btnAdd.PerformClick();
 			Type(triggers, "ibmvssqlEditor1", "INSERT INTO TDL2 VALUES (N.COLUMN1)");
@@ -149,7 +165,7 @@ namespace LandaNex.Tests
 			KeysListWidget triggerList = (KeysListWidget)Show<IBMVSDesignerView>(designer, 5).Controls["keysListWidget1"];
 			Assert.Equal("NEWTRIGGER1", triggerList.gridKeys.GetValue(1, 1));
 			Assert.Equal("INSERT INTO TDL2 VALUES (N.COLUMN1)", ((IBMVSSQLEditor)designer.GetView(5).Controls["ibmvssqlEditor1"]).Text.Trim());
-			indexList = (KeysListWidget)Show<IBMVSDesignerView>(designer, 2).Controls["keysListWidget1"];
+			KeysListWidget indexList = (KeysListWidget)Show<IBMVSDesignerView>(designer, 2).Controls["keysListWidget1"];
 			Assert.Equal("TDT2_IX", indexList.gridKeys.GetValue(1, 1));
 			indexList.gridKeys.Row = 1;
 			indexList.btnRemove.PerformClick();
@@ -157,6 +173,55 @@ namespace LandaNex.Tests
 			Assert.Null(Scalar("SELECT INDNAME FROM SYSCAT.INDEXES WHERE INDNAME = 'TDT2_IX'"));
 			Designers.Click(designer, CNLS.loadString("TOOLBAR_DROP_CMD"));
 			Assert.Null(Scalar("SELECT TABNAME FROM SYSCAT.TABLES WHERE TABNAME = 'TDT2'"));
+		}
+
+		[Fact]
+		public void EachDeployInOneWindowSendsOnlyTheNextChangeAndTheConsoleShowsItInTheOrderOfItsStatements()
+		{
+			Designers.Run("DROP TABLE IF EXISTS TDT3");
+			Designers.Run("DROP TABLE IF EXISTS TDL3");
+			Designers.Run("CREATE TABLE TDL3 (ID INTEGER)");
+			IBMVSDesigner designer = Designers.Launch("TableDesignerFactory", null);
+			TableKeysView keys = NewTableAndKey(designer, "TDT3", 1);
+			Forward(keys.ColumnsSelector, 1);
+			Edit(keys.KeysList.gridKeys, 1, 1, "PK_TDT3");
+			NewIndex(designer, "TDT3_IX");
+			Assert.Contains("CREATE INDEX TDT3_IX", Designers.Click(designer, ExecuteScript));
+
+			// A column added after the CREATE deploys alone, as after reopening.
+			Show<TableColumnsView>(designer, 0).columnsGridWidget.btnAdd.PerformClick();
+			string script = Designers.Click(designer, ExecuteScript);
+			Assert.Contains("ALTER TABLE DB2INST1.TDT3 ADD COLUMN COLUMN2", script);
+			Assert.DoesNotContain("PK_TDT3", script);
+			Assert.DoesNotContain("TDT3_IX", script);
+			Assert.Contains(CNLS.loadString("MSG_COMMAND_SUCCESS"), script);
+			designer.Close();
+
+			// The existing table gets a trigger, then a second one: only the second is made.
+			designer = Designers.Launch("TableDesignerFactory", "DB2INST1.TDT3");
+			Control triggers = Show<IBM.Data.Tools.GUI.Designers.Triggers.TriggersView>(designer, 5);
+			KeysListWidget triggerList = (KeysListWidget)triggers.Controls["keysListWidget1"];
+			triggerList.btnAdd.PerformClick();
+			Type(triggers, "ibmvssqlEditor1", "INSERT INTO TDL3 VALUES (N.COLUMN1)");
+			Assert.Contains("CREATE TRIGGER NEWTRIGGER1", Designers.Click(designer, ExecuteScript));
+			triggerList.btnAdd.PerformClick();
+			Type(triggers, "ibmvssqlEditor1", "INSERT INTO TDL3 VALUES (N.COLUMN2)");
+			script = Designers.Click(designer, ExecuteScript);
+			Assert.DoesNotContain("TRIGGER NEWTRIGGER1", script);
+			Assert.Contains("CREATE TRIGGER NEWTRIGGER2", script);
+			Assert.Contains(CNLS.loadString("MSG_COMMAND_SUCCESS"), script);
+			designer.Close();
+
+			// The console shows the tables of two statements in their order.
+			IBMVSDesigner console = Designers.Launch("CmdConsoleFactory", "console test");
+			CodeView editor = ((ScriptCodeEditorView)console.GetView(0)).GetCodeEditor("ibmvsideCodeEditor1");
+			editor.SetText("=>SELECT COLNAME FROM SYSCAT.COLUMNS WHERE TABNAME = 'TDT3' ORDER BY COLNO; "
+				+ "SELECT TRIGNAME FROM SYSCAT.TRIGGERS WHERE TABNAME = 'TDT3' ORDER BY TRIGNAME");
+			Designers.Click(console, CNLS.loadString("BUTTON_EXECUTE"));
+			string rows = CNLS.loadString("MSG_COMMAND_SELECT", new string[] { "2" });
+			Assert.EndsWith("TRIGNAME\nCOLNAME\t\nCOLUMN1\t\nCOLUMN2\t\n" + rows + "\nTRIGNAME   \t\nNEWTRIGGER1\t\nNEWTRIGGER2\t\n" + rows + "\n=>",
+				editor.GetText());
+			console.Close();
 		}
 	}
 }

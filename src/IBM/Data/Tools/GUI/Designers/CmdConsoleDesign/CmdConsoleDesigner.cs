@@ -78,6 +78,7 @@ namespace IBM.Data.Tools.GUI.Designers.CmdConsoleDesign
 			System.Windows.Forms.Cursor formerCursor = System.Windows.Forms.Cursor.Current; 
 			string resultInfoString = "", errMsg;
 			int iNewPos = 1;
+			bool tableShown = false;
 
 			try
 			{
@@ -247,11 +248,17 @@ namespace IBM.Data.Tools.GUI.Designers.CmdConsoleDesign
 							resultInfoString = resultInfoString + CNLS.loadString("MSG_COMMAND_SELECT", noRowsS) + "\n=>";
 						}
 					
-						// Every table is inserted at the same iNewPos. As a result, later tables
-						// land above earlier ones in the console. Each table's text is inserted once.
+						// Each table's text is inserted once, at the start of the line of the "=>"
+						// prompt that the table before it ended with, without a prompt of its own:
+						// the tables show in the order of their statements, each starting its own
+						// line, and one prompt ends them.
 						LandaNex.Db2ConsoleNative.CmdConsoleSetDefaultColor(1);
+						if (tableShown)
+							resultInfoString = resultInfoString.Remove(resultInfoString.Length - 2);
 						((CmdConsole)this.ListOfDesignerViews[0]).ActiveCodeView.InsertText(resultInfoString, 
 							iNewPos, 0);
+						iNewPos += resultInfoString.Split('\n').Length - 1;
+						tableShown = true;
 						System.Windows.Forms.SendKeys.Send("^{END}");
 						LandaNex.Db2ConsoleNative.CmdConsoleSetDefaultColor(0);
 						resultInfoString = "";
@@ -263,7 +270,7 @@ namespace IBM.Data.Tools.GUI.Designers.CmdConsoleDesign
 				System.Windows.Forms.Cursor.Current = formerCursor;
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch (VSComponent.VSEXTENSION_DESIGN).TraceError, myException.StackTrace);
 				// Text built for a table that was not shown yet comes ahead of the error message.
-				resultInfoString += CNLS.loadString("CmdConsoleDesignerExecError") + "\n=>";
+				resultInfoString += CNLS.loadString("CmdConsoleDesignerExecError") + (tableShown ? "\n" : "\n=>");
 				LandaNex.Db2ConsoleNative.CmdConsoleSetDefaultColor(1);
 				((CmdConsole)this.ListOfDesignerViews[0]).ActiveCodeView.InsertText(resultInfoString, 
 					iNewPos, 0);

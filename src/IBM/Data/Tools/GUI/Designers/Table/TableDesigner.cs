@@ -651,14 +651,15 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         }
 
         /// <summary>
-        /// After a successful ALTER, this brings the in-memory model up to the state of the
-        /// database. Deleted items are dropped, added items are reset to no pending action, and the
-        /// index views are reloaded. The views are then notified and ScriptApplied is set, in every
-        /// mode.
+        /// After a successful CREATE or ALTER, this brings the in-memory model up to the state of
+        /// the database (the designer goes on in Alter mode after a CREATE, so that the next change
+        /// deploys alone). Deleted items are dropped, added items are reset to no pending action, and
+        /// the index views are reloaded. The views are then notified and ScriptApplied is set, in
+        /// every mode.
         /// </summary>
         public void HandleSuccessfulScriptExecution(Object sender, IBMVSScriptEventArgs e)
         {
-            if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.ALTER)
+            if (this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.ALTER || this.Mode == IBMVSCodeGenerator.CodeGeneratorMode.CREATE)
             {
                 TableObject2 table = this.InputObject as TableObject2;
                 if (table == null)
@@ -670,6 +671,8 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 // entries that have already been dropped.
                 MarkColumnsForDeletion();
                 MarkConstraintsForDeletion();
+                // The keys view shows the keys as they now are on the server, as after reopening.
+                this.GetView(1).FromObject(table);
                 UpdateIndexView();
                 UpdateXMLIndexView();
                 ((TableWithColumns)table).b();

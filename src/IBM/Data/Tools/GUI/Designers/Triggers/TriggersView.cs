@@ -328,19 +328,20 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
                 // The table's triggers are cloned into a new list, so flags set in this view, such
                 // as REMOVE, stay out of the table model until SaveTriggers runs.
                 TableWithColumns.CloneTriggers(aTable.ListOfTriggers, ref liTriggers);
-                int nRow = -1;
+                // The grid's first row is not a trigger: the table's triggers are in grid rows 1
+                // to Rows-1, in their order.
+                int nRow = 0;
                 TriggerProperties tpProps = null;
                 foreach (ITrigger trigger in liTriggers)
                 {
                     aTrigger = (TriggerObject)trigger;
-                    tpProps = (TriggerProperties)keysListWidget1.gridKeys.UserData(nRow);
+                    tpProps = (TriggerProperties)keysListWidget1.gridKeys.UserData(++nRow);
                     if (tpProps == null)
                         continue;
-                    // A row's sequence is its position: the first trigger with properties gets 0,
-                    // the next 1, and so on. nMaxTriggerSeq ends up as the last position used, so
-                    // a trigger added afterwards gets the next number. The first UserData lookup
-                    // uses row -1 before nRow is advanced.
-                    tpProps.TriggerSeq = nRow = nRow + 1;
+                    // A row's sequence is its position: the trigger of row 1 gets 0, the next 1,
+                    // and so on. nMaxTriggerSeq ends up as the last position used, so a trigger
+                    // added afterwards gets the next number.
+                    tpProps.TriggerSeq = nRow - 1;
                     // Triggers already in the database (NOP) keep their existing properties. Only
                     // added or changed triggers take the freshly cloned object from the table.
                     if (((TriggerObject)tpProps.ContainedObject).ACTION.Equals(SchemaObject2.ACTION_FLAG.NOP.ToString()))
@@ -349,7 +350,7 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
                     tpProps.EnableDisableProperties_Initialize();
                     keysListWidget1.gridKeys.UserData(nRow, tpProps);
                 }
-                nMaxTriggerSeq = nRow;
+                nMaxTriggerSeq = nRow - 1;
                 keysListWidget1.propertyKeys.RefreshProperty();
             }
             catch (Exception ex)
