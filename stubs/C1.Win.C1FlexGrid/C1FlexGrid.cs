@@ -788,6 +788,13 @@ namespace C1.Win.C1FlexGrid
 
 		private void ApplyColumnSettings()
 		{
+			// A column made anew shows or hides as it was set to (RowCol.Visible).
+			foreach (DataGridViewColumn column in view.Columns)
+			{
+				RowCol kept = cols.Find(column.Index + cols.Fixed);
+				if (kept != null && kept.KeptVisible != null && column.Visible != kept.KeptVisible.Value)
+					column.Visible = kept.KeptVisible.Value;
+			}
 			// The visible column shown last (Mono's Columns.GetLastColumn finds none).
 			DataGridViewColumn last = null;
 			foreach (DataGridViewColumn column in view.Columns)

@@ -14,6 +14,9 @@ namespace C1.Win.C1FlexGrid
 		private string comboList = "";
 		private object userData = null;
 		private bool selected = false;
+		// A column's Visible as set here, or null: Mono's DataGridView makes its columns anew when
+		// its handle is made (after a grid that was never shown was bound), and they take it again.
+		internal bool? KeptVisible = null;
 
 		internal RowCol(C1FlexGrid grid, int index, bool isColumn)
 		{
@@ -103,7 +106,10 @@ namespace C1.Win.C1FlexGrid
 				if (offset < 0)
 					return;
 				if (isColumn)
+				{
+					KeptVisible = value;
 					grid.View.Columns[offset].Visible = value;
+				}
 				else
 					grid.View.Rows[offset].Visible = value;
 			}
