@@ -70,12 +70,8 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema
 		private void AnnotatedXSRDesignerToolBarClick(System.Object sender, System.EventArgs e)
 		{
 			GraphGenerator mapping = ((AnnotatedXSRMainView)ListOfDesignerViews[0]).mappingWidget;
-			IBM.Data.Tools.GUI.Designers.XMLSchema.AnnotationTestForm test = new IBM.Data.Tools.GUI.Designers.XMLSchema.AnnotationTestForm();
-			test.VsConnection = getDataConnectionFromHierarchy().VsConnInst;
-			test.FirstParameterValue = mapping.currentSchemaName;
-			test.SecondParameterValue = mapping.currentXSRName;
-			test.ThirdParameterValue = test.SecondParameterValue;
-			test.ShowDialog();
+			IBM.Data.Tools.GUI.Designers.XMLSchema.AnnotationTestForm.ShowFor(getDataConnectionFromHierarchy().VsConnInst, mapping.currentSchemaName,
+				mapping.currentXSRName);
 		}
 		#endregion
 				

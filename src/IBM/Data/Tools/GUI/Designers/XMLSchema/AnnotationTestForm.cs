@@ -32,6 +32,20 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 			return Path.GetTempPath();
 		}
 
+		/// <summary>
+		/// The annotation test of a registered XSR object, on a connection; a blank schema is the
+		/// connection's current schema, as the registration takes it.
+		/// </summary>
+		public static void ShowFor(IBM.Data.Tools.Provider.Common.VSConnection connection, string schema, string name)
+		{
+			AnnotationTestForm test = new AnnotationTestForm();
+			test.VsConnection = connection;
+			test.FirstParameterValue = schema == null || schema.Trim().Length == 0 ? connection.CurrentSchema : schema;
+			test.SecondParameterValue = name;
+			test.ThirdParameterValue = name;
+			test.ShowDialog();
+		}
+
 		public AnnotationTestForm()
 		{
 			FirstParameterValue = "";

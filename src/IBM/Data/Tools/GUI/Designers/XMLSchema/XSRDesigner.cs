@@ -88,15 +88,8 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 		private void ToolBarItem_Click(object sender, EventArgs args)
 		{
 			XSRMainView view = (XSRMainView)this.ListOfDesignerViews[0];
-			AnnotationTestForm test = new AnnotationTestForm();
-			test.VsConnection = getDataConnectionFromHierarchy().VsConnInst;
-			// A blank schema is the connection's current schema, as the registration takes it.
-			test.FirstParameterValue = view.ObjectNameWidget.txtObjectSchema.DB2SchemaName;
-			if (test.FirstParameterValue.Trim().Length == 0)
-				test.FirstParameterValue = test.VsConnection.CurrentSchema;
-			test.SecondParameterValue = view.ObjectNameWidget.txtObjectID.Text;
-			test.ThirdParameterValue = test.SecondParameterValue;
-			test.ShowDialog();
+			AnnotationTestForm.ShowFor(getDataConnectionFromHierarchy().VsConnInst, view.ObjectNameWidget.txtObjectSchema.DB2SchemaName,
+				view.ObjectNameWidget.txtObjectID.Text);
 		}
 
 		#endregion
