@@ -166,14 +166,19 @@ namespace LandaNex.Tests
 			Designers.Run("CREATE TABLE DVI (ID INTEGER NOT NULL PRIMARY KEY, NAME VARCHAR(20))");
 			Designers.Run("INSERT INTO DVI VALUES (1, 'a')");
 			DataViewDesigner designer = (DataViewDesigner)Designers.Launch("DataViewDesignerFactory", "DVI");
-			DataTable rows = ((DataViewMainView)designer.GetView(0)).DataGrid.DataSource;
+			DataViewMainView view = (DataViewMainView)designer.GetView(0);
+			DataTable rows = view.DataGrid.DataSource;
 			rows.Rows.Clear();
 			rows.Rows.Add(new object[] { 2, "b" });
 			rows.Rows.Add(new object[] { 3, "c" });
 			designer.IsImportInProgress = true;
-			Save(designer);
+			// The view's Update saves the import once, as File > Save does; a later change is
+			// saved as an edit.
+			Designers.Answering(() => view.ActionButtons.UpdateButton.PerformClick());
 			Assert.False(designer.IsImportInProgress);
-			Assert.Equal("1,a;2,b;3,c;", Rows("SELECT * FROM DVI ORDER BY ID"));
+			rows.Rows[0]["NAME"] = "x";
+			Assert.DoesNotContain(CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION"), Designers.Answering(() => view.ActionButtons.UpdateButton.PerformClick()));
+			Assert.Equal("1,a;2,x;3,c;", Rows("SELECT * FROM DVI ORDER BY ID"));
 			designer.Close();
 		}
 	}

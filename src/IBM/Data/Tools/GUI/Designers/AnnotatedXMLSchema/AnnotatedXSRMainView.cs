@@ -253,9 +253,12 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 			if (this.ParentDesigner.DataViewHierarchy != null)
 				nameDialog.DataViewAccessor = this.ParentDesigner.DataViewHierarchy;
 			nameDialog.Connection  = vsconn;
-			nameDialog.ShowDialog(); 
-			mappingWidget.currentXSRName = nameDialog.XSRName;
-			mappingWidget.currentSchemaName = nameDialog.XSRSchemaName;
+			// A cancelled dialog leaves the name of the object registered before.
+			if (nameDialog.ShowDialog() == DialogResult.OK)
+			{
+				mappingWidget.currentXSRName = nameDialog.XSRName;
+				mappingWidget.currentSchemaName = nameDialog.XSRSchemaName;
+			}
 			mappingWidget.isObjectLook = true;			
 			if (this.ParentDesigner.GetTheDTEObject() != null)
 			{

@@ -251,6 +251,11 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				// A newly added row does not repaint on its own, so the grid is invalidated.
 				this.gridControl.Grid.Invalidate();
 			}
+			// An edited or added row turns Update and Cancel on through the designer's dirty
+			// check, also for the table a Refresh binds. The check runs once the grid has moved on,
+			// as it can reset the table's views.
+			if ((e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) && IsHandleCreated)
+				BeginInvoke(new MethodInvoker(delegate { ParentDesigner.IsDesignerDirty(); }));
 		}
 
 		private void OnOwnerDrawCell(object sender, OwnerDrawCellEventArgs e)

@@ -448,7 +448,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
          // As before File > Save, the row being typed goes into the table first.
          FinishGridEditing();
          CommitGridEdits();
-         SaveData();
+         // As File > Save, a successful save ends the import state.
+         if (SaveData())
+            ((DataViewDesigner)ParentDesigner).IsImportInProgress = false;
       }
 
       private void OnDesignerIdle(object sender, EventArgs e)
