@@ -253,10 +253,15 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			}
 			// An edited or added row turns Update and Cancel on through the designer's dirty
 			// check, also for the table a Refresh binds. The check runs once the grid has moved on,
-			// as it can reset the table's views.
-			if ((e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) && IsHandleCreated)
-				BeginInvoke(new MethodInvoker(delegate { ParentDesigner.IsDesignerDirty(); }));
+			// as it can reset the table's views, and once for the rows an import adds together.
+			if ((e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) && IsHandleCreated && !dirtyCheckQueued)
+			{
+				dirtyCheckQueued = true;
+				BeginInvoke(new MethodInvoker(delegate { dirtyCheckQueued = false; ParentDesigner.IsDesignerDirty(); }));
+			}
 		}
+
+		private bool dirtyCheckQueued = false;
 
 		private void OnOwnerDrawCell(object sender, OwnerDrawCellEventArgs e)
 		{
