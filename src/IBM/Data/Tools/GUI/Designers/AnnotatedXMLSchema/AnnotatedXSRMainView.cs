@@ -229,7 +229,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 		}
 		/// <summary>
 		/// Order matters: the dialog is modal, and its XSRName and XSRSchemaName are copied into
-		/// the widget only after it closes, whether or not it was confirmed.
+		/// the widget only after it closes, and only when it was confirmed.
 		/// </summary>
 		public void LoadConnectionData()
 		{

@@ -244,7 +244,7 @@ namespace IBM.Data.Tools.GUI.Designers.CmdConsoleDesign
 							string[] noRowsS = new string[1];
 							noRowsS[0] = (returnDataSets[i].Tables[table].Rows.Count).ToString();
 							// Every non-rows-affected table ends with the row count and a fresh
-							// "=>" prompt.
+							// "=>" prompt, which is kept for the first table only (see below).
 							resultInfoString = resultInfoString + CNLS.loadString("MSG_COMMAND_SELECT", noRowsS) + "\n=>";
 						}
 					

@@ -190,7 +190,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 DataTable dtblGridColumns = this.paramGridWidget.DefineGridColumns();
                 this.paramGridWidget.SetGridColumnsDefinition(dtblGridColumns);
                 
-                // Import and signature-change handlers are added every time ConfigureWidget runs;
+                // Import and signature-change handlers are added every time InitializeWidget runs;
                 // running it twice would raise each event twice.
                 this.paramGridWidget.OnImportHandler += new ColumnsGridWidget.ImportEventHandler(ImportColumns);
                 this.paramGridWidget.ModifySignatureEvent += new SPParamGridWidget.SPParamGridWidgetEventHandler(OnModifySignature);
@@ -424,7 +424,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     }
                 }
 
-                // dataConnection is set only by ConfigureWidget, so importing before
+                // dataConnection is set only by InitializeWidget, so importing before
                 // configuration, or for an input of neither type, returns here.
                 if (this.dataConnection == null)
                 {

@@ -621,7 +621,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
         /// <summary>
         /// Loads the localized label texts. dataConnection and procedureDesigner must already be
-        /// set by LoadDesignerData, otherwise the exception is traced and later labels keep their
+        /// set by InitializeWidget, otherwise the exception is traced and later labels keep their
         /// designer text.
         /// </summary>
         public override void NLSize()

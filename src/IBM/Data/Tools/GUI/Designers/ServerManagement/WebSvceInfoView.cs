@@ -1236,7 +1236,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
 		}
 		/// <summary>
-		/// Loads the designer from its input. In remote mode it reads the stored definition back
+		/// Loads the designer from its input. In Alter mode it reads the stored definition back
 		/// from SYSWS.DTWSPRJ95. Otherwise it takes the name and an optional import source from
 		/// UserData indexes 2 to 7. Any exception is only traced, so the view can open only partly
 		/// filled.

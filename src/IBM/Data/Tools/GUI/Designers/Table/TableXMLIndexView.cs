@@ -120,7 +120,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         }
 
         /// <summary>
-        /// Loads the view from the given object
+        /// Loads the view from the given object, then saves the grid's XML indexes into it
         /// </summary>
         /// <param name="newAddedObject"></param>
         public override void ToObject(IBM.Data.Tools.IBMObjects.Core newAddedObject)

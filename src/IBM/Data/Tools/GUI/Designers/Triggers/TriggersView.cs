@@ -359,7 +359,7 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
                 VsaiDB2Trace.FncData(197, 1, ex.StackTrace);
             }
         }
-        // RefreshTriggerGrid
+        // AfterExecuteScriptMethod
 
         void keysListWidget1_OnRemoveGridRowHandler()
         {
