@@ -76,12 +76,12 @@ namespace LandaNex.Tests
 		}
 
 		/// <summary>
-		/// Does what a user does: message boxes that it opens are answered Yes (or closed), and
-		/// their texts returned with the output pane's lines.
+		/// Does what a user does: message boxes that it opens are answered Yes (or that button, or
+		/// closed), and their texts returned with the output pane's lines.
 		/// </summary>
-		public static string Answering(Action action)
+		public static string Answering(Action action, string button = "Yes")
 		{
-			return Watching(action, Answer);
+			return Watching(action, form => Answer(form, button));
 		}
 
 		/// <summary>
@@ -102,12 +102,12 @@ namespace LandaNex.Tests
 			});
 		}
 
-		private static string Answer(Form form)
+		private static string Answer(Form form, string button = "Yes")
 		{
 			string text = form.Text + ": " + AllText(form) + "\n";
-			Button yes = Find(form, "Yes");
-			if (yes != null)
-				yes.PerformClick();
+			Button answer = Find(form, button);
+			if (answer != null)
+				answer.PerformClick();
 			else
 				form.Close();
 			return text;

@@ -30,6 +30,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                 // a save: then it is dropped with the other changes.
                 FinishGridEditing();
                 dtData.RejectChanges();
+                // Cancel discards the rows of an import that was not saved too.
+                ((DataViewDesigner)ParentDesigner).IsImportInProgress = false;
 
                 // UserData is expected to carry the schema at index 2 and the object name at index
                 // 3; both are joined into a qualified name that replaces "%1" in the message.

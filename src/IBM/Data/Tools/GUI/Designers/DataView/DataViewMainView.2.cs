@@ -251,10 +251,10 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				// A newly added row does not repaint on its own, so the grid is invalidated.
 				this.gridControl.Grid.Invalidate();
 			}
-			// An edited or added row turns Update and Cancel on through the designer's dirty
-			// check, also for the table a Refresh binds. The check runs once the grid has moved on,
-			// as it can reset the table's views, and once for the rows an import adds together.
-			if ((e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) && IsHandleCreated && !dirtyCheckQueued)
+			// An edited, added or deleted row turns Update and Cancel on through the designer's
+			// dirty check, also for the table a Refresh binds. The check runs once the grid has
+			// moved on, and once for the rows an import adds together.
+			if ((e.Action == DataRowAction.Add || e.Action == DataRowAction.Change || e.Action == DataRowAction.Delete) && IsHandleCreated && !dirtyCheckQueued)
 			{
 				dirtyCheckQueued = true;
 				BeginInvoke(new MethodInvoker(delegate { dirtyCheckQueued = false; ParentDesigner.IsDesignerDirty(); }));
@@ -277,6 +277,10 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				ds = null;
 				VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DataView).TraceInfo);
 				data.RowChanged += new DataRowChangeEventHandler(this.OnDataRowChanged);
+				data.RowDeleted += new DataRowChangeEventHandler(this.OnDataRowChanged);
+				// The dirty check compares case-sensitively; set before binding, its later set
+				// changes nothing, so it does not reset the grid's rows under the cell being edited.
+				data.CaseSensitive = true;
 
 				this.gridControl.DataSource = data;
 				this.gridControl.Grid.ExtendLastCol = false;

@@ -210,6 +210,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             IBMVSDesigner.WriteOutput(message);
 
             dataTable.RowChanged += new DataRowChangeEventHandler(OnDataRowChanged);
+            dataTable.RowDeleted += new DataRowChangeEventHandler(OnDataRowChanged);
+            // As on open, the table is case-sensitive before the grid binds it.
+            dataTable.CaseSensitive = true;
             gridControl.DataSource = dataTable;
             gridControl.Grid.ExtendLastCol = false;
             // Accepting changes after binding marks the fetched rows as unchanged. Without it they
@@ -413,6 +416,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             if (result.Equals(DialogResult.Cancel))
                return;
          }
+         // The rows of an import that was not saved are discarded with the others.
+         parent.IsImportInProgress = false;
 
          sql = "";
          if (FilterWidget.ObjectType == DataFilterWidget.OBJECT_TYPE.PROC ||
