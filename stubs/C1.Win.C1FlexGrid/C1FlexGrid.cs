@@ -659,7 +659,8 @@ namespace C1.Win.C1FlexGrid
 
 		/// <summary>
 		/// Mono's DataGridView shows a row added on Down twice once it goes into the table: its
-		/// rows are made again from the data source.
+		/// rows are made again from the data source, and the cell moved to (as the row was left)
+		/// stays current.
 		/// </summary>
 		private void DataSource_RowChanged(object sender, System.Data.DataRowChangeEventArgs e)
 		{
@@ -667,7 +668,13 @@ namespace C1.Win.C1FlexGrid
 				return;
 			addingRow = false;
 			if (IsHandleCreated)
-				BeginInvoke((MethodInvoker)delegate { ((CurrencyManager)view.BindingContext[dataSource, view.DataMember]).Refresh(); });
+				BeginInvoke((MethodInvoker)delegate
+				{
+					Point current = view.CurrentCellAddress;
+					((CurrencyManager)view.BindingContext[dataSource, view.DataMember]).Refresh();
+					if (current.Y >= 0 && current.Y < view.RowCount && current.X < view.ColumnCount)
+						view.CurrentCell = view[current.X, current.Y];
+				});
 		}
 
 		private void View_DataError(object sender, DataGridViewDataErrorEventArgs e)
