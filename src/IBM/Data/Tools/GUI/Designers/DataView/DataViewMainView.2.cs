@@ -263,6 +263,19 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 		private bool dirtyCheckQueued = false;
 
+		/// <summary>
+		/// Readies a table for the grid to bind, on open and on each Refresh: its changed, added
+		/// and deleted rows run the dirty check, which compares case-sensitively; set before
+		/// binding, its later set changes nothing, so it does not reset the grid's rows under the
+		/// cell being edited.
+		/// </summary>
+		private void WatchRows(DataTable data)
+		{
+			data.RowChanged += new DataRowChangeEventHandler(this.OnDataRowChanged);
+			data.RowDeleted += new DataRowChangeEventHandler(this.OnDataRowChanged);
+			data.CaseSensitive = true;
+		}
+
 		private void OnOwnerDrawCell(object sender, OwnerDrawCellEventArgs e)
 		{
 		}
@@ -276,11 +289,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			{
 				ds = null;
 				VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DataView).TraceInfo);
-				data.RowChanged += new DataRowChangeEventHandler(this.OnDataRowChanged);
-				data.RowDeleted += new DataRowChangeEventHandler(this.OnDataRowChanged);
-				// The dirty check compares case-sensitively; set before binding, its later set
-				// changes nothing, so it does not reset the grid's rows under the cell being edited.
-				data.CaseSensitive = true;
+				WatchRows(data);
 
 				this.gridControl.DataSource = data;
 				this.gridControl.Grid.ExtendLastCol = false;

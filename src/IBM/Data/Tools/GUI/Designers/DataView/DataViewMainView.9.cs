@@ -209,10 +209,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             message = message.Replace("%1", IdentifierFormatter.FormatQualifiedName(qData[2].ToString(), qData[3].ToString(), null));
             IBMVSDesigner.WriteOutput(message);
 
-            dataTable.RowChanged += new DataRowChangeEventHandler(OnDataRowChanged);
-            dataTable.RowDeleted += new DataRowChangeEventHandler(OnDataRowChanged);
-            // As on open, the table is case-sensitive before the grid binds it.
-            dataTable.CaseSensitive = true;
+            WatchRows(dataTable);
             gridControl.DataSource = dataTable;
             gridControl.Grid.ExtendLastCol = false;
             // Accepting changes after binding marks the fetched rows as unchanged. Without it they
