@@ -183,17 +183,17 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
-		public void AnImportDiscardedByRefreshOrCancelLeavesLaterChangesSavedAsEdits()
+		public void AnImportDiscardedByRefreshApplyOrCancelLeavesLaterChangesSavedAsEdits()
 		{
 			IBMVSDesigner designer;
 			Open("DVR", "ID INTEGER NOT NULL PRIMARY KEY, NAME VARCHAR(20)", "(1, 'a')", out designer);
 			DataViewMainView view = (DataViewMainView)designer.GetView(0);
-			Button[] discards = { view.ActionButtons.RefreshButton, view.ActionButtons.CancelButton };
+			Action[] discards = { view.ActionButtons.RefreshButton.PerformClick, () => view.DataFilter.btnApply_Click(null, EventArgs.Empty), view.ActionButtons.CancelButton.PerformClick };
 			for (int i = 0; i < discards.Length; i++)
 			{
 				view.DataGrid.DataSource.Rows.Add(new object[] { 2, "b" });
 				((DataViewDesigner)designer).IsImportInProgress = true;
-				Designers.Answering(() => discards[i].PerformClick(), "OK");
+				Designers.Answering(discards[i], "OK");
 				view.DataGrid.DataSource.Rows[0]["NAME"] = "x" + i;
 				Assert.DoesNotContain(CNLS.loadString("DATA_VIEW_ERROR_SAVE_CAPTION"), Designers.Answering(() => view.ActionButtons.UpdateButton.PerformClick()));
 				Assert.Equal("1,x" + i + ";", Rows("SELECT * FROM DVR"));

@@ -211,6 +211,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
             WatchRows(dataTable);
             gridControl.DataSource = dataTable;
+            // The rows bound here replace those of an import that was not saved.
+            ((DataViewDesigner)ParentDesigner).IsImportInProgress = false;
             gridControl.Grid.ExtendLastCol = false;
             // Accepting changes after binding marks the fetched rows as unchanged. Without it they
             // would count as pending edits.
@@ -413,8 +415,6 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             if (result.Equals(DialogResult.Cancel))
                return;
          }
-         // The rows of an import that was not saved are discarded with the others.
-         parent.IsImportInProgress = false;
 
          sql = "";
          if (FilterWidget.ObjectType == DataFilterWidget.OBJECT_TYPE.PROC ||
