@@ -106,11 +106,15 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
       param = null;
 
-      // One parameter is added for every column, including read-only ones left out of the column
-      // list. Parameters are named and bound by SourceColumn, so the adapter fills each
+      // One parameter is added for every column in the column list; read-only, non-auto-increment
+      // columns are skipped as above. Parameters are named and bound by SourceColumn, so the adapter fills each
       // placeholder from the row column of the same name.
       for (int i = 0; i < table.Columns.Count; i++)
       {
+        System.Data.DataColumn schemaCol = schemaTable.Columns[table.Columns[i].ColumnName];
+        if (schemaCol != null && schemaCol.ReadOnly && !schemaCol.AutoIncrement)
+          continue;
+
         param = connection.VsProviderInst.DbFactory.CreateParameter();
         param.ParameterName = table.Columns[i].ColumnName;
         param.SourceColumn = table.Columns[i].ColumnName;
@@ -120,7 +124,11 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         // The type name is the full .NET name upper-cased, such as "SYSTEM.INT32", so a match
         // always lies past index 0 and "> 0" still finds it. Each column gets exactly one DbType,
         // taken from the first test that matches.
-        if (typeName.IndexOf("INT") > 0)
+        if (typeName.IndexOf("INT64") > 0)
+        {
+          param.DbType = System.Data.DbType.Int64;
+        }
+        else if (typeName.IndexOf("INT") > 0)
         {
           param.DbType = System.Data.DbType.Int32;
         }
@@ -483,14 +491,14 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
           commaSeparator = new char[1];
           commaSeparator[0] = ',';
           this.ImportDelimited(importFileDialog.FileName.Trim(), commaSeparator, gridControl.DataSource);
-          result = false;
+          result = true;
         }
         else if (importFileDialog.FilterIndex == 3)
         {
           pipeSeparator = new char[1];
           pipeSeparator[0] = '|';
           this.ImportDelimited(importFileDialog.FileName.Trim(), pipeSeparator, gridControl.DataSource);
-          result = false;
+          result = true;
         }
 
         // The filter widget is rebound after every import because the grid's data source now holds
