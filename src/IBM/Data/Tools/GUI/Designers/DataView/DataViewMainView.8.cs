@@ -85,7 +85,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 					// A field containing an XDS element refers to an XML file whose content is
 					// loaded into the cell in place of the reference.
-					if (read_array[nColumn].IndexOf("<XDS") > 0)
+					if (read_array[nColumn].IndexOf("<XDS") >= 0)
 					{
 						try
 						{
@@ -221,7 +221,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				return;
 			}
 			System.Data.DataSet dsGrdObject = this.DesignerData[0] as System.Data.DataSet;
-			if (dsGrdObject == null)
+			if (dsGrdObject == null || dsGrdObject.Tables.Count == 0)
 				return;
 			// A single result set goes to the ordinary grid. Several result sets get their own
 			// sections, and filtering is turned off for them.
