@@ -104,12 +104,14 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
          }
          else if (selectFirstSupported)
          {
-            // The limit goes straight after SELECT, and every "SELECT " in the filter text is
-            // blanked. So "SELECT A FROM T" with a limit of 50 becomes "SELECT FIRST 50 A FROM T",
-            // and any nested "SELECT " is dropped too.
+            // The limit goes straight after SELECT, and only the leading "SELECT " of the filter
+            // text is blanked. So "SELECT A FROM T" with a limit of 50 becomes
+            // "SELECT FIRST 50 A FROM T", and any nested "SELECT " is kept.
             command.DbCommandInst.CommandText =
                "SELECT FIRST " + iMaxRows.ToString() +
-               (FilterWidget.SQL.Trim()).Replace("SELECT ", " ");
+               ((FilterWidget.SQL.Trim()).StartsWith("SELECT ", StringComparison.OrdinalIgnoreCase)
+                  ? " " + (FilterWidget.SQL.Trim()).Substring(7)
+                  : (FilterWidget.SQL.Trim()));
          }
          else
          {
