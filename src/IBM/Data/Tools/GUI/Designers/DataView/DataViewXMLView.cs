@@ -115,20 +115,28 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
            // returns that path in sSchema.
            LoadXmlDoc(out sSchema);
 
+		   // An empty path means the schema could not be loaded, so there is nothing to generate
+		   // from.
+		   if (sSchema.Length <= 0)
+			   return;
+
 		   XmlTextReader schemaReader = new XmlTextReader(sSchema);
 		   // A null resolver keeps schema reading from fetching any external resource.
 		   schemaReader.XmlResolver = null;
-		   XmlSchema xsd = XmlSchema.Read(schemaReader, null);
+		   XmlSchema xsd;
+		   try
+		   {
+			   xsd = XmlSchema.Read(schemaReader, null);
+		   }
+		   finally
+		   {
+			   schemaReader.Close();
+		   }
 		   
            // Included schema parts are written to the temp directory beside the main schema, so
            // the generator can resolve the includes locally.
            if(xsd.Includes.Count > 0)
               this.CreateXmlSchemaTempFile(primaryKey);
-
-		   // An empty path means the schema could not be loaded, so there is nothing to generate
-		   // from.
-		   if (sSchema.Length <= 0)
-			   return;
 
 		   sXmlPath = IBM.Data.Tools.db2vcmui.gui.XMLPatternGen.GenerateSampleXml(sSchema);
                
@@ -600,15 +608,15 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				byte[] buff = xmlTextPointer;
 				int count = buff.GetUpperBound(0);
 				string bom = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
-				ASCIIEncoding encode = new ASCIIEncoding();
-				// ASCII decoding turns every byte above 127 into '?', which is why a three byte
-				// order mark shows up as "???".
+				UTF8Encoding encode = new UTF8Encoding();
+				// UTF-8 decoding turns a three byte order mark into a single leading '\uFEFF'
+				// character.
 				string Myxml = encode.GetString(buff);	
 				
-				// skip a byte order mark read as ASCII
-				if (Myxml.Substring(0, 3) == "???")
+				// skip a leading byte order mark
+				if (Myxml.StartsWith("\uFEFF", StringComparison.Ordinal))
 				{
-					Myxml = Myxml.Substring(3,(Myxml.Length - 3));
+					Myxml = Myxml.Substring(1,(Myxml.Length - 1));
 				}		
 
 				// A declaration is added only when none is present, so LoadXml sees a proper XML
@@ -622,6 +630,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				tempDoc.LoadXml(Myxml);
 				// The target is appended directly to the temp path, so it must be a bare file
 				// name.
+				if (target != Path.GetFileName(target))
+					return tempDoc;
 				string outfile = GetTempDirectory() + target;
 				tempDoc.Save(outfile);
 				fileName = outfile;
@@ -646,13 +656,13 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				buff = tt.Rows[row][col] as byte[];
 				int count = buff.GetUpperBound(0);
 				string bom = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
-				ASCIIEncoding encode = new ASCIIEncoding();
+				UTF8Encoding encode = new UTF8Encoding();
 				string Myxml = encode.GetString(buff);	
 				
-				// skip a byte order mark read as ASCII
-				if (Myxml.Substring(0, 3) == "???")
+				// skip a leading byte order mark
+				if (Myxml.StartsWith("\uFEFF", StringComparison.Ordinal))
 				{
-					Myxml = Myxml.Substring(3,(Myxml.Length - 3));
+					Myxml = Myxml.Substring(1,(Myxml.Length - 1));
 				}
 										
 				if (Myxml.IndexOf("<?xml version=") < 0)
@@ -691,13 +701,13 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                 buff = dr["COMPONENT"] as byte[];
 				int count = buff.GetUpperBound(0);
 				string bom = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
-				ASCIIEncoding encode = new ASCIIEncoding();
+				UTF8Encoding encode = new UTF8Encoding();
 				string Myxml = encode.GetString(buff);	
 
-				// skip a byte order mark read as ASCII
-				if (Myxml.Substring(0, 3) == "???")
+				// skip a leading byte order mark
+				if (Myxml.StartsWith("\uFEFF", StringComparison.Ordinal))
 				{
-					Myxml = Myxml.Substring(3,(Myxml.Length - 3));
+					Myxml = Myxml.Substring(1,(Myxml.Length - 1));
 				}
 										
 				if (Myxml.IndexOf("<?xml version=") < 0)
