@@ -642,7 +642,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 
 					// A DB2 type written as DEC(...) is spelled out in full. For example, DEC(9,2)
 					// becomes DECIMAL(9,2).
-					if(dataSet.Tables[0].Rows[count][2].ToString().Trim().Substring(0, 4).Equals("DEC(")) 
+					if(dataSet.Tables[0].Rows[count][2].ToString().Trim().StartsWith("DEC(", StringComparison.Ordinal)) 
 					{
 						typeName = dataSet.Tables[0].Rows[count][2].ToString().Replace("DEC" , "DECIMAL");
 						typeArr.Add(typeName.Trim());
