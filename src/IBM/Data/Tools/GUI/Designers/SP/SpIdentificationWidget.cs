@@ -718,8 +718,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
         /// <summary>
         /// Pushes every field into the designer at once. On the mainframe, a non-numeric ASU time
-        /// limit makes Convert.ToInt32 throw, and the exception is traced before the WLM and SQL
-        /// data access values are written.
+        /// limit is not written, and the designer keeps its limit.
         /// </summary>
         private void SaveToDesigner()
         {
@@ -731,7 +730,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 if (this.procedureDesigner.OS390)
                 {
                     this.procedureDesigner.OS390SetUpObject.h(this.ProcedureTypeComboBox.Text);
-                    this.procedureDesigner.OS390SetUpObject.a(Convert.ToInt32(this.AsuTimeLimitTextBox.Text));
+                    int asuTimeLimit;
+                    if (int.TryParse(this.AsuTimeLimitTextBox.Text, out asuTimeLimit))
+                        this.procedureDesigner.OS390SetUpObject.a(asuTimeLimit);
                     this.procedureDesigner.OS390SetUpObject.d(this.WlmEnvTextBox.Text);
                     this.procedureDesigner.OS390SetUpObject.l(this.SqlDataAccessComboBox.Text);
                 }
@@ -1020,8 +1021,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
         /// <summary>
         /// Writes the fields back to a RoutineObject. Nothing is written for a new procedure or for
-        /// a non-RoutineObject. A non-numeric ASU time limit throws in the mainframe branch, and
-        /// the remaining fields are then not saved.
+        /// a non-RoutineObject. A non-numeric ASU time limit in the mainframe branch is not
+        /// written, and the routine keeps its stored limit.
         /// </summary>
         public void SaveToObject(object dataObject)
         {
@@ -1045,7 +1046,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 {
                     routine.d(this.SpecificNameTextBox.Text);
                     routine.a().h(this.ProcedureTypeComboBox.Text);
-                    routine.a().a(Convert.ToInt32(this.AsuTimeLimitTextBox.Text));
+                    int asuTimeLimit;
+                    if (int.TryParse(this.AsuTimeLimitTextBox.Text, out asuTimeLimit))
+                        routine.a().a(asuTimeLimit);
                     routine.a().d(this.WlmEnvTextBox.Text);
                     routine.a().l(this.SqlDataAccessComboBox.Text);
                 }
