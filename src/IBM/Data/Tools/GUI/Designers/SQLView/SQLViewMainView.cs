@@ -94,13 +94,10 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 			web.XmlResolver = null;
 			try
 			{
-				DataTable dt = this.DataGridControl.Grid.DataSource as DataTable;
-
-				// Grid rows and columns are 1-based here because of the record-indicator column
-				// and the header row, while the DataTable is 0-based, so grid cell (1,1) maps to
-				// dt.Rows[0][0]. A null table, a non-string value or a short string throws, and
+				// The value is read from the grid cell itself, so the row shown after a sort is the
+				// row used. A missing value, a non-string value or a short string throws, and
 				// the catch then returns the empty document.
-				string s = dt.Rows[this.DataGridControl.Grid.Row - 1][this.DataGridControl.Grid.Col - 1] as string;
+				string s = this.DataGridControl.Grid[this.DataGridControl.Grid.Row, this.DataGridControl.Grid.Col] as string;
 				string start = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
 				// A leading "???" prefix is removed before parsing. A string shorter than three
 				// characters makes Substring throw, which ends in the empty-document path.
