@@ -71,11 +71,9 @@ namespace IBM.Data.Tools.GUI.Designers
             XmlDocument doc = new XmlDocument();
             try
             {
-                DataTable tableData = this.gridControlWidget1.Grid.DataSource as DataTable;
-                // Grid row and column are offset by one from the DataTable because row 0 is the
-                // header and column 0 is the record indicator turned on in the constructor; for
-                // example grid cell (1,1) reads table row 0, column 0.
-                string s = tableData.Rows[this.gridControlWidget1.Grid.Row-1][this.gridControlWidget1.Grid.Col-1] as string;
+                // The value is read from the grid cell itself, so the row shown after a sort is the
+                // row used.
+                string s = this.gridControlWidget1.Grid[this.gridControlWidget1.Grid.Row, this.gridControlWidget1.Grid.Col] as string;
                 //remove the three dirty characters, which result in a non-XML document.
                 string xmlprefix = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
                 // Substring(0, 3) throws on a value shorter than three characters, and a null cell
