@@ -34,5 +34,12 @@ namespace java.util.zip
 		{
 			this.method = method;
 		}
+
+		/// <summary>
+		/// The archive writer always works the compressed size out as it writes, so none is kept.
+		/// </summary>
+		public void setCompressedSize(long size)
+		{
+		}
 	}
 }

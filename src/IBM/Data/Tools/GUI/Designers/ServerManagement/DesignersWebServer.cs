@@ -313,7 +313,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 						actualFile = file.Remove(0, System.IO.Path.GetPathRoot(file).Length);
 						// Stored entry names drop the drive root and the BasePath prefix, so
 						// entries are relative to BasePath.
-						actualFile = actualFile.Replace(BasePath.Replace("C:\\", ""), "");
+						actualFile = actualFile.Replace(BasePath.Substring(System.IO.Path.GetPathRoot(BasePath).Length), "");
 
 						java.util.zip.ZipEntry entry = new java.util.zip.ZipEntry(actualFile);
 						entry.setMethod(java.util.zip.ZipEntry.DEFLATED);
@@ -372,7 +372,8 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 					try
 					{
 						// The source entry object is reused, so its name and method carry over to
-						// the new archive.
+						// the new archive. The compressed size is cleared so it is recomputed on write.
+						entry.setCompressedSize(-1);
 						zipos.putNextEntry(entry);
 						try
 						{
