@@ -1515,7 +1515,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
             {
                 strPressedKey = getStringFromKeyCode(keyData);
                 strPressedKey = "&" + strPressedKey;
-                EventLog.WriteEntry("TableKey", strPressedKey);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.COMP_GUI_DESIGNER).TraceInfo, strPressedKey);
 
                 // Captions are checked in this order and the first one containing the mnemonic
                 // takes focus. The base handler runs in every case, so the key is never consumed
