@@ -562,6 +562,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
                 selProp.Column = myProp.Column;
                 selProp.DataType = myProp.DataType;
+                selProp.XMLPattern = myProp.XMLPattern;
                 selProp.Namespace = myProp.Namespace;
                 selProp.Comment = myProp.Comment;
                 // This index type key differs from the XML_INDEX key used elsewhere in this view.
