@@ -183,6 +183,22 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
+		public void AnXmlCellClearedAfterASortIsTheOneShown()
+		{
+			IBMVSDesigner designer;
+			Open("DVS", "ID INTEGER NOT NULL PRIMARY KEY, NAME VARCHAR(20), DOC XML", "(1, 'a', '<a/>'), (2, 'b', '<b/>')", out designer);
+			DataViewMainView view = (DataViewMainView)designer.GetView(0);
+			DataGridView grid = (DataGridView)view.DataGrid.Grid.Controls["view"];
+			grid.Sort(grid.Columns[0], System.ComponentModel.ListSortDirection.Descending);
+			view.DataGrid.Grid.Row = 1;
+			view.DataGrid.Grid.Col = 3;
+			view.ShowTransformedXml(null);
+			Save(designer);
+			Assert.Equal("1,a,<a/>;2,b,;", Rows("SELECT * FROM DVS ORDER BY ID"));
+			designer.Close();
+		}
+
+		[Fact]
 		public void AnImportDiscardedByRefreshApplyOrCancelLeavesLaterChangesSavedAsEdits()
 		{
 			IBMVSDesigner designer;

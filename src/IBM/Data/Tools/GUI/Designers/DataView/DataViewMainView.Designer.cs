@@ -78,9 +78,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 				{
 					try
 					{
-						columnName = gridControl.DataSource.Columns[gridControl.Col - 1].ColumnName;
-						gridControl.DataSource.Rows[gridControl.Grid.Row - 1][columnName] = "";
-						gridControl.DataSource.Rows[gridControl.Row - 1][columnName] = System.DBNull.Value;
+						gridControl.Grid[gridControl.Grid.Row, gridControl.Grid.Col] = "";
+						gridControl.Grid[gridControl.Grid.Row, gridControl.Grid.Col] = System.DBNull.Value;
 					}
 					catch
 					{}
@@ -280,7 +279,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
         private void SetCellValue( string value )
         {
 			if( gridControl.Grid.Row > gridControl.DataSource.Rows.Count ) return;
-			gridControl.DataSource.Rows[savedRow - 1][savedColumn - 1] = value;
+			gridControl.Grid[savedRow, savedColumn] = value;
         }
 
         private System.Xml.XmlDocument LoadCellXmlDocument()
@@ -291,9 +290,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 			try
 			{ 
-				System.Data.DataTable tableDataView = ((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).DataSource as System.Data.DataTable;
-
-				string s = tableDataView.Rows[((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).Row - 1][((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).Col - 1] as string;
+				string s = gridControl.Grid[gridControl.Grid.Row, gridControl.Grid.Col] as string;
 				string xmlNamespace = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
 
 				if (s.Substring(0, 3) == "???")

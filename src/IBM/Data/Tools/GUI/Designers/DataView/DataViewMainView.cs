@@ -383,10 +383,9 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                 BlobVisualizerForm blobEditor = new BlobVisualizerForm();
                 try
                 {
-                    // Grid row and column 0 are headers, so grid cell (e.Row, e.Col) maps to data
-                    // row e.Row - 1 and column e.Col - 1; grid cell (3, 2) reads table row 2,
-                    // column 1.
-                    blobEditor.BlobData = gridControl.DataSource.Rows[e.Row - 1][e.Col - 1] as byte[];
+                    // The value is read from the grid cell itself, so the row shown after a sort is
+                    // the row used, as it is when the new data is written back below.
+                    blobEditor.BlobData = gridControl.Grid[e.Row, e.Col] as byte[];
                 }
                 catch
                 {
