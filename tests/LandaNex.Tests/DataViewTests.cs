@@ -183,6 +183,19 @@ namespace LandaNex.Tests
 		}
 
 		[Fact]
+		public void RowsWithValuesPastThirtyTwoBitsAreInsertedUpdatedAndDeleted()
+		{
+			IBMVSDesigner designer;
+			DataTable rows = Open("DVB", "ID BIGINT NOT NULL PRIMARY KEY, NAME VARCHAR(20)", "(5000000000, 'a'), (5000000001, 'c')", out designer);
+			rows.Rows[0]["NAME"] = "x";
+			rows.Rows[1].Delete();
+			rows.Rows.Add(new object[] { 6000000000L, "b" });
+			Save(designer);
+			Assert.Equal("5000000000,x;6000000000,b;", Rows("SELECT * FROM DVB ORDER BY ID"));
+			designer.Close();
+		}
+
+		[Fact]
 		public void AnXmlCellClearedAfterASortIsTheOneShown()
 		{
 			IBMVSDesigner designer;

@@ -171,7 +171,11 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
           workParam.SourceColumn = schema.Columns[m].ColumnName;
           // The full type name is matched, so "System.Int32" hits "INT" at index 7. DATETIME must
           // be tested before DATE and TIME, because "System.DateTime" contains all three.
-          if (schema.Columns[m].DataType.ToString().ToUpper().IndexOf("INT") > 0)
+          if (schema.Columns[m].DataType.ToString().ToUpper().IndexOf("INT64") > 0)
+            {
+            workParam.DbType = System.Data.DbType.Int64;
+            }
+          else if (schema.Columns[m].DataType.ToString().ToUpper().IndexOf("INT") > 0)
             {
             workParam.DbType = System.Data.DbType.Int32;
             }

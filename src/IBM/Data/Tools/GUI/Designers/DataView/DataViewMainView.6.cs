@@ -151,7 +151,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                 // "> 0" is enough. The checks run in order: "SYSTEM.DATETIME" contains DATETIME,
                 // DATE and TIME, so DATETIME must be tested before DATE and TIME. For example,
                 // "SYSTEM.INT32" matches INT at index 7 and maps to Int32.
-                if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("INT") > 0) dp.DbType = DbType.Int32;
+                if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("INT64") > 0) dp.DbType = DbType.Int64;
+                else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("INT") > 0) dp.DbType = DbType.Int32;
                 else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("FLOAT") > 0) dp.DbType = DbType.Double;
                 else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("REAL") > 0) dp.DbType = DbType.Double;
                 else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("DOUBLE") > 0) dp.DbType = DbType.Double;
@@ -204,7 +205,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                     dp.SourceColumn = dsinsert.Columns[colCount].ColumnName;
                     dp.SourceVersion = DataRowVersion.Original;
 
-                    if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("INT") > 0) dp.DbType = DbType.Int32;
+                    if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("INT64") > 0) dp.DbType = DbType.Int64;
+                    else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("INT") > 0) dp.DbType = DbType.Int32;
                     else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("FLOAT") > 0) dp.DbType = DbType.Double;
                     else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("REAL") > 0) dp.DbType = DbType.Double;
                     else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("DOUBLE") > 0) dp.DbType = DbType.Double;
