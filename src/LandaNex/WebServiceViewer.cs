@@ -86,7 +86,7 @@ namespace LandaNex
 			this.InitializeStrings();
 			
 			// Runs after the controls exist, so the loader can apply stored settings to them.
-			IBM.Data.Tools.db2vcxml.DesignerSettingsLoader.a(this);
+			IBM.Data.Tools.db2vcxml.DesignerSettingsLoader.ApplyFont(this);
 		}
 
       protected override void Dispose( bool disposing )
@@ -330,7 +330,7 @@ namespace LandaNex
 			CNLS.loadStringControlText("OperationDetails", webserviceGrid);
 
 
-			IBM.Data.Tools.db2vcnui.ContextHelp.a(this, "vs.ibmdb.webservices");
+			IBM.Data.Tools.db2vcnui.ContextHelp.SetHelpKeyword(this, "vs.ibmdb.webservices");
 
 
 			

@@ -74,9 +74,9 @@ namespace LandaNex.XML.AnnotatedXSD
 			#endregion
 			#region Nl2nz
 			String fname;
-			DesignerSettingsLoader.o(out fname);
+			DesignerSettingsLoader.GetFontName(out fname);
 			float fsize;
-			DesignerSettingsLoader.a(out fsize);
+			DesignerSettingsLoader.GetFontSize(out fsize);
 			Font f = new Font(fname, fsize, this.Font.Style);
 			this.Font = f;
 			// Only top-level controls get the font set here; controls inside groupBox1 take it

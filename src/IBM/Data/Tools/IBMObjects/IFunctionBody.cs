@@ -159,7 +159,7 @@ namespace IBM.Data.Tools.IBMObjects
 				string reference = ":" + parameter.f();
 				if (bound.IndexOf(reference, StringComparison.OrdinalIgnoreCase) < 0)
 					continue;
-				string variable = parameter.k() == "OUT" ? IdentifierFormatter.a(parameter.f()) + "_TMP" : IdentifierFormatter.c(procedureName) + "." + IdentifierFormatter.c(parameter.f());
+				string variable = parameter.k() == "OUT" ? IdentifierFormatter.FormatModelIdentifier(parameter.f()) + "_TMP" : IdentifierFormatter.FormatSqlName(procedureName) + "." + IdentifierFormatter.FormatSqlName(parameter.f());
 				bound = Regex.Replace(bound, Regex.Escape(reference) + @"\b", variable, RegexOptions.IgnoreCase);
 				parameter.a()[name] = this;
 			}
@@ -262,7 +262,7 @@ namespace IBM.Data.Tools.IBMObjects
 				Match name = Regex.Match(item, @"(?:\bAS\s+)?(?<name>""[^""]+""|[A-Za-z_][A-Za-z0-9_]*)\s*$", RegexOptions.IgnoreCase);
 				SortedList column = new SortedList();
 				column.Add(0, name.Success ? name.Groups["name"].Value.ToUpperInvariant() : "COL" + (columns.Count + 1));
-				column.Add(1, ActionResult.ag);
+				column.Add(1, ActionResult.Unknown);
 				columns.Add(columns.Count, column);
 				if (scalar)
 					break;

@@ -219,7 +219,7 @@ namespace IBM.Data.Tools.IBMObjects
 
 		string Db2SqlFormatter.g()
 		{
-			return Mode + " " + IdentifierFormatter.c(Name) + " " + TypeText(true, false);
+			return Mode + " " + IdentifierFormatter.FormatSqlName(Name) + " " + TypeText(true, false);
 		}
 
 		void Db2SqlFormatter.g(string text)
@@ -254,7 +254,7 @@ namespace IBM.Data.Tools.IBMObjects
 
 		string Db2SqlFormatter.getProcedureArgument(bool withMode)
 		{
-			return (withMode ? Mode + " " : "") + IdentifierFormatter.c(Name) + " " + TypeText(true, false);
+			return (withMode ? Mode + " " : "") + IdentifierFormatter.FormatSqlName(Name) + " " + TypeText(true, false);
 		}
 		#endregion
 	}

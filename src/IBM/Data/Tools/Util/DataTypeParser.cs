@@ -32,7 +32,7 @@ namespace IBM.Data.Tools.Util
 		/// type without its size, and whether it is FOR BIT DATA (written so, or forBitData).
 		/// precScale (a precision and scale written apart) does not change these.
 		/// </summary>
-		public static ArrayList a(string type, string precScale, bool forBitData)
+		public static ArrayList ParseType(string type, string precScale, bool forBitData)
 		{
 			string text = type == null ? "" : type.Trim().ToUpperInvariant();
 			if (text.EndsWith("FOR BIT DATA"))
@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.Util
 		/// What a type of that code is written with: a precision and scale, a length, and whether
 		/// it can be FOR BIT DATA.
 		/// </summary>
-		public static bool[] a(int code)
+		public static bool[] GetTypeOptions(int code)
 		{
 			DB2Type type = (DB2Type)code;
 			bool precisionScale = type == DB2Type.Decimal || type == DB2Type.Numeric;

@@ -29,36 +29,36 @@ namespace IBM.Data.Tools.Widgets
 		[DisplayName("OS390_WLMENV_OPTION")]
 		public string WlmEnvironment
 		{
-			get { return setup.e(); }
-			set { setup.d(value); }
+			get { return setup.WlmEnvironment(); }
+			set { setup.WlmEnvironment(value); }
 		}
 
 		[DisplayName("OS390_COLLID")]
 		public string Collid
 		{
-			get { return setup.n(); }
-			set { setup.a(value); }
+			get { return setup.CollectionId(); }
+			set { setup.CollectionId(value); }
 		}
 
 		[DisplayName("OS390_EXTERNAL_NAME")]
 		public string ExternalName
 		{
-			get { return setup.p(); }
-			set { setup.k(value); }
+			get { return setup.ExternalName(); }
+			set { setup.ExternalName(value); }
 		}
 
 		[DisplayName("OS390_RUNTIME_OPTIONS")]
 		public string RuntimeOptions
 		{
-			get { return setup.f(); }
-			set { setup.i(value); }
+			get { return setup.RunOptions(); }
+			set { setup.RunOptions(value); }
 		}
 
 		[DisplayName("OS390_STAY_RESIDENT")]
 		public bool StayResident
 		{
-			get { return setup.a(); }
-			set { setup.b(value); }
+			get { return setup.StayResident(); }
+			set { setup.StayResident(value); }
 		}
 
 		/// <summary>
@@ -76,11 +76,11 @@ namespace IBM.Data.Tools.Widgets
 		/// </summary>
 		public void InitializeTheProperties(XmlNode options)
 		{
-			setup.a(IdentifierFormatter.a(options, "COLLECTION_ID"));
-			setup.k(IdentifierFormatter.a(options, "EXTERNAL_NAME"));
-			setup.i(IdentifierFormatter.a(options, "RUNTIMEOPTIONS"));
-			setup.d(IdentifierFormatter.a(options, "WLM_ENVIRONMENT"));
-			setup.b(bool.Parse(IdentifierFormatter.b(options, "STAY_RESIDENT")));
+			setup.CollectionId(IdentifierFormatter.NodeValue(options, "COLLECTION_ID"));
+			setup.ExternalName(IdentifierFormatter.NodeValue(options, "EXTERNAL_NAME"));
+			setup.RunOptions(IdentifierFormatter.NodeValue(options, "RUNTIMEOPTIONS"));
+			setup.WlmEnvironment(IdentifierFormatter.NodeValue(options, "WLM_ENVIRONMENT"));
+			setup.StayResident(bool.Parse(IdentifierFormatter.FlagNodeValue(options, "STAY_RESIDENT")));
 		}
 
 		protected override bool IsPropertyReadOnly(string propertyName)

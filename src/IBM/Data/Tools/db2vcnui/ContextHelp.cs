@@ -12,7 +12,7 @@ namespace IBM.Data.Tools.db2vcnui
 		/// <summary>
 		/// F1 on the control (or one inside it) shows the help topic of the keyword.
 		/// </summary>
-		public static void a(Control control, string helpKeyword)
+		public static void SetHelpKeyword(Control control, string helpKeyword)
 		{
 			control.HelpRequested += delegate(object sender, HelpEventArgs e)
 			{

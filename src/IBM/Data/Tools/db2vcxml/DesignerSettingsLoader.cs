@@ -21,7 +21,7 @@ namespace IBM.Data.Tools.db2vcxml
 		/// The statement terminator the designers write between the statements of a routine's
 		/// script; false when none is set.
 		/// </summary>
-		public static bool r(out string statementTerminator)
+		public static bool GetStatementTerminator(out string statementTerminator)
 		{
 			statementTerminator = ReadSetting("STATEMENT_TERMINATOR");
 			return statementTerminator != null && statementTerminator.Trim().Length > 0;
@@ -31,7 +31,7 @@ namespace IBM.Data.Tools.db2vcxml
 		/// The name of the font of the designers' forms (FONT_NAME); the system's dialog font
 		/// when none is set.
 		/// </summary>
-		public static void o(out string fontName)
+		public static void GetFontName(out string fontName)
 		{
 			fontName = ReadSetting("FONT_NAME");
 			if (fontName == null || fontName.Trim().Length == 0)
@@ -42,7 +42,7 @@ namespace IBM.Data.Tools.db2vcxml
 		/// The size in points of the font of the designers' forms (FONT_SIZE); that of the
 		/// system's dialog font when none (or no positive number) is set.
 		/// </summary>
-		public static void a(out float fontSize)
+		public static void GetFontSize(out float fontSize)
 		{
 			if (!Single.TryParse(ReadSetting("FONT_SIZE"), System.Globalization.NumberStyles.Float,
 					System.Globalization.CultureInfo.InvariantCulture, out fontSize) || fontSize <= 0)
@@ -73,7 +73,7 @@ namespace IBM.Data.Tools.db2vcxml
 		/// <summary>
 		/// Gives a viewer the font of the settings (FONT_NAME, FONT_SIZE in points), where one is set.
 		/// </summary>
-		public static void a(System.Windows.Forms.Control viewer)
+		public static void ApplyFont(System.Windows.Forms.Control viewer)
 		{
 			string name = ReadSetting("FONT_NAME");
 			string size = ReadSetting("FONT_SIZE");
@@ -89,7 +89,7 @@ namespace IBM.Data.Tools.db2vcxml
 		/// The schema the designers make routines in; false when none is set (the connection's
 		/// current schema is used).
 		/// </summary>
-		public static bool m(out string targetSchema)
+		public static bool GetTargetSchema(out string targetSchema)
 		{
 			targetSchema = ReadSetting("TARGET_SCHEMA");
 			return targetSchema != null && targetSchema.Trim().Length > 0;

@@ -135,7 +135,7 @@ namespace IBM.Data.Tools.GUI.Designers
 			get
 			{
 				string terminator;
-				return DesignerSettingsLoader.r(out terminator) ? terminator.Trim() : "@";
+				return DesignerSettingsLoader.GetStatementTerminator(out terminator) ? terminator.Trim() : "@";
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace IBM.Data.Tools.Provider.Common
 			get
 			{
 				string terminator;
-				return DesignerSettingsLoader.r(out terminator) ? terminator.Trim() : "@";
+				return DesignerSettingsLoader.GetStatementTerminator(out terminator) ? terminator.Trim() : "@";
 			}
 		}
 

@@ -36,17 +36,17 @@ namespace IBM.Data.Tools.db2vcmui.eventargs
 			get { return args; }
 		}
 
-		public object a()
+		public object Message()
 		{
 			return theString;
 		}
 
-		public void a(object value)
+		public void Message(object value)
 		{
 			theString = value;
 		}
 
-		public void a(string text)
+		public void Caption(string text)
 		{
 			title = text;
 		}

@@ -7,9 +7,9 @@ namespace IBM.Data.Tools.db2vcmui.nongui
 	/// </summary>
 	public class ActionResult
 	{
-		public static readonly ActionResult o = new ActionResult("CHAR");
-		public static readonly ActionResult b = new ActionResult("INTEGER");
-		public static readonly ActionResult ag = new ActionResult("");
+		public static readonly ActionResult SqlStateType = new ActionResult("CHAR");
+		public static readonly ActionResult SqlCodeType = new ActionResult("INTEGER");
+		public static readonly ActionResult Unknown = new ActionResult("");
 
 		private string typeName;
 
@@ -21,7 +21,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui
 		/// <summary>
 		/// A descriptor of the same type.
 		/// </summary>
-		public static ActionResult a(ActionResult type)
+		public static ActionResult Copy(ActionResult type)
 		{
 			return new ActionResult(type == null ? "" : type.typeName);
 		}

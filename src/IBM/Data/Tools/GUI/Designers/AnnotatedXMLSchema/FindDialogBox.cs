@@ -106,7 +106,7 @@ public class FindDialogBox : Form
 	/// Finds the next match (the dialog opens when there is no text to find yet); a search that
 	/// finds none says so.
 	/// </summary>
-	public void e()
+	public void FindNext()
 	{
 		if (searchRegularExpression == null)
 		{
@@ -138,7 +138,7 @@ public class FindDialogBox : Form
 
 	private void OnFindNextClick(object sender, EventArgs e)
 	{
-		this.e();
+		this.FindNext();
 	}
 
 	private void OnCloseClick(object sender, EventArgs e)

@@ -47,7 +47,7 @@ public class FindDialogHelper
 		IFindDialogHost host = GetSearchHost(controls);
 		if (host != null)
 		{
-			host.FindDialog.e();
+			host.FindDialog.FindNext();
 			return true;
 		}
 		return false;

@@ -136,7 +136,7 @@ public class SearchableTreeView : TreeView, IFindDialogHost
 		}
 		if (e.KeyCode == Keys.F3 && e.Modifiers == Keys.None)
 		{
-			findDialog.e();
+			findDialog.FindNext();
 			e.SuppressKeyPress = true;
 		}
 	}

@@ -57,7 +57,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			this.Analyzer = new DB2SQLParserAnalyzer(base.DataConnectionXML);
 			this.SpEngine.SqlAnalyzer = this.Analyzer;
 			// The label read here is stored in ResourceLabel.
-			DesignerSettingsLoader.r(out ResourceLabel);
+			DesignerSettingsLoader.GetStatementTerminator(out ResourceLabel);
 			base.OnExecuteBeforeScriptHandler += new ScriptEventHandler(OnExecuteBeforeScript);
 			base.OnSuccessfulScriptExecutionHandler += new ScriptEventHandler(OnSuccessfulScriptExecution);
 			base.OnShowScriptHandler += new ScriptEventHandler(OnShowScript);
@@ -136,7 +136,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			try {
 				// Both the message text and the caption come from the event arguments. A failure
 				// while showing them is only traced.
-				string text = (string)(object)messageEventArgs.a();
+				string text = (string)(object)messageEventArgs.Message();
 				string caption = messageEventArgs.GetCaption();
 				MessageBox.Show(text, caption);
 			} catch (Exception ex) {

@@ -516,14 +516,14 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 					// The parser result holds the type code at index 0, the base type name at
 					// index 1 and the FOR BIT DATA flag at index 2. The flag is reset for every
 					// column before the call.
-					parsedType = DataTypeParser.a(result[2][count].ToString(), "", forBitData);
+					parsedType = DataTypeParser.ParseType(result[2][count].ToString(), "", forBitData);
 					dataType = parsedType[1].ToString();
 					forBitData = (bool)parsedType[2];
 					typeCode = (int)parsedType[0];
 					items.Add(result[0][count].ToString());
 					// The flags say whether the type takes precision and scale (index 0), takes a
 					// length (index 1) and can carry FOR BIT DATA (index 2).
-					typeKind = DataTypeParser.a(typeCode);
+					typeKind = DataTypeParser.GetTypeOptions(typeCode);
 					hasPrecisionScale = typeKind[0];
 					hasLength = typeKind[1];
 					allowsBitData = typeKind[2];
@@ -902,10 +902,10 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb {
 
 			// The type code is parsed from the base type name alone, without precision, scale or
 			// bit flag.
-			ArrayList arraylist = DataTypeParser.a(dataType, precScale, forBitData);
+			ArrayList arraylist = DataTypeParser.ParseType(dataType, precScale, forBitData);
 			typeCode = (int)arraylist[0];
 			isValueIsType = new Boolean[3]; 
-			isValueIsType = DataTypeParser.a(typeCode);
+			isValueIsType = DataTypeParser.GetTypeOptions(typeCode);
 			gridDataType = columnData[2].ToString();  
 
 			// The display type is rebuilt from the grid values. For example, DECIMAL with 12 and 3

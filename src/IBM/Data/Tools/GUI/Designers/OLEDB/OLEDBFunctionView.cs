@@ -100,12 +100,12 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
 
             // Splits the current connection string into four parts; only the fourth is used below,
             // as the server, optionally followed by ":" and a port.
-            IdentifierFormatter.a(ProviderWidget.vsConn.DbConnectionInst.ConnectionString,
+            IdentifierFormatter.ParseConnectionString(ProviderWidget.vsConn.DbConnectionInst.ConnectionString,
                 out substring[0], out substring[1], out substring[2], out substring[3]);
 
             // Fills localMachine with the local machine name and returns the local addresses used
             // in the comparison below.
-            IPAddress[] addy = IdentifierFormatter.a((string[])null, out localMachine);
+            IPAddress[] addy = IdentifierFormatter.GetLocalAndHostAddresses((string[])null, out localMachine);
             // The fully qualified host name is resolved from the short name so that a server
             // written either way is treated as local.
             hostName = Dns.GetHostEntry(localMachine).HostName;

@@ -74,7 +74,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		    // UserData must be an object array holding the designer at index 0. Otherwise Model is
 		    // null and later calls on it throw.
 		    Model = ((Object[])UserData)[0] as StoredProcedureDesigner;
-		    ContextHelp.a(this, "vs.ibmdb.spcreate");
+		    ContextHelp.SetHelpKeyword(this, "vs.ibmdb.spcreate");
 		    this.nameField.LostFocus += new EventHandler(ParamNameField_LostFocus);
 			(this.ParamListBox as IBMVSNetListBox).RegisterNumericUpDownControl(ParamPositionField);
 
@@ -597,7 +597,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
 		private void ParamNameField_LostFocus(object sender, EventArgs e)
 		{
-			this.nameField.Text = IdentifierFormatter.c(this.nameField.Text);
+			this.nameField.Text = IdentifierFormatter.FormatSqlName(this.nameField.Text);
 			// If formatting leaves the name empty, the parameter's stored value is put back in the
 			// box and in the list entry.
 			if (this.nameField.Text == null || this.nameField.Text.Trim().Equals(""))

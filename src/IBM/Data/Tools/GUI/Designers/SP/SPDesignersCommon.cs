@@ -189,7 +189,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             if (OutPutTypeXML.Equals(UDFOutPutType.SCALAR) &&
                 ((IFunctionBody)Parameters2).Kind().Equals(IFunctionBody.ParameterKind.NO_MODIFICATION))
             {
-                return ActionResult.a(ActionResult.ag);
+                return ActionResult.Copy(ActionResult.Unknown);
             }
 
             base.RaiseErrorEvent(sender, evnt);
@@ -284,11 +284,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         /// <param name="writer"></param>
         protected override void WriteProcedureHeader(XmlTextWriter writer)
         {
-            writer.WriteElementString("FUNCSCHEMA", IdentifierFormatter.a(SchemaName));
-            writer.WriteElementString("FUNCNAME", IdentifierFormatter.a(SPName));
+            writer.WriteElementString("FUNCSCHEMA", IdentifierFormatter.FormatModelIdentifier(SchemaName));
+            writer.WriteElementString("FUNCNAME", IdentifierFormatter.FormatModelIdentifier(SPName));
             writer.WriteElementString("RESULT_COLS", NumColumns.ToString());
             writer.WriteElementString("COMMENT", Comment);
-            writer.WriteElementString("SPECIFICNAME", IdentifierFormatter.a(SpecificName));
+            writer.WriteElementString("SPECIFICNAME", IdentifierFormatter.FormatModelIdentifier(SpecificName));
             // Definer and origin are written as fixed values rather than read from the connection.
             writer.WriteElementString("DEFINER", "DB2ADMIN");
             writer.WriteElementString("ORIGIN", "DB2ADMIN");

@@ -327,7 +327,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     // after IdentifierFormatter.g, has m("NONE") set on it before it is added to
                     // the grid; later rows still go through the same check.
                     if (objParam.h().Equals(VSDataType.SQL_TYPE_CURSOR)
-                        || IdentifierFormatter.g(objParam.h()).Equals(VSDataType.SQL_TYPE_CURSOR))
+                        || IdentifierFormatter.BaseTypeName(objParam.h()).Equals(VSDataType.SQL_TYPE_CURSOR))
                     {
                         ((ColumnEntry)objParam).m("NONE");
                     }

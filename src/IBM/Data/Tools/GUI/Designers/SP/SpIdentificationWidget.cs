@@ -488,22 +488,22 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     // referencing clause; otherwise only the one type below is offered.
                     this.ProcedureTypeComboBox.Items.AddRange(new object[2]
                     {
-                        (object) Os390SetUp.aa,
-                        (object) Os390SetUp.ab
+                        (object) Os390SetUp.NativeType,
+                        (object) Os390SetUp.ExternalType
                     });
                 }
                 else
                 {
                     this.ProcedureTypeComboBox.Items.AddRange(new object[1]
                     {
-                        (object) Os390SetUp.ab
+                        (object) Os390SetUp.ExternalType
                     });
                 }
                 this.SqlDataAccessComboBox.Items.AddRange(new object[3]
                 {
-                    (object) Os390SetUp.ac,
-                    (object) Os390SetUp.ad,
-                    (object) Os390SetUp.ae
+                    (object) Os390SetUp.ModifiesSqlData,
+                    (object) Os390SetUp.ReadsSqlData,
+                    (object) Os390SetUp.ContainsSql
                 });
                 if (this.dataConnection != null && this.dataConnection.VsConnInst != null)
                 {
@@ -729,12 +729,12 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 this.procedureDesigner.SchemaName = this.SchemaConnComboBox.DB2SchemaName;
                 if (this.procedureDesigner.OS390)
                 {
-                    this.procedureDesigner.OS390SetUpObject.h(this.ProcedureTypeComboBox.Text);
+                    this.procedureDesigner.OS390SetUpObject.ProcedureType(this.ProcedureTypeComboBox.Text);
                     int asuTimeLimit;
                     if (int.TryParse(this.AsuTimeLimitTextBox.Text, out asuTimeLimit))
-                        this.procedureDesigner.OS390SetUpObject.a(asuTimeLimit);
-                    this.procedureDesigner.OS390SetUpObject.d(this.WlmEnvTextBox.Text);
-                    this.procedureDesigner.OS390SetUpObject.l(this.SqlDataAccessComboBox.Text);
+                        this.procedureDesigner.OS390SetUpObject.AsuTimeLimit(asuTimeLimit);
+                    this.procedureDesigner.OS390SetUpObject.WlmEnvironment(this.WlmEnvTextBox.Text);
+                    this.procedureDesigner.OS390SetUpObject.DataAccess(this.SqlDataAccessComboBox.Text);
                 }
                 else
                     this.procedureDesigner.SpecificName = this.SpecificNameTextBox.Text;
@@ -751,11 +751,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 // The name is normalized with c, and on IDS additionally with f, before it is
                 // stored. The text box therefore shows the stored form.
-                this.SpNameTextBox.Text = IdentifierFormatter.c(this.SpNameTextBox.Text);
+                this.SpNameTextBox.Text = IdentifierFormatter.FormatSqlName(this.SpNameTextBox.Text);
                 if (this.dataConnection != null && this.dataConnection.VsConnInst != null
                     && this.dataConnection.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.FeatureCLOBPre8))
                 {
-                    this.SpNameTextBox.Text = IdentifierFormatter.f(this.SpNameTextBox.Text);
+                    this.SpNameTextBox.Text = IdentifierFormatter.FormatInformixName(this.SpNameTextBox.Text);
                 }
                 this.procedureDesigner.SPName = this.SpNameTextBox.Text;
             }
@@ -769,9 +769,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             try
             {
-                this.SpecificNameTextBox.Text = IdentifierFormatter.c(this.SpecificNameTextBox.Text);
+                this.SpecificNameTextBox.Text = IdentifierFormatter.FormatSqlName(this.SpecificNameTextBox.Text);
                 if (this.dataConnection != null && (this.dataConnection.VsConnInst != null && this.dataConnection.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.FeatureCLOBPre8)))
-                    this.SpecificNameTextBox.Text = IdentifierFormatter.f(this.SpecificNameTextBox.Text);
+                    this.SpecificNameTextBox.Text = IdentifierFormatter.FormatInformixName(this.SpecificNameTextBox.Text);
                 this.procedureDesigner.SpecificName = this.SpecificNameTextBox.Text;
                 // The event is raised only after the specific name is stored, so subscribers read
                 // the new value.
@@ -789,8 +789,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             try
             {
-                this.WlmEnvTextBox.Text = IdentifierFormatter.c(this.WlmEnvTextBox.Text);
-                this.procedureDesigner.OS390SetUpObject.d(this.WlmEnvTextBox.Text);
+                this.WlmEnvTextBox.Text = IdentifierFormatter.FormatSqlName(this.WlmEnvTextBox.Text);
+                this.procedureDesigner.OS390SetUpObject.WlmEnvironment(this.WlmEnvTextBox.Text);
                 if (this.ModifySignatureEvent == null)
                     return;
                 this.ModifySignatureEvent((object)this, EventArgs.Empty);
@@ -824,14 +824,14 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             try
             {
-                this.SpNameTextBox.Text = IdentifierFormatter.c(this.SpNameTextBox.Text);
+                this.SpNameTextBox.Text = IdentifierFormatter.FormatSqlName(this.SpNameTextBox.Text);
                 this.procedureDesigner.SPName = this.SpNameTextBox.Text;
                 // With an empty specific name on the mainframe, n is called on the setup object
                 // before the follow state is recomputed.
                 if (this.SpecificNameTextBox == null || this.SpecificNameTextBox.Text.Trim().Length == 0)
                 {
                     if (this.procedureDesigner.OS390)
-                        this.procedureDesigner.OS390SetUpObject.n();
+                        this.procedureDesigner.OS390SetUpObject.CollectionId();
                 }
                 // The follow state is recomputed from the texts as they are when the user leaves
                 // the box. If the user has edited the specific name so it differs, it stops
@@ -840,7 +840,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     this.specificNameFollowsName = false;
                 else
                     this.specificNameFollowsName = true;
-                this.SpecificNameTextBox.Text = IdentifierFormatter.c(this.SpecificNameTextBox.Text);
+                this.SpecificNameTextBox.Text = IdentifierFormatter.FormatSqlName(this.SpecificNameTextBox.Text);
                 if (this.ModifySignatureEvent != null)
                     this.ModifySignatureEvent((object)this, EventArgs.Empty);
             }
@@ -856,7 +856,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 // The result of this call is discarded and the text box is not changed here.
                 // Normalization of the box itself happens on Leave and LostFocus.
-                IdentifierFormatter.a(IdentifierFormatter.c(this.SpNameTextBox.Text));
+                IdentifierFormatter.FormatModelIdentifier(IdentifierFormatter.FormatSqlName(this.SpNameTextBox.Text));
                 // Example: with both boxes at "P1" on entry, typing "P12" sets the specific name
                 // to "P12" as well.
                 if (this.specificNameFollowsName)
@@ -873,7 +873,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             try
             {
-                this.SpecificNameTextBox.Text = IdentifierFormatter.c(this.SpecificNameTextBox.Text);
+                this.SpecificNameTextBox.Text = IdentifierFormatter.FormatSqlName(this.SpecificNameTextBox.Text);
                 // After normalization the text is compared with empty. Only the mainframe case
                 // writes the empty specific name to the designer here.
                 if (this.SpecificNameTextBox.Text == null || this.SpecificNameTextBox.Text == "")
@@ -897,7 +897,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             try
             {
                 // The normalized value is discarded. The designer receives the raw text.
-                IdentifierFormatter.c(this.SpecificNameTextBox.Text);
+                IdentifierFormatter.FormatSqlName(this.SpecificNameTextBox.Text);
                 this.procedureDesigner.SpecificName = this.SpecificNameTextBox.Text;
             }
             catch (Exception ex)
@@ -921,7 +921,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 if (this.procedureDesigner.OS390SetUpObject != null)
                 {
-                    this.procedureDesigner.OS390SetUpObject.d(IdentifierFormatter.c(this.WlmEnvTextBox.Text));
+                    this.procedureDesigner.OS390SetUpObject.WlmEnvironment(IdentifierFormatter.FormatSqlName(this.WlmEnvTextBox.Text));
                     if (this.ModifySignatureEvent != null)
                         this.ModifySignatureEvent((object)this, EventArgs.Empty);
                 }
@@ -974,14 +974,14 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 else
                 {
                     this.SpecificNameTextBox.Text = routine.f();
-                    this.ProcedureTypeComboBox.Text = routine.a().m();
+                    this.ProcedureTypeComboBox.Text = routine.a().ProcedureType();
                     this.AsuTimeLimitTextBox.Text = routine.a().AsuTimeLimit().ToString();
-                    this.WlmEnvTextBox.Text = routine.a().e();
-                    this.ProcedureTypeComboBox.Text = routine.a().m();
+                    this.WlmEnvTextBox.Text = routine.a().WlmEnvironment();
+                    this.ProcedureTypeComboBox.Text = routine.a().ProcedureType();
                     // The procedure type of an existing mainframe routine is shown but cannot be
                     // changed.
                     this.SetProcedureTypeEnabled(false);
-                    this.SqlDataAccessComboBox.Text = routine.a().i();
+                    this.SqlDataAccessComboBox.Text = routine.a().DataAccess();
                 }
                 this.CommentTextBox.Text = routine.Comment;
                 this.SchemaConnComboBox.DB2SchemaName = routine.af();
@@ -1045,12 +1045,12 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 else
                 {
                     routine.d(this.SpecificNameTextBox.Text);
-                    routine.a().h(this.ProcedureTypeComboBox.Text);
+                    routine.a().ProcedureType(this.ProcedureTypeComboBox.Text);
                     int asuTimeLimit;
                     if (int.TryParse(this.AsuTimeLimitTextBox.Text, out asuTimeLimit))
-                        routine.a().a(asuTimeLimit);
-                    routine.a().d(this.WlmEnvTextBox.Text);
-                    routine.a().l(this.SqlDataAccessComboBox.Text);
+                        routine.a().AsuTimeLimit(asuTimeLimit);
+                    routine.a().WlmEnvironment(this.WlmEnvTextBox.Text);
+                    routine.a().DataAccess(this.SqlDataAccessComboBox.Text);
                 }
                 routine.Comment = this.CommentTextBox.Text;
                 int numResultSets = 0;

@@ -206,7 +206,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         private void OnClickOk(object sender, System.EventArgs evt)
         {
             MessageEventArgs Evt = (MessageEventArgs)evt;
-            OS390SetUpObject = (Os390SetUp)Evt.a();
+            OS390SetUpObject = (Os390SetUp)Evt.Message();
         }
 
         internal void ShowOs390Dialog()
@@ -301,11 +301,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 string sTargetSchema = null;
                 // A configured target schema takes precedence. The parser-derived schema is used
                 // only when none is set.
-                if (DesignerSettingsLoader.m(out sTargetSchema))
+                if (DesignerSettingsLoader.GetTargetSchema(out sTargetSchema))
                 {
                     return sTargetSchema;
                 }
-                return IdentifierFormatter.c(((ConnectionPlatform)MetaDataParserInstance).Schema());
+                return IdentifierFormatter.FormatSqlName(((ConnectionPlatform)MetaDataParserInstance).Schema());
             }
         }
 
@@ -433,7 +433,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 // Names are normalized through the formatter on every set, so the getter returns
                 // the formatted form, not the raw input.
-                _spName = IdentifierFormatter.c(value);
+                _spName = IdentifierFormatter.FormatSqlName(value);
             }
         }
 
@@ -448,7 +448,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             }
             set
             {
-                SpecificNameText = IdentifierFormatter.c(value);
+                SpecificNameText = IdentifierFormatter.FormatSqlName(value);
             }
         }
 
@@ -512,7 +512,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             }
             set
             {
-                SchemaText = IdentifierFormatter.c(value);
+                SchemaText = IdentifierFormatter.FormatSqlName(value);
             }
         }
 
@@ -923,7 +923,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			// platforms it is normally absent.
 			if (_oOS390_SetUp_Object != null)
 			{
-				_oOS390_SetUp_Object.b(xw, true);
+				_oOS390_SetUp_Object.WriteXml(xw, true);
 			}
             // Closing flushes the writer into the StringBuilder. ComposeRawXml reads the builder
             // only after this returns.
@@ -934,10 +934,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		{
 			xw.WriteStartElement("SP_IDENTIFICATION");
 
-			xw.WriteElementString("PROCNAME", IdentifierFormatter.a(SPName));
-			xw.WriteElementString("PROCSCHEMA", IdentifierFormatter.a(SchemaName));
+			xw.WriteElementString("PROCNAME", IdentifierFormatter.FormatModelIdentifier(SPName));
+			xw.WriteElementString("PROCSCHEMA", IdentifierFormatter.FormatModelIdentifier(SchemaName));
 			xw.WriteElementString("COMMENT", Comment);
-			xw.WriteElementString("SPECIFICNAME", IdentifierFormatter.a(SpecificName));
+			xw.WriteElementString("SPECIFICNAME", IdentifierFormatter.FormatModelIdentifier(SpecificName));
 			xw.WriteEndElement();
 			xw.WriteElementString("SOURCE", OutPutFileName);
 			// This value is current only because WriteProcedureXml rebuilds the lists before
@@ -999,7 +999,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			p.c = AS400;
 			if (name != null)
 			{
-				p.e(IdentifierFormatter.c(name));
+				p.e(IdentifierFormatter.FormatSqlName(name));
 			}
 			return p;
 		}
@@ -1110,13 +1110,13 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			try
 			{
 				// The output is written to OutPutFileName.
-				sRetCodeDir = IdentifierFormatter.d(OutPutFileName, s);
+				sRetCodeDir = IdentifierFormatter.WriteTextFile(OutPutFileName, s);
 			}
 			catch (Exception e)
 			{
 				oEvt = new MessageEventArgs(null);
-				oEvt.a((object)(FileIOErrorMessage + "\r\n" + e.Message));
-				oEvt.a(CNLS.loadString("ERR_BAD_FILE_WRITE"));
+				oEvt.Message((object)(FileIOErrorMessage + "\r\n" + e.Message));
+				oEvt.Caption(CNLS.loadString("ERR_BAD_FILE_WRITE"));
 				this.RaiseErrorEvent(this, oEvt);
 				return null;
 			}
@@ -1177,22 +1177,22 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
                 // The options are written into the existing setup object, so one must already be
                 // set, as Initialize does for OS/390.
-                _oOS390_SetUp_Object.m(IdentifierFormatter.a( OS390GUISetUpXML, "BIND_OPTIONS"));
-                _oOS390_SetUp_Object.g(IdentifierFormatter.a( OS390GUISetUpXML, "BUILD_OWNER"));
-                _oOS390_SetUp_Object.a(IdentifierFormatter.a( OS390GUISetUpXML, "COLLECTION_ID"));
-                _oOS390_SetUp_Object.b(IdentifierFormatter.a( OS390GUISetUpXML, "COMPILE_OPTIONS"));
-                _oOS390_SetUp_Object.k(IdentifierFormatter.a( OS390GUISetUpXML, "EXTERNAL_NAME"));
-                _oOS390_SetUp_Object.n(IdentifierFormatter.a( OS390GUISetUpXML, "EXTERNAL_SECURITY"));
-                _oOS390_SetUp_Object.e(IdentifierFormatter.a( OS390GUISetUpXML, "LINK_OPTIONS"));
-                _oOS390_SetUp_Object.o(IdentifierFormatter.a( OS390GUISetUpXML, "PRECOMPILE_OPTIONS"));
-                _oOS390_SetUp_Object.c(IdentifierFormatter.a( OS390GUISetUpXML, "PRELINK_OPTIONS"));
-                _oOS390_SetUp_Object.i(IdentifierFormatter.a( OS390GUISetUpXML, "RUNTIMEOPTIONS"));
-                _oOS390_SetUp_Object.j(IdentifierFormatter.a( OS390GUISetUpXML, "SELECTED_BUILT_UTILITY"));
+                _oOS390_SetUp_Object.BindOptions(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "BIND_OPTIONS"));
+                _oOS390_SetUp_Object.BuildOwner(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "BUILD_OWNER"));
+                _oOS390_SetUp_Object.CollectionId(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "COLLECTION_ID"));
+                _oOS390_SetUp_Object.CompileOptions(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "COMPILE_OPTIONS"));
+                _oOS390_SetUp_Object.ExternalName(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "EXTERNAL_NAME"));
+                _oOS390_SetUp_Object.Security(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "EXTERNAL_SECURITY"));
+                _oOS390_SetUp_Object.LinkOptions(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "LINK_OPTIONS"));
+                _oOS390_SetUp_Object.PrecompileOptions(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "PRECOMPILE_OPTIONS"));
+                _oOS390_SetUp_Object.PrelinkOptions(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "PRELINK_OPTIONS"));
+                _oOS390_SetUp_Object.RunOptions(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "RUNTIMEOPTIONS"));
+                _oOS390_SetUp_Object.BuildUtility(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "SELECTED_BUILT_UTILITY"));
                 // bool.Parse accepts only "true" or "false" in any case, with surrounding
                 // whitespace allowed. Any other text throws FormatException part-way through
                 // loading, after the earlier options have already been set.
-                _oOS390_SetUp_Object.b(bool.Parse(IdentifierFormatter.b( OS390GUISetUpXML, "STAY_RESIDENT")));
-                _oOS390_SetUp_Object.d(IdentifierFormatter.a( OS390GUISetUpXML, "WLM_ENVIRONMENT"));      
+                _oOS390_SetUp_Object.StayResident(bool.Parse(IdentifierFormatter.FlagNodeValue( OS390GUISetUpXML, "STAY_RESIDENT")));
+                _oOS390_SetUp_Object.WlmEnvironment(IdentifierFormatter.NodeValue( OS390GUISetUpXML, "WLM_ENVIRONMENT"));      
 
 		}
 	}

@@ -42,7 +42,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // If DesignerSettingsLoader.r gives no separator, "@" is used. Every statement
                 // break in the script goes through this property.
                 string parm;
-                if (DesignerSettingsLoader.r(out parm))
+                if (DesignerSettingsLoader.GetStatementTerminator(out parm))
                     return parm;
                 else
                     return "@";
@@ -187,10 +187,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             CommentFileName    = commentFileName;
             EpilogueFileName   = epilogueFileName;
             BodyFileName       = bodyFileName;
-            BodyText           = IdentifierFormatter.k( bodyFileName );
-            EpilogueText       = IdentifierFormatter.k( epilogueFileName );
-            ParameterText      = IdentifierFormatter.k( parameterFileName );
-            CommentText        = IdentifierFormatter.k( commentFileName );
+            BodyText           = IdentifierFormatter.ReadTextFile( bodyFileName );
+            EpilogueText       = IdentifierFormatter.ReadTextFile( epilogueFileName );
+            ParameterText      = IdentifierFormatter.ReadTextFile( parameterFileName );
+            CommentText        = IdentifierFormatter.ReadTextFile( commentFileName );
             // When setFileNames is false, the header and footer fields are left as they are.
             if ( !setFileNames ) { return; }
             SetFileNames( headerFileName, footerFileName );
@@ -211,8 +211,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             HeaderFileName = headerFileName;
             FooterFileName = footerFileName;
-            HeaderText = IdentifierFormatter.k( headerFileName );
-            FooterText = IdentifierFormatter.k( footerFileName );
+            HeaderText = IdentifierFormatter.ReadTextFile( headerFileName );
+            FooterText = IdentifierFormatter.ReadTextFile( footerFileName );
         }
         /// <summary>
         /// This adds an SQLSTATE_OUT OUT parameter with length 5 and default '00000'. It also adds
@@ -222,7 +222,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             if (ObjectFactory == null) {return;}
             ParameterObject2 sqlIf = ObjectFactory(codeErrorSqlCode, null);
-            ((ColumnEntry)sqlIf).l( ActionResult.o );
+            ((ColumnEntry)sqlIf).l( ActionResult.SqlStateType );
             ((ColumnEntry)sqlIf).d( 5 );
             ((ColumnEntry)sqlIf).j( "'00000'" );
             ((Db2SqlFormatter)sqlIf).d( "OUT" );
@@ -241,7 +241,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             if (ObjectFactory == null) {return;}
             ParameterObject2 dbSqlCodeIf = ObjectFactory( codeErrorDBCode, null );
-            ((ColumnEntry)dbSqlCodeIf).l( ActionResult.b );
+            ((ColumnEntry)dbSqlCodeIf).l( ActionResult.SqlCodeType );
             ((Db2SqlFormatter)dbSqlCodeIf).d( "OUT" );
             _stParameterList = _stParameterList + "\r\n\t\t" + ((Db2SqlFormatter)dbSqlCodeIf).g() + ",";
             _stErrCodeDeclares = _stErrCodeDeclares + "\r\nDECLARE SQLCODE " + ((Db2SqlFormatter)dbSqlCodeIf).b( true, true ) + ";";
@@ -289,7 +289,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // then unqualified, with no leading dot.
                 if (null != SchemaName  &&
                       SchemaName.Trim().Length > 0 ) {
-                    return IdentifierFormatter.e( SchemaName ) + ".";
+                    return IdentifierFormatter.FormatSchemaName( SchemaName ) + ".";
                 }
                 else {
                     return null;
@@ -333,7 +333,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 parmLIST = parmLIST.Substring( 0, parmLIST.Length - 1 );
             }
             spGenCode = spGenCode + CodeGenCreateTokenID + " " + SchemaTokenName +
-                IdentifierFormatter.c( procName ) + "(" + parmLIST + ")";
+                IdentifierFormatter.FormatSqlName( procName ) + "(" + parmLIST + ")";
             return spGenCode;
         }
         protected virtual string CodeGenCreateTokenID {
@@ -352,7 +352,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // Without mainframe options there is no WLM refresh line, and nothing is appended to
             // the buffer.
             if ( ProcedureOptions == null ) { return null; }
-            return Append( StatementSeparator + "\r\n-- <ScriptOptions WLMRefresh=\"" + ProcedureOptions.e() + "\" />" );
+            return Append( StatementSeparator + "\r\n-- <ScriptOptions WLMRefresh=\"" + ProcedureOptions.WlmEnvironment() + "\" />" );
         }
         public virtual string GetCommentStatements()
         {
@@ -367,17 +367,17 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             if ( ProcedureOptions != null )
             {
                 res += Append( "COMMENT ON " + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.c( ProcedureName ) + " IS '" + remarks + "'" );
+                    SchemaTokenName + IdentifierFormatter.FormatSqlName( ProcedureName ) + " IS '" + remarks + "'" );
             }
             else if ( UseSpecificName )
             {
                 res += Append( "COMMENT ON " + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.e( ProcedureName ) + " IS '" + remarks + "'" );
+                    SchemaTokenName + IdentifierFormatter.FormatSchemaName( ProcedureName ) + " IS '" + remarks + "'" );
             }
             else
             {
                 res += Append( "COMMENT ON " + SpecificToken + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.e( SpecificName ) + " IS '" + remarks + "'" );
+                    SchemaTokenName + IdentifierFormatter.FormatSchemaName( SpecificName ) + " IS '" + remarks + "'" );
             }
             return res;
         }
@@ -404,12 +404,12 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             if ( ProcedureOptions != null || UseSpecificName )
             {
                 res += Append( "GRANT EXECUTE ON " + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.c( ProcedureName ) + " TO PUBLIC" );
+                    SchemaTokenName + IdentifierFormatter.FormatSqlName( ProcedureName ) + " TO PUBLIC" );
             }
             else
             {
                 res += Append( "GRANT EXECUTE ON " + SpecificToken + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.c( SpecificName ) + " TO PUBLIC" );
+                    SchemaTokenName + IdentifierFormatter.FormatSqlName( SpecificName ) + " TO PUBLIC" );
             }
             return res;
         }
@@ -434,19 +434,19 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             if ( ProcedureOptions != null )
             {
                 spGenCode += Append( "DROP  " + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.c( ProcedureName ) );
+                    SchemaTokenName + IdentifierFormatter.FormatSqlName( ProcedureName ) );
                 spGenCode += Append( StatementSeparator );
                 spGenCode += Append( "COMMIT" );
             }
             else if ( UseSpecificName )
             {
                 spGenCode += Append( "DROP " + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.c( ProcedureName ) );
+                    SchemaTokenName + IdentifierFormatter.FormatSqlName( ProcedureName ) );
             }
             else
             {
                 spGenCode += Append( "DROP " + SpecificToken + CodeGenCreateTokenID + " " + 
-                    SchemaTokenName + IdentifierFormatter.c( SpecificName ) );
+                    SchemaTokenName + IdentifierFormatter.FormatSqlName( SpecificName ) );
             }
             return spGenCode;
         }
@@ -480,33 +480,33 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 res += Append( "\tRESULT SETS " + _numberResultSets );
             }
-            if ( ProcedureOptions.p() != null && ProcedureOptions.p().Trim().Length != 0 )
+            if ( ProcedureOptions.ExternalName() != null && ProcedureOptions.ExternalName().Trim().Length != 0 )
             {
-                res += Append( "\tEXTERNAL NAME '" + EscapeLiteral( ProcedureOptions.p() ) + "'" );
+                res += Append( "\tEXTERNAL NAME '" + EscapeLiteral( ProcedureOptions.ExternalName() ) + "'" );
             }
             res += Append( "\tLANGUAGE SQL" );
-            res += Append( "\tCOLLID " + ProcedureOptions.n() );
+            res += Append( "\tCOLLID " + ProcedureOptions.CollectionId() );
             // A blank WLM environment gives NO WLM ENVIRONMENT instead.
-            if ( ProcedureOptions.e() != null && ProcedureOptions.e().Trim().Length != 0 )
+            if ( ProcedureOptions.WlmEnvironment() != null && ProcedureOptions.WlmEnvironment().Trim().Length != 0 )
             {
-                res += Append( "\tWLM ENVIRONMENT " + ProcedureOptions.e() );
+                res += Append( "\tWLM ENVIRONMENT " + ProcedureOptions.WlmEnvironment() );
             }
             else
             {
                 res += Append( "\tNO WLM ENVIRONMENT " );
             }
-            if ( ProcedureOptions.a() )
+            if ( ProcedureOptions.StayResident() )
             {
                 res += Append( "\tSTAY RESIDENT YES" );
             }
             // The SECURITY clause is left out when the value is blank or equals Os390SetUp.h.
-            if ( ProcedureOptions.o() != null && 
-                ProcedureOptions.o().Trim().Length != 0 &&
-                !ProcedureOptions.o().Equals( Os390SetUp.DefaultSecurity ) )
+            if ( ProcedureOptions.Security() != null && 
+                ProcedureOptions.Security().Trim().Length != 0 &&
+                !ProcedureOptions.Security().Equals( Os390SetUp.DefaultSecurity ) )
             {
-                res += Append( "\tSECURITY " + ProcedureOptions.o() );
+                res += Append( "\tSECURITY " + ProcedureOptions.Security() );
             }
-            res += Append( "\tRUN OPTIONS '" + EscapeLiteral( ProcedureOptions.f() ) + "'" );
+            res += Append( "\tRUN OPTIONS '" + EscapeLiteral( ProcedureOptions.RunOptions() ) + "'" );
             return res;
         }
         /// <summary>
@@ -567,7 +567,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // or empty.
             if ( UseSpecificName ) { return null; }
             if ( SpecificName == null || SpecificName.Length == 0 ) { return null; }
-            string varToUse = IdentifierFormatter.c( SpecificName );
+            string varToUse = IdentifierFormatter.FormatSqlName( SpecificName );
             return Append( "\tSPECIFIC " + SchemaTokenName + varToUse );
         }
         public virtual string GetCommentHeader()
@@ -630,7 +630,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // GetResultAssignments copies these back at the end.
                 if ( ((Db2SqlFormatter)tmpParam).k().Equals( "OUT" ) )
                 {
-                    declarations = declarations + "DECLARE\t" + IdentifierFormatter.a( ((Db2SqlFormatter)tmpParam).f() ) +
+                    declarations = declarations + "DECLARE\t" + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).f() ) +
                         "_TMP\t" + ((Db2SqlFormatter)tmpParam).b( true, true ) + ";\r\n";
                 }
             }
@@ -669,8 +669,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 if ( ((Db2SqlFormatter)tmpParam).k().Equals( "OUT" ) )
                 {
                     // For example, a parameter X gets the line "SET X =  X_TMP;".
-                    assignments = assignments + "SET " + IdentifierFormatter.a( ((Db2SqlFormatter)tmpParam).f() )
-                        + " =  " + IdentifierFormatter.a( ((Db2SqlFormatter)tmpParam).f() )
+                    assignments = assignments + "SET " + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).f() )
+                        + " =  " + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).f() )
                         + "_TMP;\r\n";
                 }
             }

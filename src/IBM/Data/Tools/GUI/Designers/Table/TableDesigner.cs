@@ -68,7 +68,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
             }
             #endregion parameter checking
 
-            DesignerSettingsLoader.r(out this.ConfigPath);
+            DesignerSettingsLoader.GetStatementTerminator(out this.ConfigPath);
 
             // Each handler is added with +=. Calling Initialize a second time on the same instance
             // would subscribe every handler again, so each event would be handled twice.

@@ -29,7 +29,7 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Designers).TraceError, "ArgumentException: DesignerInitializer");
 				throw new ArgumentException("DesignerInitializer");
 			}
-			DesignerSettingsLoader.r(out ScriptText);
+			DesignerSettingsLoader.GetStatementTerminator(out ScriptText);
 			// The after-execute event goes to the empty OnExecuteAfterScript, so
 			// NotifyViewsAfterExecute is not subscribed here and the views are not told after a
 			// script runs.

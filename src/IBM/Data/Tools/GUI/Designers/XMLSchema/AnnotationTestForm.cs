@@ -60,9 +60,9 @@ namespace IBM.Data.Tools.GUI.Designers.XMLSchema
 			// Font name and size come from the designer settings and are applied to the form and
 			// every top-level control. Controls inside groupBox1 are not in this.Controls and keep
 			// the form font.
-			IBM.Data.Tools.db2vcxml.DesignerSettingsLoader.o(out fontName);
+			IBM.Data.Tools.db2vcxml.DesignerSettingsLoader.GetFontName(out fontName);
 			float fontSize;
-			IBM.Data.Tools.db2vcxml.DesignerSettingsLoader.a(out fontSize);
+			IBM.Data.Tools.db2vcxml.DesignerSettingsLoader.GetFontSize(out fontSize);
 			System.Drawing.Font newFont = new  System.Drawing.Font(fontName,fontSize,this.Font.Style);
 			this.Font = newFont;
 			for(int x = 0; x < this.Controls.Count; x++)

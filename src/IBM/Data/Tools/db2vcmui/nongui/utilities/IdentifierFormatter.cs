@@ -79,7 +79,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// A typed name as SQL text writes it: one in double quotes as it is, any other trimmed
 		/// and in upper case (as DB2 reads it). Null gives "".
 		/// </summary>
-		public static string c(string name)
+		public static string FormatSqlName(string name)
 		{
 			if (name == null)
 				return "";
@@ -92,22 +92,22 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// </summary>
 		public static string Qualify(string name)
 		{
-			return c(name);
+			return FormatSqlName(name);
 		}
 
 		/// <summary>
 		/// A schema as SQL text writes it before the "." of a qualified name (the same as c).
 		/// </summary>
-		public static string e(string schema)
+		public static string FormatSchemaName(string schema)
 		{
-			return c(schema);
+			return FormatSqlName(schema);
 		}
 
 		/// <summary>
 		/// A name as Informix reads it: one in double quotes as it is, any other trimmed and in
 		/// lower case.
 		/// </summary>
-		public static string f(string name)
+		public static string FormatInformixName(string name)
 		{
 			string text = name == null ? "" : name.Trim();
 			return text.StartsWith("\"") && text.EndsWith("\"") && text.Length >= 2 ? text : text.ToLowerInvariant();
@@ -117,7 +117,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// A name as the catalog holds it: the text between double quotes (a doubled quote
 		/// standing for one), any other trimmed. Null gives "".
 		/// </summary>
-		public static string a(string name)
+		public static string FormatModelIdentifier(string name)
 		{
 			return IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatModelIdentifier(name);
 		}
@@ -126,7 +126,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// The parts of a DB2 connection string: its database, user, password and server
 		/// (host[:port]); "" for one it does not give.
 		/// </summary>
-		public static void a(string connectionString, out string database, out string user, out string password, out string server)
+		public static void ParseConnectionString(string connectionString, out string database, out string user, out string password, out string server)
 		{
 			System.Data.Common.DbConnectionStringBuilder parts = new System.Data.Common.DbConnectionStringBuilder();
 			parts.ConnectionString = connectionString == null ? "" : connectionString;
@@ -146,7 +146,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// The addresses of this machine (those of its name, and the loopback addresses) and of
 		/// the hosts named (none for null); localMachine gets this machine's name.
 		/// </summary>
-		public static System.Net.IPAddress[] a(string[] hosts, out string localMachine)
+		public static System.Net.IPAddress[] GetLocalAndHostAddresses(string[] hosts, out string localMachine)
 		{
 			localMachine = System.Net.Dns.GetHostName();
 			System.Collections.Generic.List<System.Net.IPAddress> addresses = new System.Collections.Generic.List<System.Net.IPAddress>(
@@ -170,7 +170,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// <summary>
 		/// The name of a data type without its length (the same as GetBaseTypeName).
 		/// </summary>
-		public static string g(string typeName)
+		public static string BaseTypeName(string typeName)
 		{
 			return GetBaseTypeName(typeName);
 		}
@@ -187,7 +187,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// <summary>
 		/// The text of the child element of that name of a node (the same as GetNodeValue).
 		/// </summary>
-		public static string a(System.Xml.XmlNode parent, string childName)
+		public static string NodeValue(System.Xml.XmlNode parent, string childName)
 		{
 			return GetNodeValue(parent, childName);
 		}
@@ -195,7 +195,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// <summary>
 		/// The text of the child element of a node that holds a flag: False when there is none.
 		/// </summary>
-		public static string b(System.Xml.XmlNode parent, string childName)
+		public static string FlagNodeValue(System.Xml.XmlNode parent, string childName)
 		{
 			string value = GetNodeValue(parent, childName).Trim();
 			return value.Length == 0 ? bool.FalseString : value;
@@ -204,7 +204,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// <summary>
 		/// Writes a text into a file (made, or written over); the file's full path.
 		/// </summary>
-		public static string d(string path, string text)
+		public static string WriteTextFile(string path, string text)
 		{
 			System.IO.File.WriteAllText(path, text);
 			return System.IO.Path.GetFullPath(path);
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// <summary>
 		/// The text of a file, or null where no file is named or there is none.
 		/// </summary>
-		public static string k(string path)
+		public static string ReadTextFile(string path)
 		{
 			if (path == null || path.Trim().Length == 0 || !System.IO.File.Exists(path))
 				return null;

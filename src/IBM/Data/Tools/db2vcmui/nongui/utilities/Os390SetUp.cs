@@ -11,18 +11,18 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 	/// </summary>
 	public class Os390SetUp
 	{
-		public static readonly string aa = CNLS.loadString("OS390_NATIVE");
-		public static readonly string ab = CNLS.loadString("OS390_EXTERNAL");
-		public static readonly string ac = "MODIFIES SQL DATA";
-		public static readonly string ad = "READS SQL DATA";
-		public static readonly string ae = "CONTAINS SQL";
+		public static readonly string NativeType = CNLS.loadString("OS390_NATIVE");
+		public static readonly string ExternalType = CNLS.loadString("OS390_EXTERNAL");
+		public static readonly string ModifiesSqlData = "MODIFIES SQL DATA";
+		public static readonly string ReadsSqlData = "READS SQL DATA";
+		public static readonly string ContainsSql = "CONTAINS SQL";
 		// The security a procedure has unless one is given.
 		public static readonly string DefaultSecurity = "DB2";
 
-		private string procedureType = ab;
+		private string procedureType = ExternalType;
 		private int asuTimeLimit = 0;
 		private string wlmEnvironment = "";
-		private string dataAccess = ac;
+		private string dataAccess = ModifiesSqlData;
 		private string collectionId = "";
 		private string security = DefaultSecurity;
 		private string runOptions = "";
@@ -32,17 +32,17 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 			prelinkOptions = "", buildUtility = "";
 
 		#region Options
-		public string m()
+		public string ProcedureType()
 		{
 			return procedureType;
 		}
 
 		public string GetProcedureType()
 		{
-			return m();
+			return ProcedureType();
 		}
 
-		public void h(string type)
+		public void ProcedureType(string type)
 		{
 			procedureType = type;
 		}
@@ -52,114 +52,114 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 			return asuTimeLimit;
 		}
 
-		public void a(int limit)
+		public void AsuTimeLimit(int limit)
 		{
 			asuTimeLimit = limit;
 		}
 
-		public string e()
+		public string WlmEnvironment()
 		{
 			return wlmEnvironment;
 		}
 
-		public void d(string environment)
+		public void WlmEnvironment(string environment)
 		{
 			wlmEnvironment = environment;
 		}
 
-		public string i()
+		public string DataAccess()
 		{
 			return dataAccess;
 		}
 
-		public void l(string access)
+		public void DataAccess(string access)
 		{
 			dataAccess = access;
 		}
 
-		public string n()
+		public string CollectionId()
 		{
 			return collectionId;
 		}
 
-		public void a(string id)
+		public void CollectionId(string id)
 		{
 			collectionId = id;
 		}
 
-		public string o()
+		public string Security()
 		{
 			return security;
 		}
 
-		public void n(string externalSecurity)
+		public void Security(string externalSecurity)
 		{
 			security = externalSecurity;
 		}
 
-		public string f()
+		public string RunOptions()
 		{
 			return runOptions;
 		}
 
-		public void i(string options)
+		public void RunOptions(string options)
 		{
 			runOptions = options;
 		}
 
-		public string p()
+		public string ExternalName()
 		{
 			return externalName;
 		}
 
-		public void k(string name)
+		public void ExternalName(string name)
 		{
 			externalName = name;
 		}
 
-		public bool a()
+		public bool StayResident()
 		{
 			return stayResident;
 		}
 
-		public void b(bool resident)
+		public void StayResident(bool resident)
 		{
 			stayResident = resident;
 		}
 		#endregion
 
 		#region Build options
-		public void m(string options)
+		public void BindOptions(string options)
 		{
 			bindOptions = options;
 		}
 
-		public void g(string owner)
+		public void BuildOwner(string owner)
 		{
 			buildOwner = owner;
 		}
 
-		public void b(string options)
+		public void CompileOptions(string options)
 		{
 			compileOptions = options;
 		}
 
-		public void e(string options)
+		public void LinkOptions(string options)
 		{
 			linkOptions = options;
 		}
 
-		public void o(string options)
+		public void PrecompileOptions(string options)
 		{
 			precompileOptions = options;
 		}
 
-		public void c(string options)
+		public void PrelinkOptions(string options)
 		{
 			prelinkOptions = options;
 		}
 
-		public void j(string utility)
+		public void BuildUtility(string utility)
 		{
 			buildUtility = utility;
 		}
@@ -169,7 +169,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		/// Writes the options as an OS390OPTIONS element (the elements that
 		/// StoredProcedureDesigner.LoadOs390Options reads), with the build options where withBuild.
 		/// </summary>
-		public void b(XmlTextWriter writer, bool withBuild)
+		public void WriteXml(XmlTextWriter writer, bool withBuild)
 		{
 			writer.WriteStartElement("OS390OPTIONS");
 			if (withBuild)
