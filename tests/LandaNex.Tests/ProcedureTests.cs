@@ -100,8 +100,8 @@ namespace LandaNex.Tests
 			Assert.True(commented.IsModified(original, new bool[2]));
 
 			RoutineObject debugged = (RoutineObject)original.Clone();
-			((DebugRoutine)debugged).a = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
-			debugged.a(1);
+			((DebugRoutine)debugged).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
+			debugged.ResultSets(1);
 			Assert.StartsWith("CREATE OR REPLACE PROCEDURE DB2INST1.SPT2 (IN X INTEGER, OUT Y VARCHAR(20))\n\tSPECIFIC DB2INST1.SQL1\n\tDYNAMIC RESULT SETS 1\n"
 				+ "\tLANGUAGE SQL\n\tALLOW DEBUG MODE", ddl.GetAlterDDL(original, debugged));
 			Assert.Equal("", ddl.GetComments(original, debugged));
@@ -152,9 +152,9 @@ namespace LandaNex.Tests
 			session.ParametersList.Add("DEPT", dept);
 			session.ParametersList.Add("N", count);
 			IFunctionBody rows = session.CreateStatement("C1");
-			rows.a("SELECT NAME FROM STAFF WHERE DEPT = :DEPT");
+			rows.Text("SELECT NAME FROM STAFF WHERE DEPT = :DEPT");
 			IFunctionBody into = session.CreateStatement("C2");
-			into.a("SELECT COUNT(*) INTO :N FROM STAFF");
+			into.Text("SELECT COUNT(*) INTO :N FROM STAFF");
 			session.SQLStatementsList.Add("C1", rows);
 			session.SQLStatementsList.Add("C2", into);
 

@@ -48,7 +48,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Sets the version, which z/OS's designer shows as the specific name.
 		/// </summary>
-		public void d(string text)
+		public void OS390SpecificName(string text)
 		{
 			Version = text;
 		}
@@ -56,7 +56,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Sets the specific name.
 		/// </summary>
-		public void e(string text)
+		public void RoutineSpecificName(string text)
 		{
 			SpecificName = text;
 		}
@@ -90,7 +90,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// The debug option the routine is made with (DEBUG_MODE_OFF, DEBUG_MODE_ALL or
 		/// DEBUG_MODE_SOURCE).
 		/// </summary>
-		public DebugModeOptions a
+		public DebugModeOptions DebugOption
 		{
 			get { return debugOption; }
 			set { debugOption = value; }

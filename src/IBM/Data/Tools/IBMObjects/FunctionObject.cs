@@ -47,7 +47,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The output type (the same as OutputType).
 		/// </summary>
-		public new string l
+		public string OutputTypeText
 		{
 			get { return OutputType; }
 		}
@@ -63,7 +63,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The specific name (the same as SpecificName).
 		/// </summary>
-		public new string a
+		public string FunctionSpecificName
 		{
 			get { return SpecificName; }
 			set { SpecificName = value; }
@@ -72,7 +72,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The module of the function (FunctionModuleName).
 		/// </summary>
-		public new string f()
+		public string FunctionModule()
 		{
 			return FunctionModuleName();
 		}
@@ -80,7 +80,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The specific name as Informix's run of the function takes it.
 		/// </summary>
-		public string h()
+		public string InformixSpecificName()
 		{
 			return SpecificName;
 		}

@@ -35,8 +35,8 @@ namespace IBM.Data.Tools.IBMObjects
 		private static DbPlatformName platform = DbPlatformName.LUW;
 
 		// The statement is made for DB2 for i (c) or for z/OS (d).
-		public bool c = false;
-		public bool d = false;
+		public bool forAS400 = false;
+		public bool forOS390 = false;
 		private string name = "";
 		private string text = "";
 		private string bound = "";
@@ -67,7 +67,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// New statements are numbered from 1 on again.
 		/// </summary>
-		public static void e()
+		public static void ResetNumbering()
 		{
 			statements = 0;
 		}
@@ -75,23 +75,23 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The platform the statements are made for.
 		/// </summary>
-		public static void a(DbPlatformName platformName)
+		public static void Platform(DbPlatformName platformName)
 		{
 			platform = platformName;
 		}
 
-		public void e(string statementName)
+		public void Name(string statementName)
 		{
 			name = statementName;
 		}
 
 		#region Text
-		public string a()
+		public string Text()
 		{
 			return text;
 		}
 
-		public void a(string statement)
+		public void Text(string statement)
 		{
 			text = statement == null ? "" : statement;
 			bound = text;
@@ -100,17 +100,17 @@ namespace IBM.Data.Tools.IBMObjects
 
 		public string GetStatement()
 		{
-			return a();
+			return Text();
 		}
 
 		public void SetStatement(string statement)
 		{
-			a(statement);
+			Text(statement);
 		}
 
 		public void SetBody(string statement)
 		{
-			a(statement);
+			Text(statement);
 		}
 
 		public int Position()
@@ -127,12 +127,12 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Whether the text changed since the flag was cleared.
 		/// </summary>
-		public bool b()
+		public bool IsChanged()
 		{
 			return changed;
 		}
 
-		public void b(bool textChanged)
+		public void IsChanged(bool textChanged)
 		{
 			changed = textChanged;
 		}
@@ -142,7 +142,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Takes the text as written, not bound to any parameters.
 		/// </summary>
-		public void g()
+		public void Unbind()
 		{
 			bound = text;
 		}
@@ -151,17 +151,17 @@ namespace IBM.Data.Tools.IBMObjects
 		/// Binds the parameter references (:NAME) of the text to a procedure's parameters, and
 		/// records this statement among the references of each parameter it refers to.
 		/// </summary>
-		public void a(SortedList parameters, string procedureName)
+		public void BindParameters(SortedList parameters, string procedureName)
 		{
 			foreach (object value in parameters.Values)
 			{
 				Db2SqlFormatter parameter = (Db2SqlFormatter)value;
-				string reference = ":" + parameter.f();
+				string reference = ":" + parameter.ParameterName();
 				if (bound.IndexOf(reference, StringComparison.OrdinalIgnoreCase) < 0)
 					continue;
-				string variable = parameter.k() == "OUT" ? IdentifierFormatter.FormatModelIdentifier(parameter.f()) + "_TMP" : IdentifierFormatter.FormatSqlName(procedureName) + "." + IdentifierFormatter.FormatSqlName(parameter.f());
+				string variable = parameter.ParameterMode() == "OUT" ? IdentifierFormatter.FormatModelIdentifier(parameter.ParameterName()) + "_TMP" : IdentifierFormatter.FormatSqlName(procedureName) + "." + IdentifierFormatter.FormatSqlName(parameter.ParameterName());
 				bound = Regex.Replace(bound, Regex.Escape(reference) + @"\b", variable, RegexOptions.IgnoreCase);
-				parameter.a()[name] = this;
+				parameter.References()[name] = this;
 			}
 		}
 
@@ -169,7 +169,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// What is done with the rows the statement selects: SP_SQL_RETURN_NONE when nothing
 		/// ("" to return them to the caller).
 		/// </summary>
-		public string f()
+		public string ReturnSetting()
 		{
 			return returned;
 		}
@@ -188,11 +188,11 @@ namespace IBM.Data.Tools.IBMObjects
 		/// The statement where the procedure's statements run: its comment, then OPEN of its
 		/// cursor for one whose rows are returned, else the statement.
 		/// </summary>
-		public string h()
+		public string ExecutableStatement()
 		{
 			if (bound.Trim().Length == 0)
 				return null;
-			string statement = ReturnsRows ? l() : bound.Trim().TrimEnd(';') + ";";
+			string statement = ReturnsRows ? OpenCursorStatement() : bound.Trim().TrimEnd(';') + ";";
 			return comment.Trim().Length == 0 ? statement : "-- " + comment.Trim().Replace("\n", "\n-- ") + "\n" + statement;
 		}
 
@@ -200,7 +200,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// The declaration of the cursor that returns the rows; null for a statement whose rows
 		/// are not returned.
 		/// </summary>
-		public string i()
+		public string CursorDeclaration()
 		{
 			return ReturnsRows ? "DECLARE " + name + " CURSOR WITH RETURN FOR\n\t" + bound.Trim().TrimEnd(';') + ";" : null;
 		}
@@ -208,7 +208,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// A variable the statement needs; none.
 		/// </summary>
-		public string k()
+		public string VariableDeclaration()
 		{
 			return null;
 		}
@@ -216,7 +216,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The opening of the cursor; null for a statement whose rows are not returned.
 		/// </summary>
-		public string l()
+		public string OpenCursorStatement()
 		{
 			return ReturnsRows ? "OPEN " + name + ";" : null;
 		}
@@ -230,15 +230,15 @@ namespace IBM.Data.Tools.IBMObjects
 		/// the query's select list, their types left unknown (ActionResult.ag; complete false).
 		/// Null for a body that is no query.
 		/// </summary>
-		public virtual SortedList a(bool scalar, ConnectionPlatform connection, ref bool complete, bool os390, bool as400)
+		public virtual SortedList ReturnedColumns(bool scalar, ConnectionPlatform connection, ref bool complete, bool os390, bool as400)
 		{
-			Match query = Regex.Match(a(), @"^\s*(?:RETURN\s+)?SELECT\s+(?:DISTINCT\s+)?(?<list>.*?)(?:\s+FROM\s.*)?;?\s*$",
+			Match query = Regex.Match(Text(), @"^\s*(?:RETURN\s+)?SELECT\s+(?:DISTINCT\s+)?(?<list>.*?)(?:\s+FROM\s.*)?;?\s*$",
 				RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			if (!query.Success)
 				return null;
 			SortedList columns = new SortedList();
 			DataTable described = connection == null || connection.Analyzer == null ? null
-				: connection.Analyzer.DescribeResult(Regex.Replace(a(), @"^\s*RETURN\s+", "", RegexOptions.IgnoreCase).Trim().TrimEnd(';'));
+				: connection.Analyzer.DescribeResult(Regex.Replace(Text(), @"^\s*RETURN\s+", "", RegexOptions.IgnoreCase).Trim().TrimEnd(';'));
 			if (described != null)
 			{
 				foreach (DataRow row in described.Rows)
@@ -322,7 +322,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Writes the statement as an SQL_STATEMENT element.
 		/// </summary>
-		public void a(XmlTextWriter writer)
+		public void WriteXml(XmlTextWriter writer)
 		{
 			writer.WriteStartElement("SQL_STATEMENT");
 			writer.WriteElementString("NAME", name);

@@ -28,7 +28,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The name of the data type (the same as DataType).
 		/// </summary>
-		public string h()
+		public string DataTypeName()
 		{
 			return DataType;
 		}

@@ -61,7 +61,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// New parameters are named from PARM1 on again.
 		/// </summary>
-		public static void b()
+		public static void ResetDefaultNames()
 		{
 			defaultNames = 0;
 		}
@@ -140,7 +140,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// Marks the parameter as one whose definition is not complete (a column a function
 		/// returns whose type could not be told).
 		/// </summary>
-		public void a(bool notComplete)
+		public void Incomplete(bool notComplete)
 		{
 			incomplete = notComplete;
 		}
@@ -168,7 +168,7 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		#region Db2SqlFormatter
-		IDictionary Db2SqlFormatter.a()
+		IDictionary Db2SqlFormatter.References()
 		{
 			return references;
 		}
@@ -178,12 +178,12 @@ namespace IBM.Data.Tools.IBMObjects
 			return Position;
 		}
 
-		void Db2SqlFormatter.a(int place)
+		void Db2SqlFormatter.Position(int place)
 		{
 			Position = place;
 		}
 
-		void Db2SqlFormatter.a(XmlTextWriter writer)
+		void Db2SqlFormatter.WriteXml(XmlTextWriter writer)
 		{
 			writer.WriteStartElement("COLUMN");
 			writer.WriteElementString("NAME", Name);
@@ -197,47 +197,47 @@ namespace IBM.Data.Tools.IBMObjects
 			writer.WriteEndElement();
 		}
 
-		string Db2SqlFormatter.b(bool withLength, bool withDefault)
+		string Db2SqlFormatter.DataTypeText(bool withLength, bool withDefault)
 		{
 			return TypeText(withLength, withDefault);
 		}
 
-		void Db2SqlFormatter.c(string name)
+		void Db2SqlFormatter.ParameterName(string name)
 		{
 			Name = name;
 		}
 
-		void Db2SqlFormatter.d(string parameterMode)
+		void Db2SqlFormatter.ParameterMode(string parameterMode)
 		{
 			Mode = parameterMode;
 		}
 
-		string Db2SqlFormatter.f()
+		string Db2SqlFormatter.ParameterName()
 		{
 			return Name;
 		}
 
-		string Db2SqlFormatter.g()
+		string Db2SqlFormatter.SignatureDeclaration()
 		{
 			return Mode + " " + IdentifierFormatter.FormatSqlName(Name) + " " + TypeText(true, false);
 		}
 
-		void Db2SqlFormatter.g(string text)
+		void Db2SqlFormatter.ParameterComment(string text)
 		{
 			Comment = text;
 		}
 
-		string Db2SqlFormatter.h()
+		string Db2SqlFormatter.ParameterComment()
 		{
 			return Comment;
 		}
 
-		object Db2SqlFormatter.i()
+		object Db2SqlFormatter.ModeItem()
 		{
 			return Mode;
 		}
 
-		string Db2SqlFormatter.k()
+		string Db2SqlFormatter.ParameterMode()
 		{
 			return Mode;
 		}

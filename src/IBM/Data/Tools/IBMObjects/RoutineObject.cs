@@ -19,8 +19,8 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Informix's routine modifiers that the designer offers in place of the debug modes.
 		/// </summary>
-		public static string d = "VARIANT";
-		public static string e = "NOT VARIANT";
+		public static string variantModifier = "VARIANT";
+		public static string notVariantModifier = "NOT VARIANT";
 
 		private string moduleName = "";
 		private string specificSchema = "";
@@ -121,14 +121,14 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The z/OS options of the routine; null on other servers.
 		/// </summary>
-		public new Os390SetUp a()
+		public Os390SetUp OS390Options()
 		{
 			return os390Options;
 		}
 
 		public Os390SetUp GetOS390Options()
 		{
-			return a();
+			return OS390Options();
 		}
 
 		public void SetOS390Options(Os390SetUp options)
@@ -139,12 +139,12 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The number of result sets the procedure returns at most.
 		/// </summary>
-		public int b()
+		public int ResultSets()
 		{
 			return resultSets;
 		}
 
-		public void a(int count)
+		public void ResultSets(int count)
 		{
 			resultSets = count < 0 ? 0 : count;
 		}
@@ -152,12 +152,12 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The specific name, as z/OS's designer shows it: the version.
 		/// </summary>
-		public string f()
+		public string OS390SpecificName()
 		{
 			return Version;
 		}
 
-		public string n()
+		public string RoutineSpecificName()
 		{
 			return SpecificName;
 		}
@@ -165,12 +165,12 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Informix's routine modifier (d, e); null for none.
 		/// </summary>
-		public string c()
+		public string RoutineModifier()
 		{
 			return modifier;
 		}
 
-		public void g(string text)
+		public void RoutineModifier(string text)
 		{
 			modifier = text;
 		}
@@ -178,12 +178,12 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Informix's REFERENCING clause.
 		/// </summary>
-		public string r()
+		public string Referencing()
 		{
 			return referencing;
 		}
 
-		public void l(string text)
+		public void Referencing(string text)
 		{
 			referencing = text == null ? "" : text;
 		}
@@ -191,17 +191,17 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Informix's list file of the routine.
 		/// </summary>
-		public string t()
+		public string ListFile()
 		{
 			return listFile;
 		}
 
-		public void j(string text)
+		public void ListFile(string text)
 		{
 			listFile = text == null ? "" : text;
 		}
 
-		public void ae(string schema)
+		public void SchemaName(string schema)
 		{
 			Schema = schema;
 		}
@@ -284,10 +284,10 @@ namespace IBM.Data.Tools.IBMObjects
 					throw new ArgumentException("No procedure " + Schema + "." + Name);
 				SpecificName = reader.GetString(0);
 				Comment = reader.IsDBNull(1) ? "" : reader.GetString(1);
-				a(reader.GetInt32(2));
+				ResultSets(reader.GetInt32(2));
 				string mode = reader.GetString(3).Trim();
 				DebugMode = mode == "ALLOW" ? DebugModeOptions.eAllow : mode == "DISABLE" ? DebugModeOptions.DISABLE : DebugModeOptions.DISALLOW;
-				base.a = DebugMode == DebugModeOptions.eAllow ? DebugModeOptions.DEBUG_MODE_ALL : DebugModeOptions.DEBUG_MODE_OFF;
+				base.DebugOption = DebugMode == DebugModeOptions.eAllow ? DebugModeOptions.DEBUG_MODE_ALL : DebugModeOptions.DEBUG_MODE_OFF;
 				Body = IBMVSDesignerUtilities.LocateSPBody(reader.IsDBNull(4) ? "" : reader.GetString(4));
 			}
 			SpecificSchema = Schema;

@@ -124,10 +124,10 @@ namespace IBM.Data.Tools.Provider.Common
 			string create = "CREATE PROCEDURE " + Signature(procedure);
 			if (SQLIdentifierFormatter.FormatModelIdentifier(procedure.SpecificName).Length > 0)
 				create += "\n\tSPECIFIC " + QualifiedName(procedure, procedure.SpecificName);
-			if (procedure.b() > 0)
-				create += "\n\tDYNAMIC RESULT SETS " + procedure.b();
+			if (procedure.ResultSets() > 0)
+				create += "\n\tDYNAMIC RESULT SETS " + procedure.ResultSets();
 			create += "\n\tLANGUAGE SQL";
-			create += "\n\t" + (((DebugRoutine)procedure).a == DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL ? "ALLOW" : "DISALLOW") + " DEBUG MODE";
+			create += "\n\t" + (((DebugRoutine)procedure).DebugOption == DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL ? "ALLOW" : "DISALLOW") + " DEBUG MODE";
 			return create + "\n" + procedure.Body.Trim();
 		}
 

@@ -12,50 +12,50 @@ namespace IBM.Data.Tools.db2vcmui.nongui
 		/// <summary>
 		/// The statements (by key) that refer to the parameter.
 		/// </summary>
-		IDictionary a();
+		IDictionary References();
 
 		/// <summary>
 		/// The parameter's place in the routine's signature, from 1.
 		/// </summary>
 		int Position();
 
-		void a(int position);
+		void Position(int position);
 
 		/// <summary>
 		/// Writes the parameter as a COLUMN element.
 		/// </summary>
-		void a(XmlTextWriter writer);
+		void WriteXml(XmlTextWriter writer);
 
 		/// <summary>
 		/// The data type, with its length where withLength, and its DEFAULT clause where
 		/// withDefault.
 		/// </summary>
-		string b(bool withLength, bool withDefault);
+		string DataTypeText(bool withLength, bool withDefault);
 
-		void c(string name);
+		void ParameterName(string name);
 
 		/// <summary>
 		/// Sets the mode: IN, OUT or INOUT.
 		/// </summary>
-		void d(string mode);
+		void ParameterMode(string mode);
 
-		string f();
+		string ParameterName();
 
 		/// <summary>
 		/// The parameter as a procedure's signature declares it: mode, name, data type.
 		/// </summary>
-		string g();
+		string SignatureDeclaration();
 
-		void g(string comment);
+		void ParameterComment(string comment);
 
-		string h();
+		string ParameterComment();
 
 		/// <summary>
 		/// The mode as the designer's mode box shows it.
 		/// </summary>
-		object i();
+		object ModeItem();
 
-		string k();
+		string ParameterMode();
 
 		string getVariableName();
 

@@ -350,10 +350,10 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 							}
 						}
 					}
-					if (function.a == null || function.a.Length == 0) {
+					if (function.FunctionSpecificName == null || function.FunctionSpecificName.Length == 0) {
 						// The name call gets the function name plus the sum of the counts of the
 						// two routine lists.
-						function.a = dataConn.VsConnInst.FuncFolderProvider.GetSpecificName(schemaObject.af(), ((Core)function).Name, function.getParmList().Count + function.getRTN_DEFINE().Count);
+						function.FunctionSpecificName = dataConn.VsConnInst.FuncFolderProvider.GetSpecificName(schemaObject.af(), ((Core)function).Name, function.getParmList().Count + function.getRTN_DEFINE().Count);
 					}
 				} catch {
 				}
@@ -614,7 +614,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceError, (dataConn == null) ? "dc == null" : "ConnectionStringFromVSConnection failed");
 					VsaiDB2Trace.FncData(124, 1, "ConnectionStringFromVSConnection failed");
 				} else {
-					DebugLaunch.QueryStatusExecute(dataConn.VsConnInst, ((Core)function).Name, ((SchemaObject2)function).af(), function.a, out visible, out enabled);
+					DebugLaunch.QueryStatusExecute(dataConn.VsConnInst, ((Core)function).Name, ((SchemaObject2)function).af(), function.FunctionSpecificName, out visible, out enabled);
 				}
 			} finally {
 				VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceInfo);
@@ -637,12 +637,12 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					}
 				}
 				string schemaName = schemaObject.af();
-				string specificName = function.a;
+				string specificName = function.FunctionSpecificName;
 				// When modules are supported and the value read here is not blank, it is appended
 				// to the schema name with a dot.
 				if (dataConn.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.Modules)) {
-					if (function != null && function.f() != null && function.f().Trim().Length > 0) {
-						schemaName = schemaName + "." + function.f();
+					if (function != null && function.FunctionModule() != null && function.FunctionModule().Trim().Length > 0) {
+						schemaName = schemaName + "." + function.FunctionModule();
 					}
 				}
 				// On "UW" the double quotes are removed from the specific name. On "IDS" a
@@ -650,11 +650,11 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				if (dataConn.DbPlatformName.Equals("UW")) {
 					specificName = specificName.Replace("\"", "");
 				} else if (dataConn.DbPlatformName.Equals("IDS")) {
-					specificName = function.h();
+					specificName = function.InformixSpecificName();
 				}
 				// Scalar functions pass true then false to the dialog. All other function kinds
 				// pass false then true.
-				if (function.l.Equals(CNLS.loadString("WIS_UDF_OUT_SCALAR_TYPE"))) {
+				if (function.OutputTypeText.Equals(CNLS.loadString("WIS_UDF_OUT_SCALAR_TYPE"))) {
 					runOptionsDlg = new ProcedureRunOptionsDlg(ProcParamDataView.MODE.EXECUTE, dataConn.VsConnInst, schemaName, specificName, true, false, ((Core)function).Name);
 				} else {
 					runOptionsDlg = new ProcedureRunOptionsDlg(ProcParamDataView.MODE.EXECUTE, dataConn.VsConnInst, schemaName, specificName, false, true, ((Core)function).Name);
@@ -685,18 +685,18 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					result,
 					"PROC",
 					schemaObject.af(),
-					function.a,
+					function.FunctionSpecificName,
 					vsCommand,
 					((Core)dataConn.VsConnInst.DataConn).Name,
 					dataConn.VsConnInst,
-					function.a,
+					function.FunctionSpecificName,
 					((Core)function).Name
 				};
 				// The result designer is keyed by its type id plus "schema.name". An open one is
 				// reused: it gets the new user data and its first view refreshes.
-				IBMVSDesigner designer = IBMVSDesignerManager.FindDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.af() + "." + function.a);
+				IBMVSDesigner designer = IBMVSDesignerManager.FindDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.af() + "." + function.FunctionSpecificName);
 				if (designer == null) {
-					designer = IBMVSDesignerManager.LaunchDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.af() + "." + function.a, (Core)null, "", userData, "");
+					designer = IBMVSDesignerManager.LaunchDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.af() + "." + function.FunctionSpecificName, (Core)null, "", userData, "");
 				} else {
 					designer.UserData = userData;
 					IBMVSDesignerView designerView = designer.ListOfDesignerViews[0] as IBMVSDesignerView;

@@ -374,7 +374,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
                 // object; if it is not, the exception is only traced and the name fields keep any
                 // values already set.
                 ObjectNamesWidget.ObjectSchema = ((IBM.Data.Tools.IBMObjects.SchemaObject2)theObject).af();
-                ObjectNamesWidget.ObjectSpecificName = ((IBM.Data.Tools.IBMObjects.FunctionObject)theObject).a;
+                ObjectNamesWidget.ObjectSpecificName = ((IBM.Data.Tools.IBMObjects.FunctionObject)theObject).FunctionSpecificName;
                 ObjectNamesWidget.ObjectComment = theObject.Comment;
             }
             catch (System.Exception e)

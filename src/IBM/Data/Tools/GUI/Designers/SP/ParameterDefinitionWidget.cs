@@ -154,7 +154,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			while(Enum.MoveNext())
 			{
 				ParameterObject2 DdmParam = Model.ParametersList[Enum.Current] as ParameterObject2;
-				((Db2SqlFormatter)DdmParam).a(XmlTestWriter1);
+				((Db2SqlFormatter)DdmParam).WriteXml(XmlTestWriter1);
 			}
 			XmlTestWriter1.WriteEndElement();
 			string xstr = StringBuilder1.ToString();
@@ -178,7 +178,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			{
 				XmlNode ParameterNode = (XmlNode)Enumerator.Current;
 				CurrentParam = Model.CreateParameter(ParameterNode);
-				(ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).f());
+				(ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).ParameterName());
 			}
 
 			(ParamListBox as IBMVSNetListBox).IgnoreSelectedIndexChanged = false;
@@ -210,7 +210,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			while(Enumerator.MoveNext())
 			{
 				CurrentParam = ((DebugRoutine)Routine).Parameters[Enumerator.Current] as ParameterObject2;
-				(ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).f());
+				(ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).ParameterName());
 			}
 
 			(ParamListBox as IBMVSNetListBox).IgnoreSelectedIndexChanged = false;
@@ -602,20 +602,20 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			// box and in the list entry.
 			if (this.nameField.Text == null || this.nameField.Text.Trim().Equals(""))
 			{
-				this.nameField.Text = ((Db2SqlFormatter)CurrentParam).f();
+				this.nameField.Text = ((Db2SqlFormatter)CurrentParam).ParameterName();
 				(this.ParamListBox as IBMVSNetListBox).ReplaceTheListBoxEntry(nameField.Text, null, true);
 				return;
 			}
-			string OldName = ((Db2SqlFormatter)CurrentParam).f();
+			string OldName = ((Db2SqlFormatter)CurrentParam).ParameterName();
 			// The parameter is only changed when the list accepts the new entry, which keeps the
 			// list and the model in step.
 			if ((this.ParamListBox as IBMVSNetListBox).ReplaceTheListBoxEntry(nameField.Text, OldName, false))
 			{
-				((Db2SqlFormatter)CurrentParam).c(nameField.Text);
+				((Db2SqlFormatter)CurrentParam).ParameterName(nameField.Text);
 			}
 			else // name duplicated, put back to old value
 			{
-				nameField.Text = ((Db2SqlFormatter)CurrentParam).f();
+				nameField.Text = ((Db2SqlFormatter)CurrentParam).ParameterName();
 			}
 		}
 
@@ -626,7 +626,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		private void AddClickButton(object sender, EventArgs e) 
 		{
 			CurrentParam = Model.CreateParameter(null, null);
-			(this.ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).f());
+			(this.ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).ParameterName());
 		}
 
 		/// <summary>
@@ -635,7 +635,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		/// </summary>
 		private void IBMVSListBox_OnAddListItem(object sender, EventArgs e)
 		{
-			((Db2SqlFormatter)CurrentParam).a((this.ParamListBox as IBMVSNetListBox).NumberOfItemsInTheListBox);
+			((Db2SqlFormatter)CurrentParam).Position((this.ParamListBox as IBMVSNetListBox).NumberOfItemsInTheListBox);
 		}
 
         private bool IBMVSListBox_OnDuplicateItemEncountered(object sender, string Name)
@@ -659,7 +659,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		{
 			MessageEventArgs Args = (MessageEventArgs)e;
 			ParameterObject2 Param = CurrentParam = (ParameterObject2)Args.Args[0];
-			((Db2SqlFormatter)Param).a(((int)Args.Args[2]) + 1);
+			((Db2SqlFormatter)Param).Position(((int)Args.Args[2]) + 1);
 		}
 
 
@@ -695,7 +695,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 				// state.
 				CurrentParam = new ParameterObject2();
 				a(pCol, (TableParameter)CurrentParam); // this will map column to Parameter
-				(this.ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).f());
+				(this.ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).ParameterName());
 			}
 			ImportingColumns = false;
 			(this.ParamListBox as IBMVSNetListBox).IgnoreSelectedIndexChanged = false;
@@ -716,7 +716,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
 		private void ParamModeComboBox_TextChanged(object sender, EventArgs e)
 		{
-			((Db2SqlFormatter)CurrentParam).d((string)modeComboBox.SelectedItem);
+			((Db2SqlFormatter)CurrentParam).ParameterMode((string)modeComboBox.SelectedItem);
 		}
 
 		private void ParamCommentField_TextChanged(object sender, EventArgs e)
@@ -726,11 +726,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			if(ParamCommentField.Text.Length > 255)
 			{
 				MessageBox.Show(CNLS.loadString("ERR_PARAM_COMMENT_TOO_LONG"), CNLS.loadString("ERR_PARAM_COMM_TITLE"));
-				this.ParamCommentField.Text = ((Db2SqlFormatter)CurrentParam).h();
+				this.ParamCommentField.Text = ((Db2SqlFormatter)CurrentParam).ParameterComment();
 				return;
 			}
 			else
-				((Db2SqlFormatter)CurrentParam).g(ParamCommentField.Text);
+				((Db2SqlFormatter)CurrentParam).ParameterComment(ParamCommentField.Text);
 		}
 
 		/// <summary>
@@ -808,7 +808,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
 		private void ParamListBox_OnRemoveListItemAfter(object sender, EventArgs e)
 		{
-			((Db2SqlFormatter)CurrentParam).a((this.ParamListBox as IBMVSNetListBox).SelectedListBoxItemIndex + 1);
+			((Db2SqlFormatter)CurrentParam).Position((this.ParamListBox as IBMVSNetListBox).SelectedListBoxItemIndex + 1);
 			Render();
 		}
 
@@ -833,10 +833,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			}
 			// Re-enabled whenever at least one parameter exists.
 			ParamParameterGroupBox.Enabled = true;
-			modeComboBox.SelectedItem = ((Db2SqlFormatter)CurrentParam).i();
+			modeComboBox.SelectedItem = ((Db2SqlFormatter)CurrentParam).ModeItem();
 			ParameterType.SetTheParamTypeAttrs(false);
-			nameField.Text = ((Db2SqlFormatter)CurrentParam).f();
-			ParamCommentField.Text = ((Db2SqlFormatter)CurrentParam).h();
+			nameField.Text = ((Db2SqlFormatter)CurrentParam).ParameterName();
+			ParamCommentField.Text = ((Db2SqlFormatter)CurrentParam).ParameterComment();
 			Rendering = false;
 		}
 
@@ -859,14 +859,14 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			if (Args.Args[0] == null)
 				return;
 			ParameterObject2 Param = (ParameterObject2)Args.Args[0];
-			((Db2SqlFormatter)Param).a(((int)Args.Args[2]) + 1);
+			((Db2SqlFormatter)Param).Position(((int)Args.Args[2]) + 1);
 		}
 
 		private void IBMSPParamDefinitionWidget_OnMoveUpListItemBefore(object sender, EventArgs e)
 		{
 			MessageEventArgs Args = (MessageEventArgs)e;
 			ParameterObject2 Param = (ParameterObject2)Args.Args[0];
-			((Db2SqlFormatter)Param).a(((int)Args.Args[2]) + 1);
+			((Db2SqlFormatter)Param).Position(((int)Args.Args[2]) + 1);
 		}
 		#endregion
 
@@ -889,7 +889,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 				// Keys must be strings and values ParameterObject2; any other type makes the casts
 				// throw.
 				CurrentParam = (ParameterObject2) importItems[objectName];
-				(this.ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).f());
+				(this.ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).ParameterName());
 			}
 		}
 		#endregion

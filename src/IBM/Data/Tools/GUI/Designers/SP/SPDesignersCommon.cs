@@ -93,20 +93,20 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             FunctionBody body = new FunctionBody();
             if (objSchemaName != null)
             {
-                ((IFunctionBody)body).e(objSchemaName);
+                ((IFunctionBody)body).Name(objSchemaName);
             }
 
             Parameters2 = body;
-            ((IFunctionBody)body).c = AS400;
-            ((IFunctionBody)body).d = OS390;
+            ((IFunctionBody)body).forAS400 = AS400;
+            ((IFunctionBody)body).forOS390 = OS390;
             return body;
         }
 
         public override IFunctionBody CreateStatement(XmlNode udf_node)
         {
             Parameters2 = new FunctionBody(udf_node);
-            ((IFunctionBody)Parameters2).c = AS400;
-            ((IFunctionBody)Parameters2).d = OS390;
+            ((IFunctionBody)Parameters2).forAS400 = AS400;
+            ((IFunctionBody)Parameters2).forOS390 = OS390;
             return Parameters2;
         }
 
@@ -205,7 +205,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
             // When the body is not flagged as changed, the columns parsed last time are reused
             // instead of parsing again.
-            if (!((IFunctionBody)Parameters2).b())
+            if (!((IFunctionBody)Parameters2).IsChanged())
             {
                 return m_UDFReturnedColumsListCopy;
             }
@@ -215,10 +215,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // empty rather than stale.
             m_UDFReturnedColumsListCopy.Clear();
             body = Parameters2;
-            result = body.a(OutPutTypeXML.Equals(UDFOutPutType.SCALAR), (ConnectionPlatform)MetaDataParserInstance, ref b, OS390, AS400);
+            result = body.ReturnedColumns(OutPutTypeXML.Equals(UDFOutPutType.SCALAR), (ConnectionPlatform)MetaDataParserInstance, ref b, OS390, AS400);
             // Clears the changed flag so later calls return the cache until ApplyStatementFlag
             // sets it again.
-            body.b(false);
+            body.IsChanged(false);
 
             if (result == null)
             {
@@ -243,10 +243,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // column is marked by a(true).
                 if (!b)
                 {
-                    colObj.a(true);
+                    colObj.Incomplete(true);
                 }
 
-                ((Db2SqlFormatter)colObj).a(item_num + 1);
+                ((Db2SqlFormatter)colObj).Position(item_num + 1);
                 m_UDFReturnedColumsListCopy.Add(item_num, colObj);
             }
 
@@ -350,7 +350,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             for (int item_num = 0; item_num < sortedList.Count; item_num++)
             {
                 retCol = (ParameterObject2)sortedList[item_num];
-                ((Db2SqlFormatter)retCol).a(writer);
+                ((Db2SqlFormatter)retCol).WriteXml(writer);
             }
 
             writer.WriteEndElement();
@@ -445,7 +445,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 if (value)
                 {
                     AS400Enabled = false;
-                    FunctionBody.a(DbPlatformName.ZOS);
+                    FunctionBody.Platform(DbPlatformName.ZOS);
                 }
             }
         }
@@ -461,7 +461,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 LuwEnabled = value;
                 if (value)
                 {
-                    FunctionBody.a(DbPlatformName.LUW);
+                    FunctionBody.Platform(DbPlatformName.LUW);
                 }
             }
         }
@@ -478,7 +478,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 if (value)
                 {
                     OS390Enabled = false;
-                    FunctionBody.a(DbPlatformName.ISERIES);
+                    FunctionBody.Platform(DbPlatformName.ISERIES);
                 }
             }
         }
@@ -514,11 +514,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
             if (strSPCode == null || strSPCode.Trim().Length == 0)
             {
-                IBMObject.b(false);
+                IBMObject.IsChanged(false);
                 return;
             }
 
-            IBMObject.b(true);
+            IBMObject.IsChanged(true);
         }
     }
 }

@@ -326,8 +326,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     // A parameter of cursor type, whether its type string matches as given or
                     // after IdentifierFormatter.g, has m("NONE") set on it before it is added to
                     // the grid; later rows still go through the same check.
-                    if (objParam.h().Equals(VSDataType.SQL_TYPE_CURSOR)
-                        || IdentifierFormatter.BaseTypeName(objParam.h()).Equals(VSDataType.SQL_TYPE_CURSOR))
+                    if (objParam.DataTypeName().Equals(VSDataType.SQL_TYPE_CURSOR)
+                        || IdentifierFormatter.BaseTypeName(objParam.DataTypeName()).Equals(VSDataType.SQL_TYPE_CURSOR))
                     {
                         ((ColumnEntry)objParam).m("NONE");
                     }

@@ -533,8 +533,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                             this.DebugModeComboBox.Items.Clear();
                             this.DebugModeComboBox.Items.AddRange(new object[2]
                             {
-                                (object) RoutineObject.e,
-                                (object) RoutineObject.d
+                                (object) RoutineObject.notVariantModifier,
+                                (object) RoutineObject.variantModifier
                             });
                             this.DebugModeComboBox.Items.Add((object)DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE.ToString());
                         }
@@ -560,8 +560,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                             this.DebugModeComboBox.Items.Clear();
                             this.DebugModeComboBox.Items.AddRange(new object[2]
                             {
-                                (object) RoutineObject.e,
-                                (object) RoutineObject.d
+                                (object) RoutineObject.notVariantModifier,
+                                (object) RoutineObject.variantModifier
                             });
                             this.sqlDataAccessLabel.Text = CNLS.loadString("SP_DEBUG_MODE");
                             this.sqlDataAccessLabel.Visible = true;
@@ -967,46 +967,46 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 this.SpNameTextBox.Text = routine.Name;
                 // When a() is null, the routine has no mainframe setup. The specific name then
                 // comes from n(); otherwise it comes from f() and the mainframe fields are filled.
-                if (routine.a() == null)
+                if (routine.OS390Options() == null)
                 {
-                    this.SpecificNameTextBox.Text = routine.n();
+                    this.SpecificNameTextBox.Text = routine.RoutineSpecificName();
                 }
                 else
                 {
-                    this.SpecificNameTextBox.Text = routine.f();
-                    this.ProcedureTypeComboBox.Text = routine.a().ProcedureType();
-                    this.AsuTimeLimitTextBox.Text = routine.a().AsuTimeLimit().ToString();
-                    this.WlmEnvTextBox.Text = routine.a().WlmEnvironment();
-                    this.ProcedureTypeComboBox.Text = routine.a().ProcedureType();
+                    this.SpecificNameTextBox.Text = routine.OS390SpecificName();
+                    this.ProcedureTypeComboBox.Text = routine.OS390Options().ProcedureType();
+                    this.AsuTimeLimitTextBox.Text = routine.OS390Options().AsuTimeLimit().ToString();
+                    this.WlmEnvTextBox.Text = routine.OS390Options().WlmEnvironment();
+                    this.ProcedureTypeComboBox.Text = routine.OS390Options().ProcedureType();
                     // The procedure type of an existing mainframe routine is shown but cannot be
                     // changed.
                     this.SetProcedureTypeEnabled(false);
-                    this.SqlDataAccessComboBox.Text = routine.a().DataAccess();
+                    this.SqlDataAccessComboBox.Text = routine.OS390Options().DataAccess();
                 }
                 this.CommentTextBox.Text = routine.Comment;
                 this.SchemaConnComboBox.DB2SchemaName = routine.af();
                 // Setting Text on a drop-down list only selects a matching item. A value not in
                 // the list leaves the selection unchanged.
-                this.DebugModeComboBox.Text = ((DebugRoutine)routine).a.ToString();
+                this.DebugModeComboBox.Text = ((DebugRoutine)routine).DebugOption.ToString();
                 // A routine in SOURCE debug mode cannot be switched out of it from this panel.
-                if (((DebugRoutine)routine).a == DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE)
+                if (((DebugRoutine)routine).DebugOption == DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE)
                 {
                     this.debugModeLabel.Enabled = false;
                     this.DebugModeComboBox.Enabled = false;
                 }
-                this.NumResultSetsTextBox.Text = routine.b().ToString();
+                this.NumResultSetsTextBox.Text = routine.ResultSets().ToString();
                 // On IDS, the debug combo shows the routine modifier (default d when c() is null),
                 // and the result-sets box shows the text from t() in place of the count.
                 if (this.isIdsServer)
                 {
-                    if (routine.c() != null)
-                        this.DebugModeComboBox.Text = routine.c();
+                    if (routine.RoutineModifier() != null)
+                        this.DebugModeComboBox.Text = routine.RoutineModifier();
                     else
-                        this.DebugModeComboBox.Text = RoutineObject.d;
-                    this.ReferencingTextBox.Text = routine.r();
-                    this.NumResultSetsTextBox.Text = routine.t();
+                        this.DebugModeComboBox.Text = RoutineObject.variantModifier;
+                    this.ReferencingTextBox.Text = routine.Referencing();
+                    this.NumResultSetsTextBox.Text = routine.ListFile();
                     if (this.hasIdsDebugOptions)
-                        this.SqlDataAccessComboBox.Text = ((DebugRoutine)routine).a.ToString();
+                        this.SqlDataAccessComboBox.Text = ((DebugRoutine)routine).DebugOption.ToString();
                 }
             }
             catch (Exception ex)
@@ -1036,21 +1036,21 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 RoutineObject routine = dataObject as RoutineObject;
                 if (routine == null)
                     return;
-                routine.ae(this.SchemaConnComboBox.DB2SchemaName);
+                routine.SchemaName(this.SchemaConnComboBox.DB2SchemaName);
                 routine.Name = this.SpNameTextBox.Text;
-                if (routine.a() == null)
+                if (routine.OS390Options() == null)
                 {
-                    routine.e(this.SpecificNameTextBox.Text);
+                    routine.RoutineSpecificName(this.SpecificNameTextBox.Text);
                 }
                 else
                 {
-                    routine.d(this.SpecificNameTextBox.Text);
-                    routine.a().ProcedureType(this.ProcedureTypeComboBox.Text);
+                    routine.OS390SpecificName(this.SpecificNameTextBox.Text);
+                    routine.OS390Options().ProcedureType(this.ProcedureTypeComboBox.Text);
                     int asuTimeLimit;
                     if (int.TryParse(this.AsuTimeLimitTextBox.Text, out asuTimeLimit))
-                        routine.a().AsuTimeLimit(asuTimeLimit);
-                    routine.a().WlmEnvironment(this.WlmEnvTextBox.Text);
-                    routine.a().DataAccess(this.SqlDataAccessComboBox.Text);
+                        routine.OS390Options().AsuTimeLimit(asuTimeLimit);
+                    routine.OS390Options().WlmEnvironment(this.WlmEnvTextBox.Text);
+                    routine.OS390Options().DataAccess(this.SqlDataAccessComboBox.Text);
                 }
                 routine.Comment = this.CommentTextBox.Text;
                 int numResultSets = 0;
@@ -1058,34 +1058,34 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 {
                     // A count that is not a number leaves numResultSets at 0, and 0 is saved.
                     int.TryParse(this.NumResultSetsTextBox.Text, out numResultSets);
-                    routine.a(numResultSets);
+                    routine.ResultSets(numResultSets);
                 }
                 // Maps the combo text to the debug mode. Text that matches no mode falls back to
                 // ALL, except on IDS 11.70+, where the value is decided from the SQL data access
                 // combo below.
                 if (this.DebugModeComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF.ToString()))
-                    ((DebugRoutine)routine).a = DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF;
+                    ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF;
                 else if (this.DebugModeComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL.ToString()))
-                    ((DebugRoutine)routine).a = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
+                    ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
                 else if (this.DebugModeComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE.ToString()))
-                    ((DebugRoutine)routine).a = DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE;
+                    ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE;
                 else if (!this.hasIdsDebugOptions)
-                    ((DebugRoutine)routine).a = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
+                    ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
                 if (this.isIdsServer)
                 {
                     // On IDS, the debug combo holds the modifier, which is saved as text, as are
                     // the referencing clause and the result-sets box.
-                    routine.g(this.DebugModeComboBox.Text);
-                    routine.l(this.ReferencingTextBox.Text);
-                    routine.j(this.NumResultSetsTextBox.Text);
+                    routine.RoutineModifier(this.DebugModeComboBox.Text);
+                    routine.Referencing(this.ReferencingTextBox.Text);
+                    routine.ListFile(this.NumResultSetsTextBox.Text);
                     if (this.hasIdsDebugOptions)
                     {
                         // This overrides the mapping above. If the text is neither OFF nor ALL,
                         // the mode set above is kept.
                         if (this.SqlDataAccessComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF.ToString()))
-                            ((DebugRoutine)routine).a = DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF;
+                            ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF;
                         else if (this.SqlDataAccessComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL.ToString()))
-                            ((DebugRoutine)routine).a = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
+                            ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
                     }
                 }
             }

@@ -117,8 +117,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         private void Initialize(System.String connectionXml, System.String inputFile, System.String outputFile, System.String platformState, System.String product)
         {
             ConnectionXml = connectionXml;
-            ParameterObject2.b();
-            IFunctionBody.e();
+            ParameterObject2.ResetDefaultNames();
+            IFunctionBody.ResetNumbering();
 
             Parameters = new System.Collections.SortedList();
             SqlStatements = new System.Collections.SortedList();
@@ -339,7 +339,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 {
                     case true:
                         AS400Enabled = false;
-                        IFunctionBody.a(DbPlatformName.OS390);
+                        IFunctionBody.Platform(DbPlatformName.OS390);
                         break;
                 }
                 OS390Enabled = value;
@@ -362,7 +362,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 switch (value)
                 {
                     case true:
-                        IFunctionBody.a(DbPlatformName.LUW);
+                        IFunctionBody.Platform(DbPlatformName.LUW);
                         break;
                 }
                 LuwEnabled = value;
@@ -385,7 +385,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 {
                     case true:
                         OS390Enabled = false;
-                        IFunctionBody.a(DbPlatformName.AS400);
+                        IFunctionBody.Platform(DbPlatformName.AS400);
                         break;
                 }
                 AS400Enabled = value;
@@ -673,11 +673,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // loop.
                 if (label == null || label.Trim().Length == 0)
                 {
-                    s.b(false);
+                    s.IsChanged(false);
                 }
                 else
                 {
-                    s.b(true);
+                    s.IsChanged(true);
                 }
             }
         }
@@ -706,16 +706,16 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     key = (string)keyList.Current;
                     p = (ParameterObject2)Parameters[key];
 
-                    if (((Db2SqlFormatter)p).a() == null)
+                    if (((Db2SqlFormatter)p).References() == null)
                         continue;
-                    if (((Db2SqlFormatter)p).a().Count == 0)
+                    if (((Db2SqlFormatter)p).References().Count == 0)
                         continue;
-                    if (((Db2SqlFormatter)p).a().Contains(name))
+                    if (((Db2SqlFormatter)p).References().Contains(name))
                     {
-                        ((Db2SqlFormatter)p).a().Remove(name);
+                        ((Db2SqlFormatter)p).References().Remove(name);
                         if (newName != null)
                         {
-                            ((Db2SqlFormatter)p).a().Add(newName, p);
+                            ((Db2SqlFormatter)p).References().Add(newName, p);
                         }
                     }
                 }
@@ -770,22 +770,22 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             // The method returns without changes when the parameter references no statements. Only
             // statements listed in the parameter's reference keys are rewritten, and each is
             // looked up by that key in SqlStatements.
-            if (((Db2SqlFormatter)parameter).a() == null)
+            if (((Db2SqlFormatter)parameter).References() == null)
                 return;
-            if (((Db2SqlFormatter)parameter).a().Count == 0)
+            if (((Db2SqlFormatter)parameter).References().Count == 0)
                 return;
             if (SqlStatements.Count != 0)
             {
-                string sChangedName = ((Db2SqlFormatter)parameter).f();
-                IEnumerator keyList = ((Db2SqlFormatter)parameter).a().Keys.GetEnumerator();
+                string sChangedName = ((Db2SqlFormatter)parameter).ParameterName();
+                IEnumerator keyList = ((Db2SqlFormatter)parameter).References().Keys.GetEnumerator();
                 string key;
                 while (keyList.MoveNext())
                 {
                     key = (string)keyList.Current;
                     IFunctionBody s = (IFunctionBody)SqlStatements[key];
                     // Host-variable references carry a leading colon, so ":OLD" becomes ":NEW".
-                    s.a(s.a().Replace(":" + sChangedName, ":" + newName));
-                    s.a();
+                    s.Text(s.Text().Replace(":" + sChangedName, ":" + newName));
+                    s.Text();
                 }
             }
 
@@ -848,7 +848,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 // set is counted.
                 pos = sqlObject.Position() - 1;
                 sTmp1.Add(pos, sqlObject);
-                string sql = sqlObject.a();
+                string sql = sqlObject.Text();
 
                 // A null or blank statement still keeps its place in the position list. It is only
                 // left out of the trim and the result-set count.
@@ -861,13 +861,13 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
                 // The trimmed text is written back, so saved XML and generated code never carry
                 // leading or trailing whitespace.
-                sqlObject.a(sql);
+                sqlObject.Text(sql);
                 // A statement counts as a result set when its trimmed text starts with SELECT in
                 // any case, and its return setting is not the localized "none" entry. Two such
                 // SELECTs give RESULT_SETS 2.
                 if (sql.ToUpper().StartsWith("SELECT"))
                 {
-                    if (!sqlObject.f().Equals(CNLS.loadString("SP_SQL_RETURN_NONE")))
+                    if (!sqlObject.ReturnSetting().Equals(CNLS.loadString("SP_SQL_RETURN_NONE")))
                     {
                         _iNumResultSets++;
                     }
@@ -905,7 +905,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 key = (int)keyList.Current;
                 ParameterObject2 prm = (ParameterObject2)ColumnsByPosition[key];
-                ((Db2SqlFormatter)prm).a(xw);
+                ((Db2SqlFormatter)prm).WriteXml(xw);
             }
             xw.WriteEndElement();
             xw.WriteStartElement("SQL_STATEMENTS");
@@ -915,7 +915,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			{
 				key = (int) keyList.Current;
 				IFunctionBody s = (IFunctionBody) StatementsByPosition[key];
-				s.a(xw);
+				s.WriteXml(xw);
 			}
 
 			xw.WriteEndElement();
@@ -996,10 +996,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 			p = new IFunctionBody();
 			// The AS/400 flag is copied when the statement is created. Changing the platform later
 			// does not update existing statements.
-			p.c = AS400;
+			p.forAS400 = AS400;
 			if (name != null)
 			{
-				p.e(IdentifierFormatter.FormatSqlName(name));
+				p.Name(IdentifierFormatter.FormatSqlName(name));
 			}
 			return p;
 		}
@@ -1008,7 +1008,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		{
 			IFunctionBody p;
 			p = new IFunctionBody(xn);
-			p.c = AS400;
+			p.forAS400 = AS400;
 			return p;
 		}
 

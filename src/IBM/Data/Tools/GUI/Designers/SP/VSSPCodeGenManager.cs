@@ -171,13 +171,13 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             for ( int i = 0; i < cursorsList.Count; i++ )
             {
                 IFunctionBody cursor = (IFunctionBody)cursorsList[i];
-                cursor.g();
-                string cursorText = cursor.a();
+                cursor.Unbind();
+                string cursorText = cursor.Text();
                 // Only cursors with non-blank text get the parameter list and procedure name.
                 if ( cursorText != null && cursorText.Trim() != "" )
                 {
-                    cursor.a( Parameters, ProcedureName );
-                    cursor.b();
+                    cursor.BindParameters( Parameters, ProcedureName );
+                    cursor.IsChanged();
                 }
             }
             // This also fills ParameterComments, which resetState cleared to null.
@@ -225,11 +225,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             ((ColumnEntry)sqlIf).l( ActionResult.SqlStateType );
             ((ColumnEntry)sqlIf).d( 5 );
             ((ColumnEntry)sqlIf).j( "'00000'" );
-            ((Db2SqlFormatter)sqlIf).d( "OUT" );
+            ((Db2SqlFormatter)sqlIf).ParameterMode( "OUT" );
             // The trailing comma is removed later in headerCREATE_PROC, whether this is the last
             // parameter or not.
-            _stParameterList = _stParameterList + "\r\n\t\t" + ((Db2SqlFormatter)sqlIf).g() + ",";
-            _stErrCodeDeclares = _stErrCodeDeclares + "\r\nDECLARE SQLSTATE " + ((Db2SqlFormatter)sqlIf).b(true, true) + ";";
+            _stParameterList = _stParameterList + "\r\n\t\t" + ((Db2SqlFormatter)sqlIf).SignatureDeclaration() + ",";
+            _stErrCodeDeclares = _stErrCodeDeclares + "\r\nDECLARE SQLSTATE " + ((Db2SqlFormatter)sqlIf).DataTypeText(true, true) + ";";
             // The handler is assigned, not appended, so only the last handler set is kept.
             _stErrCodeLogic = "\r\nDECLARE EXIT HANDLER FOR SQLEXCEPTION\r\n\t\tSET " + codeErrorSqlCode + " = SQLSTATE;";
             _stApplicationLogic = _stApplicationLogic + "\r\nSET " + codeErrorSqlCode + " = SQLSTATE;";
@@ -242,9 +242,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             if (ObjectFactory == null) {return;}
             ParameterObject2 dbSqlCodeIf = ObjectFactory( codeErrorDBCode, null );
             ((ColumnEntry)dbSqlCodeIf).l( ActionResult.SqlCodeType );
-            ((Db2SqlFormatter)dbSqlCodeIf).d( "OUT" );
-            _stParameterList = _stParameterList + "\r\n\t\t" + ((Db2SqlFormatter)dbSqlCodeIf).g() + ",";
-            _stErrCodeDeclares = _stErrCodeDeclares + "\r\nDECLARE SQLCODE " + ((Db2SqlFormatter)dbSqlCodeIf).b( true, true ) + ";";
+            ((Db2SqlFormatter)dbSqlCodeIf).ParameterMode( "OUT" );
+            _stParameterList = _stParameterList + "\r\n\t\t" + ((Db2SqlFormatter)dbSqlCodeIf).SignatureDeclaration() + ",";
+            _stErrCodeDeclares = _stErrCodeDeclares + "\r\nDECLARE SQLCODE " + ((Db2SqlFormatter)dbSqlCodeIf).DataTypeText( true, true ) + ";";
             _stErrCodeLogic = "\r\nDECLARE EXIT HANDLER FOR SQLEXCEPTION\r\n\tSET " + codeErrorDBCode + " = SQLCODE;";
             _stApplicationLogic = _stApplicationLogic + "\r\nSET " + codeErrorDBCode + " = SQLCODE;";
         }
@@ -297,7 +297,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             }
         }
         protected virtual string FormatObject( ParameterObject2 parm ) {
-            return ((Db2SqlFormatter)parm).g();
+            return ((Db2SqlFormatter)parm).SignatureDeclaration();
         }
         /// <summary>
         /// This builds "PROCEDURE [schema.]name(p1, p2, ...)". Each parameter is written as CRLF,
@@ -316,13 +316,13 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 ParameterObject2 tmpParam = (ParameterObject2)listPrms[i];
                 parmLIST = parmLIST + "\r\n\t\t" + FormatObject( tmpParam );
                 parmLIST = parmLIST + ",";
-                if ( ((Db2SqlFormatter)tmpParam).h() != null &&
-                    ((Db2SqlFormatter)tmpParam).h().Trim() != "" )
+                if ( ((Db2SqlFormatter)tmpParam).ParameterComment() != null &&
+                    ((Db2SqlFormatter)tmpParam).ParameterComment().Trim() != "" )
                 {
                     // Only parameters with a non-blank comment appear, each shown as "name: \r\n
                     // comment" followed by a blank line.
-                    ParameterComments = ParameterComments + ((Db2SqlFormatter)tmpParam).f() + ": \r\n" +
-                        ((Db2SqlFormatter)tmpParam).h() + "\r\n\r\n";
+                    ParameterComments = ParameterComments + ((Db2SqlFormatter)tmpParam).ParameterName() + ": \r\n" +
+                        ((Db2SqlFormatter)tmpParam).ParameterComment() + "\r\n\r\n";
                 }
             }
             parmLIST += _stParameterList;
@@ -618,9 +618,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             for ( i = 0; i < Cursors.Count; i++ )
             {
                 IFunctionBody cursor = (IFunctionBody)Cursors[i];
-                if ( cursor.k() != null )
+                if ( cursor.VariableDeclaration() != null )
                 {
-                    cursorText = cursorText + cursor.k() + "\r\n";
+                    cursorText = cursorText + cursor.VariableDeclaration() + "\r\n";
                 }
             }
             for ( i = 0; i < Parameters.Count; i++ )
@@ -628,10 +628,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 ParameterObject2 tmpParam = (ParameterObject2)Parameters[i];
                 // Only parameters whose mode is exactly "OUT" get a local "name_TMP" variable.
                 // GetResultAssignments copies these back at the end.
-                if ( ((Db2SqlFormatter)tmpParam).k().Equals( "OUT" ) )
+                if ( ((Db2SqlFormatter)tmpParam).ParameterMode().Equals( "OUT" ) )
                 {
-                    declarations = declarations + "DECLARE\t" + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).f() ) +
-                        "_TMP\t" + ((Db2SqlFormatter)tmpParam).b( true, true ) + ";\r\n";
+                    declarations = declarations + "DECLARE\t" + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).ParameterName() ) +
+                        "_TMP\t" + ((Db2SqlFormatter)tmpParam).DataTypeText( true, true ) + ";\r\n";
                 }
             }
             declarations = declarations + cursorText + _stErrCodeDeclares;
@@ -666,11 +666,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             for ( int i = 0; i < Parameters.Count; i++ )
             {
                 ParameterObject2 tmpParam = (ParameterObject2)Parameters[i];
-                if ( ((Db2SqlFormatter)tmpParam).k().Equals( "OUT" ) )
+                if ( ((Db2SqlFormatter)tmpParam).ParameterMode().Equals( "OUT" ) )
                 {
                     // For example, a parameter X gets the line "SET X =  X_TMP;".
-                    assignments = assignments + "SET " + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).f() )
-                        + " =  " + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).f() )
+                    assignments = assignments + "SET " + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).ParameterName() )
+                        + " =  " + IdentifierFormatter.FormatModelIdentifier( ((Db2SqlFormatter)tmpParam).ParameterName() )
                         + "_TMP;\r\n";
                 }
             }
@@ -685,9 +685,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             for ( int i = 0; i < listCur.Count; i++ )
             {
                 IFunctionBody aCur = (IFunctionBody)listCur[i];
-                if ( aCur.i() != null )
+                if ( aCur.CursorDeclaration() != null )
                 {
-                    cursorText = cursorText + aCur.i() + "\r\n";
+                    cursorText = cursorText + aCur.CursorDeclaration() + "\r\n";
                 }
             }
             // When no cursor has declaration text, nothing is appended, not even the heading
@@ -735,9 +735,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             for ( int i = 0; i < Cursors.Count; i++ )
             {
                 IFunctionBody aCur = (IFunctionBody)Cursors[i];
-                if ( aCur.h() != null )
+                if ( aCur.ExecutableStatement() != null )
                 {
-                    comments = comments + aCur.h() + "\r\n\r\n";
+                    comments = comments + aCur.ExecutableStatement() + "\r\n\r\n";
                 }
             }
             if ( comments != null )
@@ -752,9 +752,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             for ( int i = 0; i < Cursors.Count; i++ )
             {
                 IFunctionBody aCur = (IFunctionBody)Cursors[i];
-                if ( aCur.l() != null )
+                if ( aCur.OpenCursorStatement() != null )
                 {
-                    cursorText = cursorText + aCur.l() + "\r\n";
+                    cursorText = cursorText + aCur.OpenCursorStatement() + "\r\n";
                 }
             }
             if ( cursorText == null ) { return; }
