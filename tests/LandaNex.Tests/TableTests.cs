@@ -45,7 +45,7 @@ namespace LandaNex.Tests
 			key.Name = "TBT1_PK";
 			key.ListOfColumns.Add(0, id);
 			key.SetActionFlag(SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString());
-			table.a.Add(0, key);
+			table.listOfKeys.Add(0, key);
 
 			VSTable ddl = Designers.Connection().VsConnInst.TablesFolderProvider;
 			string create = ddl.GetCreateDDL(table);
@@ -61,7 +61,7 @@ namespace LandaNex.Tests
 			Assert.Equal("DECIMAL(7,2)", IBM.Data.Tools.DataType.Common.VSColumnTypes.TypeText(madeAmount.GetDataType(), madeAmount.Length, madeAmount.Scale));
 			Assert.Equal("0", madeAmount.DefaultValue);
 			Assert.Equal("In euro", madeAmount.Comment);
-			Assert.Equal("TBT1_PK", ((PrimaryKeyObject)made.a[0]).Name);
+			Assert.Equal("TBT1_PK", ((PrimaryKeyObject)made.listOfKeys[0]).Name);
 			Assert.Equal("", ddl.GetAlterDDL(made, (TableObject2)made.Clone()));
 		}
 
@@ -109,8 +109,8 @@ namespace LandaNex.Tests
 			reordered.ListOfColumns[1] = first;
 			VSCreateDDLException refused = Assert.Throws<VSCreateDDLException>(() => ddl.GetAlterDDL(altered, reordered));
 			Assert.Contains("DB2INST1.TBT3", refused.Message);
-			Assert.True(reordered.a(altered, new bool[7]));
-			Assert.False(((TableObject2)altered.Clone()).a(altered, new bool[7]));
+			Assert.True(reordered.IsModified(altered, new bool[7]));
+			Assert.False(((TableObject2)altered.Clone()).IsModified(altered, new bool[7]));
 		}
 	}
 }

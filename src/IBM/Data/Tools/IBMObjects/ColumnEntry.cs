@@ -20,7 +20,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The data type of a parameter or of a column a routine returns.
 		/// </summary>
-		public ActionResult a;
+		public ActionResult dataTypeDescriptor;
 
 		/// <summary>
 		/// The length of a string or LOB type, the precision of DECIMAL; 0 where the type has none.
@@ -67,12 +67,12 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// What is to happen to the column (an ACTION_FLAG name: ACTION_NONE, ACTION_ADD, ...).
 		/// </summary>
-		public string m()
+		public string ActionFlagName()
 		{
 			return actionFlag;
 		}
 
-		public void m(string flag)
+		public void ActionFlagName(string flag)
 		{
 			actionFlag = flag == null ? SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString() : flag;
 		}
@@ -80,15 +80,15 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Gives it the data type of a descriptor.
 		/// </summary>
-		public void l(ActionResult type)
+		public void SetDataTypeDescriptor(ActionResult type)
 		{
-			a = type;
+			dataTypeDescriptor = type;
 		}
 
 		/// <summary>
 		/// Sets the length (see Length).
 		/// </summary>
-		public void d(int length)
+		public void SetLength(int length)
 		{
 			Length = length;
 		}
@@ -96,7 +96,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Sets the default value (see DefaultValue).
 		/// </summary>
-		public void j(string value)
+		public void SetDefaultValue(string value)
 		{
 			DefaultValue = value;
 		}

@@ -39,7 +39,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The name of the column's data type (the same as GetDataType).
 		/// </summary>
-		public string d()
+		public string DataTypeName()
 		{
 			return GetDataType();
 		}

@@ -13,7 +13,7 @@ namespace IBM.Data.Tools.IBMObjects
 	/// </summary>
 	public class ConnectionPlatform
 	{
-		public enum b
+		public enum Product
 		{
 			Db2, SqlServer
 		}
@@ -22,7 +22,7 @@ namespace IBM.Data.Tools.IBMObjects
 		private string platform = "";
 		private string schema = "";
 		private int version = 0;
-		private b product = b.Db2;
+		private Product product = Product.Db2;
 
 		public ConnectionPlatform(string connectionXml)
 		{
@@ -60,7 +60,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Sets the product the code is made for.
 		/// </summary>
-		public void a(b productName)
+		public void SetProduct(Product productName)
 		{
 			product = productName;
 		}
@@ -68,7 +68,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The server is DB2 for i.
 		/// </summary>
-		public bool a()
+		public bool IsAS400()
 		{
 			return platform == "AS400";
 		}
@@ -81,7 +81,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The server is DB2 for Linux, UNIX and Windows.
 		/// </summary>
-		public bool c()
+		public bool IsLUW()
 		{
 			return platform == "UW" || platform == "LUW";
 		}

@@ -68,7 +68,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Takes a name as the one the constraint had when it was loaded.
 		/// </summary>
-		public void a(string name)
+		public void SetOriginalName(string name)
 		{
 			serverName = name == null ? "" : name;
 		}
@@ -82,7 +82,7 @@ namespace IBM.Data.Tools.IBMObjects
 			ConstraintDefinition constraint = (ConstraintDefinition)Clone();
 			constraint.key = Guid.NewGuid().ToString("N");
 			constraint.Name = "CC" + DateTime.Now.ToString("yyMMddHHmmssfff") + (System.Threading.Interlocked.Increment(ref newConstraints) % 10).ToString();
-			constraint.a("");
+			constraint.SetOriginalName("");
 			constraint.SetActionFlag(ACTION_FLAG.ACTION_ADD.ToString());
 			CheckConstraintProperties properties = new CheckConstraintProperties();
 			properties.ContainedObject = constraint;
@@ -128,7 +128,7 @@ namespace IBM.Data.Tools.IBMObjects
 					constraint.Schema = table.Schema;
 					constraint.Name = reader.GetString(0);
 					constraint.Expression = reader.IsDBNull(1) ? "" : reader.GetString(1).Trim();
-					constraint.a(constraint.Name);
+					constraint.SetOriginalName(constraint.Name);
 					constraint.PositionProp = constraints.Count + 1;
 					constraint.SetActionFlag(ACTION_FLAG.ACTION_NONE.ToString());
 					constraints.Add(constraints.Count + 1, constraint);

@@ -145,7 +145,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The owner of the index (the same as GetOwner).
 		/// </summary>
-		public string h()
+		public string Owner()
 		{
 			return GetOwner();
 		}

@@ -12,8 +12,8 @@ namespace IBM.Data.Tools.IBMObjects
 		/// </summary>
 		public string DataType
 		{
-			get { return a == null ? "" : a.ToString(); }
-			set { a = new db2vcmui.nongui.ActionResult(value); }
+			get { return dataTypeDescriptor == null ? "" : dataTypeDescriptor.ToString(); }
+			set { dataTypeDescriptor = new db2vcmui.nongui.ActionResult(value); }
 		}
 
 		/// <summary>
@@ -21,8 +21,8 @@ namespace IBM.Data.Tools.IBMObjects
 		/// </summary>
 		public string ActionFlag
 		{
-			get { return m(); }
-			set { m(value); }
+			get { return ActionFlagName(); }
+			set { ActionFlagName(value); }
 		}
 
 		/// <summary>

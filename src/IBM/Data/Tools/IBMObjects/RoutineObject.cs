@@ -262,7 +262,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// </summary>
 		public void AcceptChanges()
 		{
-			e();
+			MarkDeployed();
 			foreach (ParameterObject parameter in Parameters.Values)
 				parameter.ActionFlag = ACTION_FLAG.NOP.ToString();
 			BodyChanged = false;

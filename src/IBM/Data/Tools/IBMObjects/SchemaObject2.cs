@@ -179,7 +179,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The action flag (the same as GetActionFlag).
 		/// </summary>
-		public string ag()
+		public string ActionFlag()
 		{
 			return GetActionFlag();
 		}
@@ -187,7 +187,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Sets the action flag (the same as SetActionFlag).
 		/// </summary>
-		public void ad(string flag)
+		public void ActionFlag(string flag)
 		{
 			SetActionFlag(flag);
 		}
@@ -195,7 +195,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// The schema of the object (the same as SchemaName).
 		/// </summary>
-		public string af()
+		public string ObjectSchema()
 		{
 			return SchemaName();
 		}
@@ -203,7 +203,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// <summary>
 		/// Properties for a new object of this kind (the same as GetPropertyClass).
 		/// </summary>
-		public object a()
+		public object PropertyClass()
 		{
 			return GetPropertyClass();
 		}
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// (ACTION_NONE), and the grantees whose privileges were revoked are no more among its
 		/// privileges.
 		/// </summary>
-		public void e()
+		public void MarkDeployed()
 		{
 			SetActionFlag(ACTION_FLAG.ACTION_NONE.ToString());
 			if (privileges == null)

@@ -11,10 +11,10 @@ namespace IBM.Data.Tools.IBMObjects
 	/// </summary>
 	public class TableObject2 : TableWithColumns
 	{
-		public SortedList a = new SortedList();
-		public SortedList b = new SortedList();
+		public SortedList listOfKeys = new SortedList();
+		public SortedList listOfForeignKeys = new SortedList();
 		// The check constraints (ConstraintDefinition by position 1, 2, ...).
-		public SortedList d = new SortedList();
+		public SortedList listOfCheckConstraints = new SortedList();
 		// The table space the table is made in ("" for the server's choice).
 		public string tbs = "";
 		private string comment = "";
@@ -78,12 +78,12 @@ namespace IBM.Data.Tools.IBMObjects
 		public override object Clone()
 		{
 			TableObject2 copy = (TableObject2)base.Clone();
-			copy.a = new SortedList();
-			CloneSortedListOfColumns(a, ref copy.a);
-			copy.b = new SortedList();
-			CloneSortedListOfColumns(b, ref copy.b);
-			copy.d = new SortedList();
-			CloneSortedListOfColumns(d, ref copy.d);
+			copy.listOfKeys = new SortedList();
+			CloneSortedListOfColumns(listOfKeys, ref copy.listOfKeys);
+			copy.listOfForeignKeys = new SortedList();
+			CloneSortedListOfColumns(listOfForeignKeys, ref copy.listOfForeignKeys);
+			copy.listOfCheckConstraints = new SortedList();
+			CloneSortedListOfColumns(listOfCheckConstraints, ref copy.listOfCheckConstraints);
 			return copy;
 		}
 
@@ -106,7 +106,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// </summary>
 		public void RefreshConstraints()
 		{
-			d = ConstraintDefinition.ReadCheckConstraints(this);
+			listOfCheckConstraints = ConstraintDefinition.ReadCheckConstraints(this);
 		}
 
 		/// <summary>
@@ -170,8 +170,8 @@ namespace IBM.Data.Tools.IBMObjects
 					key.ReferencedColumns.Add(key.ReferencedColumns.Count, reader.GetString(5));
 				}
 			}
-			a = keys;
-			b = foreignKeys;
+			listOfKeys = keys;
+			listOfForeignKeys = foreignKeys;
 			// The table's columns of its primary key are marked so.
 			foreach (object key in keys.Values)
 			{

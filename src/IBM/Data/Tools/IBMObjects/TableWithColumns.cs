@@ -137,7 +137,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// Whether the table differs from the original one (the one it was copied from);
 		/// viewChanged are the designer's flags of the views shown so far.
 		/// </summary>
-		public bool a(Core original, bool[] viewChanged)
+		public bool IsModified(Core original, bool[] viewChanged)
 		{
 			return IsChanged(original as TableWithColumns, viewChanged);
 		}
@@ -174,7 +174,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// they have now, its triggers are those that were not dropped, each as it is on the
 		/// server (NOP).
 		/// </summary>
-		public void b()
+		public void MarkColumnsAndTriggersDeployed()
 		{
 			foreach (object item in ListOfColumns.Values)
 			{
@@ -182,7 +182,7 @@ namespace IBM.Data.Tools.IBMObjects
 				if (column == null)
 					continue;
 				column.ServerName = column.Name;
-				column.m(ACTION_FLAG.ACTION_NONE.ToString());
+				column.ActionFlagName(ACTION_FLAG.ACTION_NONE.ToString());
 			}
 			List<ITrigger> triggers = new List<ITrigger>();
 			foreach (ITrigger trigger in ListOfTriggers)

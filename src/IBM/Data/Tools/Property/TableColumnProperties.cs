@@ -24,7 +24,7 @@ namespace IBM.Data.Tools.Property
 		public TableColumnProperties()
 		{
 			column = new ColumnObject("", "INTEGER", true);
-			column.m(SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString());
+			column.ActionFlagName(SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString());
 		}
 
 		/// <summary>

@@ -263,7 +263,7 @@ namespace IBM.Data.Tools.Widgets
 				ColumnObject column = (ColumnObject)properties.ContainedObject;
 				column.ServerName = "";
 				column.SetKeySelected(false);
-				column.m(SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString());
+				column.ActionFlagName(SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString());
 				AddGridRow(properties);
 			}
 			if (gridColumns.Rows > gridColumns.Grid.Rows.Fixed)
@@ -286,7 +286,7 @@ namespace IBM.Data.Tools.Widgets
 					continue;
 				ColumnObject column = (ColumnObject)properties.ContainedObject;
 				column.ServerName = column.Name;
-				column.m(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
+				column.ActionFlagName(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
 			}
 		}
 

@@ -106,9 +106,9 @@ namespace IBM.Data.Tools.Provider.Common
 		private static ArrayList Constraints(TableObject2 table)
 		{
 			ArrayList constraints = new ArrayList();
-			if (table.d == null)
+			if (table.listOfCheckConstraints == null)
 				return constraints;
-			foreach (object value in table.d.Values)
+			foreach (object value in table.listOfCheckConstraints.Values)
 			{
 				ConstraintDefinition constraint = value as ConstraintDefinition;
 				if (constraint != null)

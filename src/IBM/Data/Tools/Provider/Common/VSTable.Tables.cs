@@ -275,7 +275,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// </summary>
 		private static ColumnObject ServerColumn(TableWithColumns original, ColumnObject column)
 		{
-			if (column.ServerName.Length == 0 || column.m() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
+			if (column.ServerName.Length == 0 || column.ActionFlagName() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
 				return null;
 			foreach (ColumnObject before in TableColumns(original))
 			{
@@ -293,7 +293,7 @@ namespace IBM.Data.Tools.Provider.Common
 		private static List<TableWithColumns> TableKeys(TableObject2 table)
 		{
 			List<TableWithColumns> keys = new List<TableWithColumns>();
-			foreach (SortedList list in new SortedList[] { table.a, table.b })
+			foreach (SortedList list in new SortedList[] { table.listOfKeys, table.listOfForeignKeys })
 			{
 				if (list == null)
 					continue;

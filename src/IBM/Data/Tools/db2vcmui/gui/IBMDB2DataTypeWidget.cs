@@ -96,7 +96,7 @@ namespace IBM.Data.Tools.db2vcmui.gui
 			dataTypeObject = null;
 			if (shown != null)
 			{
-				typeBox.SelectedItem = shown.a == null ? null : shown.a.ToString();
+				typeBox.SelectedItem = shown.dataTypeDescriptor == null ? null : shown.dataTypeDescriptor.ToString();
 				lengthBox.Value = Math.Min(shown.Length, lengthBox.Maximum);
 				scaleBox.Value = Math.Min(shown.Scale, scaleBox.Maximum);
 			}
@@ -108,7 +108,7 @@ namespace IBM.Data.Tools.db2vcmui.gui
 		{
 			if (dataTypeObject == null)
 				return;
-			dataTypeObject.l(new ActionResult(typeBox.Text));
+			dataTypeObject.SetDataTypeDescriptor(new ActionResult(typeBox.Text));
 			dataTypeObject.Length = VSColumnTypes.HasLength(typeBox.Text) ? (int)lengthBox.Value : 0;
 			dataTypeObject.Scale = VSColumnTypes.HasScale(typeBox.Text) ? (int)scaleBox.Value : 0;
 			lengthBox.Enabled = VSColumnTypes.HasLength(typeBox.Text);

@@ -341,7 +341,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					// When this value is null or empty it is filled from the connection's current
 					// schema. With delimited identifiers the schema goes through
 					// IdentifierFormatter; otherwise it is uppercased.
-					if (schemaObject.af() == null || schemaObject.af().Length == 0) {
+					if (schemaObject.ObjectSchema() == null || schemaObject.ObjectSchema().Length == 0) {
 						if (dataConn.VsConnInst.CurrentSchema != null) {
 							if (dataConn.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.DelimitedIdentifiers)) {
 								schemaObject.Schema = (SQLIdentifierFormatter.FormatModelIdentifier(dataConn.VsConnInst.CurrentSchema));
@@ -353,7 +353,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					if (function.FunctionSpecificName == null || function.FunctionSpecificName.Length == 0) {
 						// The name call gets the function name plus the sum of the counts of the
 						// two routine lists.
-						function.FunctionSpecificName = dataConn.VsConnInst.FuncFolderProvider.GetSpecificName(schemaObject.af(), ((Core)function).Name, function.getParmList().Count + function.getRTN_DEFINE().Count);
+						function.FunctionSpecificName = dataConn.VsConnInst.FuncFolderProvider.GetSpecificName(schemaObject.ObjectSchema(), ((Core)function).Name, function.getParmList().Count + function.getRTN_DEFINE().Count);
 					}
 				} catch {
 				}
@@ -376,7 +376,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					}
 				}
 			}
-			schemaObject.e();
+			schemaObject.MarkDeployed();
 		}
 
 		public void OnExecuteBeforeScript(object sender, IBMVSScriptEventArgs e)
@@ -614,7 +614,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 					VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceError, (dataConn == null) ? "dc == null" : "ConnectionStringFromVSConnection failed");
 					VsaiDB2Trace.FncData(124, 1, "ConnectionStringFromVSConnection failed");
 				} else {
-					DebugLaunch.QueryStatusExecute(dataConn.VsConnInst, ((Core)function).Name, ((SchemaObject2)function).af(), function.FunctionSpecificName, out visible, out enabled);
+					DebugLaunch.QueryStatusExecute(dataConn.VsConnInst, ((Core)function).Name, ((SchemaObject2)function).ObjectSchema(), function.FunctionSpecificName, out visible, out enabled);
 				}
 			} finally {
 				VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.DB2DesignersUtil).TraceInfo);
@@ -631,12 +631,12 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				ProcedureRunOptionsDlg runOptionsDlg = null;
 				FunctionObject function = base.InputObject as FunctionObject;
 				SchemaObject2 schemaObject = function;
-				if (schemaObject.af() == null || schemaObject.af().Length == 0) {
+				if (schemaObject.ObjectSchema() == null || schemaObject.ObjectSchema().Length == 0) {
 					if (dataConn.VsConnInst.CurrentSchema != null) {
 						schemaObject.Schema = (dataConn.VsConnInst.CurrentSchema);
 					}
 				}
-				string schemaName = schemaObject.af();
+				string schemaName = schemaObject.ObjectSchema();
 				string specificName = function.FunctionSpecificName;
 				// When modules are supported and the value read here is not blank, it is appended
 				// to the schema name with a dot.
@@ -674,7 +674,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				}
 				// The schema is checked again after the dialog because the designer key and user
 				// data below depend on it.
-				if (schemaObject.af() == null || schemaObject.af().Length == 0) {
+				if (schemaObject.ObjectSchema() == null || schemaObject.ObjectSchema().Length == 0) {
 					if (dataConn.VsConnInst.CurrentSchema != null) {
 						schemaObject.Schema = (dataConn.VsConnInst.CurrentSchema);
 					}
@@ -684,7 +684,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				object[] userData = new object[] {
 					result,
 					"PROC",
-					schemaObject.af(),
+					schemaObject.ObjectSchema(),
 					function.FunctionSpecificName,
 					vsCommand,
 					((Core)dataConn.VsConnInst.DataConn).Name,
@@ -694,9 +694,9 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 				};
 				// The result designer is keyed by its type id plus "schema.name". An open one is
 				// reused: it gets the new user data and its first view refreshes.
-				IBMVSDesigner designer = IBMVSDesignerManager.FindDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.af() + "." + function.FunctionSpecificName);
+				IBMVSDesigner designer = IBMVSDesignerManager.FindDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.ObjectSchema() + "." + function.FunctionSpecificName);
 				if (designer == null) {
-					designer = IBMVSDesignerManager.LaunchDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.af() + "." + function.FunctionSpecificName, (Core)null, "", userData, "");
+					designer = IBMVSDesignerManager.LaunchDesigner("68E2DA2F-D1D4-48f3-9DA5-A4660DBD9B9D", schemaObject.ObjectSchema() + "." + function.FunctionSpecificName, (Core)null, "", userData, "");
 				} else {
 					designer.UserData = userData;
 					IBMVSDesignerView designerView = designer.ListOfDesignerViews[0] as IBMVSDesignerView;

@@ -373,7 +373,7 @@ namespace IBM.Data.Tools.GUI.Designers.Oledb
                 // These casts assume the connection node is also a schema object and a function
                 // object; if it is not, the exception is only traced and the name fields keep any
                 // values already set.
-                ObjectNamesWidget.ObjectSchema = ((IBM.Data.Tools.IBMObjects.SchemaObject2)theObject).af();
+                ObjectNamesWidget.ObjectSchema = ((IBM.Data.Tools.IBMObjects.SchemaObject2)theObject).ObjectSchema();
                 ObjectNamesWidget.ObjectSpecificName = ((IBM.Data.Tools.IBMObjects.FunctionObject)theObject).FunctionSpecificName;
                 ObjectNamesWidget.ObjectComment = theObject.Comment;
             }

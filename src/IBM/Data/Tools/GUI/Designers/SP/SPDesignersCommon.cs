@@ -230,7 +230,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 #region Collect the returned data items
                 SortedList obj = (SortedList)result[item_num];
                 ParameterObject2 colObj = CreateParameter((string)obj[0], null);
-                ((ColumnEntry)colObj).a = obj[1] as ActionResult;
+                ((ColumnEntry)colObj).dataTypeDescriptor = obj[1] as ActionResult;
                 if (obj.Count > 2)
                 {
                     colObj.Length = (int)obj[2];

@@ -329,7 +329,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     if (objParam.DataTypeName().Equals(VSDataType.SQL_TYPE_CURSOR)
                         || IdentifierFormatter.BaseTypeName(objParam.DataTypeName()).Equals(VSDataType.SQL_TYPE_CURSOR))
                     {
-                        ((ColumnEntry)objParam).m("NONE");
+                        ((ColumnEntry)objParam).ActionFlagName("NONE");
                     }
 
                     objSPParam = null;
@@ -339,7 +339,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     // added.
                     if (A_0 != null)
                     {
-                        objSPParam = ((SchemaObject2)A_0).a() as SPParamProperties;
+                        objSPParam = ((SchemaObject2)A_0).PropertyClass() as SPParamProperties;
                     }
 
                     /// Add objeSPPropertu object to the grid, but skip the enable disable call
@@ -436,7 +436,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 objTableImport.VsConnInst = this.dataConnection.VsConnInst;
                 objTableImport.SetSQLAnalyzer(gridColumns.m_db2ParserAnalyzer);
                 // The schema of the input, a routine or a function, is the one listed first.
-                objTableImport.Init(gridColumns.DataConnectionXML, CNLS.loadString("IMPORT"), ((SchemaObject2)designerView.ParentDesigner.InputObject).af());
+                objTableImport.Init(gridColumns.DataConnectionXML, CNLS.loadString("IMPORT"), ((SchemaObject2)designerView.ParentDesigner.InputObject).ObjectSchema());
                 objTableImport.ShowDialog();
 
                 // Only Cancel aborts; any other dialog result goes on to read the imported table

@@ -984,7 +984,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     this.SqlDataAccessComboBox.Text = routine.OS390Options().DataAccess();
                 }
                 this.CommentTextBox.Text = routine.Comment;
-                this.SchemaConnComboBox.DB2SchemaName = routine.af();
+                this.SchemaConnComboBox.DB2SchemaName = routine.ObjectSchema();
                 // Setting Text on a drop-down list only selects a matching item. A value not in
                 // the list leaves the selection unchanged.
                 this.DebugModeComboBox.Text = ((DebugRoutine)routine).DebugOption.ToString();

@@ -141,11 +141,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 if (product.Equals(MsSqlServerProduct))
                 {
-                    MetaDataParserInstance.a(ConnectionPlatform.b.SqlServer);
+                    MetaDataParserInstance.SetProduct(ConnectionPlatform.Product.SqlServer);
                 }
                 else
                 {
-                    MetaDataParserInstance.a(ConnectionPlatform.b.Db2);
+                    MetaDataParserInstance.SetProduct(ConnectionPlatform.Product.Db2);
                 }
             }
 
@@ -154,8 +154,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             if (platformState == null)
             {
                 OS390 = MetaDataParserInstance.IsOS390();
-                AS400 = ((ConnectionPlatform)MetaDataParserInstance).a();
-                LUW = MetaDataParserInstance.c();
+                AS400 = ((ConnectionPlatform)MetaDataParserInstance).IsAS400();
+                LUW = MetaDataParserInstance.IsLUW();
                 if (OS390 || AS400 || LUW)
                     IDS = false;
                 else

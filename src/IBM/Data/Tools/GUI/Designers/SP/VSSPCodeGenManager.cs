@@ -222,9 +222,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             if (ObjectFactory == null) {return;}
             ParameterObject2 sqlIf = ObjectFactory(codeErrorSqlCode, null);
-            ((ColumnEntry)sqlIf).l( ActionResult.SqlStateType );
-            ((ColumnEntry)sqlIf).d( 5 );
-            ((ColumnEntry)sqlIf).j( "'00000'" );
+            ((ColumnEntry)sqlIf).SetDataTypeDescriptor( ActionResult.SqlStateType );
+            ((ColumnEntry)sqlIf).SetLength( 5 );
+            ((ColumnEntry)sqlIf).SetDefaultValue( "'00000'" );
             ((Db2SqlFormatter)sqlIf).ParameterMode( "OUT" );
             // The trailing comma is removed later in headerCREATE_PROC, whether this is the last
             // parameter or not.
@@ -241,7 +241,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             if (ObjectFactory == null) {return;}
             ParameterObject2 dbSqlCodeIf = ObjectFactory( codeErrorDBCode, null );
-            ((ColumnEntry)dbSqlCodeIf).l( ActionResult.SqlCodeType );
+            ((ColumnEntry)dbSqlCodeIf).SetDataTypeDescriptor( ActionResult.SqlCodeType );
             ((Db2SqlFormatter)dbSqlCodeIf).ParameterMode( "OUT" );
             _stParameterList = _stParameterList + "\r\n\t\t" + ((Db2SqlFormatter)dbSqlCodeIf).SignatureDeclaration() + ",";
             _stErrCodeDeclares = _stErrCodeDeclares + "\r\nDECLARE SQLCODE " + ((Db2SqlFormatter)dbSqlCodeIf).DataTypeText( true, true ) + ";";

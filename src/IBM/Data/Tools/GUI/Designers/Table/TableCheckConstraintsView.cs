@@ -390,7 +390,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 				{
 					return;
 				}
-				ctProp = ((IBM.Data.Tools.IBMObjects.SchemaObject2)this.constraintPrototype).a() as CheckConstraintProperties;
+				ctProp = ((IBM.Data.Tools.IBMObjects.SchemaObject2)this.constraintPrototype).PropertyClass() as CheckConstraintProperties;
 				if (ctProp == null)
 				{
 					return;
@@ -408,7 +408,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		{
 			try
 			{
-				CheckConstraintProperties properties = ((IBM.Data.Tools.IBMObjects.SchemaObject2) this.constraintPrototype).a() as CheckConstraintProperties;
+				CheckConstraintProperties properties = ((IBM.Data.Tools.IBMObjects.SchemaObject2) this.constraintPrototype).PropertyClass() as CheckConstraintProperties;
 
 				this.AddConstraintRow(properties);
 			}
@@ -480,14 +480,14 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 				actionFlag = "";
 				// Keys in d are expected to be the integers 1 to Count, as CloneConstraints writes
 				// them.
-				for (index = 1; this.tableObject.d != null && index <= this.tableObject.d.Count; index++)
+				for (index = 1; this.tableObject.listOfCheckConstraints != null && index <= this.tableObject.listOfCheckConstraints.Count; index++)
 				{
-					constraint = this.tableObject.d[(object) index] as IBM.Data.Tools.IBMObjects.ConstraintDefinition;
+					constraint = this.tableObject.listOfCheckConstraints[(object) index] as IBM.Data.Tools.IBMObjects.ConstraintDefinition;
 					if (constraint == null)
 					{
 						continue;
 					}
-					if (((IBM.Data.Tools.IBMObjects.SchemaObject2)(IBM.Data.Tools.IBMObjects.ConstraintDefinition)ckProp.ContainedObject).af() != ((IBM.Data.Tools.IBMObjects.SchemaObject2) constraint).af())
+					if (((IBM.Data.Tools.IBMObjects.SchemaObject2)(IBM.Data.Tools.IBMObjects.ConstraintDefinition)ckProp.ContainedObject).ObjectSchema() != ((IBM.Data.Tools.IBMObjects.SchemaObject2) constraint).ObjectSchema())
 					{
 						continue;
 					}
@@ -496,12 +496,12 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 						continue;
 					}
 
-					actionFlag = ((IBM.Data.Tools.IBMObjects.SchemaObject2) constraint).ag().ToString();
+					actionFlag = ((IBM.Data.Tools.IBMObjects.SchemaObject2) constraint).ActionFlag().ToString();
 					if (string.Compare(actionFlag, IBM.Data.Tools.IBMObjects.SchemaObject2.ACTION_FLAG.NONE.ToString(), false) != 0)
 					{
 						continue;
 					}
-					((IBM.Data.Tools.IBMObjects.SchemaObject2) constraint).ad(IBM.Data.Tools.IBMObjects.SchemaObject2.ACTION_FLAG.DROP.ToString());
+					((IBM.Data.Tools.IBMObjects.SchemaObject2) constraint).ActionFlag(IBM.Data.Tools.IBMObjects.SchemaObject2.ACTION_FLAG.DROP.ToString());
 					// Only one constraint is marked per removal, even if several share a name.
 					break;
 				}
@@ -624,7 +624,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 				}
 
 				constraints = null;
-				constraints = table.d;
+				constraints = table.listOfCheckConstraints;
 				if (constraints != null)
 				{
 					// The list is emptied in place because it is refilled and assigned back to the
@@ -635,11 +635,11 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 				key = 1;
 				if (this.tableObject != null)
 				{
-					enumerator = this.tableObject.d.Keys.GetEnumerator();
+					enumerator = this.tableObject.listOfCheckConstraints.Keys.GetEnumerator();
 					while (enumerator.MoveNext())
 					{
-						droppedConstraint = this.tableObject.d[enumerator.Current] as IBM.Data.Tools.IBMObjects.ConstraintDefinition;
-						if (((IBM.Data.Tools.IBMObjects.SchemaObject2) droppedConstraint).ag() == IBM.Data.Tools.IBMObjects.SchemaObject2.ACTION_FLAG.DROP.ToString())
+						droppedConstraint = this.tableObject.listOfCheckConstraints[enumerator.Current] as IBM.Data.Tools.IBMObjects.ConstraintDefinition;
+						if (((IBM.Data.Tools.IBMObjects.SchemaObject2) droppedConstraint).ActionFlag() == IBM.Data.Tools.IBMObjects.SchemaObject2.ACTION_FLAG.DROP.ToString())
 						{
 							constraints.Add((object) key++, (object) droppedConstraint);
 						}
@@ -660,7 +660,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
 				if (constraints != null)
 				{
-					table.d = constraints;
+					table.listOfCheckConstraints = constraints;
 				}
 			}
 			catch (System.Exception ex)
@@ -729,7 +729,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 					return;
 				}
 
-				constraints = this.tableObject.d;
+				constraints = this.tableObject.listOfCheckConstraints;
 				if (constraints != null && constraints.Count != 0)
 				{
 					enumerator = constraints.Keys.GetEnumerator();
@@ -740,7 +740,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 						{
 							continue;
 						}
-						constraint.a(constraint.Name);
+						constraint.SetOriginalName(constraint.Name);
 						this.AddConstraint(constraint);
 					}
 				}

@@ -675,8 +675,8 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 this.GetView(1).FromObject(table);
                 UpdateIndexView();
                 UpdateXMLIndexView();
-                ((TableWithColumns)table).b();
-                ((SchemaObject2)table).e();
+                ((TableWithColumns)table).MarkColumnsAndTriggersDeployed();
+                ((SchemaObject2)table).MarkDeployed();
 
                 DataConn dataConn = null;
                 if (this.InputObject != null && this.InputObject.Parent != null)
@@ -738,13 +738,13 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                     {
                         continue;
                     }
-                    if (((ColumnEntry)column).m() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
+                    if (((ColumnEntry)column).ActionFlagName() == SchemaObject2.ACTION_FLAG.ACTION_DELETE.ToString())
                     {
                         removedColumnNamesArr.Add(etr.Current);
                     }
-                    else if (((ColumnEntry)column).m() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
+                    else if (((ColumnEntry)column).ActionFlagName() == SchemaObject2.ACTION_FLAG.ACTION_ADD.ToString())
                     {
-                        ((ColumnEntry)column).m(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
+                        ((ColumnEntry)column).ActionFlagName(SchemaObject2.ACTION_FLAG.ACTION_NONE.ToString());
                     }
                 }
 
@@ -780,11 +780,11 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                     return;
                 }
 
-                IEnumerator etr = table.a.Keys.GetEnumerator();
+                IEnumerator etr = table.listOfKeys.Keys.GetEnumerator();
                 ArrayList removedKeyNamesArr = new ArrayList();
                 while (etr.MoveNext())
                 {
-                    KeyDefinition key = table.a[etr.Current] as KeyDefinition;
+                    KeyDefinition key = table.listOfKeys[etr.Current] as KeyDefinition;
                     if (key == null)
                     {
                         continue;
@@ -800,14 +800,14 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 }
                 for (int i = 0; i < removedKeyNamesArr.Count; i++)
                 {
-                    table.a.Remove(removedKeyNamesArr[i]);
+                    table.listOfKeys.Remove(removedKeyNamesArr[i]);
                 }
 
-                IEnumerator etr1 = table.b.Keys.GetEnumerator();
+                IEnumerator etr1 = table.listOfForeignKeys.Keys.GetEnumerator();
                 ArrayList removedForeignKeyNamesArr = new ArrayList();
                 while (etr1.MoveNext())
                 {
-                    ForeignKeyObject fkInTable = table.b[etr1.Current] as ForeignKeyObject;
+                    ForeignKeyObject fkInTable = table.listOfForeignKeys[etr1.Current] as ForeignKeyObject;
                     if (fkInTable == null)
                     {
                         continue;
@@ -823,14 +823,14 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 }
                 for (int i = 0; i < removedForeignKeyNamesArr.Count; i++)
                 {
-                    table.b.Remove(removedForeignKeyNamesArr[i]);
+                    table.listOfForeignKeys.Remove(removedForeignKeyNamesArr[i]);
                 }
 
-                IEnumerator etr2 = table.d.Keys.GetEnumerator();
+                IEnumerator etr2 = table.listOfCheckConstraints.Keys.GetEnumerator();
                 ArrayList removedConstraintNamesArr = new ArrayList();
                 while (etr2.MoveNext())
                 {
-                    ConstraintDefinition constraint = table.d[etr2.Current] as ConstraintDefinition;
+                    ConstraintDefinition constraint = table.listOfCheckConstraints[etr2.Current] as ConstraintDefinition;
                     if (constraint == null)
                     {
                         continue;
@@ -846,7 +846,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 }
                 for (int i = 0; i < removedConstraintNamesArr.Count; i++)
                 {
-                    table.d.Remove(removedConstraintNamesArr[i]);
+                    table.listOfCheckConstraints.Remove(removedConstraintNamesArr[i]);
                 }
             }
             catch (Exception e)
@@ -913,7 +913,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         public override int IsDesignerDirty()
         {
             base.ReSetTheObject();
-            if (!((TableObject2)this.InputObject).a(this.OriginalInputObject, this.ViewChanged))
+            if (!((TableObject2)this.InputObject).IsModified(this.OriginalInputObject, this.ViewChanged))
             {
                 return 0;
             }

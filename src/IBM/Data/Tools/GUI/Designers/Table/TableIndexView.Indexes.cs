@@ -104,7 +104,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 				foreach (object column in table.ListOfColumns.Values)
 				{
 					if (column is ColumnObject && ((ColumnObject)column).Name == name)
-						type = ((ColumnObject)column).d();
+						type = ((ColumnObject)column).DataTypeName();
 				}
 				columns.Rows.Add(name, type, index.OrderAt(i));
 			}

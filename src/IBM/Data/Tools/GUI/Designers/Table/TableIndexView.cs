@@ -433,7 +433,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
       // present
       foreach (DbIndex idx in ((TableWithColumns)table).ListOfIndexes)
       {
-        idx.ad(SchemaObject2.ACTION_FLAG.nothing.ToString());
+        idx.ActionFlag(SchemaObject2.ACTION_FLAG.nothing.ToString());
       }
     }
 
@@ -947,7 +947,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
       {
         // An index matches on both owner and name; the first match wins and null means the index
         // is not in the list.
-        if (idx.h() == indexProp.Owner && idx.Name == indexProp.Name)
+        if (idx.Owner() == indexProp.Owner && idx.Name == indexProp.Name)
         {
           return idx;
         }
@@ -982,19 +982,19 @@ namespace IBM.Data.Tools.GUI.Designers.Table
           idx = this.findIndex(indxProp, li);
           if (idx != null)
           {
-            str = idx.ag().ToString();
+            str = idx.ActionFlag().ToString();
             // Only an index still flagged as nothing becomes edited, so an index already flagged
             // add or edited keeps its flag.
             if (str.ToUpper() == SchemaObject2.ACTION_FLAG.nothing.ToString().ToUpper())
             {
-              idx.ad(SchemaObject2.ACTION_FLAG.edited.ToString());
+              idx.ActionFlag(SchemaObject2.ACTION_FLAG.edited.ToString());
               // Every entry with the same name and owner is flagged too, so duplicates in the list
               // stay in step.
               foreach (DbIndex i in li)
               {
-                if ((i.Name == idx.Name) && (i.h() == idx.h()))
+                if ((i.Name == idx.Name) && (i.Owner() == idx.Owner()))
                 {
-                  i.ad(SchemaObject2.ACTION_FLAG.edited.ToString());
+                  i.ActionFlag(SchemaObject2.ACTION_FLAG.edited.ToString());
                 }
               }
             }
@@ -1257,10 +1257,10 @@ namespace IBM.Data.Tools.GUI.Designers.Table
         }
 
         // Columns of type XML are left out of the list for relational indexes.
-        if (tcol.d().ToUpper() != "XML")
+        if (tcol.DataTypeName().ToUpper() != "XML")
         {
           rowCols[0] = tcol.Name;
-          rowCols[1] = tcol.d();
+          rowCols[1] = tcol.DataTypeName();
           dt.Rows.Add(rowCols);
         }
       }

@@ -43,7 +43,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 
 				KeysList.gridKeys.ClearAll(GridControlWidget.CLEAR_OPTION.CLEAR_DATA);
 				removedKeys.Clear();
-				foreach (object item in table.a.Values)
+				foreach (object item in table.listOfKeys.Values)
 				{
 					KeyDefinition key = item as KeyDefinition;
 					if (key == null)
@@ -53,7 +53,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 					if (properties != null)
 						properties.Columns = NamesOf(key.ListOfColumns);
 				}
-				foreach (object item in table.b.Values)
+				foreach (object item in table.listOfForeignKeys.Values)
 				{
 					ForeignKeyObject key = item as ForeignKeyObject;
 					if (key == null)
@@ -128,8 +128,8 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 					SortedList list = dropped is ForeignKeyObject ? foreignKeys : keys;
 					list.Add(list.Count, dropped);
 				}
-				table.a = keys;
-				table.b = foreignKeys;
+				table.listOfKeys = keys;
+				table.listOfForeignKeys = foreignKeys;
 			}
 			catch (Exception exc)
 			{
