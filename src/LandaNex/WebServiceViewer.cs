@@ -38,13 +38,13 @@ namespace LandaNex
          // A null listener is ignored. Removal creates an equal delegate over the same target and
          // method, so it detaches what Add attached.
          if (listener != null)
-            processDesignerEvent += new ProcessDesignerEventHandler(listener.a);
+            processDesignerEvent += new ProcessDesignerEventHandler(listener.ProcessDesigner);
       }
 
       public void RemoveProcessDesignerListener(IBM.Data.Tools.db2vcxml.ProcessDesignerListener listener)
       {
          if (listener != null)
-            processDesignerEvent -= new ProcessDesignerEventHandler(listener.a);
+            processDesignerEvent -= new ProcessDesignerEventHandler(listener.ProcessDesigner);
       }
 
       /// <summary>
@@ -54,13 +54,13 @@ namespace LandaNex
       public void AddCancelDesignerListener(IBM.Data.Tools.db2vcxml.CancelDesignerListener listener)
       {
          if (listener != null)
-            cancelDesignerEvent += new CancelDesignerEventHandler(listener.a);
+            cancelDesignerEvent += new CancelDesignerEventHandler(listener.CancelDesigner);
       }
 
       public void RemoveCancelDesignerListener(IBM.Data.Tools.db2vcxml.CancelDesignerListener listener)
       {
          if (listener != null)
-            cancelDesignerEvent -= new CancelDesignerEventHandler(listener.a);
+            cancelDesignerEvent -= new CancelDesignerEventHandler(listener.CancelDesigner);
       }
 
 		public string serviceName;

@@ -5,6 +5,6 @@ namespace IBM.Data.Tools.db2vcxml
 	/// </summary>
 	public interface CancelDesignerListener
 	{
-		void a(object sender, System.EventArgs e);
+		void CancelDesigner(object sender, System.EventArgs e);
 	}
 }

@@ -6,6 +6,6 @@ namespace IBM.Data.Tools.db2vcxml
 	/// </summary>
 	public interface ProcessDesignerListener
 	{
-		void a(object sender, ProcessDesignerEventArgs e);
+		void ProcessDesigner(object sender, ProcessDesignerEventArgs e);
 	}
 }

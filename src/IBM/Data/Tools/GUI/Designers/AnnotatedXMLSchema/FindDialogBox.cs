@@ -90,7 +90,7 @@ public class FindDialogBox : Form
 	/// <summary>
 	/// Shows the dialog, over the window of its control, with its text selected.
 	/// </summary>
-	public void aok()
+	public void ShowFindDialog()
 	{
 		if (!Visible)
 		{
@@ -110,7 +110,7 @@ public class FindDialogBox : Form
 	{
 		if (searchRegularExpression == null)
 		{
-			aok();
+			ShowFindDialog();
 			return;
 		}
 		SchemaElement request = new SchemaElement(searchRegularExpression, firstSearch);
@@ -125,7 +125,7 @@ public class FindDialogBox : Form
 	/// <summary>
 	/// Whether the last search found a match.
 	/// </summary>
-	public bool aol()
+	public bool Found()
 	{
 		return found;
 	}

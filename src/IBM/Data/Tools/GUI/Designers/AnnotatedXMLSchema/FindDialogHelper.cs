@@ -36,7 +36,7 @@ public class FindDialogHelper
 		IFindDialogHost host = GetSearchHost(controls);
 		if (host != null)
 		{
-			host.FindDialog.aok();
+			host.FindDialog.ShowFindDialog();
 			return true;
 		}
 		return false;
@@ -58,7 +58,7 @@ public class FindDialogHelper
 		IFindDialogHost host = GetSearchHost(controls);
 		if (host != null)
 		{
-			return host.FindDialog.aol();
+			return host.FindDialog.Found();
 		}
 		return false;
 	}

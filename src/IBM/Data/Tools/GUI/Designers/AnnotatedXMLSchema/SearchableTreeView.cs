@@ -121,7 +121,7 @@ public class SearchableTreeView : TreeView, IFindDialogHost
 
 	public void OnFindMenuClick(object sender, EventArgs e)
 	{
-		findDialog.aok();
+		findDialog.ShowFindDialog();
 	}
 
 	protected void OnKeyDown(object sender, KeyEventArgs e)
@@ -130,7 +130,7 @@ public class SearchableTreeView : TreeView, IFindDialogHost
 		// the key from the tree.
 		if (e.KeyCode == Keys.S && e.Modifiers == Keys.Control)
 		{
-			findDialog.aok();
+			findDialog.ShowFindDialog();
 			e.SuppressKeyPress = true;
 			return;
 		}

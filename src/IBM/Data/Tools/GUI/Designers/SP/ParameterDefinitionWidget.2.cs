@@ -8,7 +8,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 		/// <summary>
 		/// Makes a parameter an IN parameter of an imported column's name and type.
 		/// </summary>
-		private void a(DataMapColumnObject column, TableParameter parameter)
+		private void MapColumnToParameter(DataMapColumnObject column, TableParameter parameter)
 		{
 			ParameterObject2 mapped = (ParameterObject2)parameter;
 			mapped.Name = column.Name;

@@ -694,7 +694,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 				// A fresh object is built for each column, so imported parameters never share
 				// state.
 				CurrentParam = new ParameterObject2();
-				a(pCol, (TableParameter)CurrentParam); // this will map column to Parameter
+				MapColumnToParameter(pCol, (TableParameter)CurrentParam); // this will map column to Parameter
 				(this.ParamListBox as IBMVSNetListBox).AddToTheListBox(CurrentParam, ((Db2SqlFormatter)CurrentParam).ParameterName());
 			}
 			ImportingColumns = false;
