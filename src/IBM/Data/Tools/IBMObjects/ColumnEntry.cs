@@ -6,7 +6,7 @@ namespace IBM.Data.Tools.IBMObjects
 	/// What a column of a table has besides its name, type and nullability (ColumnObject): the
 	/// length (or precision) and scale of its type, its default value as DB2 writes it in a
 	/// DEFAULT clause ("" for none), its comment, the name it has on the server ("" for a column
-	/// not made yet) and what is to happen to it (m(): an ACTION_FLAG name).
+	/// not made yet) and what is to happen to it (ActionFlagName(): an ACTION_FLAG name).
 	/// </summary>
 	public class ColumnEntry : Core
 	{

@@ -57,7 +57,7 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		/// <summary>
-		/// The name the constraint had when it was last taken as it is (see a(string)).
+		/// The name the constraint had when it was last taken as it is (see SetOriginalName(string)).
 		/// </summary>
 		public string OriginalName
 		{

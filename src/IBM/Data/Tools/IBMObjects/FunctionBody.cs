@@ -4,7 +4,7 @@ namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
 	/// The body of a function in the script generator's session model: the statement whose
-	/// result the function returns (the columns it returns: a(bool, ConnectionPlatform, ...)).
+	/// result the function returns (the columns it returns: ReturnedColumns(bool, ConnectionPlatform, ...)).
 	/// </summary>
 	public class FunctionBody : IFunctionBody
 	{

@@ -2,7 +2,7 @@ namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
 	/// A check constraint of a table, as the constraint list of the object model holds it
-	/// (TableObject2.d); ConstraintDefinition is the one kind there is.
+	/// (TableObject2.listOfCheckConstraints); ConstraintDefinition is the one kind there is.
 	/// </summary>
 	public interface IConstraint
 	{

@@ -14,8 +14,8 @@ namespace IBM.Data.Tools.IBMObjects
 	/// <summary>
 	/// An SQL statement of the procedure script generator's session model: its name (the name of
 	/// its cursor), its text, which refers to the procedure's parameters as :NAME, its place among
-	/// the statements, whether what it selects is returned (f(): SP_SQL_RETURN_NONE when not) and
-	/// its comment. Bound to the procedure's parameters (a(SortedList, string)), a parameter
+	/// the statements, whether what it selects is returned (ReturnSetting(): SP_SQL_RETURN_NONE when not) and
+	/// its comment. Bound to the procedure's parameters (BindParameters(SortedList, string)), a parameter
 	/// reference becomes the parameter's name qualified by the procedure's (a column of that name
 	/// would hide it), or NAME_TMP for an OUT parameter (the generator declares that variable and
 	/// copies it into the parameter at the end). A query whose rows are returned (no SELECT INTO)
@@ -227,7 +227,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// SortedList of its name ([0]), data type ([1], ActionResult), length or precision ([2])
 		/// and scale ([3]), as the connection's analyzer describes the body's query (complete is
 		/// then true). Where it can't (the query names the function's parameters), they come from
-		/// the query's select list, their types left unknown (ActionResult.ag; complete false).
+		/// the query's select list, their types left unknown (ActionResult.Unknown; complete false).
 		/// Null for a body that is no query.
 		/// </summary>
 		public virtual SortedList ReturnedColumns(bool scalar, ConnectionPlatform connection, ref bool complete, bool os390, bool as400)

@@ -2,7 +2,7 @@ namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
 	/// A parameter of a routine, or a column a routine returns: its name (Name), data type
-	/// (DataType, kept as ColumnEntry.a), length, scale, default and comment (ColumnEntry), and
+	/// (DataType, kept as ColumnEntry.dataTypeDescriptor), length, scale, default and comment (ColumnEntry), and
 	/// what is to happen to it (ActionFlag).
 	/// </summary>
 	public class ParameterObject : ColumnEntry, IParameter
@@ -17,7 +17,7 @@ namespace IBM.Data.Tools.IBMObjects
 		}
 
 		/// <summary>
-		/// What is to happen to the parameter (an ACTION_FLAG name; the same as m()).
+		/// What is to happen to the parameter (an ACTION_FLAG name; the same as ActionFlagName()).
 		/// </summary>
 		public string ActionFlag
 		{

@@ -6,7 +6,7 @@ using IBM.Data.Tools.IBMObjects;
 namespace IBM.Data.Tools.Provider.Common
 {
 	/// <summary>
-	/// The DDL of the check constraints of a table (TableObject2.d, ConstraintDefinition), as DB2
+	/// The DDL of the check constraints of a table (TableObject2.listOfCheckConstraints, ConstraintDefinition), as DB2
 	/// writes it:
 	///   ALTER TABLE table ADD CONSTRAINT name CHECK (condition)
 	///   ALTER TABLE table DROP CONSTRAINT name

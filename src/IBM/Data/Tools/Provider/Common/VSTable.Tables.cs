@@ -288,7 +288,7 @@ namespace IBM.Data.Tools.Provider.Common
 
 		#region Keys
 		/// <summary>
-		/// The primary and unique keys (TableObject2.a) and then the foreign keys (b).
+		/// The primary and unique keys (TableObject2.listOfKeys) and then the foreign keys (listOfForeignKeys).
 		/// </summary>
 		private static List<TableWithColumns> TableKeys(TableObject2 table)
 		{

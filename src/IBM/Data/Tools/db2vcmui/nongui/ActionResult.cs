@@ -1,7 +1,7 @@
 namespace IBM.Data.Tools.db2vcmui.nongui
 {
 	/// <summary>
-	/// A data type as the procedure script generator gives it to a parameter (ColumnEntry.l): its
+	/// A data type as the procedure script generator gives it to a parameter (ColumnEntry.SetDataTypeDescriptor): its
 	/// name as DB2 writes it (CHAR for o, the SQLSTATE; INTEGER for b, the SQLCODE). ag is no type
 	/// at all (one not known yet).
 	/// </summary>

@@ -219,14 +219,14 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 }
 
                 // Editing is switched off only when the connection reports stored procedure
-                // support and the routine's j() or the function's f() is a non-empty array. If
+                // support and the routine's or the function's ModuleName() is not empty. If
                 // neither input type matched above, dataConnection stays null and this line throws
                 // into the catch, so the panel remains enabled.
                 if (this.dataConnection.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.Stored_Procedures))
                 {
                     // objRoutine and objFunction both start as fresh placeholder objects, so each
-                    // null check here passes for whichever type was not the input; j() and f() on
-                    // those placeholders decide whether the second block also runs.
+                    // null check here passes for whichever type was not the input; ModuleName() on
+                    // those placeholders decides whether the second block also runs.
                     if (objRoutine != null && objRoutine.ModuleName() != null && objRoutine.ModuleName().Length > 0)
                     {
                         tableLayoutPanel.Enabled = false;
@@ -324,7 +324,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     ParameterObject objParam = ((DebugRoutine)A_0).Parameters[objDictEnum.Current] as ParameterObject;
 
                     // A parameter of cursor type, whether its type string matches as given or
-                    // after IdentifierFormatter.g, has m("NONE") set on it before it is added to
+                    // after IdentifierFormatter.BaseTypeName, has ActionFlagName("NONE") set on it before it is added to
                     // the grid; later rows still go through the same check.
                     if (objParam.DataTypeName().Equals(VSDataType.SQL_TYPE_CURSOR)
                         || IdentifierFormatter.BaseTypeName(objParam.DataTypeName()).Equals(VSDataType.SQL_TYPE_CURSOR))

@@ -749,8 +749,9 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             try
             {
-                // The name is normalized with c, and on IDS additionally with f, before it is
-                // stored. The text box therefore shows the stored form.
+                // The name is normalized with FormatSqlName, and on IDS additionally with
+                // FormatInformixName, before it is stored. The text box therefore shows the stored
+                // form.
                 this.SpNameTextBox.Text = IdentifierFormatter.FormatSqlName(this.SpNameTextBox.Text);
                 if (this.dataConnection != null && this.dataConnection.VsConnInst != null
                     && this.dataConnection.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.FeatureCLOBPre8))
@@ -826,7 +827,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 this.SpNameTextBox.Text = IdentifierFormatter.FormatSqlName(this.SpNameTextBox.Text);
                 this.procedureDesigner.SPName = this.SpNameTextBox.Text;
-                // With an empty specific name on the mainframe, n is called on the setup object
+                // With an empty specific name on the mainframe, CollectionId is called on the setup object
                 // before the follow state is recomputed.
                 if (this.SpecificNameTextBox == null || this.SpecificNameTextBox.Text.Trim().Length == 0)
                 {
@@ -965,8 +966,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 if (routine == null)
                     return;
                 this.SpNameTextBox.Text = routine.Name;
-                // When a() is null, the routine has no mainframe setup. The specific name then
-                // comes from n(); otherwise it comes from f() and the mainframe fields are filled.
+                // When OS390Options() is null, the routine has no mainframe setup. The specific name then
+                // comes from RoutineSpecificName(); otherwise it comes from OS390SpecificName() and the mainframe fields are filled.
                 if (routine.OS390Options() == null)
                 {
                     this.SpecificNameTextBox.Text = routine.RoutineSpecificName();
@@ -995,8 +996,8 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     this.DebugModeComboBox.Enabled = false;
                 }
                 this.NumResultSetsTextBox.Text = routine.ResultSets().ToString();
-                // On IDS, the debug combo shows the routine modifier (default d when c() is null),
-                // and the result-sets box shows the text from t() in place of the count.
+                // On IDS, the debug combo shows the routine modifier (default variantModifier when RoutineModifier() is null),
+                // and the result-sets box shows the text from ListFile() in place of the count.
                 if (this.isIdsServer)
                 {
                     if (routine.RoutineModifier() != null)

@@ -39,7 +39,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         {
             get
             {
-                // If DesignerSettingsLoader.r gives no separator, "@" is used. Every statement
+                // If DesignerSettingsLoader.GetStatementTerminator gives no separator, "@" is used. Every statement
                 // break in the script goes through this property.
                 string parm;
                 if (DesignerSettingsLoader.GetStatementTerminator(out parm))
@@ -499,7 +499,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             {
                 res += Append( "\tSTAY RESIDENT YES" );
             }
-            // The SECURITY clause is left out when the value is blank or equals Os390SetUp.h.
+            // The SECURITY clause is left out when the value is blank or equals Os390SetUp.DefaultSecurity.
             if ( ProcedureOptions.Security() != null && 
                 ProcedureOptions.Security().Trim().Length != 0 &&
                 !ProcedureOptions.Security().Equals( Os390SetUp.DefaultSecurity ) )

@@ -454,7 +454,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		/// <summary>
 		/// Runs before a row is removed. It marks the first matching constraint in the working copy
 		/// as DROP so CloneConstraints can still emit it for the change script. A match must agree
-		/// on af() and on name, and its ag() text must equal ACTION_FLAG.NONE. Constraints whose
+		/// on ObjectSchema() and on name, and its ActionFlag() text must equal ACTION_FLAG.NONE. Constraints whose
 		/// flag text differs are skipped and left unmarked.
 		/// </summary>
 		private void OnRemoveGridRow()

@@ -11,8 +11,8 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 {
 	/// <summary>
 	/// The keys view's part that reads the keys of the table (FromObject) and writes them back
-	/// (ToObject): the primary and unique keys into TableObject2.a, the foreign keys into
-	/// TableObject2.b. A key on the server that is unchanged keeps ACTION_NONE; a new key is
+	/// (ToObject): the primary and unique keys into TableObject2.listOfKeys, the foreign keys into
+	/// TableObject2.listOfForeignKeys. A key on the server that is unchanged keeps ACTION_NONE; a new key is
 	/// ACTION_ADD; a key dropped from the list, or changed (DB2 can't alter a key), is written as
 	/// it was with ACTION_DELETE, and a changed one again as it is now with ACTION_ADD.
 	/// </summary>

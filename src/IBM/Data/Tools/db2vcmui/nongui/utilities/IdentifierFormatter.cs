@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		}
 
 		/// <summary>
-		/// A name as SQL text writes it (the same as c).
+		/// A name as SQL text writes it (the same as FormatSqlName).
 		/// </summary>
 		public static string Qualify(string name)
 		{
@@ -96,7 +96,7 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
 		}
 
 		/// <summary>
-		/// A schema as SQL text writes it before the "." of a qualified name (the same as c).
+		/// A schema as SQL text writes it before the "." of a qualified name (the same as FormatSqlName).
 		/// </summary>
 		public static string FormatSchemaName(string schema)
 		{
