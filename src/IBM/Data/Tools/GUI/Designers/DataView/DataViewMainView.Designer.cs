@@ -339,17 +339,17 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 					dataView.RecordLabel.Text = IBM.Data.Tools.Utilities.Common.CNLS.loadString("NO_RECORDS");
 				}
 
-				if (gridControl.DataSource == null || gridControl.Col < 0 || ((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).DataSource == null)
+				if (gridControl.DataSource == null || gridControl.Col < 0 || gridControl.Grid.DataSource == null)
 				{
 					return;
 				}
 
 				if( gridControl.DataSource.Columns[gridControl.Col - 1].DataType.FullName == "System.Byte[]" )
 				{
-					((C1.Win.C1FlexGrid.RowCol)(((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).Cols[gridControl.Col])).AllowEditing = true;
-					((C1.Win.C1FlexGrid.RowCol)(((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).Cols[gridControl.Col])).ComboList = "...";
-					((C1.Win.C1FlexGrid.RowCol)(((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).Cols[gridControl.Col])).UserData = @"binary";
-					((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).CellButtonImage = null;
+					gridControl.Grid.Cols[gridControl.Col].AllowEditing = true;
+					gridControl.Grid.Cols[gridControl.Col].ComboList = "...";
+					gridControl.Grid.Cols[gridControl.Col].UserData = @"binary";
+					gridControl.Grid.CellButtonImage = null;
 				}
 				else if (gridControl.DataSource.Columns[gridControl.Col - 1].ExtendedProperties.Count != 0 &&
 					gridControl.DataSource.Columns[gridControl.Col - 1].ExtendedProperties[@"xmldatatype"] != null)
@@ -357,16 +357,16 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 					// If this is enabled, the user should be able to edit and create rows to their heart's content
 					if (gridControl.Grid.AllowEditing == false)
 					{
-						((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).AllowEditing = true;
+						gridControl.Grid.AllowEditing = true;
 						cellEditingEnabled = true;
 					}
 
-					((C1.Win.C1FlexGrid.RowCol)(((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).Cols[gridControl.Col])).AllowEditing = true;
-					((C1.Win.C1FlexGrid.RowCol)(((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).Cols[gridControl.Col])).ComboList = "...";                        
+					gridControl.Grid.Cols[gridControl.Col].AllowEditing = true;
+					gridControl.Grid.Cols[gridControl.Col].ComboList = "...";                        
 					System.Drawing.Bitmap buttonImage = new System.Drawing.Bitmap(imageList.Images[0]);
 					// make the button image transparent
 					buttonImage.MakeTransparent( buttonImage.GetPixel(1, 1) );
-					((C1.Win.C1FlexGrid.C1FlexGridBase)(gridControl.Grid)).CellButtonImage = buttonImage;
+					gridControl.Grid.CellButtonImage = buttonImage;
 				}
 			}
 			catch 

@@ -570,10 +570,10 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 selProp.Name = myProp.Name;
                 selProp.Owner = myProp.Owner;
                 selProp.IsUnique = myProp.IsUnique;
-                ((C1.Win.C1FlexGrid.C1FlexGridBase)((this.keysListWidget1.gridKeys.Grid))) [((C1.Win.C1FlexGrid.C1FlexGridBase)((this.keysListWidget1.gridKeys.Grid))).Row, 1] = myProp.Name;
+                this.keysListWidget1.gridKeys.Grid[this.keysListWidget1.gridKeys.Grid.Row, 1] = myProp.Name;
                 // The updated properties are stored back as the row's UserData so later selection
                 // sees them.
-                this.keysListWidget1.gridKeys.UserData(((C1.Win.C1FlexGrid.C1FlexGridBase)((this.keysListWidget1.gridKeys.Grid))).Row, selProp);
+                this.keysListWidget1.gridKeys.UserData(this.keysListWidget1.gridKeys.Grid.Row, selProp);
                 
             }
             catch (Exception e)
@@ -689,7 +689,7 @@ namespace IBM.Data.Tools.GUI.Designers.Table
                 dtbl = this.keysListWidget1.gridKeys.DataSource;
                 // Data table column 1 holds the XML pattern; the row is the selected grid row less
                 // one for the header.
-                dtbl.Rows[((C1.Win.C1FlexGrid.C1FlexGridBase)((this.keysListWidget1.gridKeys.Grid))).Row - 1][1] = keyProp.XMLPattern;
+                dtbl.Rows[this.keysListWidget1.gridKeys.Grid.Row - 1][1] = keyProp.XMLPattern;
                 propclass.Comment = keyProp.Comment;
                 propclass.Namespace = keyProp.Namespace;
                 propclass.IsUnique = keyProp.IsUnique;
