@@ -185,7 +185,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 				ITabledataTable.Columns[TYPE_CAPTION].ExtendedProperties.Add("Combo",comboData);
 				ITabledataTable.Columns[IDENTIFIER_CAPTION].ExtendedProperties.Add("ComboEdit",arrTypes);
 				pvw.SetIdentifierGridColumnsDefinition(ITabledataTable);
-				((RowCol)pvw.IdentifierGrid.Grid.Cols[thisValue]).Visible=false;
+				pvw.IdentifierGrid.Grid.Cols[thisValue].Visible=false;
 			}
 			catch(Exception exp) {
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DESIGNERS).TraceError,exp.StackTrace);

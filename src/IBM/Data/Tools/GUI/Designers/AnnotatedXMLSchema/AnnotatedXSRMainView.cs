@@ -337,7 +337,7 @@ namespace IBM.Data.Tools.GUI.Designers.AnnotatedXMLSchema {
 				IBM.Data.Tools.IBMObjects.DataConn parentConn = (IBM.Data.Tools.IBMObjects.DataConn) designer.InputObject.Parent;
 				if (parentConn != null)
 				{
-					xmldata = (XmlDocument) XmlObjectUtil.CreateXmlDocument(parentConn);
+					xmldata = XmlObjectUtil.CreateXmlDocument(parentConn);
 
 					if (xmldata != null)
 						currentPackageName = xmldata.InnerXml;

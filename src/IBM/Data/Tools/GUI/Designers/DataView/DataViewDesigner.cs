@@ -140,7 +140,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                        // GetChanges returns null when no row is added, modified or deleted, so a
                        // non-null result is the only signal of unsaved edits and drives both the
                        // return value and the Save and Cancel buttons.
-                       changedData =  (DataTable)dt.GetChanges();
+                       changedData =  dt.GetChanges();
                        if(changedData!=null)
                         {
                           returnvalue = 1;

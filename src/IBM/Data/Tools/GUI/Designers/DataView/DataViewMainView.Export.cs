@@ -187,7 +187,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			string XMLContent = "";
 			try
 			{
-				dbConnection = (DataConn)ParentDesigner.getDataConnectionFromHierarchy();
+				dbConnection = ParentDesigner.getDataConnectionFromHierarchy();
 				if( dbConnection != null )
 				{
 					xDoc = XmlObjectUtil.CreateXmlDocument( dbConnection );

@@ -207,7 +207,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 		{
 			// UserData index 0 holds the data, and indexes 2 and 3 are the two name parts passed
 			// to the grid.
-			this.DesignerData = (object[]) this.ParentDesigner.UserData;
+			this.DesignerData = this.ParentDesigner.UserData;
 			// Refresh runs the routine as this run did.
 			this.command = this.DesignerData[4] as VSCommand;
 			this.FilterWidget.Statement = RoutineStatement(this.command);
@@ -238,7 +238,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 		
 		private void SaveFilterOptions()
 		{
-			object[] designArgs = (object[]) this.ParentDesigner.UserData;
+			object[] designArgs = this.ParentDesigner.UserData;
 			VSConnection conn = designArgs[6] as VSConnection;
 			MemoryStream sw = new System.IO.MemoryStream();
 			// WriteSchema stores the column definitions so that ReadXml can rebuild the table
@@ -265,7 +265,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 		private DataTable LoadFilterOptionsTable()
 		{
-			object[] designArgs = (object[]) this.ParentDesigner.UserData;
+			object[] designArgs = this.ParentDesigner.UserData;
 			VSConnection conn = designArgs[6] as VSConnection;
 			DataTable dtConditions = null;
 			try

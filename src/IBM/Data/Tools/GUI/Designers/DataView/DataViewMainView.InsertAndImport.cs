@@ -299,7 +299,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
         // Assumes the provider derives insert, update and delete commands from the SELECT. Each
         // one is checked for empty text below, and the save is refused if any is missing.
-        dataAdapter2 = (System.Data.Common.DbDataAdapter)dataAdapter.VsProviderInst.CreateDASetAllCommands(vscmd).DbDataAdapterInst;
+        dataAdapter2 = dataAdapter.VsProviderInst.CreateDASetAllCommands(vscmd).DbDataAdapterInst;
 
         if (dataAdapter2.InsertCommand.CommandText.Length == 0)
         {

@@ -93,7 +93,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
          // UserData slots used in this class: 2 is the schema, 3 the object name, 6 the connection
          // used to test features, and 9 the identity-column table.
-         qData = (object[])ParentDesigner.UserData;
+         qData = ParentDesigner.UserData;
          connection = qData[6] as VSConnection;
          selectFirstSupported = connection.DataConn.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.SelectFirst);
 
@@ -357,7 +357,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
       private void DeleteSelectedRows(object sender, EventArgs e)
       {
-         object[] qData = (object[])ParentDesigner.UserData;
+         object[] qData = ParentDesigner.UserData;
          DialogResult message;
          String command;
 

@@ -30,7 +30,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             string strparam3 = "";
             // Index 2 holds the schema name and index 3 the table name. Index 0 holds a DataTable
             // whose unique columns identify a row.
-            Object[] workobjects = (Object[])ParentDesigner.UserData;
+            Object[] workobjects = ParentDesigner.UserData;
 
             string strTableName = SQLIdentifierFormatter.FormatModelIdentifier(workobjects[2].ToString()) + "." + IdentifierFormatter.FormatIdentifier(workobjects[3].ToString());
 

@@ -16,7 +16,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 		protected override void InitializeWidgets(IBMVSWidgetManager container, string caption)
 		{
-			DesignerData = (object[])this.ParentDesigner.UserData;
+			DesignerData = this.ParentDesigner.UserData;
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DataView).TraceInfo);
 			if (DesignerData == null)
 			{
@@ -80,7 +80,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 		/// <include file='Doc/ClassMethod_.xml' path='Class[@name="DataViewMainView"]/Method[@name="NLSize"]/*' />
 		public override void NLSize()
 		{
-			DesignerData = (object[])this.ParentDesigner.UserData;
+			DesignerData = this.ParentDesigner.UserData;
 
 			// The mnemonic suffix is stripped from these labels before they are shown on the
 			// buttons.

@@ -247,7 +247,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 						LoadXmlDoc(out fileName, 3, i);
 				}
 
-				((RowCol)XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"]).Visible = false;
+				XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"].Visible = false;
 				result = false;
 			}
 			catch (Exception)
@@ -503,8 +503,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 					this.XMLColumnUserEditGenerator.DisableValidation = true;
 				
 					XMLColor xmlColor = new XMLColor(this.XMLColumnUserEditGenerator.Grid);
-					((RowCol)XMLColumnUserEditGenerator.Grid.Cols[3]).Visible =  false;
-					((RowCol)XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"]).Visible =  false;
+					XMLColumnUserEditGenerator.Grid.Cols[3].Visible =  false;
+					XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"].Visible =  false;
        
 					XMLColumnUserEditGenerator.Grid.AutoSizeCol(1);
 					XMLColumnUserEditGenerator.Grid.AutoSizeCol(2);
@@ -514,7 +514,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 					// The sample button is laid over column 8 of the current row.
 					_ShadowList.Add(new CellOverlay(XMLColumnUserEditGenerator.Grid, GenSample, XMLColumnUserEditGenerator.Grid.Row, 8));
-					((RowCol)XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"]).Visible =  false;
+					XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"].Visible =  false;
 				}
 				catch{}
 			}
@@ -580,7 +580,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                     }
                 }
 
-                ((RowCol)XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"]).Visible = false;
+                XMLColumnUserEditGenerator.Grid.Cols["COMPONENT"].Visible = false;
 			}
 			catch (Exception)
 			{
@@ -767,7 +767,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
 						row = new object[2];
 						row[0] = true;
-						row[1] = (string)xmlNode.Attributes[i].Value;
+						row[1] = xmlNode.Attributes[i].Value;
 						dt.Rows.Add(row);
 					} 
 				} 

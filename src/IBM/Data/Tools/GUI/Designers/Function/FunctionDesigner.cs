@@ -136,7 +136,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 			try {
 				// Both the message text and the caption come from the event arguments. A failure
 				// while showing them is only traced.
-				string text = (string)(object)messageEventArgs.Message();
+				string text = (string)messageEventArgs.Message();
 				string caption = messageEventArgs.GetCaption();
 				MessageBox.Show(text, caption);
 			} catch (Exception ex) {

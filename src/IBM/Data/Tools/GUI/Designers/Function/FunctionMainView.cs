@@ -651,7 +651,7 @@ namespace IBM.Data.Tools.GUI.Designers.Function
 						// length from the shared default constant instead of 10.
 						if( item.DataType.Equals(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE) )
 						{
-							item.Length = (int)VSDataType.SQL_DEFAULT_TIMESTAMP_WITH_TIMEZONE_LENGTH;
+							item.Length = VSDataType.SQL_DEFAULT_TIMESTAMP_WITH_TIMEZONE_LENGTH;
 							item.Precision = SupportsTimestampPrecision() ? 6 : 0;
 							item.Scale = 0;
 						}

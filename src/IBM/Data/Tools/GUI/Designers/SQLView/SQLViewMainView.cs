@@ -177,8 +177,8 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 				if (this.DataGridControl.Grid.DataSource == null)
 					return;
 
-				((RowCol)this.DataGridControl.Grid.Cols[DataGridControl.Col]).AllowEditing = true;
-				((RowCol)this.DataGridControl.Grid.Cols[DataGridControl.Col]).ComboList = "...";
+				this.DataGridControl.Grid.Cols[DataGridControl.Col].AllowEditing = true;
+				this.DataGridControl.Grid.Cols[DataGridControl.Col].ComboList = "...";
 
 			} 
 			catch(Exception )
@@ -399,10 +399,10 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
 					}
 				}
 			}
-			this.AssignTheSectionHotKey(CNLS.loadString("OBJNAME_WGT_VIEW_CHECKOPTION"), (Control)this.CheckOptionsSection.CollapseExpandButton);
-			this.AssignTheSectionHotKey(CNLS.loadString("OBJNAME_WGT_VIEW_SECTION_RESULTDATA"), (Control)this.DataGridControl.CollapseExpandButton);
-			this.AssignTheSectionHotKey(CNLS.loadString("COMMAND_SQL_CAPTION"), (Control)this.SqlEditor.CollapseExpandButton);
-			this.AssignTheSectionHotKey(CNLS.loadString("OBJNAME_WGT_VIEW_SECTION_TITLE"), (Control)this.ObjectHeader.CollapseExpandButton);
+			this.AssignTheSectionHotKey(CNLS.loadString("OBJNAME_WGT_VIEW_CHECKOPTION"), this.CheckOptionsSection.CollapseExpandButton);
+			this.AssignTheSectionHotKey(CNLS.loadString("OBJNAME_WGT_VIEW_SECTION_RESULTDATA"), this.DataGridControl.CollapseExpandButton);
+			this.AssignTheSectionHotKey(CNLS.loadString("COMMAND_SQL_CAPTION"), this.SqlEditor.CollapseExpandButton);
+			this.AssignTheSectionHotKey(CNLS.loadString("OBJNAME_WGT_VIEW_SECTION_TITLE"), this.ObjectHeader.CollapseExpandButton);
 			F1HelpKeyword = "vs.ibmdb.dsgnr.view";
 			// Servers that support ShowViews have no check option, so that section is removed from
 			// the page. The flag is set in FromObject, so FromObject has to run before the
