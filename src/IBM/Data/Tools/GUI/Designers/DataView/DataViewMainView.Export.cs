@@ -19,10 +19,10 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 			{
 				try
 				{
-					if( gridControl.Grid[rowindex, i + 1] == System.DBNull.Value )
+					if( gridControl.Grid[rowindex, i + gridControl.Grid.Cols.Fixed] == System.DBNull.Value )
 					{
 						gridControl.DataSource.Columns[i].AllowDBNull = true;
-						gridControl.Grid[rowindex, i + 1] = null;
+						gridControl.Grid[rowindex, i + gridControl.Grid.Cols.Fixed] = null;
 					}
 				}
 				catch(Exception e){}

@@ -110,7 +110,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             command.DbCommandInst.CommandText =
                "SELECT FIRST " + iMaxRows.ToString() +
                ((FilterWidget.SQL.Trim()).StartsWith("SELECT ", StringComparison.OrdinalIgnoreCase)
-                  ? " " + (FilterWidget.SQL.Trim()).Substring(7)
+                  ? " " + (FilterWidget.SQL.Trim()).Substring("SELECT ".Length)
                   : (FilterWidget.SQL.Trim()));
          }
          else
