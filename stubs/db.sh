@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Stand-in for the DB2 database server: starts PostgreSQL 15 on 127.0.0.1 (see shared DESIGN.md).
+# Stand-in for the DB2 database server: starts PostgreSQL 15 on 127.0.0.1.
 # Idempotent: initialises a cluster once, starts it if it is not running, and does nothing if a
 # server already answers on the port.
 #   DB_PORT  port to listen on (default 50432)
