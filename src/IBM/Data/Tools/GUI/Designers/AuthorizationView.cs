@@ -225,8 +225,8 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// Adds one row for each available privilege with its default value (or its first value
 		/// when the default is not one of the values) to the given privileges table.
 		/// </summary>
-		/// <param name="A_0"></param>
-		private void setPrivilegesDataToGrid(DataTable A_0) {
+		/// <param name="privilegesTable"></param>
+		private void setPrivilegesDataToGrid(DataTable privilegesTable) {
 			try {
 				if (arrPrivileges != null && arrPrivileges.Count != 0) {
 					for(int j = 0; j < arrPrivileges.Count; j++) {
@@ -234,7 +234,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 						if (privilege.PrivilegeValues == null || privilege.PrivilegeValues.Count == 0) {
 							continue;
 						}
-						DataRow row = A_0.NewRow();
+						DataRow row = privilegesTable.NewRow();
 						row[PRIVILEGESGRID_PRIVILEGE_CAPTION] = privilege.PrivilegeName.ToString();
 						if (privilege.PrivilegeValues.Contains(privilege.DefaultValue)) {
 							row[PRIVILEGESGRID_VALUE_CAPTION] = privilege.DefaultValue.ToString();
@@ -242,7 +242,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 						else {
 							row[PRIVILEGESGRID_VALUE_CAPTION] = privilege.PrivilegeValues[0];
 						}
-						A_0.Rows.Add(row);
+						privilegesTable.Rows.Add(row);
 					}
 				}
 			}
@@ -398,9 +398,9 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// <summary>
 		/// This is a GrantAll event handler which sets every privilege to grant (or to yes when grant is not a value)
 		/// </summary>
-		/// <param name="A_0"></param>
-		/// <param name="A_1"></param>
-		private void grantallbtnclick(object A_0, System.EventArgs A_1) {
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void grantallbtnclick(object sender, System.EventArgs e) {
 			try {
 				DataTable privilegesGridSample= pvw.PrivilegesGrid.DataSource as DataTable;
 				int valueIndex=pvw.PrivilegesGrid.Grid.Cols[PRIVILEGESGRID_VALUE_CAPTION].Index;
@@ -425,9 +425,9 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// <summary>
 		/// This is a AllowAll event handler which sets every privilege that allows it to yes
 		/// </summary>
-		/// <param name="A_0"></param>
-		/// <param name="A_1"></param>
-		private void allowallbtnclick(object A_0, System.EventArgs A_1) {
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void allowallbtnclick(object sender, System.EventArgs e) {
 			try {
 				DataTable privilegesGridSample= pvw.PrivilegesGrid.DataSource as DataTable;
 				int valueIndex=pvw.PrivilegesGrid.Grid.Cols[PRIVILEGESGRID_VALUE_CAPTION].Index;
@@ -448,9 +448,9 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// <summary>
 		/// This is a RevokeAll event handler which sets every privilege that allows it to no
 		/// </summary>
-		/// <param name="A_0"></param>
-		/// <param name="A_1"></param>
-		private void revokeallbtnclick(object A_0, System.EventArgs A_1) {
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void revokeallbtnclick(object sender, System.EventArgs e) {
 			try {
 				DataTable privilegesGridSample= pvw.PrivilegesGrid.DataSource as DataTable;
 				int valueIndex=pvw.PrivilegesGrid.Grid.Cols[PRIVILEGESGRID_VALUE_CAPTION].Index;
@@ -619,11 +619,11 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// <summary>
 		///This is the ToObject Method between Identifier And Privilege Grids  as well as with Designer Objects 
 		/// </summary>
-		public override void ToObject(IBM.Data.Tools.IBMObjects.Core A_0) {
+		public override void ToObject(IBM.Data.Tools.IBMObjects.Core obj) {
 			// A view that was never loaded (FromObject) shows none of the object's privileges.
 			if(_privLst == null)
 				return;
-			WriteToObject(A_0);
+			WriteToObject(obj);
 		}
 
 		/// <summary>
@@ -631,10 +631,10 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// Typ will be Group/USer
 		/// Identifier will be the name
 		/// </summary>
-		/// <param name="A_0"></param>
-		public void WriteToObject(IBM.Data.Tools.IBMObjects.Core A_0) {
+		/// <param name="obj"></param>
+		public void WriteToObject(IBM.Data.Tools.IBMObjects.Core obj) {
 			try {
-				IBM.Data.Tools.IBMObjects.SchemaObject2 apObj = A_0 as IBM.Data.Tools.IBMObjects.SchemaObject2;
+				IBM.Data.Tools.IBMObjects.SchemaObject2 apObj = obj as IBM.Data.Tools.IBMObjects.SchemaObject2;
 				System.Collections.Generic.List<IBM.Data.Tools.IBMObjects.IPrivilege> privileges = apObj.Privileges();
 				ArrayList roles = apObj.Roles();
 				privileges.Clear();
@@ -721,8 +721,8 @@ namespace IBM.Data.Tools.GUI.Designers {
 		/// privilege of the object, with its privilege values.
 		/// It only loads when the designer has marked the view for (re)loading.
 		/// </summary>
-		/// <param name="A_0"></param>
-		public override void FromObject(IBM.Data.Tools.IBMObjects.Core A_0) {
+		/// <param name="obj"></param>
+		public override void FromObject(IBM.Data.Tools.IBMObjects.Core obj) {
 			if (ParentDesigner.GetType().ToString().ToLower().Equals("ibm.data.tools.gui.designers.table.tabledesigner"))
 			{
 				if (!((dynamic)ParentDesigner).ViewChanged[6] && !((dynamic)ParentDesigner).ScriptApplied)
@@ -752,7 +752,7 @@ namespace IBM.Data.Tools.GUI.Designers {
 				}
 			}
 			try {
-				IBM.Data.Tools.IBMObjects.SchemaObject2 from_obj = A_0 as IBM.Data.Tools.IBMObjects.SchemaObject2;
+				IBM.Data.Tools.IBMObjects.SchemaObject2 from_obj = obj as IBM.Data.Tools.IBMObjects.SchemaObject2;
 				privilegeItem = new IBM.Data.Tools.IBMObjects.PrivilegeItem();
 				privilegeItem.Parent = from_obj.Parent;
 				arrTypes = privilegeItem.GetUsers();

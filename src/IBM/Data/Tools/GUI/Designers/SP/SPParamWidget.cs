@@ -167,7 +167,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
         #region Event points
 
-        public delegate void ParamChangeHandler(object A_0, EventArgs A_1);
+        public delegate void ParamChangeHandler(object sender, EventArgs e);
         public event ParamChangeHandler OnParamChange;
 
         #endregion
@@ -253,13 +253,13 @@ namespace IBM.Data.Tools.GUI.Designers.SP
             }
         }
 
-        private void OnModifySignature(object A_0, System.EventArgs A_1)
+        private void OnModifySignature(object sender, System.EventArgs e)
         {
             try
             {
                 // Exceptions from subscribers are traced and dropped so a failing listener does
                 // not break the grid's edit.
-                if (this.OnParamChange != null) this.OnParamChange(A_0, A_1);
+                if (this.OnParamChange != null) this.OnParamChange(sender, e);
 
             }
             catch (Exception)
@@ -293,11 +293,11 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         }
 
         /// <summary>
-        /// Replaces the grid contents with the parameters of A_0. A_0 is cast to DebugRoutine and
-        /// SchemaObject2, so any other RoutineObject throws an InvalidCastException, which is
-        /// traced and swallowed, leaving an empty or partial grid.
+        /// Replaces the grid contents with the parameters of routine. The routine is cast to
+        /// DebugRoutine and SchemaObject2, so any other RoutineObject throws an
+        /// InvalidCastException, which is traced and swallowed, leaving an empty or partial grid.
         /// </summary>
-        public void PopulateParameterGrid(RoutineObject A_0)
+        public void PopulateParameterGrid(RoutineObject routine)
         {
             try
             {
@@ -312,7 +312,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
                 /// get the enumerator to get the parameters from the routine object
                 /// and set this into the columns grid
-                IEnumerator objDictEnum = ((DebugRoutine)A_0).Parameters.Keys.GetEnumerator();
+                IEnumerator objDictEnum = ((DebugRoutine)routine).Parameters.Keys.GetEnumerator();
                 SPParamProperties objSPParam = null;
 
                 while (objDictEnum.MoveNext())
@@ -321,7 +321,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     // enumerator walks the same dictionary's Keys, so adding or removing entries
                     // inside this loop makes the next MoveNext throw, and the exception lands in
                     // the catch below, leaving the grid partly filled.
-                    ParameterObject objParam = ((DebugRoutine)A_0).Parameters[objDictEnum.Current] as ParameterObject;
+                    ParameterObject objParam = ((DebugRoutine)routine).Parameters[objDictEnum.Current] as ParameterObject;
 
                     // A parameter of cursor type, whether its type string matches as given or
                     // after IdentifierFormatter.BaseTypeName, has ActionFlagName("NONE") set on it before it is added to
@@ -333,13 +333,13 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     }
 
                     objSPParam = null;
-                    // This test comes after A_0 has already been cast and used above, so a null
-                    // A_0 has failed before this point. When objSPParam comes back null, the
+                    // This test comes after routine has already been cast and used above, so a null
+                    // routine has failed before this point. When objSPParam comes back null, the
                     // assignment to ContainedObject throws and the rest of the parameters are not
                     // added.
-                    if (A_0 != null)
+                    if (routine != null)
                     {
-                        objSPParam = ((SchemaObject2)A_0).PropertyClass() as SPParamProperties;
+                        objSPParam = ((SchemaObject2)routine).PropertyClass() as SPParamProperties;
                     }
 
                     /// Add objeSPPropertu object to the grid, but skip the enable disable call
@@ -384,10 +384,10 @@ namespace IBM.Data.Tools.GUI.Designers.SP
         #region Import methods
 
         /// <summary>
-        /// Called through the grid's import event; A_0 must be a ColumnsGridWidget or nothing
+        /// Called through the grid's import event; sender must be a ColumnsGridWidget or nothing
         /// happens.
         /// </summary>
-        public void ImportColumns(object A_0, EventArgs A_1)
+        public void ImportColumns(object sender, EventArgs e)
         {
             try
             {
@@ -397,7 +397,7 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                 IBMVSDesignerView designerView;
                 VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.UI_DDLDESIGN).TraceInfo);
 
-                gridColumns = (A_0 as ColumnsGridWidget);
+                gridColumns = (sender as ColumnsGridWidget);
                 if (gridColumns == null)
                 {
                     return;
@@ -466,18 +466,18 @@ namespace IBM.Data.Tools.GUI.Designers.SP
 
         #region Event handlers
 
-        private void tableLayoutPanel_Paint(object A_0, PaintEventArgs A_1)
+        private void tableLayoutPanel_Paint(object sender, PaintEventArgs e)
         {
         }
 
 
 
-        private void paramGridWidget_Load(object A_0, System.EventArgs A_1)
+        private void paramGridWidget_Load(object sender, System.EventArgs e)
         {
 
         }
 
-        private void columnPropertiesWidget_Load(object A_0, EventArgs A_1)
+        private void columnPropertiesWidget_Load(object sender, EventArgs e)
         {
         }
 

@@ -16,7 +16,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
         {
             designer = rd;
         }
-        public override bool OnResultSetEvent(object A_0, ResultsetEventArgs A_1)
+        public override bool OnResultSetEvent(object sender, ResultsetEventArgs e)
         {
             try
             {
@@ -24,7 +24,7 @@ namespace IBM.Data.Tools.GUI.Designers.SQLView
                 SQLViewMainView mainView = ((IBMVSDesigner)designer).GetView(0) as SQLViewMainView;
                 if (mainView != null)
                 {
-                    DataSet ds = A_1.Result;
+                    DataSet ds = e.Result;
                     if (ds != null)
                     {
                         // Only the first table is passed on, and any further tables are ignored. A

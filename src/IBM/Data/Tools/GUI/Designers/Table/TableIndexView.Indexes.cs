@@ -21,10 +21,10 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		/// Like the other table views, the view is filled only once it has been loaded
 		/// (ViewChanged[2]) or after a script ran.
 		/// </summary>
-		public override void FromObject(Core A_0)
+		public override void FromObject(Core obj)
 		{
 			TableDesigner designer = ParentDesigner as TableDesigner;
-			TableWithColumns table = A_0 as TableWithColumns;
+			TableWithColumns table = obj as TableWithColumns;
 			if (table == null || designer == null || (!designer.ViewChanged[2] && !designer.ScriptApplied))
 				return;
 			suspendUpdate = true;

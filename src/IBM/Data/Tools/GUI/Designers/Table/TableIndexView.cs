@@ -1269,9 +1269,9 @@ namespace IBM.Data.Tools.GUI.Designers.Table
       return dt;
     }
 
-    public override void ToObject(Core A_0)
+    public override void ToObject(Core obj)
     {
-      this.SaveIndexes(A_0 as TableObject2);
+      this.SaveIndexes(obj as TableObject2);
     }
 
     private bool OnActivateDesigner(object sender, IBMVSDesignerActivateEventArgs e)

@@ -28,13 +28,13 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		/// Shows the keys of a table. The list is filled once the designer has flagged the view
 		/// as shown (or a script has run); the prototypes of new keys are made at once.
 		/// </summary>
-		public override void FromObject(Core A_0)
+		public override void FromObject(Core obj)
 		{
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.COMP_GUI_DESIGNER).TraceInfo);
 			try
 			{
 				ParentTableDesigner = ParentDesigner as TableDesigner;
-				TableObject2 table = A_0 as TableObject2;
+				TableObject2 table = obj as TableObject2;
 				if (table == null)
 					return;
 				MakePrototypes(table);
@@ -84,9 +84,9 @@ namespace IBM.Data.Tools.GUI.Designers.Table
 		/// Writes the keys of the list (and those taken out of it) into a table, after checking
 		/// them (ValidationErrors_KeysView says what is wrong with them).
 		/// </summary>
-		public override void ToObject(Core A_0)
+		public override void ToObject(Core obj)
 		{
-			TableObject2 table = A_0 as TableObject2;
+			TableObject2 table = obj as TableObject2;
 			if (table == null || !keysLoaded)
 				return;
 			try

@@ -678,8 +678,8 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
         /// <summary>
         /// Set up the widgets from defined object 
         /// </summary>
-        /// <param name="A_0"> the core object passed to view</param>
-        public override void FromObject(Core A_0)
+        /// <param name="obj"> the core object passed to view</param>
+        public override void FromObject(Core obj)
         {
             // The view is refilled only when its parent designer has flagged it as changed, or
             // when a script has been applied. Otherwise the grid keeps the edits already made in
@@ -697,7 +697,7 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
                     return;
             }
 
-            if (A_0 == null)
+            if (obj == null)
                 return;
 
 			try
@@ -707,7 +707,7 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
 				// properties are built from it.
 				ApplyManagerReference();
 
-				TableWithColumns aOrigTriggerList = A_0 as TableWithColumns;
+				TableWithColumns aOrigTriggerList = obj as TableWithColumns;
 				if (aOrigTriggerList == null)
 					return;
 
@@ -767,23 +767,23 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
         }
         // ApplyManagerReference
 
-        public override void ToObject(Core A_0)
+        public override void ToObject(Core obj)
         {
-            SaveTriggers(A_0);
+            SaveTriggers(obj);
         }
         // ToObject
 
         /// <summary>
         /// Writes the triggers of the grid back to the table object
         /// </summary>
-        public void SaveTriggers(Core A_0)
+        public void SaveTriggers(Core obj)
         {
 			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.MAIN).TraceInfo);
 			try
 			{
-				if (A_0 == null)
+				if (obj == null)
 					return;
-				TableWithColumns aTable = A_0 as TableWithColumns;
+				TableWithColumns aTable = obj as TableWithColumns;
 				if (aTable == null)
 					return;
 
