@@ -107,11 +107,12 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             // The limit goes straight after SELECT, and only the leading "SELECT " of the filter
             // text is blanked. So "SELECT A FROM T" with a limit of 50 becomes
             // "SELECT FIRST 50 A FROM T", and any nested "SELECT " is kept.
+            string statement = FilterWidget.SQL.Trim();
             command.DbCommandInst.CommandText =
                "SELECT FIRST " + iMaxRows.ToString() +
-               ((FilterWidget.SQL.Trim()).StartsWith("SELECT ", StringComparison.OrdinalIgnoreCase)
-                  ? " " + (FilterWidget.SQL.Trim()).Substring("SELECT ".Length)
-                  : (FilterWidget.SQL.Trim()));
+               (statement.StartsWith("SELECT ", StringComparison.OrdinalIgnoreCase)
+                  ? " " + statement.Substring("SELECT ".Length)
+                  : statement);
          }
          else
          {
