@@ -117,7 +117,7 @@ namespace LandaNex.Tests
 			designer = Designers.Launch("DataViewDesignerFactory", "DVN");
 			rows = ((DataViewMainView)designer.GetView(0)).DataGrid.DataSource;
 			rows.Rows[0].Delete();
-			Assert.Contains("DELETE FROM DB2INST1.DVN WHERE ID=? AND NAME=?", Save(designer));
+			Assert.Contains("DELETE FROM DB2INST1.DVN WHERE ((? = 1 AND ID IS NULL) OR ID=?) AND ((? = 1 AND NAME IS NULL) OR NAME=?)", Save(designer));
 			Assert.Equal("<b/>,2,b;", Rows("SELECT * FROM DVN"));
 			designer.Close();
 		}
@@ -151,11 +151,13 @@ namespace LandaNex.Tests
 			Assert.Equal("2,b;3,;4,d;10,a;", Rows("SELECT * FROM DVC ORDER BY ID"));
 			designer.Close();
 
-			// No key: a row is found by the original values of its columns.
-			rows = Open("DVL", "ID INTEGER, NAME VARCHAR(20)", "(1, 'a'), (2, 'b')", out designer);
+			// No key: a row is found by the original values of its columns, NULL ones too.
+			rows = Open("DVL", "ID INTEGER, NAME VARCHAR(20)", "(1, 'a'), (2, NULL), (3, NULL)", out designer);
 			rows.Rows[0]["NAME"] = "x";
+			rows.Rows[1]["ID"] = 20;
+			rows.Rows[2].Delete();
 			Save(designer);
-			Assert.Equal("1,x;2,b;", Rows("SELECT * FROM DVL ORDER BY ID"));
+			Assert.Equal("1,x;20,;", Rows("SELECT * FROM DVL ORDER BY ID"));
 			designer.Close();
 		}
 

@@ -55,13 +55,14 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
               && !table.Columns[gridControl.DataSource.Columns[i].ColumnName].AutoIncrement)
             continue;
           // Byte, byte[] and XML columns are left out of the WHERE list, so rows are never matched
-          // on those values.
+          // on those values. A column matches when both values are NULL or both are equal.
           if (schema.Columns[i].DataType != typeof(byte) &&
               schema.Columns[i].DataType != typeof(byte[]) &&
               schema.Columns[i].ExtendedProperties["xmldatatype"] == null)
             {
+            columnString = SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[i].ColumnName);
             whereClauseString = whereClauseString +
-              SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[i].ColumnName) + "=?,";
+              "((? = 1 AND " + columnString + " IS NULL) OR " + columnString + "=?),";
             }
           columnString = SQLIdentifierFormatter.FormatModelIdentifier(FilterWidget.Table.Columns[i].ColumnName);
           columnListString = columnListString + columnString + ",";
@@ -147,15 +148,17 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
       dataAdapter2.DeleteCommand = vsCommand.DbCommandInst;
       dataAdapter2.DeleteCommand.CommandText = deleteCommandString;
       workParam = null;
-      // One parameter for each WHERE marker: for the columns that pass the same filters used for
-      // the plain-column WHERE list, or for the key columns alone when the WHERE names the key.
-      // Changing one filter without the other breaks the match between the two.
+      // Parameters for the WHERE markers: for the columns that pass the same filters used for
+      // the plain-column WHERE list, or for the key columns alone, read-only or not, when the
+      // WHERE names the key. Changing one filter without the other breaks the match between the
+      // two.
       for (m = 0; m < schema.Columns.Count; m++)
         {
         try
           {
           if (table.Columns[gridControl.DataSource.Columns[m].ColumnName].ReadOnly
-              && !table.Columns[gridControl.DataSource.Columns[m].ColumnName].AutoIncrement)
+              && !table.Columns[gridControl.DataSource.Columns[m].ColumnName].AutoIncrement
+              && keyClauseString.Length == 0)
             continue;
           if (schema.Columns[m].DataType == typeof(byte) ||
               schema.Columns[m].DataType == typeof(byte[]))
@@ -210,6 +213,17 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
           else if (schema.Columns[m].DataType.ToString().ToUpper().IndexOf("SINGLE") > 0)
             {
             workParam.DbType = System.Data.DbType.Single;
+            }
+          // In the plain-column list each column's value marker follows one that is 1 when the
+          // row's value is NULL.
+          if (keyClauseString.Length == 0)
+            {
+            DbParameter nullParam = connection.VsProviderInst.DbFactory.CreateParameter();
+            nullParam.ParameterName = "IsNull_" + workParam.ParameterName;
+            nullParam.DbType = System.Data.DbType.Int32;
+            nullParam.SourceColumn = workParam.SourceColumn;
+            nullParam.SourceColumnNullMapping = true;
+            dataAdapter2.DeleteCommand.Parameters.Add(nullParam);
             }
           dataAdapter2.DeleteCommand.Parameters.Add(workParam);
           }

@@ -47,9 +47,10 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                         continue;
 
                     // Byte, byte array and XML columns are kept out of the match list; only the
-                    // remaining editable columns go into strparam3.
+                    // remaining editable columns go into strparam3. A column matches when both
+                    // values are NULL or both are equal.
                     if (dsinsert.Columns[colCount].DataType != typeof(System.Byte) && dsinsert.Columns[colCount].DataType != typeof(System.Byte[]) && dsinsert.Columns[colCount].ExtendedProperties["xmldatatype"] == null)
-                        strparam3 = strparam3 + SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[colCount].ColumnName) + "=?,";
+                        strparam3 = strparam3 + "((? = 1 AND " + SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[colCount].ColumnName) + " IS NULL) OR " + SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[colCount].ColumnName) + "=?),";
 
                     strParamName = SQLIdentifierFormatter.FormatModelIdentifier(FilterWidget.Table.Columns[colCount].ColumnName);
                     strparam1 = strparam1 + strParamName + ",";
@@ -182,13 +183,14 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
 
             // WHERE parameters follow the SET parameters, in the same order that strparam3 was
             // built. Read-only, byte and XML columns are skipped here just as they were left out
-            // of strparam3, and when the key is the WHERE, every column but the key's. They take
+            // of strparam3, and when the key is the WHERE, every column but the key's, read-only
+            // or not. They take
             // the row's original values, which find it even when the key or a column changed.
             for (int colCount = 0; colCount < dsinsert.Columns.Count; colCount++)
             {
                 try
                 {
-                    if (dsorg.Columns[gridControl.DataSource.Columns[colCount].ColumnName].ReadOnly == true)
+                    if (dsorg.Columns[gridControl.DataSource.Columns[colCount].ColumnName].ReadOnly == true && parambuilder.Length == 0)
                         continue;
                     if (dsinsert.Columns[colCount].DataType == typeof(System.Byte) || dsinsert.Columns[colCount].DataType == typeof(System.Byte[]))
                         continue;
@@ -215,6 +217,19 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                     else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("DATE") > 0) dp.DbType = DbType.Date;
                     else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("TIME") > 0) dp.DbType = DbType.Time;
                     else if (dsinsert.Columns[colCount].DataType.ToString().ToUpper().IndexOf("SINGLE") > 0) dp.DbType = DbType.Single;
+
+                    // In the plain-column list each column's value marker follows one that is 1
+                    // when the row's original value is NULL.
+                    if (parambuilder.Length == 0)
+                    {
+                        DbParameter nullParam = connection.VsProviderInst.DbFactory.CreateParameter();
+                        nullParam.ParameterName = "IsNull_" + dp.ParameterName;
+                        nullParam.DbType = DbType.Int32;
+                        nullParam.SourceColumn = dp.SourceColumn;
+                        nullParam.SourceVersion = DataRowVersion.Original;
+                        nullParam.SourceColumnNullMapping = true;
+                        dataAdapter2.UpdateCommand.Parameters.Add(nullParam);
+                    }
 
                     dataAdapter2.UpdateCommand.Parameters.Add(dp);
                 }
