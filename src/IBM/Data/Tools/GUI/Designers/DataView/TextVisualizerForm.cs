@@ -76,8 +76,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView {
       position = _richTextBoxXML.SelectionStart;
       string afterSelection = _richTextBoxXML.Text.Substring(position);
       _richTextBoxXML.Text = _richTextBoxXML.Text.Substring(0,position);
-      // A drop that carries no text data makes GetData return null, and ToString then throws.
-      _richTextBoxXML.Text += e.Data.GetData(DataFormats.Text).ToString();
+      // A drop that carries no text data makes GetData return null, and nothing is inserted.
+      _richTextBoxXML.Text += e.Data.GetData(DataFormats.Text) as string;
       _richTextBoxXML.Text += afterSelection;
     }
 
@@ -341,9 +341,16 @@ namespace IBM.Data.Tools.GUI.Designers.DataView {
     private void BtnOK_Click(object sender, System.EventArgs e) {      
       if(this.doc != null)
       {
-        // Malformed text makes LoadXml throw out of the handler before Close, so the dialog stays
-        // open and Cancelled is not reset.
-        this.doc.LoadXml(_richTextBoxXML.Text);
+        // Malformed text is reported, and the dialog stays open with Cancelled not reset.
+        try
+        {
+          this.doc.LoadXml(_richTextBoxXML.Text);
+        }
+        catch (XmlException exc)
+        {
+          MessageBox.Show(exc.Message, IBM.Data.Tools.Utilities.Common.CNLS.loadString("XML_DATA_VIEW"));
+          return;
+        }
       }
 
       this.Cancelled = false;
