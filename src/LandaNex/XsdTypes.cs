@@ -16,11 +16,7 @@ namespace LandaNex
 		public const string XsdFloat = "xsd:float";
 		public const string XsdShort = "xsd:short";
 		public const string XsdTime = "xsd:time";
-		/// <summary>
-		/// The lowercase datetime spelling is the exact string emitted; matching code must use it
-		/// as written.
-		/// </summary>
-		public const string XsdDateTime = "xsd:datetime";
+		public const string XsdDateTime = "xsd:dateTime";
 		public const string XsdByte = "xsd:byte";
 	}
 }
