@@ -1062,15 +1062,15 @@ namespace IBM.Data.Tools.GUI.Designers.SP
                     routine.ResultSets(numResultSets);
                 }
                 // Maps the combo text to the debug mode. Text that matches no mode falls back to
-                // ALL, except on IDS 11.70+, where the value is decided from the SQL data access
-                // combo below.
+                // ALL, except on IDS, where the combo holds the routine modifier and the mode is
+                // kept, or on IDS 11.70+ decided from the SQL data access combo below.
                 if (this.DebugModeComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF.ToString()))
                     ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_OFF;
                 else if (this.DebugModeComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL.ToString()))
                     ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
                 else if (this.DebugModeComboBox.Text.Equals(DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE.ToString()))
                     ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_SOURCE;
-                else if (!this.hasIdsDebugOptions)
+                else if (!this.hasIdsDebugOptions && !this.isIdsServer)
                     ((DebugRoutine)routine).DebugOption = DebugRoutine.DebugModeOptions.DEBUG_MODE_ALL;
                 if (this.isIdsServer)
                 {
