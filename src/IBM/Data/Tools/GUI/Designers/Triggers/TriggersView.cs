@@ -893,9 +893,9 @@ namespace IBM.Data.Tools.GUI.Designers.Triggers
             {
                 dtGridAsDataTable = keysListWidget1.gridKeys.DataSource;
 
-                // The last data row is left out of the check. On the first invalid name an error
-                // box is shown and the check stops there.
-                for (nCnt = 0; nCnt < dtGridAsDataTable.Rows.Count - 1; ++nCnt)
+                // The data table has no header row, so every data row is a trigger. On the first
+                // invalid name an error box is shown and the check stops there.
+                for (nCnt = 0; nCnt < dtGridAsDataTable.Rows.Count; ++nCnt)
                 {
                     objarrModifiedRow = dtGridAsDataTable.Rows[nCnt].ItemArray;
 
