@@ -57,6 +57,9 @@ namespace LandaNex.Tests
 			IBMVSDesigner designer = Designers.Launch("WSUDFDesignerFactory", "");
 			Control view = designer.GetView(0);
 			WSDLWidget service = (WSDLWidget)view.Controls.Find("wsdlWidget1", true)[0];
+			// A WSDL that cannot be read is reported.
+			service.wsdlURLTxtBox.Text = Path.Combine(Path.GetTempPath(), "none", "none.wsdl");
+			Assert.StartsWith("Error: ", Designers.Answering(service.browseBtn.PerformClick));
 			service.wsdlURLTxtBox.Text = Wsdl();
 			service.browseBtn.PerformClick();
 			Assert.Equal(new object[] { "getQuote", "ping" }, new ArrayList(service.wsdlOpeartionsComboBox.Items).ToArray());

@@ -271,8 +271,12 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 				row[3] = dbType;
 				// Sets the default size of a new row from its database type. The checks follow the
 				// same order as Grid_ComboCloseUp. When no type
-				// matches, row[4] stays null rather than "0". A null dbType throws here, and the
-				// catch below then drops the row.
+				// matches, row[4] stays null rather than "0". A web type with no database type
+				// keeps its row, with the type left for the user to choose.
+				if( dbType == null )
+				{
+					dbType = "";
+				}
 				if(dbType.ToUpper().IndexOf( "CHAR" ) >= 0)
 				{
 					row[4] = "254";
@@ -320,10 +324,17 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 
 			if( con != null && con.VsConnInst != null && con.VsConnInst.IBMWebServiceConsumer != null  )
 			{
-				// Initialize runs outside the try block, so a bad URL throws straight out of this
-				// click handler. Failures from GetOperations are ignored, and the combo box stays
-				// as it was.
-				con.VsConnInst.IBMWebServiceConsumer.Initialize( this.wsWSDLMgr.wsdlURLTxtBox.Text );
+				// A WSDL that cannot be read is reported, and the combo box stays as it was, as it
+				// does when GetOperations fails.
+				try
+				{
+					con.VsConnInst.IBMWebServiceConsumer.Initialize( this.wsWSDLMgr.wsdlURLTxtBox.Text );
+				}
+				catch( Exception ex )
+				{
+					MessageBox.Show( ex.Message, "Error" );
+					return;
+				}
 				try
 				{
 					wsoperations = con.VsConnInst.IBMWebServiceConsumer.GetOperations();
@@ -376,7 +387,15 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 				{
 					if ( this.wsWSDLMgr.wsdlOpeartionsComboBox.Text != null )
 					{
-						con.VsConnInst.IBMWebServiceConsumer.Initialize( this.wsWSDLMgr.wsdlURLTxtBox.Text );
+						try
+						{
+							con.VsConnInst.IBMWebServiceConsumer.Initialize( this.wsWSDLMgr.wsdlURLTxtBox.Text );
+						}
+						catch( Exception ex )
+						{
+							MessageBox.Show( ex.Message, "Error" );
+							return;
+						}
 						con.VsConnInst.IBMWebServiceConsumer.InitializeParamInfo( this.wsWSDLMgr.wsdlOpeartionsComboBox.Text.ToString() );
 					}
 					// ParamNames is read even when the operation text is null. In that case it
