@@ -203,7 +203,9 @@ namespace LandaNex.Tests
 			Assert.Equal(CNLS.loadString("XSRMTEST1"), result);
 			designer.Close();
 
-			// The registered object of two documents is a source, with its tree.
+			// The registered object of two documents is a source, with its tree. Alt+W goes to the
+			// schema box and keeps the schema in it.
+			string kept = null;
 			Answering(() => designer = Designers.Launch("AnnotatedXSRDesignerFactory", ""), form =>
 			{
 				if (form.Name != "OpenSourceForm")
@@ -211,13 +213,18 @@ namespace LandaNex.Tests
 				else
 				{
 					((RadioButton)form.Controls.Find("optFromXSR", true)[0]).Checked = true;
-					((IBM.Data.Tools.db2vcmui.gui.DB2SchemaConnComboBox)form.Controls.Find("cmbXSRSchema", true)[0]).DB2SchemaName = "DB2INST1";
+					IBM.Data.Tools.db2vcmui.gui.DB2SchemaConnComboBox schema = (IBM.Data.Tools.db2vcmui.gui.DB2SchemaConnComboBox)form.Controls.Find("cmbXSRSchema", true)[0];
+					schema.DB2SchemaName = "SYSIBM";
+					form.GetType().GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { new Message(), Keys.Alt | Keys.W });
+					kept = schema.DB2SchemaName;
+					schema.DB2SchemaName = "DB2INST1";
 					form.Controls.Find("cmbXSRName", true)[0].Text = "AXSRT2";
 					Click(form, "btnOk");
 				}
 				form.Close();
 			});
 			Assert.Null(shown);
+			Assert.Equal("SYSIBM", kept);
 			mapping = (GraphGenerator)designer.GetView(0).Controls["mappingXSD1"];
 			book = mapping.tree.Nodes.Cast<TreeNode>().First(node => node.Text == "book");
 			Assert.Equal(new[] { "title", "author" }, book.Nodes.Cast<TreeNode>().Select(node => node.Text));

@@ -670,9 +670,10 @@ namespace LandaNex.XML.AnnotatedXSD
 			else if (keyCode == (Keys.W | Keys.Alt))
 			{
 				this.cmbXSRSchema.SchemaBoxComboBox.Focus();
-				// Alt+W focuses the schema box and always selects its first entry, which throws if
-				// the box has no items.
-				this.cmbXSRSchema.SchemaBoxComboBox.SelectedIndex = 0;
+				// Alt+W focuses the schema box and selects its first entry when it holds no schema
+				// yet.
+				if (this.cmbXSRSchema.SchemaBoxComboBox.Text.Length == 0 && this.cmbXSRSchema.SchemaBoxComboBox.Items.Count > 0)
+					this.cmbXSRSchema.SchemaBoxComboBox.SelectedIndex = 0;
 			}
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
