@@ -85,14 +85,21 @@ namespace LandaNex.Tests
 				Assert.Throws<System.Exception>(() => Designers.Click(designer, CNLS.loadString("TOOLBAR_DROP_CMD")));
 				designer.Close();
 
+				// An operation calls a procedure whose name holds a word of SQL.
+				Designers.Run("-- <ScriptOptions statementSeparator=\"@\"/>\nCREATE PROCEDURE UPDATE_BONUS (IN X INTEGER) LANGUAGE SQL\nBEGIN END\n@");
 				designer = Designers.Launch("DSWSDesignerFactory", "DB2INST1.EMP");
-				Prepare(designer, name, port);
+				view = Prepare(designer, name, port);
+				view.OperationsWidget.gridColumns.DataSource.Rows.Add("Operation5", "DB2INST1.UPDATE_BONUS");
+				System.Xml.XmlDocument config;
+				view.BuildGeneratorConfig(out config);
+				Assert.Contains("CALL DB2INST1.UPDATE_BONUS (", config.OuterXml);
 				Assert.Contains(CNLS.loadString("USER_ERROR_WEBSERVICE_NAME_EXISTS"), Designers.Click(designer, CNLS.loadString("TOOLBAR_EXECUTE_SCRIPT_CMD")));
 				designer.Close();
 			}
 			finally
 			{
 				Process.Start(Path.Combine(server, "bin", "shutdown.bat")).WaitForExit();
+				Designers.Run("DROP PROCEDURE IF EXISTS UPDATE_BONUS");
 				VSCommand remove = Designers.Connection().VsConnInst.CreateCommand("DELETE FROM SYSWS.DTWSPRJ95 WHERE SVCNAME = ?");
 				IDbDataParameter stored = remove.DbCommandInst.CreateParameter();
 				stored.Value = name;

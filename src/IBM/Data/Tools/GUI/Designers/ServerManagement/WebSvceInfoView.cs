@@ -844,9 +844,9 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 
 		/// <summary>
 		/// Loads the generator config template and appends one query or call node per grid row.
-		/// Classification uses a substring test, so any statement that contains select, delete,
-		/// update, insert or values anywhere is treated as SQL. Only the remaining rows are treated
-		/// as a stored procedure name.
+		/// Any statement that contains the word select, delete, update, insert or values is treated
+		/// as SQL. Only the remaining rows are treated as a stored procedure name, which may hold
+		/// such a word inside it, as UPDATE_EMP does.
 		/// </summary>
 		public void BuildGeneratorConfig(out XmlDocument configDoc)
 		{
@@ -879,8 +879,7 @@ namespace IBM.Data.Tools.GUI.Designers.ServerManagement
 				string statement = operations.Rows[i][1].ToString();
 				string lowered = statement.Trim().ToLower();
 
-				if (lowered.IndexOf("select") >= 0 || lowered.IndexOf("delete") >= 0 || lowered.IndexOf("update") >= 0
-					|| lowered.IndexOf("insert") >= 0 || lowered.IndexOf("values") >= 0)
+				if (System.Text.RegularExpressions.Regex.IsMatch(lowered, @"\b(select|delete|update|insert|values)\b"))
 				{
 					DB2Connection conn = dconn.VsConnInst.DbConnectionInst as DB2Connection;
 					if (conn.State == System.Data.ConnectionState.Closed || conn.State == System.Data.ConnectionState.Broken)
