@@ -217,14 +217,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
           // In the plain-column list each column's value marker follows one that is 1 when the
           // row's value is NULL.
           if (keyClauseString.Length == 0)
-            {
-            DbParameter nullParam = connection.VsProviderInst.DbFactory.CreateParameter();
-            nullParam.ParameterName = "IsNull_" + workParam.ParameterName;
-            nullParam.DbType = System.Data.DbType.Int32;
-            nullParam.SourceColumn = workParam.SourceColumn;
-            nullParam.SourceColumnNullMapping = true;
-            dataAdapter2.DeleteCommand.Parameters.Add(nullParam);
-            }
+            AddNullMappingParameter(dataAdapter2.DeleteCommand, workParam);
           dataAdapter2.DeleteCommand.Parameters.Add(workParam);
           }
         catch (System.Exception)
@@ -232,6 +225,21 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
           continue;
           }
         }
+      }
+
+    /// <summary>
+    /// Adds the parameter that is 1 when the value parameter's column holds NULL in the row
+    /// version it reads, for the "(? = 1 AND C IS NULL)" half of a plain-column match.
+    /// </summary>
+    private void AddNullMappingParameter(DbCommand command, DbParameter valueParam)
+      {
+      DbParameter nullParam = connection.VsProviderInst.DbFactory.CreateParameter();
+      nullParam.ParameterName = "IsNull_" + valueParam.ParameterName;
+      nullParam.DbType = System.Data.DbType.Int32;
+      nullParam.SourceColumn = valueParam.SourceColumn;
+      nullParam.SourceVersion = valueParam.SourceVersion;
+      nullParam.SourceColumnNullMapping = true;
+      command.Parameters.Add(nullParam);
       }
 
     #endregion Private

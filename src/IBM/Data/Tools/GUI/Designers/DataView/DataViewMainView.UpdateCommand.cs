@@ -50,7 +50,10 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                     // remaining editable columns go into strparam3. A column matches when both
                     // values are NULL or both are equal.
                     if (dsinsert.Columns[colCount].DataType != typeof(System.Byte) && dsinsert.Columns[colCount].DataType != typeof(System.Byte[]) && dsinsert.Columns[colCount].ExtendedProperties["xmldatatype"] == null)
-                        strparam3 = strparam3 + "((? = 1 AND " + SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[colCount].ColumnName) + " IS NULL) OR " + SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[colCount].ColumnName) + "=?),";
+                    {
+                        string matchColumn = SQLIdentifierFormatter.FormatModelIdentifier(gridControl.DataSource.Columns[colCount].ColumnName);
+                        strparam3 = strparam3 + "((? = 1 AND " + matchColumn + " IS NULL) OR " + matchColumn + "=?),";
+                    }
 
                     strParamName = SQLIdentifierFormatter.FormatModelIdentifier(FilterWidget.Table.Columns[colCount].ColumnName);
                     strparam1 = strparam1 + strParamName + ",";
@@ -184,8 +187,8 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
             // WHERE parameters follow the SET parameters, in the same order that strparam3 was
             // built. Read-only, byte and XML columns are skipped here just as they were left out
             // of strparam3, and when the key is the WHERE, every column but the key's, read-only
-            // or not. They take
-            // the row's original values, which find it even when the key or a column changed.
+            // or not. They take the row's original values, which find it even when the key or a
+            // column changed.
             for (int colCount = 0; colCount < dsinsert.Columns.Count; colCount++)
             {
                 try
@@ -221,15 +224,7 @@ namespace IBM.Data.Tools.GUI.Designers.DataView
                     // In the plain-column list each column's value marker follows one that is 1
                     // when the row's original value is NULL.
                     if (parambuilder.Length == 0)
-                    {
-                        DbParameter nullParam = connection.VsProviderInst.DbFactory.CreateParameter();
-                        nullParam.ParameterName = "IsNull_" + dp.ParameterName;
-                        nullParam.DbType = DbType.Int32;
-                        nullParam.SourceColumn = dp.SourceColumn;
-                        nullParam.SourceVersion = DataRowVersion.Original;
-                        nullParam.SourceColumnNullMapping = true;
-                        dataAdapter2.UpdateCommand.Parameters.Add(nullParam);
-                    }
+                        AddNullMappingParameter(dataAdapter2.UpdateCommand, dp);
 
                     dataAdapter2.UpdateCommand.Parameters.Add(dp);
                 }

@@ -315,6 +315,24 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			}
 		}
 
+		/// <summary>
+		/// Reads the WSDL at the URL box into the connection's service consumer; false, after
+		/// showing why, when it cannot be read.
+		/// </summary>
+		private bool ReadWsdl( DataConn con )
+		{
+			try
+			{
+				con.VsConnInst.IBMWebServiceConsumer.Initialize( this.wsWSDLMgr.wsdlURLTxtBox.Text );
+				return true;
+			}
+			catch( Exception ex )
+			{
+				MessageBox.Show( ex.Message, "Error" );
+				return false;
+			}
+		}
+
 		private void wsWSDLMgr_GetOperationsBtnClickHandler( Object sender, EventArgs args )
 		{
 			int numotles = default (int);
@@ -326,15 +344,8 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 			{
 				// A WSDL that cannot be read is reported, and the combo box stays as it was, as it
 				// does when GetOperations fails.
-				try
-				{
-					con.VsConnInst.IBMWebServiceConsumer.Initialize( this.wsWSDLMgr.wsdlURLTxtBox.Text );
-				}
-				catch( Exception ex )
-				{
-					MessageBox.Show( ex.Message, "Error" );
+				if( !ReadWsdl( con ) )
 					return;
-				}
 				try
 				{
 					wsoperations = con.VsConnInst.IBMWebServiceConsumer.GetOperations();
@@ -387,15 +398,8 @@ namespace IBM.Data.Tools.GUI.Designers.WebService
 				{
 					if ( this.wsWSDLMgr.wsdlOpeartionsComboBox.Text != null )
 					{
-						try
-						{
-							con.VsConnInst.IBMWebServiceConsumer.Initialize( this.wsWSDLMgr.wsdlURLTxtBox.Text );
-						}
-						catch( Exception ex )
-						{
-							MessageBox.Show( ex.Message, "Error" );
+						if( !ReadWsdl( con ) )
 							return;
-						}
 						con.VsConnInst.IBMWebServiceConsumer.InitializeParamInfo( this.wsWSDLMgr.wsdlOpeartionsComboBox.Text.ToString() );
 					}
 					// ParamNames is read even when the operation text is null. In that case it
